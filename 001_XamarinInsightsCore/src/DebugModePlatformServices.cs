@@ -1,0 +1,130 @@
+using System;
+using Xamarin.InsightsCore.Json;
+using Xamarin.InsightsCore.States;
+using Xamarin.InsightsCore.Xamarin.InsightsCore.Attributes;
+
+namespace Xamarin.InsightsCore
+{
+	/// <summary>
+	/// Debug build of the platform services in which every member shown has an empty body, so
+	/// nothing is logged, deleted or emitted.
+	/// </summary>
+	internal sealed class DebugModePlatformServices : IPlatformServices
+	{
+		/// <summary>
+		/// Each event starts with an empty delegate, so raising it without a null check never
+		/// throws when nothing has subscribed.
+		/// </summary>
+		public event EventHandler<PortableUnhandledExceptionEventArgs> UnhandledException = delegate {};
+		public event EventHandler<PortableUnhandledExceptionEventArgs> InternalException = delegate {};
+		public event EventHandler<BackgroundedChangedEventArgs> BackgroundStateChange = delegate {};
+
+		public event EventHandler<EventArgs> Terminating = delegate {};
+		public event EventHandler<PortableCrashBlobEventArgs> NewCrashBlob = delegate {};
+		public event EventHandler<FuzzyNetworkChangeEventArgs> NetworkChanged = delegate {};
+		public event EventHandler<PortableTrackEventArgs> TrackEvent = delegate {};
+
+		public void Ready()
+		{
+		}
+
+		public void InjectMockEventEmitter(IMockUnhandledExceptionEventEmitter eventEmitter)
+		{
+		}
+
+		public void DeleteFile(string filename)
+		{
+		}
+
+		public void LogDebug(string message)
+		{
+		}
+
+		public void LogWarning(string message)
+		{
+		}
+
+		/// <summary>
+		/// The disableInsights flag is accepted but ignored here; no internal exception is raised.
+		/// </summary>
+		public void EmitInternalException(Exception exception, bool disableInsights = false)
+		{
+		}
+
+		public void OnUnhandledException(object sender, PortableUnhandledExceptionEventArgs args)
+		{
+		}
+
+		private void OnBackgroundStateChange(BackgroundedChangedEventArgs e)
+		{
+		}
+
+		private void OnTerminating(EventArgs e)
+		{
+		}
+
+		private void OnUnhandledException(PortableUnhandledExceptionEventArgs e)
+		{
+		}
+
+		private void OnInternalException(PortableUnhandledExceptionEventArgs e)
+		{
+		}
+
+		private void OnNetworkChanged(FuzzyNetworkChangeEventArgs e)
+		{
+		}
+
+		private void OnNewCrashBlob(PortableCrashBlobEventArgs e)
+		{
+		}
+
+		private void OnTrackEvent(PortableTrackEventArgs e)
+		{
+		}
+	}
+
+	/// <summary>
+	/// Network availability for debug mode; every setter shown discards its value.
+	/// </summary>
+	internal class DebugNetworkAvailability : INetworkAvailability 
+	{
+		/// <summary>
+		/// Public field that none of the shown members read.
+		/// </summary>
+		public bool disableCommunication;
+
+		public DebugNetworkAvailability()
+		{
+		}
+
+		public FuzzyNetworkState NetworkState
+		{
+			set {}
+		}
+
+		public bool ForceCommunication
+		{
+			set {}
+		}
+
+		public bool IsActive
+		{
+			set {}
+		}
+
+		public string IsActiveReason
+		{
+			get;
+		}
+
+		public int LastCommunicationTime
+		{
+			set {}
+		}
+
+		private bool forceCommunication;
+
+		private int lastCommunicationTime;
+	}
+}

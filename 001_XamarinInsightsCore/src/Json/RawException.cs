@@ -1,0 +1,16 @@
+namespace Xamarin.InsightsCore.Json
+{
+	/// <summary>
+	/// Represents all the information that gets sent to the server.
+	/// </summary>
+	internal class RawException : Envelope
+	{
+		public ExceptionMessage RawStackTrace;
+
+		public AppState AppState;
+
+		public DeviceState DeviceState;
+
+		public string Source;
+	}
+}

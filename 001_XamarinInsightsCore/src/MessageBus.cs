@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+
+namespace Xamarin.InsightsCore
+{
+	internal enum MessageBusEvent
+	{
+		SendDeviceInfo,
+		NetworkActive
+	}
+
+	internal static class MessageBus
+	{
+		/// <summary>
+		/// Not synchronized; adding and firing from different threads races. Duplicate listeners
+		/// are stored only once.
+		/// </summary>
+		private static Dictionary<MessageBusEvent, HashSet<Listener>> eventStorage = 
+			new Dictionary<MessageBusEvent, HashSet<Listener>>();
+
+		public delegate void Listener(MessageBusEvent eventName, object extraData);
+
+		public static void AddListener(MessageBusEvent eventName, Listener listener)
+		{
+		}
+
+		public static void FireEvent(MessageBusEvent eventName, object extraData)
+		{
+		}
+
+		/// <summary>
+		/// Fires with null extra data.
+		/// </summary>
+		public static void FireEvent(MessageBusEvent eventName)
+		{
+		}
+	}
+}

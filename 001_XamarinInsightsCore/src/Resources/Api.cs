@@ -1,0 +1,18 @@
+namespace Xamarin.InsightsCore.Resources
+{
+	/// <summary>
+	/// Endpoint names on ApiHost.
+	/// </summary>
+	internal static class Api
+	{
+		public const string Collected = "collected";
+		public const string Crash = "crash";
+		public const string CrashBlob = "crashblob";
+
+		public const string Device = "device";
+		public const string Identity = "identity";
+		public const string Ping = "ping";
+		public const string Session = "session";
+		public const string Track = "track";
+	}
+}

@@ -1,0 +1,10 @@
+namespace Xamarin.InsightsCore.Resources
+{
+	internal struct Numbers
+	{
+		/// <summary>
+		/// 262144 bytes, which is 256 KiB, the journal size limit.
+		/// </summary>
+		public const int MaxJournalSize = 262144;
+	}
+}

@@ -1,0 +1,14 @@
+using Foundation;
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	[Register ("DisabledVC")]
+	partial class DisabledVC
+	{
+		
+		void ReleaseDesignerOutlets ()
+		{
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using CoreGraphics;
+using Foundation;
+using IXTADOR.IxneLio.Shared;
+using UIKit;
+using IXTADOR.IxneLio.Shared.Business;
+using IXTADOR.IxneLio.iOS.Shared;
+using System.Threading.Tasks;
+using IXTADOR.IxneLio.Shared.Business.UserManagement;
+using IXTADOR.IxneLio.Shared.Business.LocalPreferences;
+using IXTADOR.IxneLio.Shared.Business.CustomApi;
+
+namespace IXTADOR.IxneLio.iOS
+{
+    public static partial class OpenReplayOnWeb
+    {
+        public static async Task ReplayGame(ShareGameInfo shareGameInfo)
+        {
+            Model model = Model.Instance;
+
+           string httpsString="https://";
+           string url = string.Concat(httpsString, "/app/viewreplay/");
+
+
+            ShareGameResult shareGameResult = await model.ShareGameResultAndGetURL(shareGameInfo);
+            if (shareGameResult.IsSuccess)
+            {
+                UIApplication.SharedApplication.OpenUrl(new NSUrl(shareGameResult.URL));
+                return;
+            }
+
+            ShowAlert("Share Game Failed", "Please retry or try again later.", "OK");
+        }
+    }
+}

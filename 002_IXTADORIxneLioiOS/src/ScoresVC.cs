@@ -1,0 +1,296 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Foundation;
+using UIKit;
+using System.IO;
+using GoogleAnalytics.iOS;
+using IXTADOR.IxneLio.Shared.Business.CustomApi;
+using IXTADOR.IxneLio.Shared.Helper;
+using Xamarin;
+using IXTADOR.IxneLio.Shared.Business2;
+using IXTADOR.IxneLio.Shared.Business.PostResults;
+using IXTADOR.IxneLio.iOS.Services;
+using IXTADOR.IxneLio.iOS.Helper;
+using IXTADOR.IxneLio.Shared.Business.ReturnInputs;
+using IXTADOR.IxneLio.Shared.ViewModels;
+using IXTADOR.IxneLio.Shared;
+using IXTADOR.IxneLio.Shared.Business.ReturnResults;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public partial class ScoresVC : UIViewController
+	{
+		/// <summary>
+		/// Values stored in model.CurrentCategory and assigned to currentSelection, to tell the
+		/// profile view from the highscore list.
+		/// </summary>
+		const int PROFILE = 0;
+		const int HIGHSCORES = 1;
+		const int TAG_IMAGE = 100;
+		const int TAG_CELL_TITLE = 101;
+		const int TAG_CELL_SUBTITLE = 102;
+
+		static Task DownloadTask { get; set; }
+
+		public ScoresVC (IntPtr handle) : base (handle)
+		{
+		}
+
+
+
+
+		#region -= private helpers =-
+
+		/// <summary>
+		/// A write-only property: assigning any value only starts loading, and the value itself is
+		/// discarded.
+		/// </summary>
+		int currentSelection { set { this.startLoading (); } }
+		static UIImage profileImage;
+		static int LiveEventSeparatorRow;
+		static int LiveChallengeSeparatorRow;
+		static int LevelSeparatorRow;
+
+		Model model;
+
+		NSIndexPath currentIndexPath;
+        NSIndexPath currentIndexPathStats;
+        UIActivityIndicatorView activityIndicator;
+
+		static int cellHeight;
+		static int expandedCellHeight;
+		static int cellMargin;
+
+		static List<IXTADOR.IxneLio.Shared.Business.CustomApi.HighscoreLevelTopScore> highscoreList = null;
+
+		static int eventHighScoreListSize;
+		static int numberOfLiveEvents;
+
+		static string name;
+
+		static bool loggedIn;
+		static bool showEventScores = false;
+
+		bool refresh;
+
+		static List<CellContent> cells;
+		StatisticsHelper statisticsHelper;
+		StatsDataSource statisticsDataSource;
+
+		UIBarButtonItem socialBell=null;
+		UIBarButtonItem spinner=null;
+
+		void LoadResources ()
+		{
+			// Sizes follow screen height. On a 568-point-tall screen that gives a cell of 47, a
+			// margin of 11 and an expanded cell of 170.
+			cellHeight = (int)UIScreen.MainScreen.Bounds.Height / 12;
+			cellMargin = cellHeight / 4;
+			expandedCellHeight = (int)UIScreen.MainScreen.Bounds.Height * 3 / 10;
+		}
+
+		/// <summary>
+		/// Downloads one profile picture and pushes it into the matching row. "N" means there is no
+		/// media. Only one download runs at a time: a running one is waited on synchronously,
+		/// blocking the caller.
+		/// </summary>
+		void BeginDownloadingImage (string media, NSIndexPath indexPath)
+		{
+			if (media == "N") {
+				return;
+			}
+
+			if (DownloadTask != null && !DownloadTask.IsCompleted) {
+				DownloadTask.Wait ();
+			}
+			// The row may have gone since the request was made, so out-of-range rows are skipped.
+			if (tableViewHighscores.Source.RowsInSection (tableViewHighscores, 0) <= indexPath.Row) {
+				return;
+			}
+
+			// profileImage is static and shared by all downloads. The main-thread block reads it
+			// after this download sets it, which relies on downloads never overlapping.
+			profileImage = null;
+
+			DownloadTask = new Task (async () => {
+
+				var data = await ProfileDownloadService.Instance
+					.GetProfileImageFromDjango (media, (indexPath.Row != tableViewHighscores.Source.RowsInSection (tableViewHighscores, 0) - 1) ? 3 : 6).ConfigureAwait (false);
+
+				// Only the last row falls back to the bundled nobody.gif when no image data
+				// arrives.
+				if (indexPath.Row == tableViewHighscores.Source.RowsInSection (tableViewHighscores, 0) - 1 && (data == null || data.Length == 0)) {
+					profileImage = ImageHelper.CreateProfileImage (Path.Combine (NSBundle.MainBundle.ResourcePath, @"Content/Banner/nobody.gif"));
+				} else {
+					profileImage = ImageHelper.CreateProfileImage (data);
+				}
+
+				InvokeOnMainThread (() => {
+					// Row 8 uses the summary cell layout.
+					var cell = tableViewHighscores.DequeueReusableCell ((indexPath.Row == 8) ? "CellSummary" : "Cell");
+					if (model.CurrentCategory == PROFILE) {
+						if (indexPath.Row == 0) {
+							// In profile mode, row 0 reloads itself and the summary row 8
+							// together. Other rows get the image written straight into the view
+							// tagged TAG_IMAGE.
+							tableViewHighscores.ReloadRows (new NSIndexPath[] { indexPath, NSIndexPath.FromRowSection (8, 0) }, UITableViewRowAnimation.None);
+						} else {
+							var c = (UIImageView)cell.ViewWithTag (ScoresVC.TAG_IMAGE);
+							c.Image = ScoresVC.profileImage;
+						}
+					} else {
+						tableViewHighscores.ReloadRows (new NSIndexPath[] { indexPath }, UITableViewRowAnimation.None);
+					}
+
+				});
+			});
+			DownloadTask.Start ();
+		}
+
+
+
+		[Export ("startLoading")]
+		private async void startLoading ()
+		{
+			await Task<int>.Run (() => 10);
+        }
+
+		#endregion
+
+		#region -= event handlers =-
+
+		private void onClickStatsRow(object sender, EventArgs e)
+        {
+		}
+		#endregion
+
+		#region -= buttons =- 
+
+		[Action ("onClickHighscores:")]
+		async void onClickHighscores (NSObject sender)
+		{
+			startLoading ();
+
+			// Highscores are fetched only once data is downloaded and the rules allow it.
+			// Otherwise the list loaded previously is shown.
+			if (await DataStateManager.Instance.GetDataState() == DataState.Downloaded && RuleEngine.Instance.RulesInfo.CheckHighscore)
+			{
+				var highscoreService = new HighScoreService();
+
+				var highscore = await highscoreService.GetLevelTopScoreList((int)UserIdentity.Instance.GetIdentifier(), UserIdentity.Instance.GetPassword(), UserIdentity.Instance.GetGender, UserIdentity.Instance.GetCountryCode, UserIdentity.Instance.GetRatingType.ToString());
+				eventHighScoreListSize = RuleEngine.Instance.RulesInfo.HighscoreListSize;
+
+				if (highscore.Result != ResultCode.OK) {
+					
+					var alert = UIAlertController.Create(null, "Er is een storing ontdekt in de communicatie. Probeer het later a.u.b. opnieuw.", UIAlertControllerStyle.Alert);
+					alert.AddAction(UIAlertAction.Create("Oke", UIAlertActionStyle.Default, null));
+					this.PresentViewController(alert, true, null);
+					tableViewHighscores.ReloadData ();
+					return;
+				}
+
+				// The list is taken out of the result by the "data2" key. If the entry is not a
+				// List<HighscoreLevelTopScore>, the cast gives null.
+				highscoreList = highscore.Invoke ("data2") as List<HighscoreLevelTopScore>;
+			}
+
+			this.currentSelection = HIGHSCORES;
+
+			// The two constraints move by 27 in opposite directions to switch which tab appears
+			// selected. The statistics tab reverses them.
+			this.constraintTable.Constant=27;
+			this.constraintStats.Constant=-27;
+
+			View.LayoutIfNeeded();
+
+			viewHighscores.Hidden=false;
+			viewStatistics.Hidden=true;
+			viewJoin.Hidden=true;
+
+			InvokeOnMainThread (() => this.tableViewHighscores.ReloadData ());
+		}
+
+		[Action ("onClickStatistics:")]
+		void onClickStatistics (NSObject sender)
+		{
+			startLoading ();
+
+			this.currentSelection = PROFILE;
+
+			this.constraintTable.Constant=-27;
+			this.constraintStats.Constant=27;
+
+			View.LayoutIfNeeded();
+
+			viewHighscores.Hidden=true;
+			viewStatistics.Hidden=false;
+			viewJoin.Hidden=true;
+
+			InvokeOnMainThread (() => this.tableViewStats.ReloadData ());
+		}
+
+		[Action ("onClickJoin:")]
+		void onClickJoin(NSObject sender)
+		{
+			// Event scores are shown only once, from stats row 0, and not while API.Backup is set.
+			if (currentIndexPathStats.Row == 0 && !showEventScores && !API.Backup) {
+				showEventScores = true;
+
+				Tracker.DefaultTracker.Send(DictionaryBuilder.CreateEvent("Statistieken", "ShowEventScores", "", null).Build());
+
+				InvokeOnMainThread(() => this.tableViewStats.ReloadData());
+
+				return;
+			}
+		}
+
+		#endregion Buttons
+
+		#region -= table source classes =-
+		class HighscoreSource : UITableViewSource
+		{
+			public HighscoreSource()
+			{
+			}
+
+			/// <summary>
+			/// Static: the event is shared by every HighscoreSource. Handlers get the row index as
+			/// the sender and stay subscribed beyond one screen's lifetime.
+			/// </summary>
+			public static event EventHandler RowClicked = delegate { };
+			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+			{
+				RowClicked(indexPath.Row, EventArgs.Empty);
+			}
+		}
+
+		class StatsDataSource : UITableViewSource
+		{
+
+			StatisticsHelper statisticsHelper;
+
+			public StatsDataSource(StatisticsHelper statisticsHelper)
+			{
+				this.statisticsHelper = statisticsHelper;
+			}
+
+			public event EventHandler RowClicked = delegate { };
+			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+			{
+				// Rows 0-2 all report 0. From row 3 on, the row plus 2 is reported, so row 3 gives
+				// 5.
+				if (indexPath.Row <= 2)
+				{
+					RowClicked(0, EventArgs.Empty);
+				}
+				else
+				{
+					RowClicked(indexPath.Row +2, EventArgs.Empty);
+				}
+
+			}
+		}
+		#endregion Table source classes
+	}
+}

@@ -1,0 +1,87 @@
+using Foundation;
+using System;
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	/// <summary>
+	/// Shows the grouped options of TableVO. The chosen row's key ends up in CurrentSelectedKey.
+	/// </summary>
+	[Register("SimpleTableVC")]
+	public class SimpleTableVC : UIViewController
+    {
+        public TableVO TableVO;
+        public string CurrentStoredKey;
+        public string CurrentSelectedKey;
+        public bool cancelled = false;
+
+		public SimpleTableVC(IntPtr handle) : base(handle)
+		{
+		}
+
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+
+            if (TableView != null)
+            {
+                TableView.AutosizesSubviews = true;
+                // The top inset keeps the first row clear of the top edge. The empty footer stops
+                // separators being drawn below the last row.
+                TableView.ContentInset = new UIEdgeInsets(iPhoneConstants.StandardVerticalInset, 0, 0, 0);
+				View.BackgroundColor = Shared.Utilities.ColourHelper.WithIxneLioGrayColour();
+                TableView.Source = new DataSource(this);
+                TableView.ReloadData();
+                TableView.TableFooterView = new UIView(CoreGraphics.CGRect.Empty);
+            }
+        }
+
+        public override void ViewDidAppear(bool animated)
+        {
+            base.ViewDidAppear(animated);
+        }
+
+        [Outlet]
+		UITableView TableView { set; get; }
+
+        private void ReleaseDesignerOutlets()
+        {
+        }
+
+        class DataSource : UITableViewSource
+        {
+            SimpleTableVC _controller;
+			int _hMargin = 16;
+			int _vMargin = 16;
+			int _headerFontsize = 15;
+			int _normalFontsize = 15;
+
+			public DataSource(SimpleTableVC controller)
+            {
+                this._controller = controller;
+            }
+
+           
+			/// <summary>
+			/// The first selection is seeded from CurrentStoredKey so that choosing the already
+			/// stored option counts as no change. The table reloads only when the key changes, but
+			/// the view is dismissed in every case.
+			/// </summary>
+			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+            {
+                tableView.DeselectRow(indexPath, true);
+                var rowOption = _controller.TableVO.Groups[indexPath.Section].Rows[indexPath.Row];
+                if (string.IsNullOrEmpty(_controller.CurrentSelectedKey))
+                {
+                    _controller.CurrentSelectedKey = _controller.CurrentStoredKey;
+                }
+                if (_controller.CurrentSelectedKey != rowOption.Key)
+                {
+                    _controller.CurrentSelectedKey = Convert.ToString(rowOption.Key);
+                    tableView.ReloadData();
+                }
+                _controller.DismissModalViewController(true);
+            }
+        }
+    }
+}

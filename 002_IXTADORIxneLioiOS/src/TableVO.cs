@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	/// <summary>
+	/// StoredValueKey and Sections are public fields with no checks, so either may be null.
+	/// </summary>
+	public class TableVO
+	{
+		public string StoredValueKey;
+		public List<TableSectionVO> Sections;
+	}
+}

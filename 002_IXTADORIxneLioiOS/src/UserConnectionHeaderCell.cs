@@ -1,0 +1,27 @@
+using UIKit;
+using Foundation;
+using CoreGraphics;
+using IXTADOR.IxneLio.Shared;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public class UserConnectionHeaderCell : UITableViewCell
+	{
+		readonly bool iPad;
+
+		/// <summary>
+		/// The cell layout differs between iPad and phone.
+		/// </summary>
+		public UserConnectionHeaderCell (NSString cellId) : base (UITableViewCellStyle.Default, cellId)
+		{
+		}
+
+		public void UpdateCell (string text)
+		{
+		}
+
+		public override void LayoutSubviews ()
+		{
+		}
+	}
+}
