@@ -1,0 +1,81 @@
+// Stand-in for Xamarin.iOS's CoreGraphics namespace: points, sizes and rectangles.
+using System;
+
+namespace CoreGraphics
+{
+	public struct CGPoint
+	{
+		public nfloat X;
+		public nfloat Y;
+
+		public CGPoint (nfloat x, nfloat y)
+		{
+			X = x;
+			Y = y;
+		}
+
+		public static readonly CGPoint Empty;
+
+		public override string ToString () => "(" + X + "," + Y + ")";
+	}
+
+	public struct CGSize
+	{
+		public nfloat Width;
+		public nfloat Height;
+
+		public CGSize (nfloat width, nfloat height)
+		{
+			Width = width;
+			Height = height;
+		}
+
+		public static readonly CGSize Empty;
+	}
+
+	public struct CGRect
+	{
+		public nfloat X;
+		public nfloat Y;
+		public nfloat Width;
+		public nfloat Height;
+
+		public CGRect (nfloat x, nfloat y, nfloat width, nfloat height)
+		{
+			X = x;
+			Y = y;
+			Width = width;
+			Height = height;
+		}
+
+		public CGRect (CGPoint location, CGSize size) : this (location.X, location.Y, size.Width, size.Height)
+		{
+		}
+
+		public static readonly CGRect Empty;
+
+		public CGPoint Location {
+			get { return new CGPoint (X, Y); }
+			set { X = value.X; Y = value.Y; }
+		}
+
+		public CGSize Size {
+			get { return new CGSize (Width, Height); }
+			set { Width = value.Width; Height = value.Height; }
+		}
+
+		public nfloat Left => X;
+		public nfloat Top => Y;
+		public nfloat Right => X + Width;
+		public nfloat Bottom => Y + Height;
+
+		public nfloat GetMinX () => X;
+		public nfloat GetMinY () => Y;
+		public nfloat GetMidX () => X + Width / 2;
+		public nfloat GetMidY () => Y + Height / 2;
+		public nfloat GetMaxX () => X + Width;
+		public nfloat GetMaxY () => Y + Height;
+
+		public bool Contains (CGPoint p) => p.X >= X && p.X < X + Width && p.Y >= Y && p.Y < Y + Height;
+	}
+}

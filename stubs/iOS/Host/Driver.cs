@@ -1,0 +1,231 @@
+// Stand-in for a person at the phone: reads commands from standard input and prints each screen the app shows.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using CoreGraphics;
+using Foundation;
+using UIKit;
+
+namespace IOSHost
+{
+	static class Driver
+	{
+		public static void Run (UIApplication app)
+		{
+			try {
+				app.Delegate.FinishedLaunching (app, null);
+				app.Delegate.OnActivated (app);
+				MainLoop.RunUntilIdle ();
+				Print (app);
+				string line;
+				while ((line = Console.In.ReadLine ()) != null) {
+					line = line.Trim ();
+					if (line.Length == 0)
+						continue;
+					Console.WriteLine ("> " + line);
+					Execute (app, line);
+					MainLoop.RunUntilIdle ();
+					Print (app);
+				}
+				app.Delegate.WillTerminate (app);
+				MainLoop.RunUntilIdle ();
+			} catch (Exception e) {
+				Console.Out.Flush ();
+				Console.Error.WriteLine ("crash: " + e);
+				Console.Error.Flush ();
+				Environment.Exit (1);
+			}
+			Console.Out.Flush ();
+		}
+
+		static UIViewController Top (UIApplication app)
+		{
+			var c = app.KeyWindow?.RootViewController;
+			while (c != null) {
+				if (c.PresentedViewController != null && !(c.PresentedViewController is UIAlertController))
+					c = c.PresentedViewController;
+				else if (c.VisibleChild != null)
+					c = c.VisibleChild;
+				else
+					break;
+			}
+			return c;
+		}
+
+		static void Execute (UIApplication app, string line)
+		{
+			var words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
+			var top = Top (app);
+			var rest = words.Length > 1 ? line.Substring (line.IndexOf (' ') + 1) : "";
+			switch (words[0]) {
+			case "tap":
+				Tap (top, rest);
+				break;
+			case "type":
+				var field = Find (top, words[1]) as UITextField;
+				if (field == null) {
+					Console.WriteLine ("no text field " + words[1]);
+					break;
+				}
+				field.Text = words.Length > 2 ? rest.Substring (rest.IndexOf (' ') + 1) : "";
+				field.SendActionForControlEvents (UIControlEvent.EditingChanged | UIControlEvent.EditingDidEnd);
+				break;
+			case "drag":
+				var view = Find (top, words[1]);
+				if (view == null || words.Length < 6) {
+					Console.WriteLine ("no view " + words[1]);
+					break;
+				}
+				var n = words.Skip (2).Select (w => double.Parse (w, System.Globalization.CultureInfo.InvariantCulture)).ToArray ();
+				view.TouchesBegan (new NSSet (new UITouch (view, new CGPoint (n[0], n[1]))), new UIEvent ());
+				view.TouchesMoved (new NSSet (new UITouch (view, new CGPoint (n[2], n[3]))), new UIEvent ());
+				view.TouchesEnded (new NSSet (new UITouch (view, new CGPoint (n[2], n[3]))), new UIEvent ());
+				break;
+			case "alert":
+				var alert = ShownAlerts.All.LastOrDefault ();
+				if (alert == null)
+					Console.WriteLine ("no alert");
+				else
+					alert.Choose (int.Parse (words[1]));
+				break;
+			case "back":
+				if (top.PresentingViewController != null)
+					top.DismissViewController (true, null);
+				else
+					top.NavigationController?.PopViewController (true);
+				break;
+			case "wait":
+				MainLoop.RunFor (int.Parse (words[1]));
+				break;
+			case "screen":
+				break;
+			default:
+				Console.WriteLine ("unknown command " + words[0]);
+				break;
+			}
+		}
+
+		static void Tap (UIViewController top, string target)
+		{
+			for (var t = top.GetType (); t != null && t != typeof (NSObject); t = t.BaseType) {
+				foreach (var m in t.GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					var export = m.GetCustomAttribute<ExportAttribute> ();
+					if (export != null && export.Selector == target) {
+						m.Invoke (top, m.GetParameters ().Length == 0 ? new object[0] : new object[] { null });
+						return;
+					}
+				}
+			}
+			var bar = new[] { top.NavigationItem.LeftBarButtonItem, top.NavigationItem.RightBarButtonItem }.FirstOrDefault (b => b != null && b.Title == target);
+			if (bar != null) {
+				bar.Click ();
+				return;
+			}
+			var view = Find (top, target);
+			if (view is UIControl control)
+				control.SendActionForControlEvents (UIControlEvent.TouchUpInside);
+			else if (view != null && view.GestureRecognizers.OfType<UITapGestureRecognizer> ().Any ())
+				foreach (var g in view.GestureRecognizers.OfType<UITapGestureRecognizer> ())
+					g.Handler ();
+			else
+				Console.WriteLine ("nothing to tap: " + target);
+		}
+
+		static UIView Find (UIViewController top, string name)
+		{
+			var names = Names (top);
+			return Visible (top.View).FirstOrDefault (v => NameOf (v, names) == name)
+				?? Visible (top.View).OfType<UIButton> ().FirstOrDefault (b => b.CurrentTitle == name);
+		}
+
+		static IEnumerable<UIView> Visible (UIView view)
+		{
+			if (view.Hidden || view.Alpha <= 0)
+				yield break;
+			yield return view;
+			foreach (var s in view.Subviews)
+				foreach (var v in Visible (s))
+					yield return v;
+		}
+
+		static Dictionary<UIView, string> Names (UIViewController top)
+		{
+			var names = new Dictionary<UIView, string> ();
+			void Scan (object owner)
+			{
+				for (var t = owner.GetType (); t != null && t.Assembly != typeof (NSObject).Assembly; t = t.BaseType) {
+					foreach (var f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+						var name = f.Name.StartsWith ("<") ? f.Name.Substring (1, f.Name.IndexOf ('>') - 1) : f.Name;
+						var value = f.GetValue (owner);
+						if (value is UIView v && !names.ContainsKey (v))
+							names[v] = name;
+						else if (value is UIView[] array)
+							for (int i = 0; i < array.Length; i++)
+								if (array[i] != null && !names.ContainsKey (array[i]))
+									names[array[i]] = name + "[" + i + "]";
+					}
+				}
+			}
+			Scan (top);
+			foreach (var v in Visible (top.View).Where (v => v.GetType ().Assembly != typeof (NSObject).Assembly).ToList ())
+				Scan (v);
+			return names;
+		}
+
+		static string NameOf (UIView v, Dictionary<UIView, string> names) => v.OutletName ?? (names.TryGetValue (v, out var n) ? n : null);
+
+		static void Print (UIApplication app)
+		{
+			var top = Top (app);
+			var s = new StringBuilder ();
+			s.Append ("== ").Append (top?.GetType ().Name).Append (": ").AppendLine (top?.Title ?? top?.NavigationItem.Title);
+			if (top != null) {
+				var names = Names (top);
+				foreach (var v in Visible (top.View)) {
+					var name = NameOf (v, names) ?? v.GetType ().Name;
+					switch (v) {
+					case UIButton b:
+						var image = b.CurrentBackgroundImage ?? b.CurrentImage;
+						s.Append ("button ").Append (name).Append (": ").Append (b.CurrentTitle);
+						if (image != null)
+							s.Append (" [").Append (image).Append (']');
+						s.AppendLine (b.Enabled ? "" : " (disabled)");
+						break;
+					case UILabel l:
+						s.Append ("label ").Append (name).Append (": ").AppendLine (l.Text);
+						break;
+					case UITextField f:
+						s.Append ("field ").Append (name).Append (": ").Append (f.SecureTextEntry ? new string ('*', f.Text?.Length ?? 0) : f.Text);
+						s.AppendLine (string.IsNullOrEmpty (f.Text) && f.Placeholder != null ? " (" + f.Placeholder + ")" : "");
+						break;
+					case UISwitch w:
+						s.Append ("switch ").Append (name).Append (": ").AppendLine (w.On ? "on" : "off");
+						break;
+					case UIImageView i when i.Image != null:
+						s.Append ("image ").Append (name).Append (": ").Append (i.Image).Append (" at ").AppendLine (i.Frame.Location.ToString ());
+						break;
+					}
+				}
+				foreach (var bar in new[] { top.NavigationItem.LeftBarButtonItem, top.NavigationItem.RightBarButtonItem })
+					if (bar?.Title != null)
+						s.Append ("bar button: ").AppendLine (bar.Title);
+			}
+			foreach (var a in ShownAlerts.All) {
+				s.Append ("alert: ").Append (a.AlertTitle);
+				if (!string.IsNullOrEmpty (a.AlertMessage))
+					s.Append (" - ").Append (a.AlertMessage);
+				s.AppendLine ();
+				var buttons = a.ButtonTitles;
+				for (int i = 0; i < buttons.Length; i++)
+					s.Append ("  ").Append (i).Append (": ").AppendLine (buttons[i]);
+			}
+			foreach (var url in app.OpenedUrls)
+				s.Append ("url: ").AppendLine (url);
+			app.OpenedUrls.Clear ();
+			Console.Write (s.ToString ());
+			Console.Out.Flush ();
+		}
+	}
+}

@@ -1,0 +1,138 @@
+// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids and segues, read from the storyboard XML.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Foundation;
+using UIKit;
+
+namespace IOSHost
+{
+	class SegueInfo
+	{
+		public string Identifier;
+		public string Destination;
+		public string Kind;
+	}
+
+	class Scene
+	{
+		public string Id;
+		public string Element;
+		public string ClassName;
+		public string StoryboardId;
+		public string Root;
+		public List<string> Tabs = new List<string> ();
+		public List<SegueInfo> Segues = new List<SegueInfo> ();
+	}
+
+	class StoryboardFile
+	{
+		public List<Scene> Scenes = new List<Scene> ();
+		public string Initial;
+
+		static readonly Dictionary<string, StoryboardFile> loaded = new Dictionary<string, StoryboardFile> ();
+
+		public static StoryboardFile Load (string name)
+		{
+			lock (loaded) {
+				if (loaded.TryGetValue (name, out var found))
+					return found;
+				var doc = XDocument.Load (Path.Combine (AppContext.BaseDirectory, name + ".storyboard"));
+				var file = new StoryboardFile { Initial = (string)doc.Root.Attribute ("initialViewController") };
+				foreach (var e in doc.Descendants ("objects").Elements ().Where (e => e.Name.LocalName.EndsWith ("Controller"))) {
+					var scene = new Scene {
+						Id = (string)e.Attribute ("id"),
+						Element = e.Name.LocalName,
+						ClassName = (string)e.Attribute ("customClass"),
+						StoryboardId = (string)e.Attribute ("storyboardIdentifier"),
+					};
+					foreach (var s in e.Elements ("connections").Elements ("segue")) {
+						var kind = (string)s.Attribute ("kind");
+						var destination = (string)s.Attribute ("destination");
+						if (kind == "relationship" && (string)s.Attribute ("relationship") == "rootViewController")
+							scene.Root = destination;
+						else if (kind == "relationship")
+							scene.Tabs.Add (destination);
+						else
+							scene.Segues.Add (new SegueInfo { Identifier = (string)s.Attribute ("identifier"), Destination = destination, Kind = kind });
+					}
+					file.Scenes.Add (scene);
+				}
+				loaded[name] = file;
+				return file;
+			}
+		}
+
+		static Dictionary<string, Type> registered;
+
+		public static Type FindRegistered (string name)
+		{
+			if (registered == null) {
+				registered = new Dictionary<string, Type> ();
+				foreach (var asm in AppDomain.CurrentDomain.GetAssemblies ()) {
+					Type[] types;
+					try {
+						types = asm.GetTypes ();
+					} catch (ReflectionTypeLoadException e) {
+						types = e.Types.Where (t => t != null).ToArray ();
+					}
+					foreach (var t in types) {
+						var r = t.GetCustomAttribute<RegisterAttribute> (false);
+						if (r != null)
+							registered[r.Name ?? t.Name] = t;
+					}
+				}
+			}
+			return registered.TryGetValue (name, out var type) ? type : null;
+		}
+
+		static readonly Dictionary<string, Type> elementTypes = new Dictionary<string, Type> {
+			{ "viewController", typeof (UIViewController) },
+			{ "navigationController", typeof (UINavigationController) },
+			{ "tabBarController", typeof (UITabBarController) },
+		};
+
+		public static object New (Type type)
+		{
+			const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			var withHandle = type.GetConstructor (any, null, new[] { typeof (IntPtr) }, null);
+			if (withHandle != null)
+				return withHandle.Invoke (new object[] { IntPtr.Zero });
+			return Activator.CreateInstance (type, true);
+		}
+
+		public static UIViewController Create (Scene scene)
+		{
+			var type = scene.ClassName != null ? FindRegistered (scene.ClassName) : null;
+			if (type == null && !elementTypes.TryGetValue (scene.Element, out type))
+				throw new InvalidOperationException ("Unknown class " + scene.ClassName + " in storyboard");
+			var controller = (UIViewController)New (type);
+			var root = new UIView (UIScreen.MainScreen.Bounds);
+			controller.SetViewBeforeLoad (root);
+			FillOutlets (controller, root);
+			return controller;
+		}
+
+		public static void FillOutlets (object owner, UIView root)
+		{
+			var chain = new List<Type> ();
+			for (var t = owner.GetType (); t != null && t != typeof (NSObject); t = t.BaseType)
+				chain.Insert (0, t);
+			foreach (var t in chain) {
+				foreach (var p in t.GetProperties (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (p.GetCustomAttribute<OutletAttribute> () == null || !p.CanWrite || p.PropertyType.IsAbstract)
+						continue;
+					var value = New (p.PropertyType);
+					if (value is UIView view) {
+						view.OutletName = p.Name;
+						root.AddSubview (view);
+					}
+					p.SetValue (owner, value);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for Xamarin.iOS's ObjCRuntime namespace.
+using System;
+
+namespace ObjCRuntime
+{
+	[AttributeUsage (AttributeTargets.Method)]
+	public class MonoPInvokeCallbackAttribute : Attribute
+	{
+		public MonoPInvokeCallbackAttribute (Type t)
+		{
+		}
+	}
+}

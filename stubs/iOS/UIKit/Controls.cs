@@ -1,0 +1,286 @@
+// Stand-in for UIKit's labels, buttons, text fields, switches, images, colours and fonts: they keep the state the app gives them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using CoreGraphics;
+using Foundation;
+
+namespace UIKit
+{
+	public class UIButton : UIControl
+	{
+		readonly Dictionary<UIControlState, string> titles = new Dictionary<UIControlState, string> ();
+		readonly Dictionary<UIControlState, UIImage> images = new Dictionary<UIControlState, UIImage> ();
+		readonly Dictionary<UIControlState, UIImage> backgrounds = new Dictionary<UIControlState, UIImage> ();
+
+		public UIButton ()
+		{
+		}
+
+		public UIButton (IntPtr handle) : base (handle)
+		{
+		}
+
+		public UIButton (CGRect frame) : base (frame)
+		{
+		}
+
+		public UIButton (UIButtonType type)
+		{
+		}
+
+		public static UIButton FromType (UIButtonType type) => new UIButton (type);
+
+		public UILabel TitleLabel { get; } = new UILabel ();
+
+		public void SetTitle (string title, UIControlState forState)
+		{
+			titles[forState] = title;
+			if (forState == UIControlState.Normal)
+				TitleLabel.Text = title;
+		}
+
+		public string Title (UIControlState state) => titles.TryGetValue (state, out var t) ? t : null;
+
+		public string CurrentTitle => Title (UIControlState.Normal);
+
+		public void SetTitleColor (UIColor color, UIControlState forState)
+		{
+		}
+
+		public void SetImage (UIImage image, UIControlState forState) => images[forState] = image;
+
+		public void SetBackgroundImage (UIImage image, UIControlState forState) => backgrounds[forState] = image;
+
+		public UIImage CurrentImage => images.TryGetValue (UIControlState.Normal, out var i) ? i : null;
+
+		public UIImage CurrentBackgroundImage => backgrounds.TryGetValue (UIControlState.Normal, out var i) ? i : null;
+	}
+
+	public enum UIButtonType : long
+	{
+		Custom,
+		System,
+	}
+
+	public class UILabel : UIView
+	{
+		public UILabel ()
+		{
+		}
+
+		public UILabel (IntPtr handle) : base (handle)
+		{
+		}
+
+		public UILabel (CGRect frame) : base (frame)
+		{
+		}
+
+		public virtual string Text { get; set; }
+
+		public virtual UIColor TextColor { get; set; }
+
+		public virtual UIFont Font { get; set; }
+
+		public virtual UITextAlignment TextAlignment { get; set; }
+
+		public virtual nint Lines { get; set; } = 1;
+
+		public virtual bool AdjustsFontSizeToFitWidth { get; set; }
+
+		public virtual nfloat MinimumFontSize { get; set; }
+	}
+
+	public enum UITextAlignment : long
+	{
+		Left,
+		Center,
+		Right,
+	}
+
+	public class UITextField : UIControl
+	{
+		public UITextField ()
+		{
+		}
+
+		public UITextField (IntPtr handle) : base (handle)
+		{
+		}
+
+		public UITextField (CGRect frame) : base (frame)
+		{
+		}
+
+		public virtual string Text { get; set; } = "";
+
+		public virtual string Placeholder { get; set; }
+
+		public virtual bool SecureTextEntry { get; set; }
+
+		public virtual UIColor TextColor { get; set; }
+
+		public virtual UIFont Font { get; set; }
+	}
+
+	public class UISwitch : UIControl
+	{
+		public UISwitch ()
+		{
+		}
+
+		public UISwitch (IntPtr handle) : base (handle)
+		{
+		}
+
+		public virtual bool On { get; set; }
+
+		public void SetState (bool newState, bool animated) => On = newState;
+	}
+
+	public class UIImageView : UIView
+	{
+		public UIImageView ()
+		{
+		}
+
+		public UIImageView (IntPtr handle) : base (handle)
+		{
+		}
+
+		public UIImageView (CGRect frame) : base (frame)
+		{
+		}
+
+		public UIImageView (UIImage image)
+		{
+			Image = image;
+		}
+
+		public virtual UIImage Image { get; set; }
+	}
+
+	/// <summary>
+	/// Every image is a blank placeholder that remembers the name it was asked for.
+	/// </summary>
+	public class UIImage : NSObject
+	{
+		UIImage (string name)
+		{
+			Name = name;
+		}
+
+		internal string Name { get; }
+
+		public CGSize Size { get; } = new CGSize (1, 1);
+
+		public static UIImage FromFile (string filename) => filename == null ? null : new UIImage (Path.GetFileName (filename));
+
+		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
+
+		public override string ToString () => Name;
+	}
+
+	public class UIColor : NSObject
+	{
+		UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha)
+		{
+			Red = red;
+			Green = green;
+			Blue = blue;
+			Alpha = alpha;
+		}
+
+		internal nfloat Red, Green, Blue, Alpha;
+
+		public static UIColor FromRGB (nfloat red, nfloat green, nfloat blue) => new UIColor (red, green, blue, 1);
+
+		public static UIColor FromRGB (int red, int green, int blue) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, 1);
+
+		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
+
+		public static UIColor FromRGBA (int red, int green, int blue, int alpha) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, alpha / 255.0);
+
+		public static UIColor White => new UIColor (1, 1, 1, 1);
+		public static UIColor Black => new UIColor (0, 0, 0, 1);
+		public static UIColor Clear => new UIColor (0, 0, 0, 0);
+	}
+
+	public class UIFont : NSObject
+	{
+		UIFont (string name, nfloat size)
+		{
+			Name = name;
+			PointSize = size;
+		}
+
+		public string Name { get; }
+
+		public nfloat PointSize { get; }
+
+		public static UIFont FromName (string name, nfloat size) => new UIFont (name, size);
+
+		public static UIFont SystemFontOfSize (nfloat size) => new UIFont ("System", size);
+
+		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont ("System-Bold", size);
+
+		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
+	}
+
+	public class UIActivityIndicatorView : UIView
+	{
+		public UIActivityIndicatorView ()
+		{
+		}
+
+		public UIActivityIndicatorView (UIActivityIndicatorViewStyle style)
+		{
+		}
+
+		public bool IsAnimating { get; private set; }
+
+		public bool HidesWhenStopped { get; set; } = true;
+
+		public void StartAnimating () => IsAnimating = true;
+
+		public void StopAnimating () => IsAnimating = false;
+	}
+
+	public enum UIActivityIndicatorViewStyle : long
+	{
+		WhiteLarge,
+		White,
+		Gray,
+	}
+
+	public class UIScrollView : UIView
+	{
+		public UIScrollView ()
+		{
+		}
+
+		public UIScrollView (IntPtr handle) : base (handle)
+		{
+		}
+
+		public CGSize ContentSize { get; set; }
+
+		public CGPoint ContentOffset { get; set; }
+	}
+
+	public class NSLayoutConstraint : NSObject
+	{
+		public NSLayoutConstraint ()
+		{
+		}
+
+		public NSLayoutConstraint (IntPtr handle) : base (handle)
+		{
+		}
+
+		public nfloat Constant { get; set; }
+
+		public bool Active { get; set; } = true;
+	}
+}

@@ -1,0 +1,154 @@
+// Stand-in for UIKit's application, delegate, window, device and screen; UIApplication.Main starts the driver.
+using System;
+using System.Collections.Generic;
+using CoreGraphics;
+using Foundation;
+
+namespace UIKit
+{
+	public class UIApplication : UIResponder
+	{
+		internal readonly List<string> OpenedUrls = new List<string> ();
+
+		public static UIApplication SharedApplication { get; private set; }
+
+		public UIApplicationDelegate Delegate { get; set; }
+
+		public UIWindow KeyWindow { get; internal set; }
+
+		public nint ApplicationIconBadgeNumber { get; set; }
+
+		public bool OpenUrl (NSUrl url)
+		{
+			OpenedUrls.Add (url.AbsoluteString);
+			return true;
+		}
+
+		public static void Main (string[] args, string principalClassName, string delegateClassName)
+		{
+			IOSHost.MainLoop.Start ();
+			IOSHost.NativeLibraries.Register ();
+			var app = new UIApplication ();
+			SharedApplication = app;
+			var type = IOSHost.StoryboardFile.FindRegistered (delegateClassName);
+			app.Delegate = (UIApplicationDelegate)Activator.CreateInstance (type, true);
+			IOSHost.Driver.Run (app);
+		}
+	}
+
+	public class UIApplicationDelegate : UIResponder
+	{
+		public virtual UIWindow Window { get; set; }
+
+		public virtual bool FinishedLaunching (UIApplication application, NSDictionary launchOptions) => true;
+
+		public virtual void OnActivated (UIApplication application)
+		{
+		}
+
+		public virtual void OnResignActivation (UIApplication application)
+		{
+		}
+
+		public virtual void DidEnterBackground (UIApplication application)
+		{
+		}
+
+		public virtual void WillEnterForeground (UIApplication application)
+		{
+		}
+
+		public virtual void WillTerminate (UIApplication application)
+		{
+		}
+
+		public virtual void ReceiveMemoryWarning (UIApplication application)
+		{
+		}
+
+		public virtual void RegisteredForRemoteNotifications (UIApplication application, NSData deviceToken)
+		{
+		}
+
+		public virtual void FailedToRegisterForRemoteNotifications (UIApplication application, NSError error)
+		{
+		}
+
+		public virtual void ReceivedRemoteNotification (UIApplication application, NSDictionary userInfo)
+		{
+		}
+	}
+
+	public class UIWindow : UIView
+	{
+		UIViewController root;
+		bool visible;
+
+		public UIWindow (CGRect frame) : base (frame)
+		{
+		}
+
+		public UIViewController RootViewController {
+			get { return root; }
+			set {
+				var old = root;
+				if (visible)
+					old?.ViewWillDisappearAll ();
+				old?.ViewIfLoaded?.RemoveFromSuperview ();
+				root = value;
+				if (root != null)
+					AddSubview (root.View);
+				if (visible) {
+					old?.ViewDidDisappearAll ();
+					root?.Appear ();
+				}
+			}
+		}
+
+		public void MakeKeyAndVisible ()
+		{
+			UIApplication.SharedApplication.KeyWindow = this;
+			if (!visible) {
+				visible = true;
+				root?.Appear ();
+			}
+		}
+	}
+
+	public class UIDevice : NSObject
+	{
+		public static UIDevice CurrentDevice { get; } = new UIDevice ();
+
+		public UIUserInterfaceIdiom UserInterfaceIdiom => UIUserInterfaceIdiom.Phone;
+
+		public string SystemName => "iOS";
+
+		public string SystemVersion => "12.4";
+
+		public string Model => "iPhone";
+
+		public string Name => Environment.MachineName;
+
+		public bool CheckSystemVersion (int major, int minor)
+		{
+			var v = new Version (SystemVersion);
+			return v.Major > major || (v.Major == major && v.Minor >= minor);
+		}
+	}
+
+	public enum UIUserInterfaceIdiom : long
+	{
+		Unspecified = -1,
+		Phone,
+		Pad,
+	}
+
+	public class UIScreen : NSObject
+	{
+		public static UIScreen MainScreen { get; } = new UIScreen ();
+
+		public CGRect Bounds => new CGRect (0, 0, 375, 667);
+
+		public nfloat Scale => 2;
+	}
+}
