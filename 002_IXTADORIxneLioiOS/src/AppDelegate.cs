@@ -4,19 +4,16 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Facebook.CoreKit;
 using Foundation;
-using global::Xamarin.Insights;
+using global::Xamarin;
 using Google.Analytics;
 using IXTADOR.IxneLio.iOS.BIA;
 using IXTADOR.IxneLio.Shared.Business2;
 using IXTADOR.IxneLio.Shared.Business2.RequestParameters;
 using UIKit;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.Shared.Business.AdMob;
 using IXTADOR.IxneLio.Shared.UI;
 using Firebase.CloudMessaging;
-using UserNotifications;
 using ObjCRuntime;
-using Firebase.Core;
 using IXTADOR.IxneLio.Shared.Business.CustomApi;
 
 namespace IXTADOR.IxneLio.iOS
@@ -42,6 +39,24 @@ namespace IXTADOR.IxneLio.iOS
         public UIViewController Controller { get; set; }
 
         public string DeviceToken { get; set; }
+
+        public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)
+        {
+            SharedService.SetupSharedLibrary();
+            FirstTimeSetup();
+            GameStorage.RestoreFromKeyChain();
+            Appearance.AppStart();
+            Insights.Initialize(XamarinInsights.ApiKey);
+            GATracker.FinishedLaunching();
+            AppsFlyerTracking.FinishedLaunching();
+            GAdWordsTracker.FinishedLaunching();
+            FacebookHandler.FinishedLaunching();
+
+            Window = new UIWindow(UIScreen.MainScreen.Bounds);
+            Window.RootViewController = UIStoryboard.FromName("Main", null).InstantiateInitialViewController();
+            Window.MakeKeyAndVisible();
+            return true;
+        }
 
 
         public override void OnResignActivation(UIApplication application)
@@ -81,6 +96,7 @@ namespace IXTADOR.IxneLio.iOS
 
         public override async void OnActivated(UIApplication application)
         {
+            AppsFlyerTracking.OnActive();
             if (isStartup)
             {
                 UpdateTrophyData();

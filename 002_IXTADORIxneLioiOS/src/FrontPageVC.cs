@@ -6,7 +6,6 @@ using GoogleAnalytics;
 using Facebook.CoreKit;
 
 using IXTADOR.IxneLio.Shared;
-using IXTADOR.IxneLio.Shared.Business.Interfaces;
 
 
 namespace IXTADOR.IxneLio.iOS

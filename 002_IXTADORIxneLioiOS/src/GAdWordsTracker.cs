@@ -1,6 +1,5 @@
 using SystemConfiguration;
 using IXTADOR.IxneLio.Shared;
-using Google.ConversionTracking;
 using IXTADOR.IxneLio.Shared.Services;
 
 namespace IXTADOR.IxneLio.iOS

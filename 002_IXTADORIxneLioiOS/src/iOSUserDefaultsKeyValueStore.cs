@@ -1,13 +1,8 @@
 using IXTADOR.IxneLio.Shared.Storage;
 using Foundation;
-using Security;
-using IXTADOR.IxneLio.Shared.Games;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.Models.Draughts;
-using IXTADOR.IxneLio.Shared.Requests;
 using IXTADOR.IxneLio.Shared.Services;
 using IXTADOR.IxneLio.Shared;
-using IXTADOR.IxneLio.Shared.Model;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -27,6 +22,8 @@ namespace IXTADOR.IxneLio.iOS
 			defaults.SetString(value, key);
 			defaults.Synchronize();
 		}
+
+		public string Get(string key) => defaults.StringForKey(key);
 
 		public void Clear() { }
 	}

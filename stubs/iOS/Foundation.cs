@@ -131,6 +131,8 @@ namespace Foundation
 
 		public static implicit operator NSNumber (int value) => new NSNumber (value);
 
+		public static implicit operator NSNumber (long value) => new NSNumber (value);
+
 		public int Int32Value => (int)value;
 
 		public override string ToString () => value.ToString (System.Globalization.CultureInfo.InvariantCulture);
@@ -193,15 +195,11 @@ namespace Foundation
 		{
 		}
 
-		public NSDictionary (NSObject key, NSObject value, params object[] more)
+		public NSDictionary (object key, object value, params object[] more)
 		{
-			items[key] = value;
+			items[FromObject (key)] = FromObject (value);
 			for (int i = 0; i + 1 < more.Length; i += 2)
 				items[FromObject (more[i])] = FromObject (more[i + 1]);
-		}
-
-		public NSDictionary (object key, object value, params object[] more) : this (FromObject (key), FromObject (value), more)
-		{
 		}
 
 		public static NSDictionary FromObjectsAndKeys (object[] objects, object[] keys)
@@ -515,6 +513,41 @@ namespace Foundation
 			lock (values)
 				Save ();
 			return true;
+		}
+	}
+}
+
+namespace Foundation
+{
+	public enum NSSearchPathDirectory : ulong
+	{
+		LibraryDirectory = 5,
+		DocumentDirectory = 9,
+		CachesDirectory = 13,
+	}
+
+	public enum NSSearchPathDomain : ulong
+	{
+		User = 1,
+	}
+
+	/// <summary>
+	/// The app's Documents, Library and Caches folders inside its data folder.
+	/// </summary>
+	public static class NSSearchPath
+	{
+		public static string[] GetDirectories (NSSearchPathDirectory directory, NSSearchPathDomain domainMask, bool expandTilde = true)
+		{
+			switch (directory) {
+			case NSSearchPathDirectory.DocumentDirectory:
+				return new[] { AppContainer.Documents };
+			case NSSearchPathDirectory.CachesDirectory:
+				var caches = Path.Combine (AppContainer.Library, "Caches");
+				Directory.CreateDirectory (caches);
+				return new[] { caches };
+			default:
+				return new[] { AppContainer.Library };
+			}
 		}
 	}
 }

@@ -113,7 +113,7 @@ namespace IOSHost
 				foreach (var m in t.GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					var export = m.GetCustomAttribute<ExportAttribute> ();
 					if (export != null && export.Selector == target) {
-						m.Invoke (top, m.GetParameters ().Length == 0 ? new object[0] : new object[] { null });
+						m.Invoke (top, BindingFlags.DoNotWrapExceptions, null, m.GetParameters ().Length == 0 ? new object[0] : new object[] { null }, null);
 						return;
 					}
 				}
@@ -188,7 +188,9 @@ namespace IOSHost
 					switch (v) {
 					case UIButton b:
 						var image = b.CurrentBackgroundImage ?? b.CurrentImage;
-						s.Append ("button ").Append (name).Append (": ").Append (b.CurrentTitle);
+						s.Append ("button ").Append (name).Append (':');
+						if (!string.IsNullOrEmpty (b.CurrentTitle))
+							s.Append (' ').Append (b.CurrentTitle);
 						if (image != null)
 							s.Append (" [").Append (image).Append (']');
 						s.AppendLine (b.Enabled ? "" : " (disabled)");

@@ -255,6 +255,10 @@ namespace UIKit
 		{
 		}
 
+		public UINavigationController (string nibName, NSBundle bundle) : base (nibName, bundle)
+		{
+		}
+
 		public UINavigationController (UIViewController rootViewController)
 		{
 			SetRoot (rootViewController);

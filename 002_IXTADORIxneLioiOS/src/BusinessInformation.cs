@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Foundation;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public static class BusinessInformation
+	{
+		public const string ShowTrainModeToUser = "ShowTrainModeToUser";
+		public const string HideTrainModeToUser = "HideTrainModeToUser";
+
+		const string LanguageKey = "Language";
+		const string DefaultLanguage = "en";
+
+		static Dictionary<string, Dictionary<string, string>> translations;
+
+		public static string Language {
+			get { return NSUserDefaults.StandardUserDefaults.StringForKey (LanguageKey) ?? DefaultLanguage; }
+			set { NSUserDefaults.StandardUserDefaults.SetString (value, LanguageKey); }
+		}
+
+		/// <summary>
+		/// Looks the key up in the current language, then in the default one; an unknown key is shown as it is.
+		/// </summary>
+		public static string GetTranslationByLanguage (string key)
+		{
+			if (translations == null)
+				translations = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>> (File.ReadAllText (NSBundle.MainBundle.PathForResource ("Translations", "json")));
+			foreach (var language in new[] { Language, DefaultLanguage }) {
+				if (translations.TryGetValue (language, out var texts) && texts.TryGetValue (key, out var text))
+					return text;
+			}
+			return key;
+		}
+
+		/// <summary>
+		/// True once the local database has logged the patch of the data version this app expects.
+		/// </summary>
+		public static bool PatchHasBeenLogged ()
+		{
+			return Utility.isLocalStorageFileAvailable () && LocalDataManager.DBconn.Table<Patch> ().Any (p => p.Version == Constants.DBVersion);
+		}
+	}
+}

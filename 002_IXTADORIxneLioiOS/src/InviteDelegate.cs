@@ -1,0 +1,8 @@
+using Facebook.ShareKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public class InviteDelegate : AppInviteDialogDelegate
+	{
+	}
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using Foundation;
+using SQLite;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	/// <summary>
+	/// The local storage file: a SQLite database in Documents, and the copy of it kept in memory.
+	/// </summary>
+	public static class LocalDataManager
+	{
+		static SQLiteConnection connection;
+		static LocalUser userInMemory;
+
+		public static string DatabasePath => NSSearchPath.GetDirectories (NSSearchPathDirectory.DocumentDirectory, NSSearchPathDomain.User)[0] + Constants.LocalStorageFilePath;
+
+		public static SQLiteConnection DBconn {
+			get {
+				if (connection == null) {
+					var db = new SQLiteConnection (DatabasePath);
+					db.CreateTable<Patch> ();
+					db.CreateTable<Language> ();
+					db.CreateTable<LocalUser> ();
+					db.CreateTable<LocalEvent> ();
+					if (!db.Table<Patch> ().Any (p => p.Version == Constants.DBVersion))
+						db.Insert (new Patch { Version = Constants.DBVersion, Logged = DateTime.UtcNow });
+					connection = db;
+				}
+				return connection;
+			}
+		}
+
+		public static LocalUser UserInMemory {
+			get { return userInMemory ?? (userInMemory = DBconn.Table<LocalUser> ().FirstOrDefault () ?? new LocalUser ()); }
+			set { userInMemory = value; }
+		}
+
+		public static object LocalDataWrapper { get; set; }
+
+		public static bool isLoggedIn ()
+		{
+			return UserInMemory.Id != Guid.Empty;
+		}
+
+		/// <summary>
+		/// The number of rows in the named table of the local storage file.
+		/// </summary>
+		public static int existLinesInColumn (string table)
+		{
+			var mapping = DBconn.TableMappings.FirstOrDefault (m => m.TableName == table);
+			return mapping == null ? 0 : DBconn.ExecuteScalar<int> ("SELECT COUNT(*) FROM \"" + mapping.TableName + "\"");
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using SQLite;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public class LocalUser
+	{
+		[PrimaryKey]
+		public Guid Id { get; set; }
+
+		public string Username { get; set; }
+	}
+}

@@ -1,0 +1,40 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public static class Utility
+	{
+		public static void ShowMessageBox (string title, string message, UIViewController controller)
+		{
+			var alert = UIAlertController.Create (title, message, UIAlertControllerStyle.Alert);
+			alert.AddAction (UIAlertAction.Create (BusinessInformation.GetTranslationByLanguage ("BUTTON_OK"), UIAlertActionStyle.Default, null));
+			controller.PresentViewController (alert, true, null);
+		}
+
+		public static bool isLocalStorageFileAvailable ()
+		{
+			return File.Exists (LocalDataManager.DatabasePath);
+		}
+
+		/// <summary>
+		/// Loads the logged-in user and the local data from the local storage file into memory.
+		/// </summary>
+		public static void RefreshMemoryDb ()
+		{
+			var db = LocalDataManager.DBconn;
+			LocalDataManager.UserInMemory = db.Table<LocalUser> ().FirstOrDefault () ?? new LocalUser ();
+			LocalDataManager.LocalDataWrapper = new LocalStorageFile { Events = db.Table<LocalEvent> ().ToList () };
+		}
+
+		/// <summary>
+		/// Brings the local storage file to the data version this app expects before a game starts.
+		/// </summary>
+		public static async Task CheckDBVersion (UIViewController controller)
+		{
+			await Task.Run (() => LocalDataManager.DBconn);
+		}
+	}
+}
