@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 using Xamarin.InsightsCore.Json;
 
 #if __MONOTOUCH__
@@ -42,5 +43,25 @@ namespace Xamarin.InsightsCore
 
 		[DllImport("/usr/lib/libSystem.dylib")]
 		static extern int asl_set_query(IntPtr handle, string key, string value, int op);
+
+		/// <summary>
+		/// The messages this app logged, one a line.
+		/// </summary>
+		public static string SystemLogs()
+		{
+			var logs = new StringBuilder();
+			var query = asl_new(Kind.Query);
+			if (query == IntPtr.Zero)
+				return "";
+			asl_set_query(query, "Sender", System.Diagnostics.Process.GetCurrentProcess().ProcessName, 1);
+			var response = asl_search(IntPtr.Zero, query);
+			IntPtr message;
+			while (response != IntPtr.Zero && (message = aslresponse_next(response)) != IntPtr.Zero)
+				logs.AppendLine(Marshal.PtrToStringAnsi(asl_get(message, "Message")));
+			if (response != IntPtr.Zero)
+				aslresponse_free(response);
+			asl_free(query);
+			return logs.ToString();
+		}
 	}
 }

@@ -13,5 +13,18 @@ namespace Xamarin.InsightsCore
 
 		private static bool checkPerformed;
 		private static bool cachedCheckResult;
+
+		public static bool IsSupported
+		{
+			get
+			{
+				if (!checkPerformed)
+				{
+					cachedCheckResult = Device.PlatformServiceExists && Device.platformServices.IsCompressedStreamSupported();
+					checkPerformed = Device.PlatformServiceExists;
+				}
+				return cachedCheckResult;
+			}
+		}
 	}
 }

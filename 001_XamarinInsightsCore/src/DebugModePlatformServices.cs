@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using Xamarin.InsightsCore.Json;
 using Xamarin.InsightsCore.States;
 using Xamarin.InsightsCore.Xamarin.InsightsCore.Attributes;
@@ -42,6 +45,101 @@ namespace Xamarin.InsightsCore
 
 		public void LogWarning(string message)
 		{
+		}
+
+		public string GetDeviceId()
+		{
+			return "debug";
+		}
+
+		public bool IsBackgrounded()
+		{
+			return false;
+		}
+
+		public IExceptionProcessor GetExceptionProcessor()
+		{
+			return new DebugModeExceptionProcessor();
+		}
+
+		public Assembly[] GetAssemblies()
+		{
+			return new Assembly[0];
+		}
+
+		public DeviceInfoData GetDeviceInfoData()
+		{
+			return new DeviceInfoData();
+		}
+
+		public Stream GetFileReadStream(string id)
+		{
+			return new MemoryStream();
+		}
+
+		public Stream GetFileWriteStream(string id)
+		{
+			return new MemoryStream();
+		}
+
+		public string[] GetDirectoryListing()
+		{
+			return new string[0];
+		}
+
+		public AppState GetAppState()
+		{
+			return new AppState();
+		}
+
+		public DeviceState GetDeviceState()
+		{
+			return new DeviceState();
+		}
+
+		public string GetAppVersion()
+		{
+			return null;
+		}
+
+		public string GetAppExtraVersion()
+		{
+			return null;
+		}
+
+		public bool IsCompressedStreamSupported()
+		{
+			return false;
+		}
+
+		public Stream GetCompressedStream(Stream stream, CompressionMode compressionMode)
+		{
+			return stream;
+		}
+
+		public IWebPoster CreateWebPoster()
+		{
+			return new DebugModeWebPoster();
+		}
+
+		public IStopwatch GetStopwatch()
+		{
+			return new DebugModeStopWatch();
+		}
+
+		public string GenerateHash(string input)
+		{
+			return input;
+		}
+
+		public long GetMilliSecondsSinceEpoch()
+		{
+			return 0;
+		}
+
+		public string SystemLogs()
+		{
+			return "";
 		}
 
 		/// <summary>
@@ -100,16 +198,19 @@ namespace Xamarin.InsightsCore
 
 		public FuzzyNetworkState NetworkState
 		{
+			get { return FuzzyNetworkState.Unknown; }
 			set {}
 		}
 
 		public bool ForceCommunication
 		{
+			get { return forceCommunication; }
 			set {}
 		}
 
 		public bool IsActive
 		{
+			get { return false; }
 			set {}
 		}
 
@@ -120,7 +221,13 @@ namespace Xamarin.InsightsCore
 
 		public int LastCommunicationTime
 		{
+			get { return lastCommunicationTime; }
 			set {}
+		}
+
+		public bool TestCommunication(string apiHost)
+		{
+			return false;
 		}
 
 		private bool forceCommunication;

@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using Xamarin.InsightsCore.Json;
 using Xamarin.InsightsCore.Xamarin.InsightsCore.Attributes;
 
@@ -13,6 +16,25 @@ namespace Xamarin.InsightsCore
 		/// </summary>
 		public DefaultExceptionProcessor()
 		{
+		}
+
+		public string GetStackTrace(Exception exception)
+		{
+			return exception?.ToString();
+		}
+
+		public IDictionary GatherExtraDataForException(Exception exception)
+		{
+			return exception?.Data;
+		}
+
+		/// <summary>
+		/// The system log, when there is one.
+		/// </summary>
+		public IEnumerable<Log> GatherLogs()
+		{
+			var logs = Device.platformServices.SystemLogs();
+			return string.IsNullOrEmpty(logs) ? new Log[0] : new[] { new Log("system", Device.platformServices.GetMilliSecondsSinceEpoch(), logs, false) };
 		}
 	}
 }

@@ -11,6 +11,13 @@ namespace Xamarin.InsightsCore
 	/// </summary>
 	internal interface IPlatformServices
 	{
+		event EventHandler<PortableUnhandledExceptionEventArgs> UnhandledException;
+		event EventHandler<PortableUnhandledExceptionEventArgs> InternalException;
+		event EventHandler<BackgroundedChangedEventArgs> BackgroundStateChange;
+		event EventHandler<EventArgs> Terminating;
+		event EventHandler<PortableCrashBlobEventArgs> NewCrashBlob;
+		event EventHandler<FuzzyNetworkChangeEventArgs> NetworkChanged;
+		event EventHandler<PortableTrackEventArgs> TrackEvent;
 		void Ready();
 		void InjectMockEventEmitter(IMockUnhandledExceptionEventEmitter eventEmitter);
 		string GetDeviceId();

@@ -2,6 +2,7 @@ using System;
 using System.Timers;
 using System.Collections;
 using System.Collections.Generic;
+using Xamarin.InsightsCore.Resources;
 using ApiBlobPair = System.Collections.Generic.KeyValuePair<string, System.Func<Xamarin.InsightsCore.ApiBlob, bool>>;
 
 namespace Xamarin.InsightsCore
@@ -34,6 +35,7 @@ namespace Xamarin.InsightsCore
 
 		public Journal(string apikey)
 		{
+			SetJournalName((int)(Device.platformServices.GetMilliSecondsSinceEpoch() / 1000), apikey);
 		}
 
 		/// <summary>
@@ -42,6 +44,8 @@ namespace Xamarin.InsightsCore
 		/// </summary>
 		public Journal(string apikey, string journalName, int timestamp, string uniqueKey)
 		{
+			SetJournalName(timestamp, apikey, uniqueKey);
+			JournalName = journalName ?? JournalName;
 		}
 
 		/// <summary>
@@ -50,34 +54,56 @@ namespace Xamarin.InsightsCore
 		/// </summary>
 		internal void SetJournalName(int timestamp, string apiKey, string uniqueKey = null)
 		{
+			Timestamp = timestamp;
+			JournalName = string.Format(Strings.JournalFilename, timestamp, apiKey, uniqueKey ?? Guid.NewGuid().ToString("N"));
 		}
 
 		public string JsonRepresentation
 		{
-			get;
+			get
+			{
+				lock (queueLock)
+				{
+					return TinyJson.ToJson(ToArray());
+				}
+			}
 		}
 
 		public int ApproximateJournalSizeInBytes
 		{
-			get;
+			get
+			{
+				return approximateJournalSizeCache;
+			}
 		}
 
 		public event SavedEventHandler SavedJournal
 		{
-			add {}
-			remove {}
+			add { journalEvents += value; }
+			remove { journalEvents -= value; }
 		}
 
 		private void OnSavedJournal()
 		{
+			journalEvents?.Invoke(this);
 		}
 			
 		internal void WriteToDisk()
 		{
+			lock (queueLock)
+			{
+				if (!changeSinceLastWrite)
+					return;
+				IOWriter.WriteDiskImage(JournalName, JsonRepresentation);
+				changeSinceLastWrite = false;
+				lastJournalSaveTime = (int)(Device.platformServices.GetMilliSecondsSinceEpoch() / 1000);
+			}
+			OnSavedJournal();
 		}
 
 		internal void DeleteFile()
 		{
+			JournalManager.DeleteJournal(JournalName);
 		}
 
 		/// <summary>
@@ -86,6 +112,14 @@ namespace Xamarin.InsightsCore
 		/// </summary>
 		internal new void Enqueue(ApiBlob blob)
 		{
+			blob.LazyCacheDataString();
+			lock (queueLock)
+			{
+				base.Enqueue(blob);
+				approximateJournalSizeCache += blob.DataString.Length + blob.Endpoint.Length + 64;
+				lastUpdateTime = (int)(blob.Timestamp / 1000);
+				changeSinceLastWrite = true;
+			}
 		}
 
 		/// <summary>
@@ -93,10 +127,17 @@ namespace Xamarin.InsightsCore
 		/// </summary>
 		public new void Clear()
 		{
+			lock (queueLock)
+			{
+				base.Clear();
+				approximateJournalSizeCache = 0;
+				changeSinceLastWrite = true;
+			}
 		}
 
 		public void Close()
 		{
+			WriteToDisk();
 		}
 	}
 
@@ -108,11 +149,15 @@ namespace Xamarin.InsightsCore
 		private readonly string filename;
 		public JournalFilenameIsNotValid(string filename)
 		{
+			this.filename = filename;
 		}
 
 		public override string Message
 		{
-			get;
+			get
+			{
+				return "Not a journal file name: " + filename;
+			}
 		}
 	}
 }

@@ -21,10 +21,18 @@ namespace Xamarin.InsightsCore
 
 		public static void AddListener(MessageBusEvent eventName, Listener listener)
 		{
+			HashSet<Listener> listeners;
+			if (!eventStorage.TryGetValue(eventName, out listeners))
+				eventStorage[eventName] = listeners = new HashSet<Listener>();
+			listeners.Add(listener);
 		}
 
 		public static void FireEvent(MessageBusEvent eventName, object extraData)
 		{
+			HashSet<Listener> listeners;
+			if (eventStorage.TryGetValue(eventName, out listeners))
+				foreach (var listener in new List<Listener>(listeners))
+					listener(eventName, extraData);
 		}
 
 		/// <summary>
@@ -32,6 +40,7 @@ namespace Xamarin.InsightsCore
 		/// </summary>
 		public static void FireEvent(MessageBusEvent eventName)
 		{
+			FireEvent(eventName, null);
 		}
 	}
 }

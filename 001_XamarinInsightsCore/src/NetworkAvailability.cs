@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using Xamarin.InsightsCore.Resources;
 using Xamarin.InsightsCore.States;
 
 namespace Xamarin.InsightsCore
@@ -34,31 +37,85 @@ namespace Xamarin.InsightsCore
 
 		public NetworkAvailability(IWebPoster clientPoster)
 		{
+			lock (clientPosterLock)
+			{
+				ClientPoster = clientPoster;
+			}
 		}
 
+		/// <summary>
+		/// Going offline makes the service count as unreachable; coming back fires NetworkActive,
+		/// so queued journals are sent (after a ping).
+		/// </summary>
 		public FuzzyNetworkState NetworkState
 		{
-			set {}
+			get { return networkState; }
+			set
+			{
+				var wasOffline = networkState == FuzzyNetworkState.Offline;
+				networkState = value;
+				if (value == FuzzyNetworkState.Offline)
+					IsActive = false;
+				else if (wasOffline)
+					MessageBus.FireEvent(MessageBusEvent.NetworkActive);
+			}
 		}
 
 		public bool ForceCommunication
 		{
-			set {}
+			get { return forceCommunication; }
+			set { forceCommunication = value; }
 		}
 
 		public int LastCommunicationTime
 		{
-			set {}
+			get { return lastCommunicationTime; }
+			set { lastCommunicationTime = value; }
 		}
 
+		/// <summary>
+		/// True while the service answered its last ping and nothing has failed since.
+		/// </summary>
 		public bool IsActive
 		{
-			set {}	
+			get { return forceCommunication || (isActiveOverride && networkState != FuzzyNetworkState.Offline); }
+			set { isActiveOverride = value; }	
 		}
 
 		public string IsActiveReason
 		{
-			get;
+			get
+			{
+				if (forceCommunication)
+					return "communication is forced";
+				if (networkState == FuzzyNetworkState.Offline)
+					return "the device is offline";
+				return isActiveOverride ? "the service answered" : "the service has not answered a ping";
+			}
+		}
+
+		/// <summary>
+		/// Pings the service; a reply that asks for the device info fires SendDeviceInfo.
+		/// </summary>
+		public bool TestCommunication(string apiHost)
+		{
+			IDictionary<string, string> reply;
+			try
+			{
+				lock (clientPosterLock)
+				{
+					reply = clientPoster.TestPing(apiHost);
+				}
+			}
+			catch (Exception)
+			{
+				reply = new Dictionary<string, string>();
+			}
+			testCommunicationResult = reply.ContainsKey(Strings.PingOkayReply);
+			IsActive = testCommunicationResult;
+			if (testCommunicationResult && reply.ContainsKey(Strings.PingRequestDeviceInfoReply))
+				MessageBus.FireEvent(MessageBusEvent.SendDeviceInfo);
+			return testCommunicationResult;
 		}
 	}
 }

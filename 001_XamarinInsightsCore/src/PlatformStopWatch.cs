@@ -11,23 +11,30 @@ namespace Xamarin.InsightsCore
 
 		public PlatformStopWatch()
 		{
+			stopwatch = new Stopwatch();
 		}
 
 		public void Start()
 		{
+			stopwatch.Start();
 		}
 
 		public void Stop()
 		{
+			stopwatch.Stop();
 		}
 
 		public void Restart()
 		{
+			stopwatch.Restart();
 		}
 
 		public long ElapsedMilliseconds
 		{
-			get;
+			get
+			{
+				return stopwatch.ElapsedMilliseconds;
+			}
 		}
 	}
 }

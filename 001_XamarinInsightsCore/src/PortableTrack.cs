@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Xamarin.InsightsCore.Json;
 using Xamarin.InsightsCore.Resources;
 
@@ -13,7 +14,13 @@ namespace Xamarin.InsightsCore
 	{
 		public TrackHandle(string identifier, IDictionary<string, string> dataStore = null, TrackHandleReadyEvent finishedEvent = null)
 		{
+			this.identifier = identifier;
+			this.dataStore = new Dictionary<string, string>(dataStore ?? new Dictionary<string, string>());
+			this.finishedEvent = finishedEvent;
+			timer = Device.PlatformServiceExists ? Device.platformServices.GetStopwatch() : new PlatformStopWatch();
 		}
+
+		private readonly TrackHandleReadyEvent finishedEvent;
 
 		private IDictionary<string, string> dataStore;
 		private readonly string identifier;
@@ -25,20 +32,34 @@ namespace Xamarin.InsightsCore
 
 		public void Start()
 		{
+			timer.Restart();
 		}
 
 		public void Stop()
 		{
+			timer.Stop();
 		}
 
 		public IDictionary<string, string> Data
 		{
-			get;
+			get
+			{
+				return dataStore;
+			}
 		}
 
 		#region IDisposable implementation
+		/// <summary>
+		/// Sends the track with its Duration in milliseconds.
+		/// </summary>
 		public void Dispose()
 		{
+			if (finished)
+				throw new TrackAlreadyFired();
+			finished = true;
+			timer.Stop();
+			dataStore["Duration"] = timer.ElapsedMilliseconds.ToString(CultureInfo.InvariantCulture);
+			finishedEvent?.Invoke(identifier, dataStore);
 		}
 
 		#endregion
@@ -49,6 +70,7 @@ namespace Xamarin.InsightsCore
 	internal class TrackAlreadyFired: Exception
 	{
 		public TrackAlreadyFired()
+			: base("This track has already been sent")
 		{
 		}
 	}

@@ -13,5 +13,29 @@ namespace Xamarin.InsightsCore
 		/// </summary>
 		[DllImport("/usr/lib/libSystem.dylib", SetLastError = true)]
 		private static extern int sysctlbyname([MarshalAs(UnmanagedType.LPStr)] string property, IntPtr output, IntPtr oldLen, IntPtr newp, uint newlen);
+
+		public static string GetString(string property)
+		{
+			var length = Marshal.AllocHGlobal(IntPtr.Size);
+			try
+			{
+				Marshal.WriteIntPtr(length, IntPtr.Zero);
+				if (sysctlbyname(property, IntPtr.Zero, length, IntPtr.Zero, 0) != 0)
+					return null;
+				var output = Marshal.AllocHGlobal(Marshal.ReadIntPtr(length));
+				try
+				{
+					return sysctlbyname(property, output, length, IntPtr.Zero, 0) == 0 ? Marshal.PtrToStringAnsi(output) : null;
+				}
+				finally
+				{
+					Marshal.FreeHGlobal(output);
+				}
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(length);
+			}
+		}
 	}
 }

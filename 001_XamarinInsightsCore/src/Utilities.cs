@@ -14,6 +14,7 @@ namespace Xamarin.InsightsCore
 
 		public static void Sleep(int milliseconds)
 		{
+			System.Threading.Thread.Sleep(milliseconds);
 		}
 	}
 }

@@ -6,9 +6,15 @@ namespace Xamarin.InsightsCore {
 	using System.Runtime.CompilerServices;
 	using System.Text.RegularExpressions;
 	using System.Threading.Tasks;
+	using System.IO;
+	using System.Linq;
+	using System.Net;
+	using System.Security.Cryptography;
+	using System.Text;
 	using Xamarin.InsightsCore.Attributes;
-	using Xamarin.InsightsCore.Json;
-	using Xamarin.InsightsCore.States;
+	using global::Xamarin.InsightsCore.Json;
+	using global::Xamarin.InsightsCore.Resources;
+	using global::Xamarin.InsightsCore.States;
 
 
 	using Foundation;
@@ -21,43 +27,71 @@ namespace Xamarin.InsightsCore {
 	internal class BackgroundObserver
 	{
 		public bool IsBackgrounded;
+		EventHandler<BackgroundedChangedEventArgs> backgroundedChanged;
+		EventHandler<EventArgs> terminating;
+
 		public BackgroundObserver ()
-		{ }
+		{
+			UIApplication.Notifications.ObserveDidEnterBackground (OnDidEnterBackground);
+			UIApplication.Notifications.ObserveWillEnterForeground (OnWillEnterForeground);
+			UIApplication.Notifications.ObserveDidBecomeActive (OnDidBecomeActive);
+			UIApplication.Notifications.ObserveWillResignActive (OnWillResignActive);
+			UIApplication.Notifications.ObserveWillTerminate (OnWillTerminate);
+		}
 
 
 		public event EventHandler<BackgroundedChangedEventArgs> BackgroundedChanged {
 			add {
+				backgroundedChanged += value;
 			}
 			remove {
+				backgroundedChanged -= value;
 			}
 		}
 
 		public event EventHandler<EventArgs> Terminating {
 			add {
+				terminating += value;
 			}
 			remove {
+				terminating -= value;
 			}
 		}
 		void EmitBackgroundChange(bool state)
-		{ }
+		{
+			if (IsBackgrounded == state)
+				return;
+			IsBackgrounded = state;
+			backgroundedChanged?.Invoke (this, new BackgroundedChangedEventArgs (state));
+		}
 
 		void WillTerminate()
-		{ }
+		{
+			terminating?.Invoke (this, EventArgs.Empty);
+		}
 
 		void OnDidEnterBackground (object sender, NSNotificationEventArgs args)
-		{ }
+		{
+			EmitBackgroundChange (true);
+		}
 
 		void OnWillEnterForeground (object sender, NSNotificationEventArgs args)
-		{ }
+		{
+			EmitBackgroundChange (false);
+		}
 
 		void OnDidBecomeActive (object sender, NSNotificationEventArgs args)
-		{ }
+		{
+			EmitBackgroundChange (false);
+		}
 
 		void OnWillResignActive (object sender, NSNotificationEventArgs args)
 		{ }
 
 		void OnWillTerminate (object sender, NSNotificationEventArgs args)
-		{ }
+		{
+			WillTerminate ();
+		}
 	}
 
 	internal static class HardwareDetector
@@ -66,100 +100,136 @@ namespace Xamarin.InsightsCore {
 		/// Name of the sysctl entry that holds the hardware model identifier string.
 		/// </summary>
 		private const string hardwareProperty = "hw.machine";
+		static DriveInfo AppDrive {
+			get {
+				return new DriveInfo (NSSearchPath.GetDirectories (NSSearchPathDirectory.LibraryDirectory, NSSearchPathDomain.User) [0]);
+			}
+		}
 		public static DeviceState DeviceState {
 			get {
-				return default(DeviceState);
+				return new DeviceState {
+					BatteryLevel = BatteryLevel,
+					Charging = IsCharging,
+					DeviceOrientation = Orientation,
+					FreeSpace = FreeSpace,
+					MemoryUse = MemoryUse,
+					MobileOperator = CellularProvider,
+					NetworkState = NetworkState,
+					TotalMemory = TotalMemory
+				};
 
 			}
 		}
 		public static DeviceInfoData DeviceInfoData {
 			get {
-				return default(DeviceInfoData);
+				return new DeviceInfoData {
+					ApplicationID = NSBundle.MainBundle.ObjectForInfoDictionary ("CFBundleIdentifier")?.ToString (),
+					PlatformID = UIDevice.CurrentDevice.SystemName,
+					Drives = new[] { new Drive { Name = AppDrive.Name, Size = AppDrive.TotalSize } },
+					Jailbroken = IsJailBroken,
+					Manufacturer = "Apple",
+					MobileOperator = CellularProvider,
+					Model = Model,
+					OS = UIDevice.CurrentDevice.SystemName,
+					PhysicalSize = PhysicalSize,
+					Resolution = Resolution,
+					TotalMemory = TotalMemory,
+					CpuCount = Environment.ProcessorCount,
+					Locale = System.Globalization.CultureInfo.CurrentCulture.Name,
+					Version = Version
+				};
 
 			}
 		}
 		public static string Model {
 			get {
-				return default(string);
+				return SysCtl.GetString (hardwareProperty);
 
 			}
 		}
 		public static DeviceResolution Resolution {
 			get {
-				return default(DeviceResolution);
+				return new DeviceResolution {
+					Height = (float)(UIScreen.MainScreen.Bounds.Height * UIScreen.MainScreen.Scale),
+					Width = (float)(UIScreen.MainScreen.Bounds.Width * UIScreen.MainScreen.Scale)
+				};
 
 			}
 		}
 		public static DeviceResolution PhysicalSize {
 			get {
-				return default(DeviceResolution);
+				return new DeviceResolution {
+					Height = (float)UIScreen.MainScreen.Bounds.Height,
+					Width = (float)UIScreen.MainScreen.Bounds.Width
+				};
 
 			}
 		}
 		public static string Orientation {
 			get {
-				return default(string);
+				return UIDevice.CurrentDevice.Orientation.ToString ();
 
 			}
 		}
 		public static long FreeSpace {
 			get {
-				return default(long);
+				return AppDrive.AvailableFreeSpace;
 
 			}
 		}
 		public static string NetworkState {
 			get {
-				return default(string);
+				return Reachability.InternetConnectionStatus ().ToString ();
 
 			}
 		}
 		public static FuzzyNetworkState FuzzyNetworkState {
 			get {
-				return default(FuzzyNetworkState);
+				return Reachability.InternetConnectionStatus () == NetworkStatus.NotReachable ? FuzzyNetworkState.Offline
+					: Reachability.InternetConnectionStatus () == NetworkStatus.ReachableViaWiFiNetwork ? FuzzyNetworkState.WiFi : FuzzyNetworkState.Mobile;
 
 			}
 		}
 		public static long MemoryUse {
 			get {
-				return default(long);
+				return MemoryHelper.MemoryUse;
 
 			}
 		}
 		public static long TotalMemory {
 			get {
-				return default(long);
+				return MemoryHelper.TotalMemory;
 			}
 		}
 		public static string CellularProvider {
 			get {
-				return default(string);
+				return new CTTelephonyNetworkInfo ().SubscriberCellularProvider?.CarrierName;
 
 			}
 		}
 
 		public static string Version {
 			get {
-				return default(string);
+				return UIDevice.CurrentDevice.SystemVersion;
 
 			}
 		}
 		public static bool IsJailBroken {
 			get {
-				return default(bool);
+				return Directory.Exists ("/Applications/Cydia.app");
 
 			}
 		}
 		public static float BatteryLevel {
 			get {
-				return default(float);
+				return UIDevice.CurrentDevice.BatteryLevel;
 
 			}
 		}
 
 		public static bool IsCharging {
 			get {
-				return default(bool);
+				return UIDevice.CurrentDevice.BatteryState == UIDeviceBatteryState.Charging || UIDevice.CurrentDevice.BatteryState == UIDeviceBatteryState.Full;
 
 			}
 		}
@@ -169,12 +239,22 @@ namespace Xamarin.InsightsCore {
 	{
 		static string ConfigDirectory {
 			get {
-				return default(string);
+				return Directory.CreateDirectory (Path.Combine (NSSearchPath.GetDirectories (NSSearchPathDirectory.CachesDirectory, NSSearchPathDomain.User) [0], "Insights")).FullName;
 
 			}
 		}
 		public PlatformServices ()
-		{ }
+		{
+			lockObk = new object ();
+			backgroundObserver = new BackgroundObserver ();
+			backgroundObserver.BackgroundedChanged += BackgroundObserverOnBackgroundedChanged;
+			backgroundObserver.Terminating += BackgroundObserverOnTerminating;
+			crashReporterHandler = new PLCrashReporterHandler ();
+			Reachability.ReachabilityChanged += OnReachabilityChanged;
+			AppDomain.CurrentDomain.UnhandledException += CurrentDomainOnUnhandledException;
+			UIDevice.CurrentDevice.BatteryMonitoringEnabled = true;
+			UpdateDeviceResolution (HardwareDetector.Resolution);
+		}
 
 		private readonly object lockObk;
 
@@ -184,33 +264,62 @@ namespace Xamarin.InsightsCore {
 		private DeviceResolution deviceResolution;
 		private UIObserver uiObserver;
 
+		EventHandler<PortableUnhandledExceptionEventArgs> unhandledException;
+		EventHandler<PortableUnhandledExceptionEventArgs> internalException;
+		EventHandler<BackgroundedChangedEventArgs> backgroundStateChange;
+		EventHandler<EventArgs> terminating;
+		EventHandler<PortableCrashBlobEventArgs> newCrashBlob;
+		EventHandler<FuzzyNetworkChangeEventArgs> networkChanged;
+		EventHandler<PortableTrackEventArgs> trackEvent;
+
 		void HandlePendingCrashReporterReport ()
-		{ }
+		{
+			try {
+				newCrashBlob?.Invoke (this, new PortableCrashBlobEventArgs (crashReporterHandler.PendingCrashReports, CrashBlobTypes.PLCrashReporter));
+			} catch (PLCrashReporterReadDataException e) {
+				EmitInternalException (e);
+			}
+		}
 
 		public delegate void UnhandledExceptionMockHandler (Exception exception);
 
 		void MockOnUnhandledException (object sender, PortableUnhandledExceptionEventArgs portableUnhandledExceptionEventArgs)
-		{ }
+		{
+			HandleException (sender, portableUnhandledExceptionEventArgs.Exception);
+		}
 
 		void HandleException (object sender, Exception exception)
-		{ }
+		{
+			unhandledException?.Invoke (this, new PortableUnhandledExceptionEventArgs (exception));
+		}
 
 		void OnReachabilityChanged (object sender, EventArgs eventArgs)
-		{ }
+		{
+			networkChanged?.Invoke (this, new FuzzyNetworkChangeEventArgs (HardwareDetector.FuzzyNetworkState));
+		}
 
 		void UpdateDeviceResolution (DeviceResolution res)
-		{ }
+		{
+			deviceResolution = res;
+		}
 
 		public void EmitInternalException (Exception exception, bool disableInsights = false)
-		{ }
+		{
+			if (disableInsights || internalException == null)
+				LogWarning (exception.ToString ());
+			else
+				internalException (this, new PortableUnhandledExceptionEventArgs (exception));
+		}
 
 		public event EventHandler<PortableUnhandledExceptionEventArgs> UnhandledException
 		{
 			add
 			{
+				unhandledException += value;
 			}
 			remove
 			{
+				unhandledException -= value;
 			}
 		}
 
@@ -218,9 +327,11 @@ namespace Xamarin.InsightsCore {
 		{
 			add
 			{
+				internalException += value;
 			}
 			remove
 			{
+				internalException -= value;
 			}
 		}
 
@@ -228,9 +339,11 @@ namespace Xamarin.InsightsCore {
 		{
 			add
 			{
+				backgroundStateChange += value;
 			}
 			remove
 			{
+				backgroundStateChange -= value;
 			}
 		}
 
@@ -238,9 +351,11 @@ namespace Xamarin.InsightsCore {
 		{
 			add
 			{
+				terminating += value;
 			}
 			remove
 			{
+				terminating -= value;
 			}
 		}
 
@@ -248,9 +363,11 @@ namespace Xamarin.InsightsCore {
 		{
 			add
 			{
+				newCrashBlob += value;
 			}
 			remove
 			{
+				newCrashBlob -= value;
 			}
 		}
 
@@ -258,9 +375,11 @@ namespace Xamarin.InsightsCore {
 		{
 			add
 			{
+				networkChanged += value;
 			}
 			remove
 			{
+				networkChanged -= value;
 			}
 		}
 
@@ -268,60 +387,195 @@ namespace Xamarin.InsightsCore {
 		{
 			add
 			{
+				trackEvent += value;
 			}
 			remove
 			{
+				trackEvent -= value;
 			}
 		}
 
 		public void Ready ()
-		{ }
+		{
+			RunStartupChecks ();
+		}
 
 		void UIObserverOnViewControllerChanged (object sender, UIViewController uiViewController)
-		{ }
+		{
+			if (uiViewController != null)
+				EmitTrackEvent ("View", "Name", uiViewController.GetType ().Name);
+		}
 		public void InjectMockEventEmitter (IMockUnhandledExceptionEventEmitter eventEmitter)
-		{ }
+		{
+			eventEmitter.UnhandledException += MockOnUnhandledException;
+		}
 
 		public void DeleteFile (string filename)
-		{ }
+		{
+			File.Delete (Path.Combine (ConfigDirectory, filename));
+		}
 
 		/// <summary>
 		/// NoInlining keeps each call as its own stack frame.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void LogDebug (string message)
-		{ }
+		{
+			System.Diagnostics.Debug.WriteLine ("Insights: " + message);
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void LogWarning (string message)
-		{ }
+		{
+			Console.Error.WriteLine ("Insights: " + message);
+		}
 
 		void CheckForNewCrashReporterReports ()
-		{ }
+		{
+			if (crashReporterHandler.HasPendingCrashReport)
+				HandlePendingCrashReporterReport ();
+		}
 
 		void CurrentDomainOnUnhandledException (object sender, UnhandledExceptionEventArgs unhandledExceptionEventArgs)
-		{ }
+		{
+			HandleException (sender, unhandledExceptionEventArgs.ExceptionObject as Exception);
+		}
 
 		void EmitTrackEvent (string id, IDictionary<string, string> data)
-		{ }
+		{
+			trackEvent?.Invoke (this, new PortableTrackEventArgs (id, data));
+		}
 
 		void EmitTrackEvent (string id, string key, string value)
-		{ }
+		{
+			EmitTrackEvent (id, new Dictionary<string, string> { { key, value } });
+		}
 
 		void GetAppUptime ()
 		{ }
 
 		void InvokeOnUIThread (Action action)
-		{ }
+		{
+			if (UIApplication.SharedApplication == null)
+				action ();
+			else
+				UIApplication.SharedApplication.BeginInvokeOnMainThread (action);
+		}
 
 		void BackgroundObserverOnBackgroundedChanged (object source, BackgroundedChangedEventArgs args)
-		{ }
+		{
+			backgroundStateChange?.Invoke (this, args);
+		}
 
 		void BackgroundObserverOnTerminating (object source, EventArgs args)
-		{ }
+		{
+			terminating?.Invoke (this, args);
+		}
+
+		public string GetDeviceId ()
+		{
+			return UIDevice.CurrentDevice.IdentifierForVendor.AsString ();
+		}
+
+		public bool IsBackgrounded ()
+		{
+			return backgroundObserver.IsBackgrounded;
+		}
+
+		public IExceptionProcessor GetExceptionProcessor ()
+		{
+			return new DefaultExceptionProcessor ();
+		}
+
+		public System.Reflection.Assembly[] GetAssemblies ()
+		{
+			return AppDomain.CurrentDomain.GetAssemblies ();
+		}
+
+		public DeviceInfoData GetDeviceInfoData ()
+		{
+			return HardwareDetector.DeviceInfoData;
+		}
+
+		public Stream GetFileReadStream (string id)
+		{
+			return File.OpenRead (Path.Combine (ConfigDirectory, id));
+		}
+
+		public Stream GetFileWriteStream (string id)
+		{
+			return File.Create (Path.Combine (ConfigDirectory, id));
+		}
+
+		public string[] GetDirectoryListing ()
+		{
+			return Directory.GetFiles (ConfigDirectory).Select (Path.GetFileName).ToArray ();
+		}
+
+		public AppState GetAppState ()
+		{
+			return new AppState { Backgrounded = IsBackgrounded (), MemoryUse = HardwareDetector.MemoryUse, Orientation = HardwareDetector.Orientation };
+		}
+
+		public DeviceState GetDeviceState ()
+		{
+			return HardwareDetector.DeviceState;
+		}
+
+		public string GetAppVersion ()
+		{
+			return NSBundle.MainBundle.ObjectForInfoDictionary ("CFBundleShortVersionString")?.ToString ();
+		}
+
+		public string GetAppExtraVersion ()
+		{
+			return NSBundle.MainBundle.ObjectForInfoDictionary ("CFBundleVersion")?.ToString ();
+		}
+
+		public bool IsCompressedStreamSupported ()
+		{
+			return true;
+		}
+
+		public Stream GetCompressedStream (Stream stream, CompressionMode compressionMode)
+		{
+			var mode = compressionMode == CompressionMode.Decompress ? System.IO.Compression.CompressionMode.Decompress : System.IO.Compression.CompressionMode.Compress;
+			return new System.IO.Compression.GZipStream (stream, mode, true);
+		}
+
+		public IWebPoster CreateWebPoster ()
+		{
+			return new WebPoster45 ();
+		}
+
+		public IStopwatch GetStopwatch ()
+		{
+			return new PlatformStopWatch ();
+		}
+
+		public string GenerateHash (string input)
+		{
+			return Convert.ToHexString (SHA256.HashData (Encoding.UTF8.GetBytes (input)));
+		}
+
+		public long GetMilliSecondsSinceEpoch ()
+		{
+			return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds ();
+		}
+
+		public string SystemLogs ()
+		{
+			return ASLObserver.SystemLogs ();
+		}
 
 		void RunStartupChecks ()
-		{ }
+		{
+			CheckForNewCrashReporterReports ();
+			InvokeOnUIThread (() => {
+				uiObserver = new UIObserver ();
+				uiObserver.ViewControllerChanged += UIObserverOnViewControllerChanged;
+			});
+		}
 	}
 
 
@@ -375,6 +629,9 @@ namespace Xamarin.InsightsCore {
 		static extern int task_info (int target_task, int flavor, ref task_basic_info task_info_out, ref int task_info_outCnt);
 
 		[DllImport ("/usr/lib/libSystem.dylib")]
+		static extern int mach_task_self ();
+
+		[DllImport ("/usr/lib/libSystem.dylib")]
 		static extern int mach_host_self ();
 		/// <summary>
 		/// vm_statistics counts are in pages, so multiplying by this page size gives bytes. With a
@@ -389,6 +646,31 @@ namespace Xamarin.InsightsCore {
 		/// </summary>
 		[DllImport ("/usr/lib/libSystem.dylib")]
 		static extern int host_statistics (int host_priv, int flavor, ref vm_statistics host_info, ref int host_info_count);
+
+		/// <summary>
+		/// Resident size of this app in bytes.
+		/// </summary>
+		public static long MemoryUse {
+			get {
+				if (machTaskSelf == 0)
+					machTaskSelf = mach_task_self ();
+				var info = new task_basic_info ();
+				int count = Marshal.SizeOf<task_basic_info> () / 4;
+				return task_info (machTaskSelf, TASK_BASIC_INFO, ref info, ref count) == KERN_SUCCESS ? info.resident_size : 0;
+			}
+		}
+
+		public static long TotalMemory {
+			get {
+				int host = mach_host_self ();
+				int pageSize;
+				var stats = new vm_statistics ();
+				int count = 12;
+				if (host_page_size (host, out pageSize) != KERN_SUCCESS || host_statistics (host, HOST_VM_INFO, ref stats, ref count) != KERN_SUCCESS)
+					return 0;
+				return ((long)stats.free_count + stats.active_count + stats.inactive_count + stats.wire_count) * pageSize;
+			}
+		}
 	}
 
 	internal static class Reachability
@@ -397,15 +679,34 @@ namespace Xamarin.InsightsCore {
 		private static NetworkReachability adHocWiFiNetworkReachability;
 		private static NetworkReachability defaultRouteReachability;
 		private static NetworkReachability remoteHostReachability;
+		private static EventHandler reachabilityChanged;
 
 		static void OnChange (NetworkReachabilityFlags flags)
-		{ }
+		{
+			reachabilityChanged?.Invoke (null, EventArgs.Empty);
+		}
 
 		public static event EventHandler ReachabilityChanged {
 			add {
+				if (defaultRouteReachability == null) {
+					defaultRouteReachability = new NetworkReachability (new IPAddress (0));
+					defaultRouteReachability.SetNotification (OnChange);
+					defaultRouteReachability.Schedule (CFRunLoop.Current, CFRunLoop.ModeDefault);
+				}
+				reachabilityChanged += value;
 			}
 			remove {
+				reachabilityChanged -= value;
 			}
+		}
+
+		public static NetworkStatus InternetConnectionStatus ()
+		{
+			NetworkReachabilityFlags flags;
+			var reachability = defaultRouteReachability ?? new NetworkReachability (new IPAddress (0));
+			if (!reachability.TryGetFlags (out flags) || (flags & NetworkReachabilityFlags.Reachable) == 0 || (flags & NetworkReachabilityFlags.ConnectionRequired) != 0)
+				return NetworkStatus.NotReachable;
+			return (flags & NetworkReachabilityFlags.IsWWAN) != 0 ? NetworkStatus.ReachableViaCarrierDataNetwork : NetworkStatus.ReachableViaWiFiNetwork;
 		}
 	}
 
@@ -416,7 +717,10 @@ namespace Xamarin.InsightsCore {
 	{
 		public NSError Error;
 		public PLCrashReporterReadDataException (NSError error)
-		{ }
+			: base ("The pending crash report could not be read: " + error?.LocalizedDescription)
+		{
+			Error = error;
+		}
 	}
 
 	internal class PLCrashReporterHandler
@@ -425,19 +729,31 @@ namespace Xamarin.InsightsCore {
 
 		public bool HasPendingCrashReport {
 			get {
-				return default(bool);
+				return crashReporter.HasPendingCrashReport;
 
 			}
 		}
 		public byte[] PendingCrashReports {
 			get {
-				return default(byte[]);
+				NSError error;
+				var data = crashReporter.LoadPendingCrashReportDataAndReturnError (out error);
+				if (data == null)
+					throw new PLCrashReporterReadDataException (error);
+				crashReporter.PurgePendingCrashReport ();
+				return data.ToArray ();
 			}
 		}
 		public PLCrashReporterHandler ()
-		{ }
+		{
+			crashReporter = PLCrashReporter.PLCrashReporter.SharedReporter;
+			SignalHelper.HookSignalHandling (EnableCrashReporter);
+		}
 		void EnableCrashReporter ()
-		{ }
+		{
+			NSError error;
+			if (!crashReporter.EnableCrashReporterAndReturnError (out error))
+				Console.Error.WriteLine ("Insights: the crash reporter did not start: " + error?.LocalizedDescription);
+		}
 	}
 
 	internal static class SignalHelper
@@ -462,7 +778,20 @@ namespace Xamarin.InsightsCore {
 		}
 
 		public static void HookSignalHandling (Action signalHandlingCode)
-		{ }
+		{
+			var signals = (Signal[])Enum.GetValues (typeof (Signal));
+			var saved = signals.Select (s => Marshal.AllocHGlobal (256)).ToArray ();
+			for (int i = 0; i < signals.Length; i++)
+				sigaction (signals [i], 0, saved [i]);
+			try {
+				signalHandlingCode ();
+			} finally {
+				for (int i = 0; i < signals.Length; i++) {
+					sigaction (signals [i], saved [i], 0);
+					Marshal.FreeHGlobal (saved [i]);
+				}
+			}
+		}
 
 	}
 
@@ -470,8 +799,10 @@ namespace Xamarin.InsightsCore {
 	{
 		public event EventHandler<UIViewController> ViewControllerChanged {
 			add {
+				handler += value;
 			}
 			remove {
+				handler -= value;
 			}
 		}
 
@@ -479,20 +810,20 @@ namespace Xamarin.InsightsCore {
 
 		public bool hasChildren {
 			get {
-				return default(bool);
+				return false;
 			}
 		}
 
 		public UIViewController CurrentView {
 			get {
-				return default(UIViewController);
+				return controller.ViewControllers.FirstOrDefault ();
 
 			}
 		}
 
 		public IUIObserver CurrentUIObserver {
 			get {
-				return default(IUIObserver);
+				return this;
 
 			}
 		}
@@ -504,22 +835,28 @@ namespace Xamarin.InsightsCore {
 		/// for the other observer constructors that take their controller or window by ref.
 		/// </summary>
 		public UIPageViewControllerObserver (ref UIPageViewController controller)
-		{ }
+		{
+			this.controller = controller;
+		}
 
 		public void Dispose ()
 		{ }
 
 		// Allow derived classes to override and control the handler invoke.
 		protected virtual void OnViewChanged (UIViewController view)
-		{ }
+		{
+			handler?.Invoke (this, view);
+		}
 	}
 
 	internal class TabBarControllerObserver : IUIObserver, IDisposable
 	{
 		public event EventHandler<UIViewController> ViewControllerChanged {
 			add {
+				handler += value;
 			}
 			remove {
+				handler -= value;
 			}
 		}
 
@@ -531,50 +868,71 @@ namespace Xamarin.InsightsCore {
 
 		public bool hasChildren {
 			get {
-				return default(bool);
+				return childObserver != null;
 			}
 		}
 
 		public UIViewController CurrentView {
 			get {
-				return default(UIViewController);
+				return childObserver?.CurrentView ?? controller.SelectedViewController;
 
 			}
 		}
 
 		public IUIObserver CurrentUIObserver {
 			get {
-				return default(IUIObserver);
+				return childObserver;
 
 			}
 		}
 
 		public TabBarControllerObserver (ref UITabBarController controller)
-		{ }
+		{
+			this.controller = controller;
+			observer = controller.AddObserver ("selectedViewController", NSKeyValueObservingOptions.New, OnSelectedViewControllerChanged);
+			HookUpChildViewChangeEvent (controller.SelectedViewController);
+		}
 
 		private void OnSelectedViewControllerChanged (NSObservedChange change)
-		{ }
+		{
+			HookUpChildViewChangeEvent (controller.SelectedViewController);
+			OnViewChanged (CurrentView);
+		}
 
 		void HookUpChildViewChangeEvent (UIViewController viewController)
-		{ }
+		{
+			childObserver?.Dispose ();
+			childObserver = viewController == null ? null : UIObserver.ObserverFor (viewController);
+			if (childObserver != null)
+				childObserver.ViewControllerChanged += ChildObserverViewControllerChanged;
+		}
 
 		private void ChildObserverViewControllerChanged (object sender, UIViewController uiViewController)
-		{ }
+		{
+			OnViewChanged (uiViewController);
+		}
 
 		public void Dispose ()
-		{ }
+		{
+			observer.Dispose ();
+			childObserver?.Dispose ();
+		}
 
 		// Allow derived classes to override and control the handler invoke.
 		protected virtual void OnViewChanged (UIViewController view)
-		{ }
+		{
+			handler?.Invoke (this, view);
+		}
 	}
 
 	internal class UINavigationControllerObserver : IUIObserver, IDisposable
 	{
 		public event EventHandler<UIViewController> ViewControllerChanged {
 			add {
+				handler += value;
 			}
 			remove {
+				handler -= value;
 			}
 		}
 
@@ -584,20 +942,20 @@ namespace Xamarin.InsightsCore {
 
 		public bool hasChildren {
 			get {
-				return default(bool);
+				return false;
 			}
 		}
 
 		public UIViewController CurrentView {
 			get {
-				return default(UIViewController);
+				return controller.VisibleViewController;
 
 			}
 		}
 
 		public IUIObserver CurrentUIObserver {
 			get {
-				return default(IUIObserver);
+				return this;
 
 			}
 		}
@@ -605,81 +963,141 @@ namespace Xamarin.InsightsCore {
 		private readonly UINavigationController controller;
 
 		public UINavigationControllerObserver (ref UINavigationController controller)
-		{ }
+		{
+			this.controller = controller;
+			observer = controller.AddObserver ("visibleViewController", NSKeyValueObservingOptions.New, OnVisibleViewControllerChanged);
+		}
 
 		private void OnVisibleViewControllerChanged (NSObservedChange change)
-		{ }
+		{
+			OnViewChanged (controller.VisibleViewController);
+		}
 
 		public void Dispose ()
-		{ }
+		{
+			observer.Dispose ();
+		}
 
 		// Allow derived classes to override and control the handler invoke.
 		protected virtual void OnViewChanged (UIViewController view)
-		{ }
+		{
+			handler?.Invoke (this, view);
+		}
 	}
 
 	internal class UIObserver : IUIObserver, IDisposable
 	{
 		public event EventHandler<UIViewController> ViewControllerChanged {
 			add {
+				handler += value;
 			}
 			remove {
+				handler -= value;
 			}
 		}
 
 		private IUIObserver uiWindowObserver;
 
 		public UIObserver ()
-		{ }
+		{
+			ObserveStoryBoardUI ();
+		}
 
 		void ObserveStoryBoardUI ()
-		{ }
+		{
+			var application = UIApplication.SharedApplication;
+			if (application == null)
+				return;
+			Task.Run (() => {
+				while (application.KeyWindow == null)
+					Utilities.Sleep (50);
+				InvokeOnUIThread (() => {
+					var window = application.KeyWindow;
+					uiWindowObserver = new UIWindowObserver (ref window);
+					uiWindowObserver.ViewControllerChanged += UIWindowObserverOnViewControllerChanged;
+					OnViewChanged (uiWindowObserver.CurrentView);
+				});
+			}).ContinueWith (OnObserveTaskCompleted);
+		}
 
 		void UIWindowObserverOnViewControllerChanged (object sender, UIViewController uiViewController)
-		{ }
+		{
+			OnViewChanged (uiViewController);
+		}
 
 		void InvokeOnUIThread (Action action)
-		{ }
+		{
+			UIApplication.SharedApplication.BeginInvokeOnMainThread (action);
+		}
 
 		public void Dispose ()
-		{ }
+		{
+			uiWindowObserver?.Dispose ();
+		}
 
 		private EventHandler<UIViewController> handler;
 
 		public bool hasChildren {
 			get {
-				return default(bool);
+				return uiWindowObserver != null;
 			}
 		}
 
 		public UIViewController CurrentView {
 			get {
-				return default(UIViewController);
+				return uiWindowObserver?.CurrentView;
 
 			}
 		}
 
 		public IUIObserver CurrentUIObserver {
 			get {
-				return default(IUIObserver);
+				return uiWindowObserver;
 
 			}
 		}
 
 		// Allow derived classes to override and control the handler invoke.
 		protected virtual void OnViewChanged (UIViewController view)
-		{ }
+		{
+			handler?.Invoke (this, view);
+		}
+
+		/// <summary>
+		/// Containers get an observer that follows their shown child; any other controller is a
+		/// leaf.
+		/// </summary>
+		internal static IUIObserver ObserverFor (UIViewController controller)
+		{
+			switch (controller) {
+			case UINavigationController navigation:
+				return new UINavigationControllerObserver (ref navigation);
+			case UITabBarController tabs:
+				return new TabBarControllerObserver (ref tabs);
+			case UISplitViewController split:
+				return new UISplitViewControllerObserver (ref split);
+			case UIPageViewController pages:
+				return new UIPageViewControllerObserver (ref pages);
+			default:
+				return new UIViewControllerObserver (ref controller);
+			}
+		}
 
 		void OnObserveTaskCompleted (Task task)
-		{ }
+		{
+			if (task.IsFaulted)
+				Console.Error.WriteLine ("Insights: the UI could not be observed: " + task.Exception.InnerException.Message);
+		}
 	}
 
 	internal class UISplitViewControllerObserver : IUIObserver, IDisposable
 	{
 		public event EventHandler<UIViewController> ViewControllerChanged {
 			add {
+				handler += value;
 			}
 			remove {
+				handler -= value;
 			}
 		}
 
@@ -691,47 +1109,63 @@ namespace Xamarin.InsightsCore {
 
 		public bool hasChildren {
 			get {
-				return default(bool);
+				return childObserver != null;
 			}
 		}
 
 		public UIViewController CurrentView {
 			get {
-				return default(UIViewController);
+				return childObserver?.CurrentView;
 
 			}
 		}
 
 		public IUIObserver CurrentUIObserver {
 			get {
-				return default(IUIObserver);
+				return childObserver;
 
 			}
 		}
 
 		public UISplitViewControllerObserver (ref UISplitViewController controller)
-		{ }
+		{
+			this.controller = controller;
+			HookUpChildViewChangeEvent (controller.ViewControllers.LastOrDefault ());
+		}
 
 		void HookUpChildViewChangeEvent (UIViewController viewController)
-		{ }
+		{
+			childObserver?.Dispose ();
+			childObserver = viewController == null ? null : UIObserver.ObserverFor (viewController);
+			if (childObserver != null)
+				childObserver.ViewControllerChanged += ChildObserverViewControllerChanged;
+		}
 
 		private void ChildObserverViewControllerChanged (object sender, UIViewController uiViewController)
-		{ }
+		{
+			OnViewChanged (uiViewController);
+		}
 
 		public void Dispose ()
-		{ }
+		{
+			childObserver?.Dispose ();
+		}
 
 		// Allow derived classes to override and control the handler invoke.
 		protected virtual void OnViewChanged (UIViewController view)
-		{ }
+		{
+			handler?.Invoke (this, view);
+		}
 	}
 
 	internal class UIViewControllerObserver : IUIObserver, IDisposable
 	{
 		public event EventHandler<UIViewController> ViewControllerChanged {
 			add {
+				handler += value;
 			}
 			remove {
+				handler -= value;
 			}
 		}
 
@@ -739,7 +1173,7 @@ namespace Xamarin.InsightsCore {
 
 		public bool hasChildren {
 			get {
-				return default(bool);
+				return false;
 			}
 		}
 
@@ -747,37 +1181,44 @@ namespace Xamarin.InsightsCore {
 
 		public UIViewController CurrentView {
 			get {
-				return default(UIViewController);
+				return currentView;
 
 			}
 			private set {
+				currentView = value;
 			}
 		}
 
 		public IUIObserver CurrentUIObserver {
 			get {
-				return default(IUIObserver);
+				return this;
 
 			}
 		}
 
 		public UIViewControllerObserver (ref UIViewController controller)
-		{ }
+		{
+			CurrentView = controller;
+		}
 
 		public void Dispose ()
 		{ }
 
 		// Allow derived classes to override and control the handler invoke.
 		protected virtual void OnViewChanged (UIViewController view)
-		{ }
+		{
+			handler?.Invoke (this, view);
+		}
 	}
 
 	internal class UIWindowObserver : IUIObserver, IDisposable
 	{
 		public event EventHandler<UIViewController> ViewControllerChanged {
 			add {
+				handler += value;
 			}
 			remove {
+				handler -= value;
 			}
 		}
 
@@ -789,49 +1230,69 @@ namespace Xamarin.InsightsCore {
 
 		public bool hasChildren {
 			get {
-				return default(bool);
+				return childObserver != null;
 			}
 		}
 
 		public UIViewController CurrentView {
 			get {
-				return default(UIViewController);
+				return childObserver?.CurrentView;
 
 			}
 		}
 
 		public IUIObserver CurrentUIObserver {
 			get {
-				return default(IUIObserver);
+				return childObserver;
 
 			}
 		}
 
 		public UIWindowObserver (ref UIWindow uiWindow)
-		{ }
+		{
+			this.uiWindow = uiWindow;
+			observer = uiWindow.AddObserver ("rootViewController", NSKeyValueObservingOptions.New, OnRootViewControllerChanged);
+			HookUpChildViewChangeEvent (uiWindow.RootViewController);
+		}
 
 		void OnRootViewControllerChanged (NSObservedChange change)
-		{ }
+		{
+			HookUpChildViewChangeEvent (uiWindow.RootViewController);
+			OnViewChanged (CurrentView);
+		}
 
 		void HookUpChildViewChangeEvent (UIViewController viewController)
-		{ }
+		{
+			childObserver?.Dispose ();
+			childObserver = viewController == null ? null : UIObserver.ObserverFor (viewController);
+			if (childObserver != null)
+				childObserver.ViewControllerChanged += ChildObserverViewControllerChanged;
+		}
 
 		private void ChildObserverViewControllerChanged (object sender, UIViewController uiViewController)
-		{ }
+		{
+			OnViewChanged (uiViewController);
+		}
 
 		public void Dispose ()
-		{ }
+		{
+			observer.Dispose ();
+			childObserver?.Dispose ();
+		}
 
 		// Allow derived classes to override and control the handler invoke.
 		protected virtual void OnViewChanged (UIViewController view)
-		{ }
+		{
+			handler?.Invoke (this, view);
+		}
 	}
 
 	internal class ApiBlob
 	{
 		public string DataString {
 			get {
-				return default(string);
+				LazyCacheDataString ();
+				return dataStringLazyCached;
 			}
 		}
 		/// <summary>
@@ -849,13 +1310,26 @@ namespace Xamarin.InsightsCore {
 		readonly Envelope envelope;
 
 		public ApiBlob (string endpoint, int apiRevision, string dataString)
-		{ }
+		{
+			Endpoint = endpoint;
+			ApiRevision = apiRevision;
+			dataStringLazyCached = dataString;
+		}
 
 		public ApiBlob (string endpoint, Envelope dataEnvelope)
-		{ }
+		{
+			Endpoint = endpoint;
+			envelope = dataEnvelope;
+			ApiRevision = dataEnvelope.ApiRevision;
+			Timestamp = dataEnvelope.Timestamp;
+			InTimestampOrder = dataEnvelope.InTimestampOrder;
+		}
 
 		public void LazyCacheDataString ()
-		{ }
+		{
+			if (dataStringLazyCached == null && envelope != null)
+				dataStringLazyCached = TinyJson.ToJson (envelope);
+		}
 	}
 
 	internal class CachedString
@@ -914,40 +1388,101 @@ namespace Xamarin.InsightsCore {
 		const int queueWaitTime = 5000;
 		public bool IsBusy {
 			get {
-				return default(bool);
+				return communicationQueued;
 
 			}
 		}
 		private bool communicationQueued;
 		private readonly string apiKey;
+		private readonly object sendLock = new object ();
 
 		public CommunicationWorker (string apiKey)
+			: this (apiKey, new NetworkAvailability (Device.platformServices.CreateWebPoster ()))
 		{ }
 
 		public CommunicationWorker (string apiKey, INetworkAvailability networkAvailability)
+			: this (apiKey, networkAvailability, Device.platformServices.CreateWebPoster ())
 		{ }
 
 		public CommunicationWorker (string apiKey, INetworkAvailability networkAvailability, IWebPoster webPoster)
-		{ }
+		{
+			this.apiKey = apiKey;
+			this.networkAvailability = networkAvailability;
+			this.webPoster = webPoster;
+		}
 
 		private void SendData (string data)
-		{ }
+		{
+			SendData (Encoding.UTF8.GetBytes (data), Strings.DefaultCompressionType);
+		}
 
 		private void SendData (byte[] data, CompressionType compressionType)
-		{ }
+		{
+			webPoster.WebPostBytes (Api.Url (Strings.ApiHost, Api.Collected, apiKey), data, compressionType);
+		}
 
 		static readonly Regex emptyJournal;
+
+		static CommunicationWorker ()
+		{
+			emptyJournal = new Regex ("^\\s*\\[\\s*\\]\\s*$");
+		}
+
+		/// <summary>
+		/// Closes the open journal and posts every journal of this api key on disk, oldest first.
+		/// A journal is deleted once the service has taken it; the first failure stops the round
+		/// and leaves that journal and the later ones on disk for the next try.
+		/// </summary>
+		public CommunicationResult SendJournals (WebApi webApi)
+		{
+			var result = new CommunicationResult ();
+			if (!System.Threading.Monitor.TryEnter (sendLock, queueWaitTime)) {
+				result.Exception = new JournalDidNotFlush ("An earlier communication is still running", null);
+				return result;
+			}
+			try {
+				communicationQueued = true;
+				webApi.CloseJournal ();
+				var listing = Device.platformServices.GetDirectoryListing ();
+				var openJournal = webApi.JournalName;
+				var journals = JournalManager.QueuedJournals (listing, apiKey).Where (j => j.JournalName != openJournal).ToList ();
+				if (journals.Count > 0 && !networkAvailability.IsActive && !networkAvailability.TestCommunication (Strings.ApiHost))
+					throw new WebPostFailed (networkAvailability.IsActiveReason);
+				foreach (var journal in journals) {
+					result.QueuedJournal = new Journal (apiKey, journal.JournalName, journal.Timestamp, journal.UniqueKey);
+					string data;
+					using (var file = Device.platformServices.GetFileReadStream (journal.JournalName))
+					using (var stream = journal.JournalName.EndsWith (".gz") ? Device.platformServices.GetCompressedStream (file, CompressionMode.Decompress) : file)
+					using (var reader = new StreamReader (stream))
+						data = reader.ReadToEnd ();
+					if (!emptyJournal.IsMatch (data))
+						SendData (data);
+					JournalManager.DeleteJournal (journal.JournalName);
+					networkAvailability.LastCommunicationTime = (int)(Device.platformServices.GetMilliSecondsSinceEpoch () / 1000);
+				}
+				result.QueuedJournal = null;
+			} catch (Exception e) {
+				result.Exception = e;
+				networkAvailability.IsActive = false;
+			} finally {
+				communicationQueued = false;
+				System.Threading.Monitor.Exit (sendLock);
+			}
+			return result;
+		}
 	}
 
 	internal class InsightsIsNotInitialized : Exception
 	{
 		public InsightsIsNotInitialized ()
+			: base ("Insights.Initialize has not been called")
 		{ }
 	}
 
 	internal class InvalidInitialization : Exception
 	{
 		public InvalidInitialization (string message)
+			: base (message)
 		{ }
 	}
 
@@ -973,30 +1508,38 @@ namespace Xamarin.InsightsCore {
 
 		private bool ClientDebugMode {
 			set {
+				clientDebugMode = value;
 			}
 		}
 		public string UserIdentity {
 			set {
+				userIdentity = value;
 			}
 		}
 
 		private bool initialized;
 
 		public Core ()
-		{ }
+		{
+			communicationWorkerLock = new object ();
+			startupTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds ();
+		}
 
 		public bool ForceDataCommunication {
 			set {
+				networkAvailability.ForceCommunication = value;
 			}
 		}
 
 		public bool DisableCollection {
 			set {
+				disableCollection = value;
 			}
 		}
 
 		public bool DisableDataCommunication {
 			set {
+				disableDataCommunication = value;
 			}
 		}
 
@@ -1010,40 +1553,96 @@ namespace Xamarin.InsightsCore {
 		private Task communicationTask;
 
 		void HandleInternalException (object source, PortableUnhandledExceptionEventArgs arguments)
-		{ }
+		{
+			Device.platformServices.LogWarning (arguments.Exception.Message);
+		}
 
 		public void Initialize (string clientApiKey)
-		{ }
+		{
+			SetupPlatformServices ();
+			var webPoster = Device.platformServices.CreateWebPoster ();
+			Initialize (clientApiKey, new WebApi (clientApiKey), new NetworkAvailability (webPoster), webPoster);
+		}
 
 		/// <summary>
 		/// blockOnStartupCrashes defaults to false, so the shorter overloads never ask for it.
 		/// </summary>
 		public void Initialize (string apikey, WebApi webApi, INetworkAvailability givenNetworkAvailability, IWebPoster webPoster, bool blockOnStartupCrashes = false)
-		{ }
+		{
+			if (string.IsNullOrEmpty (apikey) || !Regex.IsMatch (apikey, "^[A-Za-z0-9]+$"))
+				throw new InvalidInitialization ("The api key must be alphanumeric: " + apikey);
+			SetupPlatformServices ();
+			if (initialized) {
+				Device.platformServices.LogWarning ("Insights is already initialized");
+				return;
+			}
+			apiKey = apikey;
+			WebApi = webApi;
+			networkAvailability = givenNetworkAvailability;
+			communicationWorker = new CommunicationWorker (apikey, givenNetworkAvailability, webPoster);
+			var platformServices = Device.platformServices;
+			platformServices.InternalException += HandleInternalException;
+			platformServices.BackgroundStateChange += PlatformServicesOnBackgroundStateChange;
+			platformServices.Terminating += PlatformServicesOnTerminating;
+			platformServices.NewCrashBlob += OnNewCrashBlob;
+			platformServices.NetworkChanged += OnNetworkChanged;
+			platformServices.TrackEvent += PlatformServicesOnTrackEvent;
+			SetupUnhandledExceptionHandlers ();
+			MessageBus.AddListener (MessageBusEvent.SendDeviceInfo, OnMessageBusEvent);
+			MessageBus.AddListener (MessageBusEvent.NetworkActive, OnMessageBusEvent);
+			initialized = true;
+			DeviceInfoCheck ();
+			platformServices.Ready ();
+			if (blockOnStartupCrashes)
+				communicationWorker.SendJournals (WebApi);
+			else
+				SendQueuedData ();
+		}
 
 		void CheckForPendingCrashReports ()
 		{ }
 
 		void SetupUnhandledExceptionHandlers ()
-		{ }
+		{
+			Device.platformServices.UnhandledException += PlatformServicesOnUnhandledException;
+			TaskScheduler.UnobservedTaskException += TaskSchedulerOnUnobservedTaskException;
+		}
 
 		void SetupPlatformServices ()
-		{ }
+		{
+			if (!Device.PlatformServiceExists)
+				Device.PlatformServices = new PlatformServices ();
+		}
 
 		void PlatformServicesOnTrackEvent (object sender, PortableTrackEventArgs portableTrackEventArgs)
-		{ }
+		{
+			Track (portableTrackEventArgs.Id, portableTrackEventArgs.Data);
+		}
 
 		private void OnNetworkChanged (object sender, FuzzyNetworkChangeEventArgs fuzzyNetworkChangeEventArgs)
-		{ }
+		{
+			networkAvailability.NetworkState = fuzzyNetworkChangeEventArgs.NetworkState;
+		}
 
 		void OnNewCrashBlob (object source, PortableCrashBlobEventArgs args)
-		{ }
+		{
+			ReportCrashBlob (args.Blob, args.Type);
+		}
 
 		public void Identify (string uid, string key, string value)
-		{ }
+		{
+			Identify (uid, new Dictionary<string, string> { { key, value } });
+		}
 
 		public void Identify (string uid, IDictionary<string, string> data)
-		{ }
+		{
+			CheckInitialized ();
+			if (disableCollection)
+				return;
+			UserIdentity = uid;
+			WebApi.SubmitIdentifyInformation (uid, data);
+			SendQueuedData ();
+		}
 
 		/// <summary>
 		/// The parameter is ref, so the method may replace the caller's dictionary instance, not
@@ -1051,65 +1650,154 @@ namespace Xamarin.InsightsCore {
 		/// copy of the reference.
 		/// </summary>
 		public void SanatizeTrackData (ref IDictionary<string, string> data)
-		{ }
+		{
+			var sanitized = new Dictionary<string, string> ();
+			if (data != null)
+				foreach (var pair in data.Where (p => !Strings.ReservedTrackKeywords.Contains (p.Key)))
+					sanitized [pair.Key] = pair.Value;
+			data = sanitized;
+		}
 
 		void Track (string uid, string key, string value)
-		{ }
+		{
+			Track (uid, new Dictionary<string, string> { { key, value } });
+		}
 
 		public void Track (string uid, IDictionary<string, string> table = null)
-		{ }
+		{
+			CheckInitialized ();
+			if (disableCollection)
+				return;
+			SanatizeTrackData (ref table);
+			WebApi.SubmitTrackInformation (uid, table);
+			SendQueuedData ();
+		}
 
 
 		/// <summary>
 		/// With no arguments, the exception is null and the severity is Warning.
 		/// </summary>
 		public void SubmitException (Exception exception = null, Insights.Severity warningLevel = Insights.Severity.Warning)
-		{ }
+		{
+			CheckInitialized ();
+			if (disableCollection)
+				return;
+			WebApi.SubmitException (exception, warningLevel, Strings.HandledExceptionNote);
+			SendQueuedData ();
+		}
 
 		public void SubmitException (Exception exception, IDictionary extraData, Insights.Severity warningLevel = Insights.Severity.Warning)
-		{ }
+		{
+			if (exception != null && extraData != null)
+				foreach (DictionaryEntry entry in extraData)
+					exception.Data [entry.Key] = entry.Value;
+			SubmitException (exception, warningLevel);
+		}
 
 		public void SubmitException (Exception exception, string key, string value, Insights.Severity warningLevel = Insights.Severity.Warning)
-		{ }
+		{
+			SubmitException (exception, new Dictionary<string, string> { { key, value } }, warningLevel);
+		}
 
 		public void ReportCrashBlob (byte[] blob, string type)
-		{ }
+		{
+			CheckInitialized ();
+			WebApi.SubmitCrashBlob (blob, type);
+			SendQueuedData ();
+		}
 
 		void OnBackgroundStateChange (bool backgroundState)
-		{ }
+		{
+			if (backgroundState)
+				SendQueuedData ();
+		}
 
 		void OnTerminating ()
-		{ }
+		{
+			if (!disableDataCommunication)
+				OnCommunicationTaskCompleted (Task.FromResult (communicationWorker.SendJournals (WebApi)));
+		}
 
 		void DeviceInfoCheck ()
-		{ }
+		{
+			if (!disableCollection)
+				WebApi.SubmitDeviceInfo (new DeviceInfo (userIdentity) { DeviceInfoData = Device.platformServices.GetDeviceInfoData () });
+		}
 
 		internal void OnUnhandledException (Exception exception)
-		{ }
+		{
+			WebApi.SubmitException (exception, Insights.Severity.Critical, Strings.UnhandledExceptionNote);
+			OnTerminating ();
+		}
 
 		void PlatformServicesOnUnhandledException (object sender, PortableUnhandledExceptionEventArgs portableUnhandledExceptionEventArgs)
-		{ }
+		{
+			OnUnhandledException (portableUnhandledExceptionEventArgs.Exception);
+		}
 
 		void TaskSchedulerOnUnobservedTaskException (object sender, UnobservedTaskExceptionEventArgs unobservedTaskExceptionEventArgs)
-		{ }
+		{
+			WebApi.SubmitException (unobservedTaskExceptionEventArgs.Exception, Insights.Severity.Error, Strings.UnhandledExceptionNote);
+			SendQueuedData ();
+		}
 
 		void OnMessageBusEvent (MessageBusEvent name, object data)
-		{ }
+		{
+			if (name == MessageBusEvent.SendDeviceInfo)
+				DeviceInfoCheck ();
+			SendQueuedData ();
+		}
 
 		void OnCommunicationTaskCompleted (Task task)
-		{ }
+		{
+			var result = ((Task<CommunicationWorker.CommunicationResult>)task).Result;
+			if (result.Exception != null)
+				Device.platformServices.LogWarning ("the journal stays on disk for the next try: " + result.Exception.Message);
+		}
 
 		void PlatformServicesOnBackgroundStateChange (object sender, BackgroundedChangedEventArgs change)
-		{ }
+		{
+			OnBackgroundStateChange (change.Backgrounded);
+		}
 
 		void PlatformServicesOnTerminating (object source, EventArgs args)
-		{ }
+		{
+			OnTerminating ();
+		}
 
 		void OnCheckTaskCompleted (Task task)
 		{ }
 
+		void CheckInitialized ()
+		{
+			if (!initialized)
+				throw new InsightsIsNotInitialized ();
+		}
+
+		/// <summary>
+		/// Waits for the communication started last, for a test that reads what the service received.
+		/// </summary>
+		internal void WaitForCommunication ()
+		{
+			while (communicationQueued || communicationTask != null && !communicationTask.IsCompleted)
+				(communicationTask ?? Task.Delay (10)).Wait (1000);
+		}
+
 		void SendQueuedData ()
-		{ }
+		{
+			if (disableDataCommunication)
+				return;
+			lock (communicationWorkerLock) {
+				if (communicationQueued)
+					return;
+				communicationQueued = true;
+			}
+			communicationTask = Task.Run (() => {
+				lock (communicationWorkerLock)
+					communicationQueued = false;
+				return communicationWorker.SendJournals (WebApi);
+			}).ContinueWith (task => OnCommunicationTaskCompleted (task));
+		}
 	}
 
 	internal class DebugModeStopWatch : IStopwatch
@@ -1148,11 +1836,36 @@ namespace Xamarin.InsightsCore {
 
 		public void WebPostStringWithCallback (string endpoint, string message, WebPostBlobWithCallbackCallback callback)
 		{ }
+
+		public IDictionary<string, string> TestPing (string host)
+		{
+			var reply = new Dictionary<string, string> ();
+			if (ShouldReturnPingTrue)
+				reply [Strings.PingOkayReply] = "";
+			if (ShouldReturnNewDeviceInfoRequest)
+				reply [Strings.PingRequestDeviceInfoReply] = "";
+			return reply;
+		}
 	}
 
 	internal class DebugModeExceptionProcessor : IExceptionProcessor
 	{
 		public DebugModeExceptionProcessor ()
 		{ }
+
+		public string GetStackTrace (Exception exception)
+		{
+			return null;
+		}
+
+		public IDictionary GatherExtraDataForException (Exception exception)
+		{
+			return null;
+		}
+
+		public IEnumerable<Log> GatherLogs ()
+		{
+			return new Log[0];
+		}
 	}
 }

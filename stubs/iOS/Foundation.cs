@@ -88,6 +88,40 @@ namespace Foundation
 
 		public void InvokeOnMainThread (Action action) => MainLoop.Send (action);
 
+		readonly List<KeyValuePair<string, Action<NSObservedChange>>> keyValueObservers = new List<KeyValuePair<string, Action<NSObservedChange>>> ();
+
+		public IDisposable AddObserver (string key, NSKeyValueObservingOptions options, Action<NSObservedChange> observer)
+		{
+			var entry = new KeyValuePair<string, Action<NSObservedChange>> (key, observer);
+			lock (keyValueObservers)
+				keyValueObservers.Add (entry);
+			return new Unsubscriber (() => {
+				lock (keyValueObservers)
+					keyValueObservers.Remove (entry);
+			});
+		}
+
+		public void DidChangeValue (string forKey)
+		{
+			KeyValuePair<string, Action<NSObservedChange>>[] matching;
+			lock (keyValueObservers)
+				matching = keyValueObservers.Where (o => o.Key == forKey).ToArray ();
+			foreach (var o in matching)
+				o.Value (new NSObservedChange ());
+		}
+
+		class Unsubscriber : IDisposable
+		{
+			readonly Action action;
+
+			public Unsubscriber (Action action)
+			{
+				this.action = action;
+			}
+
+			public void Dispose () => action ();
+		}
+
 		public void BeginInvokeOnMainThread (Action action) => MainLoop.Post (action);
 
 		public void Dispose ()
@@ -118,6 +152,32 @@ namespace Foundation
 		public override bool Equals (object obj) => obj is NSString other && other.value == value;
 
 		public override int GetHashCode () => value?.GetHashCode () ?? 0;
+	}
+
+	[Flags]
+	public enum NSKeyValueObservingOptions : ulong
+	{
+		New = 1,
+		Old = 2,
+	}
+
+	public class NSObservedChange
+	{
+		internal NSObservedChange ()
+		{
+		}
+	}
+
+	public class NSUuid : NSObject
+	{
+		readonly string value;
+
+		public NSUuid (string value)
+		{
+			this.value = value;
+		}
+
+		public string AsString () => value;
 	}
 
 	public class NSNumber : NSObject
@@ -515,6 +575,41 @@ namespace Foundation
 			lock (values)
 				Save ();
 			return true;
+		}
+	}
+}
+
+namespace Foundation
+{
+	public enum NSSearchPathDirectory : ulong
+	{
+		LibraryDirectory = 5,
+		DocumentDirectory = 9,
+		CachesDirectory = 13,
+	}
+
+	public enum NSSearchPathDomain : ulong
+	{
+		User = 1,
+	}
+
+	/// <summary>
+	/// The app's Documents, Library and Caches folders inside its data folder.
+	/// </summary>
+	public static class NSSearchPath
+	{
+		public static string[] GetDirectories (NSSearchPathDirectory directory, NSSearchPathDomain domainMask, bool expandTilde = true)
+		{
+			switch (directory) {
+			case NSSearchPathDirectory.DocumentDirectory:
+				return new[] { AppContainer.Documents };
+			case NSSearchPathDirectory.CachesDirectory:
+				var caches = Path.Combine (AppContainer.Library, "Caches");
+				Directory.CreateDirectory (caches);
+				return new[] { caches };
+			default:
+				return new[] { AppContainer.Library };
+			}
 		}
 	}
 }

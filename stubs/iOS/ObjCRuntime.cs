@@ -10,4 +10,8 @@ namespace ObjCRuntime
 		{
 		}
 	}
+
+	public struct BlockLiteral
+	{
+	}
 }

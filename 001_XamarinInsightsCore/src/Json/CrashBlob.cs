@@ -1,3 +1,4 @@
+using Xamarin.InsightsCore.Resources;
 using Xamarin.InsightsCore.States;
 
 namespace Xamarin.InsightsCore.Json
@@ -15,5 +16,10 @@ namespace Xamarin.InsightsCore.Json
 		public byte[] Blob;
 
 		public string BlobType;
+
+		public CrashBlob(string linkedIdentity)
+			: base(Numbers.ApiRevision, linkedIdentity)
+		{
+		}
 	}
 }

@@ -1,3 +1,5 @@
+using Xamarin.InsightsCore.Resources;
+
 namespace Xamarin.InsightsCore.Json
 {
 	/// <summary>
@@ -7,5 +9,10 @@ namespace Xamarin.InsightsCore.Json
 	internal class DeviceInfo : Envelope
 	{
 		public DeviceInfoData DeviceInfoData;
+
+		public DeviceInfo(string linkedIdentity)
+			: base(Numbers.ApiRevision, linkedIdentity)
+		{
+		}
 	}
 }

@@ -31,9 +31,23 @@ namespace Xamarin.InsightsCore.Json
 
 		private Envelope(string uniqueDeviceId, int apiRevision, string linkedIdentity)
 		{
+			ApiRevision = apiRevision;
+			DeviceId = uniqueDeviceId;
+			LinkedIdentity = linkedIdentity;
+			ClientVersion = Strings.InsightsVersion;
+			AppVersion = Device.platformServices.GetAppVersion();
+			AppExtraVersion = Device.platformServices.GetAppExtraVersion();
+			lock (syncRoot)
+			{
+				Timestamp = Device.platformServices.GetMilliSecondsSinceEpoch();
+				globalCounter = Timestamp == lastRecordedTimestamp ? globalCounter + 1 : 0;
+				lastRecordedTimestamp = Timestamp;
+				InTimestampOrder = globalCounter;
+			}
 		}
 
 		protected Envelope(int apiRevision, string linkedIdentity)
+			: this(Device.Id, apiRevision, linkedIdentity)
 		{
 		}
 	}

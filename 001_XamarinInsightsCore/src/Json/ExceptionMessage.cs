@@ -19,30 +19,45 @@ namespace Xamarin.InsightsCore.Json
 		/// </summary>
 		public string WarningLevel
 		{
-			get;
+			get
+			{
+				return warningLevel.ToString();
+			}
 		}
 
 		public ExceptionMessage(Exception baseException)
+			: this(baseException, Insights.Severity.Warning)
 		{
 		}
 
 		public ExceptionMessage(Exception baseException, Insights.Severity warningLevel)
 		{
+			BaseException = baseException;
+			this.warningLevel = warningLevel;
 		}
 
 		public IDictionary GatheredData
 		{
-			get;
+			get
+			{
+				return Device.platformServices.GetExceptionProcessor().GatherExtraDataForException(BaseException);
+			}
 		}
 
 		public IEnumerable<Log> Logs
 		{
-			get;
+			get
+			{
+				return Device.platformServices.GetExceptionProcessor().GatherLogs();
+			}
 		}
 
 		public IEnumerable<Assembly> Assemblies
 		{
-			get;
+			get
+			{
+				return Device.platformServices.GetAssemblies();
+			}
 		}
 	}
 }

@@ -12,5 +12,10 @@ namespace Xamarin.InsightsCore.Json
 	{
 		public string Identifier;
 		public IDictionary<string, string> Traits; 
+
+		public Identity(string linkedIdentity)
+			: base(Numbers.ApiRevision, linkedIdentity)
+		{
+		}
 	}
 }

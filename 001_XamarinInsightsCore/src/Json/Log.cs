@@ -20,6 +20,10 @@ namespace Xamarin.InsightsCore.Json
 
 		public Log(string name, long timestamp, string contents, bool isBinary)
 		{
+			Name = name;
+			Timestamp = timestamp;
+			Contents = contents;
+			IsBinary = isBinary;
 		}
 	}
 }

@@ -1,3 +1,5 @@
+using Xamarin.InsightsCore.Resources;
+
 namespace Xamarin.InsightsCore.Json
 {
 	/// <summary>
@@ -12,5 +14,10 @@ namespace Xamarin.InsightsCore.Json
 		public DeviceState DeviceState;
 
 		public string Source;
+
+		public RawException(string linkedIdentity)
+			: base(Numbers.ApiRevision, linkedIdentity)
+		{
+		}
 	}
 }

@@ -12,5 +12,10 @@ namespace Xamarin.InsightsCore.Json
 		public IDictionary<string, string> Properties;
 
 		public string TrackId;
+
+		public Track(string linkedIdentity)
+			: base(Numbers.ApiRevision, linkedIdentity)
+		{
+		}
 	}
 }

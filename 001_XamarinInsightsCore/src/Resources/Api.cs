@@ -14,5 +14,14 @@ namespace Xamarin.InsightsCore.Resources
 		public const string Ping = "ping";
 		public const string Session = "session";
 		public const string Track = "track";
+
+		/// <summary>
+		/// The service takes the api key as a query parameter.
+		/// </summary>
+		public static string Url(string host, string endpoint, string apiKey)
+		{
+			var url = host.TrimEnd('/') + "/" + endpoint;
+			return apiKey == null ? url : url + "?apikey=" + System.Uri.EscapeDataString(apiKey);
+		}
 	}
 }

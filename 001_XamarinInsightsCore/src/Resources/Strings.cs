@@ -34,7 +34,8 @@ namespace Xamarin.InsightsCore.Resources
 		/// <summary>
 		/// Base host that the Api endpoint names below are sent to.
 		/// </summary>
-		public const string ApiHost = "https://telemetry.example/service";
+		public static readonly string ApiHost = Foundation.NSBundle.MainBundle.ObjectForInfoDictionary("XamarinInsightsApiHost")?.ToString()
+		                                        ?? "http://127.0.0.1:5080/insights/";
 		public const CompressionType DefaultCompressionType = CompressionType.GZip;
 
 		/// <summary>

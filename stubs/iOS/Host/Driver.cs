@@ -30,6 +30,7 @@ namespace IOSHost
 					Print (app);
 				}
 				app.Delegate.WillTerminate (app);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.WillTerminateNotification, null);
 				MainLoop.RunUntilIdle ();
 			} catch (Exception e) {
 				Console.Out.Flush ();

@@ -11,6 +11,9 @@ namespace IOSHost
 	{
 		static readonly Dictionary<string, string> map = new Dictionary<string, string> {
 			{ "__Internal", "libEngine.so" },
+			{ "/usr/lib/libSystem.dylib", "libSystemStandIn.so" },
+			{ "/usr/lib/libc.dylib", "libSystemStandIn.so" },
+			{ "/usr/lib/libobjc.dylib", "libSystemStandIn.so" },
 		};
 
 		public static void Register ()

@@ -24,6 +24,27 @@ namespace UIKit
 			return true;
 		}
 
+		public static readonly NSString DidEnterBackgroundNotification = new NSString ("UIApplicationDidEnterBackgroundNotification");
+		public static readonly NSString WillEnterForegroundNotification = new NSString ("UIApplicationWillEnterForegroundNotification");
+		public static readonly NSString DidBecomeActiveNotification = new NSString ("UIApplicationDidBecomeActiveNotification");
+		public static readonly NSString WillResignActiveNotification = new NSString ("UIApplicationWillResignActiveNotification");
+		public static readonly NSString WillTerminateNotification = new NSString ("UIApplicationWillTerminateNotification");
+
+		public static class Notifications
+		{
+			public static NSObject ObserveDidEnterBackground (EventHandler<NSNotificationEventArgs> handler) => Observe (DidEnterBackgroundNotification, handler);
+
+			public static NSObject ObserveWillEnterForeground (EventHandler<NSNotificationEventArgs> handler) => Observe (WillEnterForegroundNotification, handler);
+
+			public static NSObject ObserveDidBecomeActive (EventHandler<NSNotificationEventArgs> handler) => Observe (DidBecomeActiveNotification, handler);
+
+			public static NSObject ObserveWillResignActive (EventHandler<NSNotificationEventArgs> handler) => Observe (WillResignActiveNotification, handler);
+
+			public static NSObject ObserveWillTerminate (EventHandler<NSNotificationEventArgs> handler) => Observe (WillTerminateNotification, handler);
+
+			static NSObject Observe (NSString name, EventHandler<NSNotificationEventArgs> handler) => NSNotificationCenter.DefaultCenter.AddObserver (name, n => handler (null, new NSNotificationEventArgs (n)));
+		}
+
 		public static void Main (string[] args, string principalClassName, string delegateClassName)
 		{
 			IOSHost.MainLoop.Start ();
@@ -98,6 +119,7 @@ namespace UIKit
 				root = value;
 				if (root != null)
 					AddSubview (root.View);
+				DidChangeValue ("rootViewController");
 				if (visible) {
 					old?.ViewDidDisappearAll ();
 					root?.Appear ();
@@ -129,11 +151,53 @@ namespace UIKit
 
 		public string Name => Environment.MachineName;
 
+		NSUuid identifierForVendor;
+
+		/// <summary>
+		/// Kept in the app's data folder, so it stays the same from one start to the next.
+		/// </summary>
+		public NSUuid IdentifierForVendor {
+			get {
+				if (identifierForVendor == null) {
+					var file = System.IO.Path.Combine (IOSHost.AppContainer.Library, "identifierForVendor");
+					if (!System.IO.File.Exists (file))
+						System.IO.File.WriteAllText (file, Guid.NewGuid ().ToString ().ToUpperInvariant ());
+					identifierForVendor = new NSUuid (System.IO.File.ReadAllText (file));
+				}
+				return identifierForVendor;
+			}
+		}
+
+		public UIDeviceOrientation Orientation => UIDeviceOrientation.Portrait;
+
+		public bool BatteryMonitoringEnabled { get; set; }
+
+		public float BatteryLevel => BatteryMonitoringEnabled ? 1f : -1f;
+
+		public UIDeviceBatteryState BatteryState => BatteryMonitoringEnabled ? UIDeviceBatteryState.Full : UIDeviceBatteryState.Unknown;
+
 		public bool CheckSystemVersion (int major, int minor)
 		{
 			var v = new Version (SystemVersion);
 			return v.Major > major || (v.Major == major && v.Minor >= minor);
 		}
+	}
+
+	public enum UIDeviceOrientation : long
+	{
+		Unknown,
+		Portrait,
+		PortraitUpsideDown,
+		LandscapeLeft,
+		LandscapeRight,
+	}
+
+	public enum UIDeviceBatteryState : long
+	{
+		Unknown,
+		Unplugged,
+		Charging,
+		Full,
 	}
 
 	public enum UIUserInterfaceIdiom : long

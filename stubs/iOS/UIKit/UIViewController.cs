@@ -290,6 +290,7 @@ namespace UIKit
 					old?.ViewDidDisappearAll ();
 					TopViewController?.ViewDidAppearAll ();
 				}
+				DidChangeValue ("visibleViewController");
 			}
 		}
 
@@ -306,6 +307,7 @@ namespace UIKit
 			viewController.ViewWillAppearAll ();
 			old?.ViewDidDisappearAll ();
 			viewController.ViewDidAppearAll ();
+			DidChangeValue ("visibleViewController");
 		}
 
 		public virtual UIViewController PopViewController (bool animated)
@@ -319,6 +321,7 @@ namespace UIKit
 			old.RemoveFromParentViewController ();
 			old.ViewDidDisappearAll ();
 			TopViewController.ViewDidAppearAll ();
+			DidChangeValue ("visibleViewController");
 			return old;
 		}
 
@@ -336,6 +339,7 @@ namespace UIKit
 				c.RemoveFromParentViewController ();
 			old.ViewDidDisappearAll ();
 			TopViewController.ViewDidAppearAll ();
+			DidChangeValue ("visibleViewController");
 			return popped.ToArray ();
 		}
 	}
@@ -363,7 +367,15 @@ namespace UIKit
 			}
 		}
 
-		public nint SelectedIndex { get; set; }
+		nint selectedIndex;
+
+		public nint SelectedIndex {
+			get { return selectedIndex; }
+			set {
+				selectedIndex = value;
+				DidChangeValue ("selectedViewController");
+			}
+		}
 
 		public UIViewController SelectedViewController => SelectedIndex >= 0 && SelectedIndex < controllers.Length ? controllers[SelectedIndex] : null;
 	}

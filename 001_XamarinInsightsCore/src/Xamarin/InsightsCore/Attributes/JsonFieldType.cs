@@ -13,6 +13,7 @@ namespace Xamarin.InsightsCore.Xamarin.InsightsCore.Attributes
 
 		public JsonFieldType(Insights.CollectionTypes collectionType)
 		{
+			IgnoredType = collectionType;
 		}
 	}
 }
