@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Xamarin.InsightsCore;
 
@@ -50,11 +49,6 @@ namespace Xamarin
 		public static void Report(Exception exception = null, Severity warningLevel = Severity.Warning)
 		{
 			Run(() => Device.Core.SubmitException(exception, warningLevel));
-		}
-
-		public static void Report(Exception exception, IDictionary extraData, Severity warningLevel = Severity.Warning)
-		{
-			Run(() => Device.Core.SubmitException(exception, extraData, warningLevel));
 		}
 
 		/// <summary>

@@ -4,7 +4,7 @@ namespace IXTADOR.IxneLio.iOS
 {
     class XamarinInsights
     {
-        public const string ApiKey = "YOUR_INSIGHTS_API_KEY";
+        public const string ApiKey = "YourInsightsApiKey";
 
         public XamarinInsights() { }
     }
