@@ -294,6 +294,7 @@ namespace UIKit
 					old?.ViewDidDisappearAll ();
 					TopViewController?.ViewDidAppearAll ();
 				}
+				DidChangeValue ("visibleViewController");
 			}
 		}
 
@@ -310,6 +311,7 @@ namespace UIKit
 			viewController.ViewWillAppearAll ();
 			old?.ViewDidDisappearAll ();
 			viewController.ViewDidAppearAll ();
+			DidChangeValue ("visibleViewController");
 		}
 
 		public virtual UIViewController PopViewController (bool animated)
@@ -323,6 +325,7 @@ namespace UIKit
 			old.RemoveFromParentViewController ();
 			old.ViewDidDisappearAll ();
 			TopViewController.ViewDidAppearAll ();
+			DidChangeValue ("visibleViewController");
 			return old;
 		}
 
@@ -340,6 +343,7 @@ namespace UIKit
 				c.RemoveFromParentViewController ();
 			old.ViewDidDisappearAll ();
 			TopViewController.ViewDidAppearAll ();
+			DidChangeValue ("visibleViewController");
 			return popped.ToArray ();
 		}
 	}
@@ -367,7 +371,15 @@ namespace UIKit
 			}
 		}
 
-		public nint SelectedIndex { get; set; }
+		nint selectedIndex;
+
+		public nint SelectedIndex {
+			get { return selectedIndex; }
+			set {
+				selectedIndex = value;
+				DidChangeValue ("selectedViewController");
+			}
+		}
 
 		public UIViewController SelectedViewController => SelectedIndex >= 0 && SelectedIndex < controllers.Length ? controllers[SelectedIndex] : null;
 	}

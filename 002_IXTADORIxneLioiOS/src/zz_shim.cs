@@ -1,3 +1,0 @@
-namespace Xamarin { public static class Insights { public static void Initialize(string k){} } }
-namespace IXTADOR.IxneLio.iOS { public static class InsightsLogHandler { public static void WriteErrorToInsights(string m){} } }
-namespace SystemConfiguration { class ShimX {} }
