@@ -1,0 +1,8 @@
+// Stand-in for the game server and the telemetry service: listens where --urls says (default http://127.0.0.1:5080), state in memory, seeded from seed.json.
+using Microsoft.AspNetCore.Builder;
+using Server;
+
+var builder = WebApplication.CreateBuilder (args);
+var app = builder.Build ();
+app.MapAccounts ();
+app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");
