@@ -1,5 +1,6 @@
-// Stand-in for the Facebook iOS SDK bindings (CoreKit, LoginKit, ShareKit).
+// Stand-in for the Facebook iOS SDK bindings (CoreKit, LoginKit, ShareKit); the log-in answers for one stand-in account.
 using System;
+using System.Threading.Tasks;
 using Foundation;
 using UIKit;
 
@@ -11,12 +12,50 @@ namespace Facebook.CoreKit
 
 		public static void EnableUpdatesOnAccessTokenChange (bool enable) => UpdatesOnAccessTokenChange = enable;
 	}
+
+	public class AccessToken : NSObject
+	{
+		public AccessToken (string tokenString)
+		{
+			TokenString = tokenString;
+		}
+
+		public static AccessToken CurrentAccessToken { get; internal set; }
+
+		public string TokenString { get; }
+	}
 }
 
 namespace Facebook.LoginKit
 {
+	public class LoginManagerLoginResult : NSObject
+	{
+		public Facebook.CoreKit.AccessToken Token { get; internal set; }
+
+		public bool IsCancelled { get; internal set; }
+	}
+
+	/// <summary>
+	/// Logs in the stand-in account at once; SIGNIN_STANDIN=cancel makes the person cancel, =fail makes the log-in fail.
+	/// </summary>
 	public class LoginManager : NSObject
 	{
+		public const string StandInToken = "facebook-standin-token";
+
+		public async Task<LoginManagerLoginResult> LogInWithReadPermissionsAsync (string[] permissions, UIViewController fromViewController)
+		{
+			await Task.Yield ();
+			switch (SignInStandIn.Outcome) {
+			case "cancel":
+				return new LoginManagerLoginResult { IsCancelled = true };
+			case "fail":
+				throw new NSErrorException (new NSError ((NSString)"com.facebook.sdk.login", 1));
+			}
+			Facebook.CoreKit.AccessToken.CurrentAccessToken = new Facebook.CoreKit.AccessToken (StandInToken);
+			return new LoginManagerLoginResult { Token = Facebook.CoreKit.AccessToken.CurrentAccessToken };
+		}
+
+		public void LogOut () => Facebook.CoreKit.AccessToken.CurrentAccessToken = null;
 	}
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Google Analytics iOS SDK bindings (Google.Analytics and the older GoogleAnalytics namespace).
+// Stand-in for the Google Analytics iOS SDK bindings (Google.Analytics and the older GoogleAnalytics and GoogleAnalytics.iOS namespaces).
 using System.Collections.Generic;
 using Foundation;
 
@@ -116,5 +116,19 @@ namespace GoogleAnalytics
 	public static class GA
 	{
 		public static Tracker SharedTracker { get; } = new Tracker ();
+	}
+}
+
+namespace GoogleAnalytics.iOS
+{
+	public class DictionaryBuilder : Google.Analytics.DictionaryBuilder
+	{
+	}
+
+	public class Tracker
+	{
+		public static Tracker DefaultTracker { get; } = new Tracker ();
+
+		public void Send (NSDictionary parameters) => Google.Analytics.Gai.SharedInstance.DefaultTracker?.Send (parameters);
 	}
 }

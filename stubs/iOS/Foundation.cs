@@ -175,6 +175,16 @@ namespace Foundation
 		public string DebugDescription => LocalizedDescription;
 	}
 
+	public class NSErrorException : Exception
+	{
+		public NSErrorException (NSError error) : base (error.LocalizedDescription)
+		{
+			Error = error;
+		}
+
+		public NSError Error { get; }
+	}
+
 	public class NSUrl : NSObject
 	{
 		public NSUrl (string url)
@@ -183,6 +193,10 @@ namespace Foundation
 		}
 
 		public string AbsoluteString { get; }
+
+		public string Path { get; private set; }
+
+		public static NSUrl FromFilename (string path) => new NSUrl ("file://" + path) { Path = path };
 
 		public override string ToString () => AbsoluteString;
 	}

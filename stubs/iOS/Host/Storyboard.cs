@@ -1,4 +1,4 @@
-// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids and segues, read from the storyboard XML.
+// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues and hidden outlet views, read from the storyboard XML.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +26,7 @@ namespace IOSHost
 		public string Root;
 		public List<string> Tabs = new List<string> ();
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
+		public List<string> HiddenOutlets = new List<string> ();
 	}
 
 	class StoryboardFile
@@ -58,6 +59,11 @@ namespace IOSHost
 							scene.Tabs.Add (destination);
 						else
 							scene.Segues.Add (new SegueInfo { Identifier = (string)s.Attribute ("identifier"), Destination = destination, Kind = kind });
+					}
+					foreach (var o in e.Elements ("connections").Elements ("outlet")) {
+						var view = e.Descendants ().FirstOrDefault (d => (string)d.Attribute ("id") == (string)o.Attribute ("destination"));
+						if ((string)view?.Attribute ("hidden") == "YES")
+							scene.HiddenOutlets.Add ((string)o.Attribute ("property"));
 					}
 					file.Scenes.Add (scene);
 				}
@@ -113,6 +119,8 @@ namespace IOSHost
 			var root = new UIView (UIScreen.MainScreen.Bounds);
 			controller.SetViewBeforeLoad (root);
 			FillOutlets (controller, root);
+			foreach (var name in scene.HiddenOutlets)
+				((UIView)type.GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Hidden = true;
 			return controller;
 		}
 

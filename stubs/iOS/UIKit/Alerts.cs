@@ -48,7 +48,8 @@ namespace UIKit
 				CancelButtonIndex = 0;
 				buttons.Add (cancelButtonTitle);
 			}
-			buttons.AddRange (otherButtons.Where (b => b != null));
+			if (otherButtons != null)
+				buttons.AddRange (otherButtons.Where (b => b != null));
 		}
 
 		public string Title { get; set; }
@@ -98,6 +99,21 @@ namespace UIKit
 			Title = title;
 		}
 
+		public UIActionSheet (string title, NSObject del, string cancelTitle, string destroy, params string[] other) : this (title)
+		{
+			if (destroy != null)
+				AddButton (destroy);
+			foreach (var b in other ?? new string[0])
+				AddButton (b);
+			if (cancelTitle != null)
+				CancelButtonIndex = AddButton (cancelTitle);
+		}
+
+		/// <summary>
+		/// The button the person chose, set before Clicked and Dismissed run.
+		/// </summary>
+		public nint ButtonIndex { get; private set; } = -1;
+
 		public string Title { get; set; }
 
 		public UIActionSheetStyle Style { get; set; }
@@ -118,6 +134,8 @@ namespace UIKit
 
 		public void ShowInView (UIView view) => ShownAlerts.All.Add (this);
 
+		public void ShowFrom (UIView view, bool animated) => ShownAlerts.All.Add (this);
+
 		string IShownAlert.AlertTitle => Title;
 		string IShownAlert.AlertMessage => null;
 		string[] IShownAlert.ButtonTitles => buttons.ToArray ();
@@ -125,6 +143,7 @@ namespace UIKit
 		void IShownAlert.Choose (int index)
 		{
 			ShownAlerts.All.Remove (this);
+			ButtonIndex = index;
 			Clicked?.Invoke (this, new UIButtonEventArgs (index));
 			Dismissed?.Invoke (this, new UIButtonEventArgs (index));
 		}

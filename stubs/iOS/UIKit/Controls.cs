@@ -204,6 +204,7 @@ namespace UIKit
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
+		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
 	}
 
@@ -236,7 +237,14 @@ namespace UIKit
 
 		public UIActivityIndicatorView (UIActivityIndicatorViewStyle style)
 		{
+			ActivityIndicatorViewStyle = style;
 		}
+
+		public UIActivityIndicatorView (CGRect frame) : base (frame)
+		{
+		}
+
+		public UIActivityIndicatorViewStyle ActivityIndicatorViewStyle { get; set; }
 
 		public bool IsAnimating { get; private set; }
 

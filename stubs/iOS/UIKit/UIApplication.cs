@@ -24,6 +24,11 @@ namespace UIKit
 			return true;
 		}
 
+		/// <summary>
+		/// Hands the delegate a device token for push notifications, as Apple's push service would.
+		/// </summary>
+		public void RegisterForRemoteNotifications () => IOSHost.MainLoop.Post (() => Delegate.RegisteredForRemoteNotifications (this, NSData.FromArray (new byte[32])));
+
 		public static void Main (string[] args, string principalClassName, string delegateClassName)
 		{
 			IOSHost.MainLoop.Start ();

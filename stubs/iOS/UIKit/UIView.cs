@@ -36,6 +36,10 @@ namespace UIKit
 		public virtual bool BecomeFirstResponder () => true;
 
 		public virtual bool ResignFirstResponder () => true;
+
+		public virtual void ReloadInputViews ()
+		{
+		}
 	}
 
 	public class UIView : UIResponder
@@ -88,6 +92,12 @@ namespace UIKit
 		public virtual bool UserInteractionEnabled { get; set; } = true;
 
 		public virtual bool ClipsToBounds { get; set; }
+
+		public virtual bool AutosizesSubviews { get; set; } = true;
+
+		public virtual UIColor TintColor { get; set; }
+
+		public CoreAnimation.CALayer Layer { get; } = new CoreAnimation.CALayer ();
 
 		public UIView Superview { get; private set; }
 
