@@ -13,6 +13,11 @@ namespace Tests
 	{
 		public readonly string Home = Path.Combine (Path.GetTempPath (), "ixnelio-" + Guid.NewGuid ().ToString ("N"));
 
+		/// <summary>
+		/// Environment variables the app is started with, such as SIGNIN_STANDIN for the sign-in stand-ins.
+		/// </summary>
+		public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string> ();
+
 		public static string Root {
 			get {
 				var dir = AppContext.BaseDirectory;
@@ -36,6 +41,8 @@ namespace Tests
 				RedirectStandardError = true,
 			};
 			start.Environment["IOS_HOME"] = Home;
+			foreach (var variable in Environment)
+				start.Environment[variable.Key] = variable.Value;
 			using (var app = Process.Start (start)) {
 				var error = app.StandardError.ReadToEndAsync ();
 				foreach (var c in commands)

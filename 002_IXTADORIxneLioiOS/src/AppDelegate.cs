@@ -38,6 +38,14 @@ namespace IXTADOR.IxneLio.iOS
 
         public UIViewController Controller { get; set; }
 
+        public UIViewController RootViewController
+        {
+            get { return Window.RootViewController; }
+            set { Window.RootViewController = value; }
+        }
+
+        public static System.Drawing.RectangleF ScreenRect { get; set; }
+
         public string DeviceToken { get; set; }
 
         public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)

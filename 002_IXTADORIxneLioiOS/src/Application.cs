@@ -5,6 +5,8 @@ namespace IXTADOR.IxneLio.iOS
 {
     public class Application
     {
+        public static AppDelegate AppDelegate => (AppDelegate)UIApplication.SharedApplication.Delegate;
+
         // This is the main entry point of the application.
         static void Main(string[] args)
         {

@@ -20,6 +20,12 @@ namespace IXTADOR.IxneLio.iOS
 
 		public const string LoggedIn = "logged_in.png";
 		public const string LoggedOut = "logged_out.png";
+		public const string YellowAlert = "alert_yellow.png";
+
+		public const string RessourcesDirectory = "Resources/";
+		public const string BundlesDirecotry = "Sounds/";
+		public const string SoundGood = "good.mp3";
+		public const float SystemVolume = 1f;
 
 		public const string LocalStorageFilePath = "/IxneLio.db3";
 		public const int DBVersion = 1;

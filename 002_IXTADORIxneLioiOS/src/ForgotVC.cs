@@ -93,7 +93,7 @@ namespace IXTADOR.IxneLio.iOS
 					Console.WriteLine ("E-mail skickat: " + result?.Message);
 					// The null-conditional chain keeps a null result from throwing; the message
 					// then shows only the separating space.
-					Utility.ShowMessageBox("E-mail skickat", result?.Message + " " + result?.ResultObject?.Success.ToString(), this);
+					Utility.ShowMessageBox(BusinessInformation.GetTranslationByLanguage("ERROR_TITLE"), result?.Message + " " + result?.ResultObject?.Success.ToString(), this);
 				}
 			}
 		}

@@ -38,12 +38,14 @@ namespace IXTADOR.IxneLio.iOS
 
 		public void SetLoginStatusToView()
 		{
-			// Called on load and again on every appearance so the icon follows a sign-in or
-			// sign-out made on another screen.
+			// Called on load and again on every appearance so the icon and the sign-in button
+			// follow a sign-in or sign-out made on another screen.
 			if (LocalDataManager.isLoggedIn ()) {
 				btnLoginStatus.SetBackgroundImage (UIImage.FromFile (Constants.LoggedIn), UIControlState.Normal);
+				btnSignIn.SetTitle(BusinessInformation.GetTranslationByLanguage ("MENU_BUTTON_LOGOUT"), UIControlState.Normal);
 			} else {
 				btnLoginStatus.SetBackgroundImage (UIImage.FromFile (Constants.LoggedOut), UIControlState.Normal);
+				btnSignIn.SetTitle(BusinessInformation.GetTranslationByLanguage ("MENU_BUTTON_SIGNIN"), UIControlState.Normal);
 			}
 		}
 
@@ -161,7 +163,7 @@ namespace IXTADOR.IxneLio.iOS
 
 				var result = LoginService.Logout ();
 
-				// The local logged-in flag and the icon change only when logout reports success;
+				// The local logged-in flag, the icon and the button change only when logout reports success;
 				// on failure nothing on screen changes.
 				if (result.Success == true)
 				{

@@ -23,6 +23,8 @@ namespace IXTADOR.IxneLio.iOS
 					db.CreateTable<Language> ();
 					db.CreateTable<LocalUser> ();
 					db.CreateTable<LocalEvent> ();
+					db.CreateTable<Identity> ();
+					db.CreateTable<LocalColor> ();
 					if (!db.Table<Patch> ().Any (p => p.Version == Constants.DBVersion))
 						db.Insert (new Patch { Version = Constants.DBVersion, Logged = DateTime.UtcNow });
 					connection = db;

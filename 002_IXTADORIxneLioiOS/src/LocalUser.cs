@@ -9,5 +9,7 @@ namespace IXTADOR.IxneLio.iOS
 		public Guid Id { get; set; }
 
 		public string Username { get; set; }
+
+		public string SessionToken { get; set; }
 	}
 }

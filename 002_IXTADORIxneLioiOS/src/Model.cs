@@ -6,7 +6,7 @@ using IXTADOR.IxneLio.Shared.Net;
 
 namespace IXTADOR.IxneLio.iOS
 {
-	public class Model
+	public partial class Model
 	{
 		static readonly string sessionId = Guid.NewGuid ().ToString ();
 		static TrainingItemVO trainingModeResult;

@@ -5,11 +5,9 @@ using UIKit;
 using CoreGraphics;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.iOS.Helper;
-using IXTADOR.IxneLio.iOS.Services;
 using IXTADOR.IxneLio.Shared.ViewModels;
 using System.Threading.Tasks;
 using IXTADOR.IxneLio.Shared;
-using IXTADOR.IxneLio.iOS.Animation;
 using System.Linq;
 using IXTADOR.IxneLio.Shared.Models;
 using GoogleAnalytics.iOS;
@@ -424,6 +422,47 @@ namespace IXTADOR.IxneLio.iOS
 			ConfigService.Instance.CheckFormTrigger = string.Empty;
 
 			RefreshControls ();
+		}
+
+		Model Model { get; set; } = new Model ();
+
+		void RefreshControls ()
+		{
+			RefreshCountry ();
+			RefreshGender ();
+			RefreshBirthMonth ();
+		}
+
+		void SetControlsFromValidator (FastRegistrationValidator validator)
+		{
+			ShowError (imgErrorUsername, validator.UsernameError);
+			ShowError (imgErrorNickname, validator.NicknameError);
+			ShowError (imgErrorPassword1, validator.Password1Error);
+			ShowError (imgErrorPassword2, validator.Password2Error);
+			ShowError (imgErrorYear, validator.YearError);
+			ShowError (imgErrorMonth, validator.MonthError);
+			ShowError (imgErrorCountry, validator.CountryError);
+		}
+
+		void SetControlsFromValidator (RegistrationResult result)
+		{
+			var validator = new FastRegistrationValidator ();
+			validator.CheckResult (result);
+			SetControlsFromValidator (validator);
+		}
+
+		static void ShowError (UIImageView marker, bool error)
+		{
+			marker.Image = UIImage.FromFile (Constants.YellowAlert);
+			marker.Alpha = error ? 1 : 0;
+		}
+
+		/// <summary>
+		/// Leaves the form for the front page, where the new player is logged in.
+		/// </summary>
+		void startReview ()
+		{
+			NavigationController.PopToRootViewController (true);
 		}
 
 		#endregion

@@ -1,5 +1,6 @@
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
+using IXTADOR.IxneLio.Shared.Business2;
 using IXTADOR.IxneLio.Shared.Services;
 using IXTADOR.IxneLio.Shared.Storage;
 
@@ -12,6 +13,7 @@ namespace IXTADOR.IxneLio.iOS
 		public static void SetupSharedLibrary()
 		{
 			Storage = new AppStorage(new iOSUserDefaultsKeyValueStore());
+			Services.Register<IWebService>(new WebService());
 		}
 	}
 }

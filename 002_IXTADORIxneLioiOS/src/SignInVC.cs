@@ -4,6 +4,7 @@ using UIKit;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business.ReturnResults;
+using IXTADOR.IxneLio.Shared.ViewModels;
 using IXTADOR.IxneLio.iOS.MobileServices;
 using IXTADOR.IxneLio.iOS.Storyboard;
 using System.Linq;
@@ -31,6 +32,8 @@ namespace IXTADOR.IxneLio.iOS
 			base.ViewDidLoad();
 
 			activityIndicator = Shared.Utilities.ViewStandardizationHelper.CreateActivityIndicatorView();
+			loginService = new LoginAndRegisterService();
+			LoadResources();
 
 			// Tapping anywhere on the background ends editing, which dismisses the keyboard from
 			// either text field.
@@ -200,10 +203,12 @@ namespace IXTADOR.IxneLio.iOS
 							// hosting TrainWithMeVC with the bar hidden, so this screen is not
 							// reachable by going back.
 							Session.SuccessfullLogin();
+#if TRAINWITHMEVC
 							var trainingViewController = Storyboards.iPhoneStoryboard.InstantiateViewController("TrainWithMeVC") as TrainWithMeVC;
 							var navigationController = new UINavigationController(trainingViewController);
 							navigationController.SetNavigationBarHidden(true, false);
 							Application.AppDelegate.Window.RootViewController = navigationController;
+#endif
 
 						}
 						else if (result.Result == LoginResult.LOGIN_LINKED_TO_DIFFERENT_USER)
@@ -343,6 +348,54 @@ namespace IXTADOR.IxneLio.iOS
 
 		void ReleaseDesignerOutlets()
 		{
+		}
+
+		/// <summary>
+		/// The running app delegate, under its class's name, so AppDelegate.Window is the window shown.
+		/// </summary>
+		static AppDelegate AppDelegate => Application.AppDelegate;
+
+		/// <summary>
+		/// Marks a field left empty.
+		/// </summary>
+		void OnEditingDidEnd(object sender, EventArgs e)
+		{
+			var field = (UITextField)sender;
+			var marker = field == txtUsername ? imgErrorUsername : imgErrorPassword;
+			if (string.IsNullOrWhiteSpace(field.Text))
+				Constrains.warningColorsLogin(marker, field);
+			else
+				Constrains.hideErrorsLogin(marker, field);
+		}
+
+		/// <summary>
+		/// Logs in with the username or e-mail and the password, and goes back to the front page; a
+		/// refusal marks the field at fault and says why. The view is unlocked again either way.
+		/// </summary>
+		async void ClickedLogin()
+		{
+			Utility.SetLoading(true, this, activityIndicator);
+			var result = await loginService.LoginAsync(txtUsername.Text.Trim(), txtPassword.Text);
+			Utility.SetLoading(false, this, activityIndicator);
+			if (result.Result == LoginResultCode.Logged_in)
+			{
+				UserIdentity.Instance.SetLoginValues(result);
+				UserStateManager.UpdateUserState(UserState.LoggedInAsRegularUser);
+				NavigationController.PopToRootViewController(true);
+				return;
+			}
+			var unknownUser = result.Result == LoginResultCode.Unknown_user;
+			Constrains.warningColorsLogin(unknownUser ? imgErrorUsername : imgErrorPassword, unknownUser ? txtUsername : txtPassword);
+			new UIAlertView(Shared.GameText.GameTexts.Instance.LoginError_GenericPopupTitle, unknownUser ? Shared.GameText.GameTexts.Instance.LoginError_UnknownUser : Shared.GameText.GameTexts.Instance.LoginError_WrongPassword, null, Shared.GameText.GameTexts.Instance.Text_OK, null).Show();
+		}
+
+		/// <summary>
+		/// Mode 2 asks for the username or e-mail of a forgotten password, on the ForgotVC screen.
+		/// </summary>
+		void ShowUsernameEmailInputDialog(int mode, string prefill)
+		{
+			if (mode == 2)
+				PerformSegue("ShowForgot", this);
 		}
 
 		/// <summary>

@@ -14,6 +14,21 @@ namespace IXTADOR.IxneLio.iOS
 			controller.PresentViewController (alert, true, null);
 		}
 
+		/// <summary>
+		/// Shows the spinner over the screen and locks it, or takes the spinner away and unlocks it.
+		/// </summary>
+		public static void SetLoading (bool loading, UIViewController controller, UIActivityIndicatorView indicator)
+		{
+			if (loading) {
+				controller.View.AddSubview (indicator);
+				indicator.StartAnimating ();
+			} else {
+				indicator.StopAnimating ();
+				indicator.RemoveFromSuperview ();
+			}
+			controller.View.UserInteractionEnabled = !loading;
+		}
+
 		public static bool isLocalStorageFileAvailable ()
 		{
 			return File.Exists (LocalDataManager.DatabasePath);

@@ -1,6 +1,8 @@
 using System;
 using System.Net.Http;
 using System.Net.Http.Json;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 using Foundation;
 
@@ -12,19 +14,20 @@ namespace IXTADOR.IxneLio.Shared.Net
 	public static class ServerClient
 	{
 		static readonly HttpClient http = new HttpClient ();
+		static readonly JsonSerializerOptions json = new JsonSerializerOptions (JsonSerializerDefaults.Web) { Converters = { new JsonStringEnumConverter () } };
 
 		public static Uri Address => new Uri (NSBundle.MainBundle.ObjectForInfoDictionary ("ServerAddress").ToString ());
 
 		public static async Task<T> GetAsync<T> (string path)
 		{
-			return await http.GetFromJsonAsync<T> (new Uri (Address, path));
+			return await http.GetFromJsonAsync<T> (new Uri (Address, path), json);
 		}
 
 		public static async Task<T> PostAsync<T> (string path, object body)
 		{
-			var response = await http.PostAsJsonAsync (new Uri (Address, path), body);
+			var response = await http.PostAsJsonAsync (new Uri (Address, path), body, json);
 			response.EnsureSuccessStatusCode ();
-			return await response.Content.ReadFromJsonAsync<T> ();
+			return await response.Content.ReadFromJsonAsync<T> (json);
 		}
 	}
 }

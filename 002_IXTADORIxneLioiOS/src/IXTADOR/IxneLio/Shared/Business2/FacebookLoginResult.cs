@@ -1,0 +1,8 @@
+using IXTADOR.IxneLio.Shared.Business.ReturnResults;
+
+namespace IXTADOR.IxneLio.Shared.Business2
+{
+	public class FacebookLoginResult : ThirdPartyLoginResult
+	{
+	}
+}

@@ -1,0 +1,34 @@
+using System.Threading.Tasks;
+using IXTADOR.IxneLio.Shared.Net;
+using IXTADOR.IxneLio.Shared.ViewModels;
+
+namespace IXTADOR.IxneLio.Shared.Business2
+{
+	/// <summary>
+	/// Account calls of the game server; a log-in it makes becomes the identity of the app's user.
+	/// </summary>
+	public class UserService
+	{
+		/// <summary>
+		/// The server's answer to the last token log-in.
+		/// </summary>
+		public Business.ReturnResults.ThirdPartyLoginResult LastLogin { get; private set; }
+
+		public async Task<FacebookLoginResult> LoginWithFacebookAsync (string fbToken)
+		{
+			return await LoginWithTokenAsync<FacebookLoginResult> ("facebook", fbToken, null);
+		}
+
+		/// <summary>
+		/// Logs in with a Facebook, Twitter or Google token; the server registers an unknown one, under the nickname if one is given.
+		/// </summary>
+		public async Task<T> LoginWithTokenAsync<T> (string provider, string token, string nickname) where T : Business.ReturnResults.ThirdPartyLoginResult
+		{
+			var result = await ServerClient.PostAsync<T> ("accounts/thirdparty", new { provider, token, nickname });
+			LastLogin = result;
+			if (result.IsSuccessful)
+				UserIdentity.Instance.SetLoginValues (result);
+			return result;
+		}
+	}
+}

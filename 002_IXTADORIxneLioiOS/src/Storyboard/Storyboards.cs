@@ -1,0 +1,9 @@
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS.Storyboard
+{
+	public static class Storyboards
+	{
+		public static UIStoryboard iPhoneStoryboard => UIStoryboard.FromName ("Main", null);
+	}
+}
