@@ -45,6 +45,11 @@ namespace UIKit
 			static NSObject Observe (NSString name, EventHandler<NSNotificationEventArgs> handler) => NSNotificationCenter.DefaultCenter.AddObserver (name, n => handler (null, new NSNotificationEventArgs (n)));
 		}
 
+		/// <summary>
+		/// Hands the delegate a device token for push notifications, as Apple's push service would.
+		/// </summary>
+		public void RegisterForRemoteNotifications () => IOSHost.MainLoop.Post (() => Delegate.RegisteredForRemoteNotifications (this, NSData.FromArray (new byte[32])));
+
 		public static void Main (string[] args, string principalClassName, string delegateClassName)
 		{
 			IOSHost.MainLoop.Start ();
