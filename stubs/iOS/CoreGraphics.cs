@@ -54,6 +54,8 @@ namespace CoreGraphics
 
 		public static readonly CGRect Empty;
 
+		public static implicit operator CGRect (System.Drawing.RectangleF rect) => new CGRect (rect.X, rect.Y, rect.Width, rect.Height);
+
 		public CGPoint Location {
 			get { return new CGPoint (X, Y); }
 			set { X = value.X; Y = value.Y; }
@@ -77,5 +79,30 @@ namespace CoreGraphics
 		public nfloat GetMaxY () => Y + Height;
 
 		public bool Contains (CGPoint p) => p.X >= X && p.X < X + Width && p.Y >= Y && p.Y < Y + Height;
+	}
+}
+
+namespace CoreGraphics
+{
+	public class CGColor
+	{
+	}
+
+	/// <summary>
+	/// A drawing context; nothing is drawn here, the driver shows views instead.
+	/// </summary>
+	public class CGContext
+	{
+		public void SetGrayStrokeColor (nfloat gray, nfloat alpha)
+		{
+		}
+
+		public void SetLineWidth (nfloat width)
+		{
+		}
+
+		public void StrokeRect (CGRect rect)
+		{
+		}
 	}
 }

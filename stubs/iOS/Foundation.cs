@@ -90,6 +90,8 @@ namespace Foundation
 
 		public void BeginInvokeOnMainThread (Action action) => MainLoop.Post (action);
 
+		public void InvokeInBackground (Action action) => System.Threading.Tasks.Task.Run (action);
+
 		public void Dispose ()
 		{
 			Dispose (true);
@@ -333,6 +335,8 @@ namespace Foundation
 		}
 
 		public NSObject AddObserver (NSString aName, Action<NSNotification> notify, NSObject fromObject) => AddObserver (aName, notify);
+
+		public NSObject AddObserver (string aName, Action<NSNotification> notify) => AddObserver (new NSString (aName), notify);
 
 		public void RemoveObserver (NSObject observer)
 		{

@@ -90,6 +90,18 @@ namespace UIKit
 		public virtual bool AdjustsFontSizeToFitWidth { get; set; }
 
 		public virtual nfloat MinimumFontSize { get; set; }
+
+		public virtual UILineBreakMode LineBreakMode { get; set; }
+	}
+
+	public enum UILineBreakMode : long
+	{
+		WordWrap,
+		CharacterWrap,
+		Clip,
+		HeadTruncation,
+		TailTruncation,
+		MiddleTruncation,
 	}
 
 	public enum UITextAlignment : long
@@ -159,6 +171,18 @@ namespace UIKit
 		}
 
 		public virtual UIImage Image { get; set; }
+
+		public UIImage[] AnimationImages { get; set; }
+
+		public double AnimationDuration { get; set; }
+
+		public nint AnimationRepeatCount { get; set; }
+
+		public bool IsAnimating { get; private set; }
+
+		public void StartAnimating () => IsAnimating = true;
+
+		public void StopAnimating () => IsAnimating = false;
 	}
 
 	/// <summary>
@@ -178,6 +202,10 @@ namespace UIKit
 		public static UIImage FromFile (string filename) => filename == null ? null : new UIImage (Path.GetFileName (filename));
 
 		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
+
+		public void Draw (CGRect rect)
+		{
+		}
 
 		public override string ToString () => Name;
 	}
@@ -201,6 +229,10 @@ namespace UIKit
 		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
 
 		public static UIColor FromRGBA (int red, int green, int blue, int alpha) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, alpha / 255.0);
+
+		public static UIColor FromWhiteAlpha (nfloat white, nfloat alpha) => new UIColor (white, white, white, alpha);
+
+		public CGColor CGColor => new CGColor ();
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
@@ -267,6 +299,25 @@ namespace UIKit
 		public CGSize ContentSize { get; set; }
 
 		public CGPoint ContentOffset { get; set; }
+
+		public bool AlwaysBounceVertical { get; set; }
+
+		public event EventHandler DraggingStarted;
+		public event EventHandler DecelerationStarted;
+		public event EventHandler DecelerationEnded;
+		public event EventHandler ScrollAnimationEnded;
+
+		/// <summary>
+		/// An animated change of the offset ends with ScrollAnimationEnded; setting the offset it already has does nothing.
+		/// </summary>
+		public void SetContentOffset (CGPoint contentOffset, bool animated)
+		{
+			if (contentOffset.X == ContentOffset.X && contentOffset.Y == ContentOffset.Y)
+				return;
+			ContentOffset = contentOffset;
+			if (animated)
+				IOSHost.MainLoop.Post (() => ScrollAnimationEnded?.Invoke (this, EventArgs.Empty));
+		}
 	}
 
 	public class NSLayoutConstraint : NSObject

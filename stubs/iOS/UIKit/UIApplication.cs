@@ -18,6 +18,10 @@ namespace UIKit
 
 		public nint ApplicationIconBadgeNumber { get; set; }
 
+		public bool NetworkActivityIndicatorVisible { get; set; }
+
+		public UIStatusBarStyle StatusBarStyle { get; set; }
+
 		public bool OpenUrl (NSUrl url)
 		{
 			OpenedUrls.Add (url.AbsoluteString);
@@ -34,6 +38,29 @@ namespace UIKit
 			app.Delegate = (UIApplicationDelegate)Activator.CreateInstance (type, true);
 			IOSHost.Driver.Run (app);
 		}
+	}
+
+	public enum UIStatusBarStyle : long
+	{
+		Default,
+		LightContent,
+	}
+
+	public enum UIUserInterfaceStyle : long
+	{
+		Unspecified,
+		Light,
+		Dark,
+	}
+
+	/// <summary>
+	/// The phone's clipboard.
+	/// </summary>
+	public class UIPasteboard : NSObject
+	{
+		public static UIPasteboard General { get; } = new UIPasteboard ();
+
+		public string String { get; set; }
 	}
 
 	public class UIApplicationDelegate : UIResponder

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CoreAnimation;
 using CoreGraphics;
 using Foundation;
 
@@ -89,6 +90,12 @@ namespace UIKit
 
 		public virtual bool ClipsToBounds { get; set; }
 
+		public CALayer Layer { get; } = new CALayer ();
+
+		public virtual UIViewAutoresizing AutoresizingMask { get; set; }
+
+		public virtual bool AutosizesSubviews { get; set; } = true;
+
 		public UIView Superview { get; private set; }
 
 		public UIView[] Subviews => subviews.ToArray ();
@@ -108,6 +115,8 @@ namespace UIKit
 			subviews.Add (view);
 			view.Superview = this;
 		}
+
+		public void Add (UIView view) => AddSubview (view);
 
 		public void InsertSubview (UIView view, nint atIndex)
 		{
@@ -185,13 +194,19 @@ namespace UIKit
 
 		public static void Animate (double duration, Action animation) => animation ();
 
+		/// <summary>
+		/// The change is made at once; as on the phone, the completion runs later on the main loop.
+		/// </summary>
 		public static void Animate (double duration, Action animation, Action completion)
 		{
 			animation ();
-			completion?.Invoke ();
+			if (completion != null)
+				IOSHost.MainLoop.Post (completion);
 		}
 
 		public static void Animate (double duration, double delay, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
+
+		public static void Transition (UIView withView, double duration, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
 	}
 
 	public class UIControl : UIView
@@ -272,6 +287,18 @@ namespace UIKit
 	public enum UIViewAnimationOptions : ulong
 	{
 		CurveEaseInOut = 0,
+		CurveEaseIn = 1 << 16,
+		CurveEaseOut = 2 << 16,
+		TransitionCurlUp = 3 << 20,
+	}
+
+	[Flags]
+	public enum UIViewAutoresizing : ulong
+	{
+		None = 0,
+		FlexibleLeftMargin = 1,
+		FlexibleWidth = 2,
+		FlexibleRightMargin = 4,
 	}
 
 	[Flags]

@@ -79,6 +79,10 @@ namespace UIKit
 
 		public UIRectEdge EdgesForExtendedLayout { get; set; } = UIRectEdge.All;
 
+		public UIUserInterfaceStyle OverrideUserInterfaceStyle { get; set; }
+
+		public void Add (UIView view) => View.AddSubview (view);
+
 		public UINavigationItem NavigationItem { get; } = new UINavigationItem ();
 
 		public UIViewController ParentViewController { get; internal set; }
@@ -133,6 +137,12 @@ namespace UIKit
 		internal void ViewWillAppearAll ()
 		{
 			var unused = View;
+			if (view.Superview == null) {
+				if (ParentViewController != null)
+					ParentViewController.View.AddSubview (view);
+				else
+					PresentingViewController?.View.Window?.AddSubview (view);
+			}
 			ViewWillAppear (false);
 			VisibleChild?.ViewWillAppearAll ();
 		}
@@ -149,8 +159,14 @@ namespace UIKit
 			VisibleChild?.ViewWillDisappearAll ();
 		}
 
+		/// <summary>
+		/// As on the phone, a controller's view is in the window while it is shown: inside its container's
+		/// view, or over the window when presented; a controller popped or dismissed takes its view away.
+		/// </summary>
 		internal void ViewDidDisappearAll ()
 		{
+			if (ParentViewController == null && PresentingViewController == null && !(view?.Superview is UIWindow w && w.RootViewController == this))
+				view?.RemoveFromSuperview ();
 			ViewDidDisappear (false);
 			VisibleChild?.ViewDidDisappearAll ();
 		}

@@ -1,0 +1,21 @@
+// Stand-in for Xamarin.iOS's CoreAnimation namespace: the layer behind each view keeps what the app sets.
+using System;
+using CoreGraphics;
+
+namespace CoreAnimation
+{
+	public class CALayer
+	{
+		public nfloat CornerRadius { get; set; }
+
+		public nfloat BorderWidth { get; set; }
+
+		public CGColor BorderColor { get; set; }
+
+		public bool MasksToBounds { get; set; }
+
+		public nfloat ZPosition { get; set; }
+
+		public CGPoint AnchorPoint { get; set; } = new CGPoint (0.5, 0.5);
+	}
+}
