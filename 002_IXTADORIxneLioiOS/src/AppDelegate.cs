@@ -29,6 +29,7 @@ namespace IXTADOR.IxneLio.iOS
         private bool isStartup = false;
 
         public static TaskScheduler uiContext;
+        public static StartupMode StartupMode;
         Model model;
 
         public AppDelegate()
@@ -104,6 +105,8 @@ namespace IXTADOR.IxneLio.iOS
             else
             {
                 isStartup = true;
+                // Once the server has told the training-mode item, the front page takes it without leaving.
+                new Model().getTrainingModeResult(() => NSNotificationCenter.DefaultCenter.PostNotificationName(BusinessInformation.HideTrainModeToUser, null));
             }
         }
 

@@ -211,6 +211,8 @@ namespace IXTADOR.IxneLio.iOS
 			public TransparentView(CGRect rect) : base(rect)
 			{
 			}
+
+			public int[] HighlightedSquares { get; set; }
 		}
 
 		private partial class HighlightedSquareView : TransparentView

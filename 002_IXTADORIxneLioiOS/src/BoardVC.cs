@@ -86,6 +86,15 @@ namespace IXTADOR.IxneLio.iOS
 		bool hintSearchInProgress;
 		bool ignoreEngineHintOutput;
 
+		const string IPhoneOSName = "iOS";
+		ChessEngine engine;
+		int playedMovesCount;
+		int currentMove, currentScore;
+		int lastEngineKey;
+		uint lastBoardKey;
+		string saveGameAfterMove;
+		List<LocalizedProduct> products = Utils.GetLocalizedProducts();
+
 		public BoardVC(IntPtr handle) : base(handle)
 		{
 		}
@@ -132,6 +141,17 @@ namespace IXTADOR.IxneLio.iOS
 				trophyView.AnimationRepeatCount = 1;
 				random = new Random();
 			}
+
+			// The user plays White against the engine.
+			screenWidth = (float)View.Frame.Width;
+			screenHeight = (float)View.Frame.Height;
+			computerColor = Pieces.Black;
+			game = new TimedGame(1 - computerColor);
+			engine = new ChessEngine();
+			Engine.BoardViewController = this;
+			SetupViews();
+			CreateMessageViews();
+			boardView.Game = game;
 
 			// If we have returned from background, restart the animation
 			if (boardView.Game.Animating)
@@ -214,6 +234,8 @@ namespace IXTADOR.IxneLio.iOS
                 bubbleView.Alpha = 1;
             }, delegate {
             });
+			ignoreBestMove = false;
+			StartThinking();
         }
 
 		public override void ViewWillDisappear(bool animated)
@@ -382,9 +404,6 @@ namespace IXTADOR.IxneLio.iOS
 		 */
 		public void DoMove(int move, int? score = null)
 		{
-			// Set side to move
-			SetSideToMoveLabelText();
-
             // Start piece animation (if pendingmove is not move, then we can't be animating
             if (game.PendingMove == 0) {
                 // If computer did the move, get score from engine
@@ -396,6 +415,9 @@ namespace IXTADOR.IxneLio.iOS
 
                 // Tell the game about animation
                 game.DoMoveAnimated(move, score.Value);
+
+				// Set side to move
+				SetSideToMoveLabelText();
             } else {
                 if (game.Animating)
 					Console.WriteLine("DoMoveAnimated() called while animations were playing. Ignored");
@@ -408,7 +430,7 @@ namespace IXTADOR.IxneLio.iOS
 		// Called by board view when it has completed its piece move a animation
 		public void MoveAnimationCompleted()
 		{
-            playPointAnimation();
+			game.ClearAnimation();
             if (game.GameOver) {
                 GameOver();
                 SetSideToMoveLabelText();
@@ -428,6 +450,8 @@ namespace IXTADOR.IxneLio.iOS
 			}
             topPlayerView.SetNeedsDisplay();
             bottomPlayerView.SetNeedsDisplay();   
+			if (!game.GameOver)
+				StartThinking();
 		}
 
 		void SnapBackToMagnometer(bool force = false)
@@ -446,6 +470,7 @@ namespace IXTADOR.IxneLio.iOS
 		// Called first time from  BoardSelectViewController.ShowCompletedGame(), and after win/lose, new game, and engine moves.
 		void StartThinking()
 		{
+			UpdateHintUndoButtonStates();
 			bottomPlayerView.SetNeedsDisplay();
 			topPlayerView.SetNeedsDisplay();
 
@@ -467,10 +492,12 @@ namespace IXTADOR.IxneLio.iOS
 							ShowBubble(Comments.ComputerBehindComments[random.Next(Comments.ComputerBehindComments.Count)]);
 					}
 					// Warm up engine to respond quickly
+					engine.Request("position " + game.Fen);
 					engine.Request("ponder");
 				} else {
 					// It's our move. Back to meter.
 					SnapBackToMagnometer();
+					StartHintSearch();
 				}
 			}
 		}
@@ -614,7 +641,7 @@ namespace IXTADOR.IxneLio.iOS
 				    model.HintMove(game.PlayedGame);
 					// The last captured piece is read before undoing so the board can restore it;
 					// with no list, None is passed.
-					int capturedPiece = game.ChessPosition.CapturedPieces != null ? game.ChessPosition.CapturedPieces[game.ChessPosition.CapturedPieces.Count-1] : Pieces.None;
+					int capturedPiece = game.ChessPosition.CapturedPieces.Count > 0 ? game.ChessPosition.CapturedPieces[game.ChessPosition.CapturedPieces.Count-1] : Pieces.None;
 
 					game.UndoMove();
 
@@ -623,6 +650,7 @@ namespace IXTADOR.IxneLio.iOS
 
 					hintSearchInProgress = false;
 					StartThinking();
+					ShowHint();
 					UpdateCapturedPieces();
 
 					SetSideToMoveLabelText();
@@ -936,8 +964,14 @@ namespace IXTADOR.IxneLio.iOS
 			var headerHeight = 50;
 			var meterHeight = 50;
 
-			meterView = new MeterView(new CGRect(0, topMargin-50, screenWidth, meterHeight));
+			meterView = new MeterView(this, new CGRect(0, topMargin-50, screenWidth, meterHeight), null);
 			meterView.BackgroundColor = UIColor.White;
+			meterView.Refresh(null);
+			meterView.undoButton.TouchUpInside += (sender, e) => ShowUndoPopUp(UndoMove, () => {});
+			meterView.hintButton.TouchUpInside += (sender, e) => {
+				if (meterView.HintButtonBadge.Use())
+					ShowHint();
+			};
 			scrollView.Add(meterView);
 
 			// Top player
@@ -1055,6 +1089,8 @@ namespace IXTADOR.IxneLio.iOS
 
 		void UpdateHintUndoButtonStates()
 		{
+			meterView.SetUndoButtonActive(game.CanUndoMove && game.SideToMove != computerColor);
+			meterView.SetHintButtonActive(!game.GameOver);
 		}
 
 		void StartBrainPowerConsumptionAnimation(ManaItemBadge manaItemBadge)
@@ -1088,6 +1124,83 @@ namespace IXTADOR.IxneLio.iOS
 
 		void ReleaseDesignerOutlets()
 		{
+		}
+
+		// The board's speech bubble and the side-to-move line below the board.
+		void CreateMessageViews()
+		{
+			sideToMoveLabel = new UILabel(new CGRect(0, topMargin + 50 + screenWidth, screenWidth, 30));
+			sideToMoveLabel.TextAlignment = UITextAlignment.Center;
+			View.AddSubview(sideToMoveLabel);
+			SetSideToMoveLabelText();
+
+			bubbleView = new UIImageView(new CGRect(20, topMargin + 120, screenWidth - 40, 100));
+			bubbleView.Image = UIImage.FromBundle("bubble");
+			bubbleView.Hidden = true;
+			bubbleText = new UILabel(new CGRect(15, 10, screenWidth - 70, 80));
+			bubbleText.Lines = 0;
+			bubbleView.AddSubview(bubbleText);
+			View.AddSubview(bubbleView);
+		}
+
+		// The board is emptied when the screen goes away (ViewWillDisappear) and filled again here.
+		void RestorePaths()
+		{
+			boardView.Game = game;
+		}
+
+		// Shows the engine's first suggestion of its current search once it comes.
+		async void ShowHint()
+		{
+			var hint = await HintHandler.ConsideringHint.Task;
+			boardView.ShowHint(hint.Move);
+			ShowBubble(String.Format(Strings.HintMove, game.ChessPosition.San(hint.Move)));
+		}
+
+		// Until the result screens are part of the app, the result is told on the board.
+		void GameOverFunction(object[] arguments)
+		{
+			switch (game.TestGameResult) {
+			case ChessGameResults.WhiteMate:
+				ShowBubble(Strings.WhiteMate);
+				break;
+			case ChessGameResults.BlackMate:
+				ShowBubble(Strings.BlackMate);
+				break;
+			case ChessGameResults.Stalemate:
+				ShowBubble(Strings.Stalemate);
+				break;
+			default:
+				ShowBubble(Strings.ThreefoldRepetition);
+				break;
+			}
+		}
+
+		public void MarkMeterActive()
+		{
+			meterState = 1;
+		}
+
+		// Purchases are made in the shop; what is asked for stays locked until it is bought there.
+		public void NeedPurchase(string title, Action onPurchased, ProductTypes type, LocalizedProduct product)
+		{
+			var alert = new UIAlertView(title, String.Format(Strings.NeedPurchase, title), null, Strings.Cancel, Strings.Unlock);
+			alert.Clicked += (sender, e) => {
+				if (e.ButtonIndex == 1)
+					NavigationController.PushViewController(new UnlockController(), true);
+			};
+			alert.Show();
+		}
+
+		void BuyOrSubscribePressed()
+		{
+			NeedPurchase(bannerTitle.Text, null, ProductTypes.Hint, null);
+		}
+
+		void RemoveFloaterView()
+		{
+			foreach (var overlay in View.Subviews.OfType<OverlayView>())
+				overlay.RemoveFromSuperview();
 		}
 	}
 }

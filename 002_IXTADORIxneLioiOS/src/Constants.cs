@@ -24,6 +24,19 @@ namespace IXTADOR.IxneLio.iOS
 		public const string LocalStorageFilePath = "/IxneLio.db3";
 		public const int DBVersion = 1;
 
+		public const int White = Chess.Pieces.White;
+
+		public const string ManaChangedNotification = "ManaChanged";
+		public const string ConnectionChangedNotification = "ConnectionChanged";
+
+		/// <summary>Mana an undo with a hint costs.</summary>
+		public const int UndoCost = 50;
+
+		public const int BannerHeight = 120;
+		public static UIColor DarkBackground => UIColor.FromRGB (28, 28, 30);
+		public static UIColor NavbarTextColor => UIColor.White;
+		public static UIColor SeparatorColor => UIColor.FromRGB (199, 199, 204);
+
 		public const string APPSTOREURL = "https://itunes.apple.com/app/idYOUR_APP_ID";
 		public const string REGISTRATION_LASTPURCHASE = "REGISTRATION_LASTPURCHASE";
 	}

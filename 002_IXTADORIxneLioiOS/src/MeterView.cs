@@ -4,7 +4,6 @@ namespace IXTADOR.IxneLio.iOS
 	using Foundation;
 	using IXTADOR.IxneLio.Shared.Business;
 	using IXTADOR.IxneLio.Shared.Business.CustomApi;
-	using IXTADOR.IxneLio.Shared.Business.ViewObjects;
 	using System;
 	using System.Drawing;
 	using System.Linq;
@@ -50,6 +49,23 @@ namespace IXTADOR.IxneLio.iOS
 			meterY = 90.0f;
 			meterView = new UIView();
 			model = Global.controllerCenter.Model;
+
+			hintButton = new UIButton(new CGRect(rect.Width - 110, 5, 50, 40));
+			hintButton.SetTitle(Strings.Hint, UIControlState.Normal);
+			HintButtonBadge = new ManaItemBadge(new CGRect(rect.Width - 70, 0, 20, 20));
+			hintButton.AddSubview(HintButtonBadge);
+			undoButton = new UIButton(new CGRect(rect.Width - 55, 5, 50, 40));
+			undoButton.SetTitle(Strings.Undo, UIControlState.Normal);
+			undoButton.Hidden = true;
+			UndoButtonBadge = new ManaItemBadge(new CGRect(rect.Width - 15, 0, 20, 20));
+			undoButton.AddSubview(UndoButtonBadge);
+			AddSubview(undoButton);
+		}
+
+		private void hideBubbleView()
+		{
+			if (bubbleView != null)
+				bubbleView.Hidden = true;
 		}
 
 		public ManaItemBadge HintButtonBadge { get; private set; }
@@ -259,6 +275,7 @@ namespace IXTADOR.IxneLio.iOS
 
 		private void OnPurchaseCompleted(object sender, EventArgs e)
 		{
+			Refresh(score);
 		}
 	}
 }

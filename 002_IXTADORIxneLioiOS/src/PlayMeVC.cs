@@ -32,6 +32,7 @@ namespace IXTADOR.IxneLio.iOS
             btnPlayLive.PersonalizeControls();
             btnContinue.PersonalizeControls();
             btnPlay.PersonalizeControls();
+            loadResources();
         }
 
         public override void ViewDidAppear(bool animated)
@@ -112,6 +113,9 @@ namespace IXTADOR.IxneLio.iOS
 
         private void loadResources()
         {
+            btnPlayLive.SetTitle(BusinessInformation.GetTranslationByLanguage("PLAYME_BUTTON_PLAYLIVE"), UIControlState.Normal);
+            btnPlay.SetTitle(BusinessInformation.GetTranslationByLanguage("PLAYME_BUTTON_PLAY"), UIControlState.Normal);
+            btnContinue.SetTitle(BusinessInformation.GetTranslationByLanguage("PLAYME_BUTTON_CONTINUE"), UIControlState.Normal);
         }
 
         #region Outlets

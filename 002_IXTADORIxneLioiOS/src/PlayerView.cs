@@ -5,7 +5,7 @@ using Foundation;
 using UIKit;
 using CoreGraphics;
 using System.Collections.Generic;
-using IXTADOR.IxneLio.Shared.Business.VO;
+using Chess;
 using IXTADOR.IxneLio.Shared.Business;
 
 namespace IXTADOR.IxneLio.iOS
@@ -282,6 +282,10 @@ namespace IXTADOR.IxneLio.iOS
             Initialize(image, rect);
         }
 
+        public PlayerView(CGRect rect) : this(null, null, rect)
+        {
+        }
+
         /// <summary>
         /// The balance widgets are created lazily on the first set, so InitializeManaBalance must
         /// run before the label is touched. The text is then counted up again by
@@ -304,6 +308,14 @@ namespace IXTADOR.IxneLio.iOS
             playerImage = image;
             var imageView = new UIImageView(image) { Frame = new CGRect(15, 8, 27, 27) };
             ImageView = imageView;
+            AddSubview(imageView);
+            nameLabel = new UILabel(new CGRect(50, 8, rect.Width / 2 - 50, 27)) { Font = UIFont.FromName("Lato-Regular", 15), Text = playerName };
+            AddSubview(nameLabel);
+            capturedPieces = new List<int>();
+            capturedPiecesView = new CapturedPiecesView(capturedPieces, new CGRect(rect.Width / 2, 5, rect.Width / 2 - 45, rect.Height - 10), collapseCapturedPawns);
+            AddSubview(capturedPiecesView);
+            lastCapturedPieceView = new LastCapturedPieceView(0, new CGRect(rect.Width - 40, 5, 35, rect.Height - 10)) { Hidden = true };
+            AddSubview(lastCapturedPieceView);
         }
 
         /// <summary>
@@ -409,6 +421,84 @@ namespace IXTADOR.IxneLio.iOS
             {
                 manaBalanceAddIcon.Hidden = true;
             }
+        }
+
+        UILabel nameLabel;
+        ChessPosition position;
+        // Image numbers of the captured-piece pictures: 1 pawn, 2 rook, 3 knight, 4 bishop, 5 queen, 6 king; 7 to 12 the black ones.
+        static readonly int[] imageNumbers = { 0, 1, 3, 4, 2, 5, 6 };
+
+        /// <summary>The side this panel is for.</summary>
+        public int Color { get; set; }
+
+        public int OpponentColor { get; set; }
+
+        public int ComputerColor { get; set; }
+
+        public BoardVC Board { get; set; }
+
+        public bool IsBottomPlayer { get; set; }
+
+        public string NameText
+        {
+            set
+            {
+                playerName = value;
+                nameLabel.Text = value;
+            }
+        }
+
+        public bool LastMoveWasCapture
+        {
+            set { BackgroundColor = value ? UIColor.FromWhiteAlpha(0.9f, 1) : UIColor.White; }
+        }
+
+        /// <summary>Where on the board the piece that moved last stands.</summary>
+        public CGRect LastMovePieceFrame { get; set; }
+
+        /// <summary>The game's position; the panel shows the pieces of the opponent's colour taken so far.</summary>
+        public ChessPosition Position
+        {
+            set
+            {
+                position = value;
+                capturedPieces.Clear();
+                capturedPieces.AddRange(value.CapturedPieces.Where(p => (p & Pieces.ColorMask) == OpponentColor).Select(ImageNumber));
+                CapturedPieces = capturedPieces;
+            }
+        }
+
+        static int ImageNumber(int piece) => imageNumbers[(piece & Pieces.TypeMask) >> 1] + ((piece & Pieces.ColorMask) == Pieces.Black ? 6 : 0);
+
+        static readonly int[] pieceValues = { 0, 1, 5, 3, 3, 9, 0, 1, 5, 3, 3, 9, 0 };
+
+        /// <summary>Material of the pieces this panel shows: pawn 1, knight and bishop 3, rook 5, queen 9.</summary>
+        public int CalculateScoreTotal() => capturedPieces.Sum(p => pieceValues[p]);
+
+        /// <summary>
+        /// Shows the taken pieces as one picture per kind with a count once their material reaches
+        /// the threshold (10, or promoteCapture when a promoted piece was taken).
+        /// </summary>
+        public void KingCapThresholdScore(int index, int total, int promoteCapture = 0)
+        {
+            bool collapse = total >= (promoteCapture > 0 ? promoteCapture : 10);
+            if (collapse == collapseCapturedPawns)
+                return;
+            collapseCapturedPawns = collapse;
+            var frame = capturedPiecesView.Frame;
+            capturedPiecesView.RemoveFromSuperview();
+            capturedPiecesView = new CapturedPiecesView(capturedPieces, frame, collapseCapturedPawns);
+            AddSubview(capturedPiecesView);
+        }
+
+        /// <summary>Shows the piece taken index-th in the game as the last one taken.</summary>
+        public void CollectScore(int index)
+        {
+            var frame = lastCapturedPieceView.Frame;
+            lastCapturedPieceView.RemoveFromSuperview();
+            lastCapturedPieceView = new LastCapturedPieceView(ImageNumber(position.CapturedPieces[index]), frame);
+            AddSubview(lastCapturedPieceView);
+            LastCapturedPiece = ImageNumber(position.CapturedPieces[index]);
         }
 
         static Action tapCapturedPiecesView;

@@ -1,0 +1,19 @@
+using CoreGraphics;
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	/// <summary>The text of a banner, shown as a button.</summary>
+	public class BtnBannerText : UIButton
+	{
+		public BtnBannerText(CGRect frame) : base(frame)
+		{
+		}
+
+		public string Text
+		{
+			get { return CurrentTitle; }
+			set { SetTitle(value, UIControlState.Normal); }
+		}
+	}
+}

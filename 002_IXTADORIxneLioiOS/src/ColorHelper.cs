@@ -1,0 +1,19 @@
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public static class ColorHelper
+	{
+		public const int BlackAlt = 0x1C1C1E;
+
+		public static UIColor UIColorFromRGB(int rgb) => UIColor.FromRGB((rgb >> 16) & 0xFF, (rgb >> 8) & 0xFF, rgb & 0xFF);
+
+		/// <summary>The app's look for a menu button: white title on a rounded dark face.</summary>
+		public static void PersonalizeControls(this UIButton button)
+		{
+			button.SetTitleColor(UIColor.White, UIControlState.Normal);
+			button.BackgroundColor = UIColorFromRGB(0x3A3A3C);
+			button.Layer.CornerRadius = 8;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+using IXTADOR.IxneLio.Shared.Business.ReturnResults;
+using IXTADOR.IxneLio.Shared.Net;
+
+namespace IXTADOR.IxneLio.Shared.Business
+{
+	public class BlurCheckService
+	{
+		/// <summary>The server's answer whether the player may choose the level of a live game.</summary>
+		public Task<ServiceResult> GetBlurCheckCustomAPI() => ServerClient.GetAsync<ServiceResult>("blurcheck");
+	}
+}

@@ -1,0 +1,12 @@
+namespace IXTADOR.IxneLio.Shared.Controller
+{
+	public enum ApiRequestType
+	{
+		ResetUpgradedActiveHints
+	}
+
+	public enum ApiEndPoint
+	{
+		ResetUpgradedActiveHint
+	}
+}

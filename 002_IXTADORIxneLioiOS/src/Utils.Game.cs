@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using Foundation;
+using IXTADOR.IxneLio.Shared.Business;
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public static partial class Utils
+	{
+		// Written by the purchase of the upgrade or the premium membership, and by nothing else.
+		const string UpgradedKey = "Upgraded";
+		const string PremiumKey = "Premium";
+
+		static readonly List<LocalizedProduct> localizedProducts = new List<LocalizedProduct>();
+
+		public static DateTime ScoreChangeLoggingStarted { get; private set; }
+
+		public static bool IPad => UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad;
+
+		public static string Language => BusinessInformation.Language;
+
+		public static bool IsLogged() => LocalDataManager.isLoggedIn();
+
+		public static bool IsUpgraded() => NSUserDefaults.StandardUserDefaults.BoolForKey(UpgradedKey);
+
+		public static bool IsPremium() => NSUserDefaults.StandardUserDefaults.BoolForKey(PremiumKey);
+
+		/// <summary>A game against the computer at level, without the server.</summary>
+		public static void OfflineGame(int level)
+		{
+			Model.Offline = true;
+			StartGame(level);
+		}
+
+		public static void OnlineGame(int level)
+		{
+			Model.Offline = false;
+			StartGame(level);
+		}
+
+		/// <summary>Saves level as the one to continue with and opens the game screen over the app.</summary>
+		static void StartGame(int level)
+		{
+			NSUserDefaults.StandardUserDefaults.SetInt(level, "LEVEL");
+			var game = Constants.MainStoryboard.InstantiateViewController("PlayAndWinVC");
+			UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(game, true, null);
+		}
+
+		public static void StartTimeIntervalLoggingScoreChange()
+		{
+			ScoreChangeLoggingStarted = DateTime.UtcNow;
+		}
+
+		/// <summary>The needle position (0 to 4) for a meter section.</summary>
+		public static int GetIndexFromScore(int section) => Math.Max(0, Math.Min(4, section));
+
+		/// <summary>Runs onLoaded once the store's products are known in the user's language.</summary>
+		public static void GetLocalizedStrings(Action onLoaded)
+		{
+			onLoaded();
+		}
+
+		public static List<LocalizedProduct> GetLocalizedProducts() => localizedProducts;
+
+		public static string GetProductId(Products product) => product.ToString();
+	}
+}

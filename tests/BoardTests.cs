@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Chess;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The server's answer to the training-mode question the app asks at start (the front page lets a game
+	/// start only once it is known), unless the server stand-in already listens at the app's address.
+	/// </summary>
+	static class TrainingModeAnswer
+	{
+		static readonly Lazy<bool> listening = new Lazy<bool> (Listen);
+
+		public static void Ensure () => _ = listening.Value;
+
+		static bool Listen ()
+		{
+			var listener = new TcpListener (IPAddress.Loopback, 5080);
+			listener.Server.SetSocketOption (SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+			try {
+				listener.Start ();
+			} catch (SocketException) {
+				return false;
+			}
+			Task.Run (async () => {
+				while (true) {
+					var client = await listener.AcceptTcpClientAsync ();
+					_ = Task.Run (async () => {
+						using (client) {
+							var stream = client.GetStream ();
+							var reader = new StreamReader (stream);
+							string request = await reader.ReadLineAsync ();
+							while (!string.IsNullOrEmpty (await reader.ReadLineAsync ())) {
+							}
+							string response = request != null && request.Split (' ')[1] == "/trainingmode"
+								? "HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: 2\r\nConnection: close\r\n\r\n{}"
+								: "HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n";
+							await stream.WriteAsync (Encoding.ASCII.GetBytes (response));
+						}
+					});
+				}
+			});
+			return true;
+		}
+	}
+
+	public class BoardTests
+	{
+		const double Square = 365 / 8.0;
+		static readonly string[] ToTheBoard = { "tap onClickPlayMe:", "alert 1", "tap onClickPlay:", "wait 500" };
+
+		public BoardTests ()
+		{
+			TrainingModeAnswer.Ensure ();
+		}
+
+		static string Centre (string square) => ((square[0] - 'a' + 0.5) * Square).ToString (CultureInfo.InvariantCulture) + " " + ((7.5 - (square[1] - '1')) * Square).ToString (CultureInfo.InvariantCulture);
+
+		/// <summary>Drags a piece on the board and gives the computer time to answer.</summary>
+		static IEnumerable<string> Moves (params string[] moves) => moves.SelectMany (m => new[] { "drag boardView " + Centre (m.Substring (0, 2)) + " " + Centre (m.Substring (2, 2)), "wait 1500" });
+
+		static string[] Screens (params IEnumerable<string>[] commands) => Regex.Split (new AppDriver ().Run (ToTheBoard.Concat (commands.SelectMany (c => c)).ToArray ()), "(?m)^> ");
+
+		/// <summary>The piece images of a printed board by square name, e.g. "e1" = "b/wk.png".</summary>
+		static Dictionary<string, string> Board (string screen) => Regex.Matches (screen, @"image pieceViews\[\d+\]: (\S+) at \(([\d.]+),([\d.]+)\)").ToDictionary (
+			m => "" + (char)('a' + (int)Math.Round (double.Parse (m.Groups[2].Value, CultureInfo.InvariantCulture) / Square)) + (char)('8' - (int)Math.Round (double.Parse (m.Groups[3].Value, CultureInfo.InvariantCulture) / Square)),
+			m => m.Groups[1].Value);
+
+		static int Sq (string name) => (name[1] - '1') * 8 + name[0] - 'a';
+
+		[Fact]
+		public void PlayOnTheFrontPageLeadsToTheBoard ()
+		{
+			var screens = Screens ();
+
+			Assert.Contains ("alert: You are not logged in. Do you want to sign in?", screens[1]);
+			Assert.Contains ("== PlayMeVC", screens[2]);
+			Assert.Contains ("button btnPlay: Play", screens[2]);
+			var board = Board (screens[3]);
+			Assert.Contains ("== BoardVC", screens[3]);
+			Assert.Equal (32, board.Count);
+			Assert.Equal ("b/wk.png", board["e1"]);
+			Assert.Equal ("b/bq.png", board["d8"]);
+			Assert.Contains ("label sideToMoveLabel: White to move", screens[3]);
+		}
+
+		[Fact]
+		public void ALegalMoveGetsALegalReplyFromTheComputer ()
+		{
+			var before = Board (Screens ()[3]);
+			var screens = Screens (Moves ("e2e4"));
+			var after = Board (screens.Last ());
+
+			Assert.Equal ("b/wp.png", after["e4"]);
+			Assert.False (after.ContainsKey ("e2"));
+			var position = new ChessPosition ();
+			position.MakeMove (Move.Make (Sq ("e2"), Sq ("e4")));
+			string from = before.Keys.Single (s => before[s].StartsWith ("b/b") && !after.ContainsKey (s));
+			string to = after.Keys.Single (s => after[s].StartsWith ("b/b") && (!before.ContainsKey (s) || before[s] != after[s]));
+			Assert.NotEqual (0, position.IsLegal (Move.Make (Sq (from), Sq (to))));
+			Assert.Contains ("label sideToMoveLabel: White to move", screens.Last ());
+		}
+
+		[Fact]
+		public void AnIllegalMoveIsRefused ()
+		{
+			var screens = Screens (Moves ("e2e5"));
+			var board = Board (screens.Last ());
+
+			Assert.Equal ("b/wp.png", board["e2"]);
+			Assert.False (board.ContainsKey ("e5"));
+			Assert.Equal (Board (screens[3]), board);
+			Assert.Contains ("label sideToMoveLabel: White to move", screens.Last ());
+		}
+
+		[Fact]
+		public void UndoAsksFirstThenTakesTheMovesBackAndShowsAHint ()
+		{
+			var screens = Screens (Moves ("e2e4"), new[] { "tap undoButton", "tap Cancel", "tap undoButton", "tap OK, let's do it", "wait 1500" });
+
+			Assert.Contains ("label questionLabel: Do you really want To spend • 50 and an undo to get a hint about your move?", screens[7]);
+			Assert.Contains ("button answerButtons[1]: Cancel", screens[7]);
+			Assert.Equal (Board (screens[6]), Board (screens[8]));
+			Assert.DoesNotContain ("questionLabel", screens[8]);
+			Assert.Equal (Board (screens[3]), Board (screens.Last ()));
+			Assert.Matches ("label bubbleText: Try [a-hNBRQK]", screens.Last ());
+		}
+
+		[Fact]
+		public void AFoolsMateEndsTheGameAndTheBoardSaysSo ()
+		{
+			var screens = Screens (Moves ("f2f3", "c2c3", "g2g4", "a2a3"));
+
+			var mate = screens[screens.Length - 3];
+			Assert.Equal ("b/bq.png", Board (mate)["h4"]);
+			Assert.Contains ("label bubbleText: Checkmate. Black wins.", mate);
+			Assert.Equal (Board (mate), Board (screens.Last ()));
+		}
+
+		[Fact]
+		public void TheLockedMeterOffersTheFullVersion ()
+		{
+			var screens = Screens (new[] { "tap btnMeter", "alert 1" });
+
+			Assert.Contains ("alert: Magnometer - Magnometer is part of the full version.", screens[5]);
+			Assert.Contains ("== UnlockController: Unlock", screens[6]);
+		}
+	}
+}
