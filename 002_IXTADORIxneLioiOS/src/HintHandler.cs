@@ -20,8 +20,11 @@ namespace IXTADOR.IxneLio.iOS
 
 		public static bool HasData => hints.Count > 0;
 
+		// Deepest depth first, best score first within a depth.
+		static IEnumerable<HintMove> BestFirst => hints.OrderByDescending(h => h.Depth).ThenByDescending(h => h.Score);
+
 		/// <summary>The best move at the deepest depth searched so far.</summary>
-		public static HintMove BestHint => hints.OrderByDescending(h => h.Depth).ThenByDescending(h => h.Score).FirstOrDefault();
+		public static HintMove BestHint => BestFirst.FirstOrDefault();
 
 		internal static void Begin(int key)
 		{
@@ -43,7 +46,7 @@ namespace IXTADOR.IxneLio.iOS
 		/// <summary>Scores of the two best suggested moves that are legal in position, best first.</summary>
 		public static float[] GetMainMoveHintScores(ChessPosition position)
 		{
-			var scores = hints.Where(h => position.IsLegal(h.Move) != 0).OrderByDescending(h => h.Depth).ThenByDescending(h => h.Score).Select(h => (float)h.Score).Take(2).ToList();
+			var scores = BestFirst.Where(h => position.IsLegal(h.Move) != 0).Select(h => (float)h.Score).Take(2).ToList();
 			while (scores.Count < 2)
 				scores.Add(float.MinValue);
 			return scores.ToArray();
