@@ -17,8 +17,6 @@ namespace IXTADOR.IxneLio.iOS
 	{
 		static List<Country> countries;
 
-		public static Model Instance { get; } = new Model ();
-
 		public bool PendingRegisterFacebook { get; set; }
 
 		public ProfileManager CurrentProfileManager { get; } = new ProfileManager ();

@@ -62,6 +62,7 @@ namespace Server
 		public class Seed
 		{
 			public JsonElement Rules { get; set; }
+			public JsonElement TrainingMode { get; set; }
 			public int LatestVersionCode { get; set; }
 			public List<string> RegisterMessages { get; set; }
 			public List<Account> Accounts { get; set; }
@@ -100,6 +101,8 @@ namespace Server
 			seed = JsonSerializer.Deserialize<Seed> (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json")), new JsonSerializerOptions (JsonSerializerDefaults.Web));
 
 			app.MapGet ("/rules", () => seed.Rules);
+
+			app.MapGet ("/trainingmode", () => seed.TrainingMode);
 
 			app.MapGet ("/messages/register", () => seed.RegisterMessages);
 
