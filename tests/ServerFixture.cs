@@ -8,8 +8,9 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The game server's stand-in, started once for the tests that need it, where the app looks for it.
-	/// While another program holds the address, it tries again for two minutes.
+	/// The game server's stand-in, started once for the tests that need it, where the app looks for it; one
+	/// already answering there (started by the README's start) is used as it is. While another program holds
+	/// the address, it tries again for two minutes.
 	/// </summary>
 	public class ServerFixture : IDisposable
 	{
@@ -21,7 +22,7 @@ namespace Tests
 		public ServerFixture ()
 		{
 			for (int attempt = 0; attempt < 60; attempt++) {
-				if (Start ())
+				if (Start () || Answers ())
 					return;
 				Thread.Sleep (2000);
 			}
@@ -49,8 +50,20 @@ namespace Tests
 
 		public string Get (string path) => http.GetStringAsync (Address + path).GetAwaiter ().GetResult ();
 
+		bool Answers ()
+		{
+			try {
+				Get ("rules");
+				return true;
+			} catch (HttpRequestException) {
+				return false;
+			}
+		}
+
 		public void Dispose ()
 		{
+			if (server.HasExited)
+				return;
 			server.Kill ();
 			server.WaitForExit ();
 		}
