@@ -59,8 +59,7 @@ namespace Tests
 
 		public void StartServer ()
 		{
-			var configuration = new DirectoryInfo (AppContext.BaseDirectory).Parent.Name;
-			var dll = Path.GetFullPath (Path.Combine (AppContext.BaseDirectory, "../../../../stubs/Server/bin", configuration, "net10.0/Server.dll"));
+			var dll = Path.Combine (AppDriver.Output ("stubs/Server"), "Server.dll");
 			var start = new ProcessStartInfo ("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
 			start.ArgumentList.Add (dll);
 			start.ArgumentList.Add ("--urls");

@@ -9,9 +9,7 @@ namespace IXTADOR.IxneLio.iOS
 	{
 		public static void ShowMessageBox (string title, string message, UIViewController controller)
 		{
-			var alert = UIAlertController.Create (title, message, UIAlertControllerStyle.Alert);
-			alert.AddAction (UIAlertAction.Create (BusinessInformation.GetTranslationByLanguage ("BUTTON_OK"), UIAlertActionStyle.Default, null));
-			controller.PresentViewController (alert, true, null);
+			DialogService.Instance.ShowPopupAlert (controller, title, message);
 		}
 
 		/// <summary>
