@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using Xunit;
@@ -8,13 +9,14 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The game server's stand-in, started once for the tests that need it, where the app looks for it; one
+	/// The game server's stand-in, started once for the tests that need it, where the app looks for it (its ServerAddress setting); one
 	/// already answering there (started by the README's start) is used as it is. While another program holds
 	/// the address, it tries again for two minutes.
 	/// </summary>
 	public class ServerFixture : IDisposable
 	{
-		public const string Address = "http://127.0.0.1:5080/";
+		public static readonly string Address = System.Xml.Linq.XDocument.Load (Path.Combine (AppDriver.Output ("002_IXTADORIxneLioiOS"), "Info.plist"))
+			.Descendants ("key").First (k => k.Value == "ServerAddress").ElementsAfterSelf ().First ().Value;
 
 		readonly HttpClient http = new HttpClient ();
 		Process server;
