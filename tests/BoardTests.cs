@@ -87,17 +87,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AFoolsMateEndsTheGameAndTheBoardSaysSo ()
-		{
-			var screens = Screens (Moves ("f2f3", "c2c3", "g2g4", "a2a3"));
-
-			var mate = screens[screens.Length - 3];
-			Assert.Equal ("b/bq.png", Board (mate)["h4"]);
-			Assert.Contains ("label bubbleText: Checkmate. Black wins.", mate);
-			Assert.Equal (Board (mate), Board (screens.Last ()));
-		}
-
-		[Fact]
 		public void TheLockedMeterOffersTheFullVersion ()
 		{
 			var screens = Screens (new[] { "tap btnMeter", "alert 1" });

@@ -60,6 +60,7 @@ namespace IXTADOR.IxneLio.iOS
             AppsFlyerTracking.FinishedLaunching();
             GAdWordsTracker.FinishedLaunching();
             FacebookHandler.FinishedLaunching();
+            NativeMessageHandlers.Register();
 
             Window = new UIWindow(UIScreen.MainScreen.Bounds);
             Window.RootViewController = UIStoryboard.FromName("Main", null).InstantiateInitialViewController();

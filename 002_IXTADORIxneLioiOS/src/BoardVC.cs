@@ -14,6 +14,7 @@ using IXTADOR.IxneLio.Shared.Business.Platform;
 using IXTADOR.IxneLio.Shared.Business2;
 using System.Threading.Tasks;
 using IXTADOR.IxneLio.Shared.Business.ReturnResults;
+using IXTADOR.IxneLio.Shared.GameLogic.Business;
 using System.Linq;
 
 namespace IXTADOR.IxneLio.iOS
@@ -152,6 +153,11 @@ namespace IXTADOR.IxneLio.iOS
 			SetupViews();
 			CreateMessageViews();
 			boardView.Game = game;
+			BoardPos = new BoardPosition(game);
+			if (((LocalStorageFile)model.getData()).BoardPattern > 0)
+				ChangeBoardBackground();
+			NavigationItem.LeftBarButtonItem = new UIBarButtonItem(BusinessInformation.GetTranslationByLanguage("MENU_TITLE"), UIBarButtonItemStyle.Plain, (sender, e) => onClickMenu());
+			NavigationItem.RightBarButtonItem = new UIBarButtonItem(BusinessInformation.GetTranslationByLanguage("GAMEOPTIONS_TITLE"), UIBarButtonItemStyle.Plain, (sender, e) => ShowOptions());
 
 			// If we have returned from background, restart the animation
 			if (boardView.Game.Animating)
@@ -822,7 +828,6 @@ namespace IXTADOR.IxneLio.iOS
             resignCounter--;
 
             dynamic[] array = new dynamic[] { resignCounter };
-            GameOverFunction(array);
            
             GameOver();
 			SnapBackToMagnometer(true);
@@ -836,7 +841,6 @@ namespace IXTADOR.IxneLio.iOS
 			drawCounter--;
 
             dynamic[] array = new dynamic[] { drawCounter };
-            GameOverFunction(array);
 
 			GameOver();
 			SnapBackToMagnometer(true);
@@ -849,7 +853,6 @@ namespace IXTADOR.IxneLio.iOS
 			game.TestGameResult = ChessGameResults.ThreefoldRepetition;
 
             dynamic[] arguments = new dynamic[] {drawCounter};
-			GameOverFunction(arguments);
 
 			GameOver();
 			snapBack = true;
@@ -862,7 +865,6 @@ namespace IXTADOR.IxneLio.iOS
 			--resignCounter;
 
             dynamic[] arguments = new dynamic[] {resignCounter};
-            GameOverFunction(arguments);
 			GameOver();
 			snapBack = true;
 
@@ -1143,9 +1145,16 @@ namespace IXTADOR.IxneLio.iOS
 			View.AddSubview(bubbleView);
 		}
 
-		// The board is emptied when the screen goes away (ViewWillDisappear) and filled again here.
+		// The board is emptied when the screen goes away (ViewWillDisappear) and filled again here;
+		// back from the end screens it starts a new game.
 		void RestorePaths()
 		{
+			if (game.GameOver) {
+				game.Reset();
+				engine.Request("position " + game.Fen);
+				playedMovesCount = 0;
+				SetSideToMoveLabelText();
+			}
 			boardView.Game = game;
 		}
 
@@ -1157,23 +1166,54 @@ namespace IXTADOR.IxneLio.iOS
 			ShowBubble(String.Format(Strings.HintMove, game.ChessPosition.San(hint.Move)));
 		}
 
-		// Until the result screens are part of the app, the result is told on the board.
+		// The end screens go above the board: the summary, and over it the result.
 		void GameOverFunction(object[] arguments)
 		{
-			switch (game.TestGameResult) {
-			case ChessGameResults.WhiteMate:
-				ShowBubble(Strings.WhiteMate);
-				break;
-			case ChessGameResults.BlackMate:
-				ShowBubble(Strings.BlackMate);
-				break;
-			case ChessGameResults.Stalemate:
-				ShowBubble(Strings.Stalemate);
-				break;
-			default:
-				ShowBubble(Strings.ThreefoldRepetition);
-				break;
+			var won = game.TestGameResult == ChessGameResults.BlackMate;
+			var lost = game.TestGameResult == ChessGameResults.WhiteMate;
+			model.ShareGameInfo = new ShareGameInfo {
+				ShareData = new ShareData { Code = model.CurrentActivity.DescriptionCode, GameLevel = (int)NSUserDefaults.StandardUserDefaults.IntForKey("LEVEL"), Description = model.CurrentActivity.Description, GameYear = model.Person.CurrentProfile.GameYear, PercentCorrect = won ? 100 : lost ? 0 : 50 },
+				Result = game.NotationText
+			};
+			NavigationController.PushViewController(Storyboard.InstantiateViewController("GameOverVC"), false);
+			NavigationController.PushViewController(Storyboard.InstantiateViewController(won ? "WinVC" : lost ? "LoseVC" : "DrawVC"), true);
+		}
+
+		public BoardPosition BoardPos { get; private set; }
+
+		public MeterView ChessView => meterView;
+
+		public void GameResignation() => Resign();
+
+		public void GameExport() => SaveGameToClipboard();
+
+		public void botPlays() => StartThinking();
+
+		public void HandleGameOver(int winnerColor, bool arg1, bool arg2)
+		{
+			if (winnerColor == game.Color)
+				HandleWin();
+			else
+				HandleLose();
+		}
+
+		void ShowOptions()
+		{
+			var options = (GameOptionsVC)Storyboard.InstantiateViewController("GameOptionsVC");
+			options.BoardVC = this;
+			NavigationController.PushViewController(options, true);
+		}
+
+		UIImageView backgroundView;
+
+		// The board pattern (1 to 27) is drawn behind the board.
+		public void ChangeBoardBackground()
+		{
+			if (backgroundView == null) {
+				backgroundView = new UIImageView(boardView.Frame);
+				scrollView.InsertSubviewBelow(backgroundView, boardView);
 			}
+			backgroundView.Image = UIImage.FromBundle(Constants.getChessBackgrounds()[((LocalStorageFile)model.getData()).BoardPattern - 1].ImageName);
 		}
 
 		public void MarkMeterActive()

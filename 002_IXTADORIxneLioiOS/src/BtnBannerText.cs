@@ -10,6 +10,10 @@ namespace IXTADOR.IxneLio.iOS
 		{
 		}
 
+		public BtnBannerText()
+		{
+		}
+
 		public string Text
 		{
 			get { return CurrentTitle; }

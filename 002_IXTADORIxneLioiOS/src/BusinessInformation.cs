@@ -11,6 +11,18 @@ namespace IXTADOR.IxneLio.iOS
 		public const string ShowTrainModeToUser = "ShowTrainModeToUser";
 		public const string HideTrainModeToUser = "HideTrainModeToUser";
 
+		public const string colorButtonOfferDraw = "colorButtonOfferDraw";
+		public const string colorButtonChangeBackground = "colorButtonChangeBackground";
+		public const string colorButtonResign = "colorButtonResign";
+		public const string colorButtonExport = "colorButtonExport";
+		public const string colorButtonWin = "colorButtonWin";
+		public const string colorButtonDraw = "colorButtonDraw";
+		public const string colorButtonLose = "colorButtonLose";
+		public const string BoardPattern = "ASK_BOARD_PATTERN";
+		public const string HighBannerKey = "HighBanner";
+		public const string BannerKey = "Banner";
+		public const string Crowns = "Crowns";
+
 		const string LanguageKey = "Language";
 		const string DefaultLanguage = "en";
 

@@ -1,3 +1,5 @@
+using System;
+using IXTADOR.IxneLio.Shared.GameLogic.Business.Standard;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -23,6 +25,16 @@ namespace IXTADOR.IxneLio.iOS
 		public const string YellowAlert = "alert_yellow.png";
 
 		public const string RessourcesDirectory = "Resources/";
+		public const string MediumDeviceResource = "Medium";
+		public const string LargeDeviceResource = "Large";
+		public const string RewardCrown1 = "reward_crown_1.wav";
+		public const string RewardCrown2 = "reward_crown_2.wav";
+		public const string RewardCrown3 = "reward_crown_3.wav";
+		public const string EmptyCrown = "Images/crown_empty.png";
+		public static UIColor COLOR_TEXT_LIGHTER_BLUE => UIColor.FromRGB (90, 150, 198);
+		public static UIColor COLOR_TEXT_DARK_BLUE => UIColor.FromRGB (28, 56, 96);
+
+		public static UIFont HelveticaNeueCondMedium (nfloat size) => UIFont.FromName ("HelveticaNeue-CondensedMedium", size);
 		public const string BundlesDirecotry = "Sounds/";
 		public const string SoundGood = "good.mp3";
 		public const float SystemVolume = 1f;
@@ -45,5 +57,15 @@ namespace IXTADOR.IxneLio.iOS
 
 		public const string APPSTOREURL = "https://itunes.apple.com/app/idYOUR_APP_ID";
 		public const string REGISTRATION_LASTPURCHASE = "REGISTRATION_LASTPURCHASE";
+		public const string LAST_UPLOADED_IMAGE_QUALITY = "LAST_UPLOADED_IMAGE_QUALITY";
+
+		/// <summary>The 27 board patterns; pattern n is item n - 1.</summary>
+		public static ChessBackgrounds getChessBackgrounds ()
+		{
+			var backgrounds = new ChessBackgrounds ();
+			for (int i = 1; i <= 27; i++)
+				backgrounds.Add (new ChessBackground { ImageName = "Backgrounds/pattern" + i });
+			return backgrounds;
+		}
 	}
 }

@@ -12,6 +12,11 @@ namespace IXTADOR.IxneLio.iOS
 			button.TitleLabel.Font = (button.TitleLabel.Font ?? UIFont.SystemFontOfSize (size)).WithSize (iPad ? size * IPadScale : size);
 		}
 
+		public static void resizeFont (UILabel label, float size, bool iPad)
+		{
+			label.Font = (label.Font ?? UIFont.SystemFontOfSize (size)).WithSize (iPad ? size * IPadScale : size);
+		}
+
 		/// <summary>
 		/// Sets the constraints to the size, scaled on an iPad, and returns it.
 		/// </summary>

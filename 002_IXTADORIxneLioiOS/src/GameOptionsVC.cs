@@ -347,6 +347,32 @@ namespace IXTADOR.IxneLio.iOS
 
 		#endregion
 
+		// Explains the options, then asks again.
+		void Info (Action confirm, UIViewController controller)
+		{
+			var alert = new UIAlertView (BusinessInformation.GetTranslationByLanguage ("BUTTON_INFO"), BusinessInformation.GetTranslationByLanguage ("GAMEOPTIONS_INFO"), null, BusinessInformation.GetTranslationByLanguage ("BUTTON_YES"), BusinessInformation.GetTranslationByLanguage ("BUTTON_NO"));
+			alert.Clicked += (sender, e) => {
+				if (e.ButtonIndex == 0)
+					confirm ();
+				else
+					controller.NavigationController.PopViewController (true);
+			};
+			alert.Show ();
+		}
+
+		// Asks whether the item may be had with the mana there is.
+		void Ask (LocalStorageFile data, string item, Action onOk, UIViewController controller)
+		{
+			var alert = new UIAlertView (BusinessInformation.GetTranslationByLanguage (item), BusinessInformation.GetTranslationByLanguage ("MENU_MANA") + ": " + data.Mana, null, BusinessInformation.GetTranslationByLanguage ("BUTTON_YES"), BusinessInformation.GetTranslationByLanguage ("BUTTON_NO"));
+			alert.Clicked += (sender, e) => {
+				if (e.ButtonIndex == 0)
+					onOk ();
+				else
+					controller.NavigationController.PopViewController (true);
+			};
+			alert.Show ();
+		}
+
 		private void OK (object sender, EventArgs e)
 		{
 			this.NavigationController.PopViewController (true);

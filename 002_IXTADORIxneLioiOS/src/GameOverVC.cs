@@ -67,7 +67,7 @@ namespace IXTADOR.IxneLio.iOS
 
         private void SetYears()
         {
-            years = ((LocalStorageFile)model.LocalDataManager.LocalDataWrapper).years;
+            years = ((LocalStorageFile)LocalDataManager.LocalDataWrapper).years;
 
             // A zero or negative count is left as is; only a positive count is incremented and
             // written back.
@@ -75,7 +75,7 @@ namespace IXTADOR.IxneLio.iOS
             {
                 years += 1;
 
-                ((LocalStorageFile)model.LocalDataManager.LocalDataWrapper).years = years;
+                ((LocalStorageFile)LocalDataManager.LocalDataWrapper).years = years;
             }
         }
 
@@ -130,7 +130,7 @@ namespace IXTADOR.IxneLio.iOS
             model = new Model();
 
             // ** SET SOUNDS **
-            if (!model.LocalDataManager.LocalDataMuted)
+            if (!LocalDataManager.LocalDataMuted)
                 LoadSounds();
 
             GetLevels();
@@ -291,8 +291,8 @@ namespace IXTADOR.IxneLio.iOS
 
         private void LoadResources()
         {
-            points = ((LocalStorageFile)model.LocalDataManager.LocalDataWrapper).points;
-            numberOfCrowns = ((LocalStorageFile)model.LocalDataManager.LocalDataWrapper).numberOfCrowns;
+            points = ((LocalStorageFile)LocalDataManager.LocalDataWrapper).points;
+            numberOfCrowns = ((LocalStorageFile)LocalDataManager.LocalDataWrapper).numberOfCrowns;
 
 			// Points are capped at 999999 for display.
 			points = points > 999999 ? 999999 : points;

@@ -12,6 +12,8 @@ namespace IXTADOR.IxneLio.iOS
     {
         Left,
         Center,
-        Right
+        Right,
+        Top,
+        Bottom
     }
 }

@@ -6,5 +6,14 @@ namespace IXTADOR.IxneLio.iOS
 	{
 		[PrimaryKey]
 		public string Short_Name { get; set; }
+
+		[Ignore]
+		public Phrases Phrase { get; } = new Phrases ();
+	}
+
+	/// <summary>The texts of the app in the user's language, by key.</summary>
+	public class Phrases
+	{
+		public string this[string key] => BusinessInformation.GetTranslationByLanguage (key);
 	}
 }

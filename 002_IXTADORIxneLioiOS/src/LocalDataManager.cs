@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Foundation;
+using IXTADOR.IxneLio.Shared.ViewModels;
 using SQLite;
 
 namespace IXTADOR.IxneLio.iOS
@@ -39,6 +40,26 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		public static object LocalDataWrapper { get; set; }
+
+		public static bool LocalDataMuted => ((LocalStorageFile)Model.Instance.getData ()).Muted;
+
+		/// <summary>
+		/// The account signed in, with its role on the server ("member" or another); null while signed out.
+		/// </summary>
+		public static IXTADOR.IxneLio.Shared.Models.UserInfo RoleInMemory => UserIdentity.Instance.Profile;
+
+		static readonly TimeSpan FreePeriod = TimeSpan.FromDays (7);
+
+		/// <summary>
+		/// True once the free week from the first finished game is over and the app is not upgraded.
+		/// </summary>
+		public static bool FreeCheckSecondsUp ()
+		{
+			var defaults = NSUserDefaults.StandardUserDefaults;
+			if (defaults.StringForKey ("FreeCheckStarted") == null)
+				defaults.SetString (DateTime.UtcNow.ToString ("o"), "FreeCheckStarted");
+			return !Utils.IsUpgraded () && DateTime.UtcNow - DateTime.Parse (defaults.StringForKey ("FreeCheckStarted"), null, System.Globalization.DateTimeStyles.RoundtripKind) > FreePeriod;
+		}
 
 		public static bool isLoggedIn ()
 		{

@@ -1,8 +1,8 @@
 using IXTADOR.IxneLio.Shared;
-using static IXTADOR.IxneLio.Shared.Constants;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Foundation;
 using UIKit;
 using static IXTADOR.IxneLio.Shared.StringFormatting;
@@ -14,6 +14,7 @@ namespace IXTADOR.IxneLio.iOS
     public partial class LoseVC : UIViewController
     {
         Model model;
+        int _levelSelected;
         IXTADOR.IxneLio.Shared.Business.CustomApi.ShareGameInfo shareGameInfo;
 
         /// <summary>
@@ -27,6 +28,7 @@ namespace IXTADOR.IxneLio.iOS
         public override void ViewDidLoad()
         {
             base.ViewDidLoad();
+            model = Model.Instance;
             LoadResources();
         }
 
@@ -48,13 +50,14 @@ namespace IXTADOR.IxneLio.iOS
                 model.ResetShouldSaveGame();
 
             List<UIViewController> viewControllers = NavigationController.ViewControllers.ToList();
+            var navigationController = NavigationController;
 
             //this is ok because the "game vc" is the first item in the navigation stack
             for (int i = viewControllers.Count - 1; i >= 0; i--)
-                if ((viewControllers[i] as GameVC) == null) //loop though the viewcontrollers untill we reach the "previous" GameVC
-                    NavigationController.PopViewController(true);
+                if ((viewControllers[i] as BoardVC) == null) //loop though the viewcontrollers untill we reach the "previous" GameVC
+                    navigationController.PopViewController(true);
                 else
-                    NavigationController.PopViewController(true);
+                    navigationController.PopViewController(true);
         }
 
         [Action("onClickShare:")]
@@ -421,6 +424,21 @@ namespace IXTADOR.IxneLio.iOS
             {
                 lblSignature = null;
             }
+        }
+
+        // Levels 1 to 10: replay the lost game and look at its last move.
+        void lastMove()
+        {
+            lblQuote.Text = $"Replay the game you lost at level {AppxConstants.training_algorythm_string[model.trainingAlgorythm]} and look at your last move.";
+            lblSignature.Text = "";
+            btn3.SetTitle("Watch training video", UIControlState.Normal);
+        }
+
+        // The training plans go on in the month selector.
+        Task FullResetAND_GoTo_MonthSelector()
+        {
+            NavigationController.PushViewController(Storyboard.InstantiateViewController("MonthSelectorVC"), true);
+            return Task.CompletedTask;
         }
 
         void onButton3Touched(object a, EventArgs d)

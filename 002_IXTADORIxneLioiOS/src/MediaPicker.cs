@@ -15,11 +15,25 @@ namespace IXTADOR.IxneLio.iOS
     public class MediaPicker
     {
         private UIActivityIndicatorView activityIndicator;
+        private UIViewController controller;
 
         public MediaPicker(UIActivityIndicatorView activityIndicator)
         {
             this.activityIndicator = activityIndicator;
         }
+
+        public MediaPicker(UIViewController controller) : this(new UIActivityIndicatorView())
+        {
+            this.controller = controller;
+        }
+
+        public event EventHandler ImagePickingFinished;
+
+        public bool IsCameraAvailable => UIImagePickerController.IsSourceTypeAvailable(UIImagePickerControllerSourceType.Camera);
+
+        public void TakePicture() => TakePhoto(new UIImageView(), controller, new UIBarButtonItem(), false);
+
+        public void PickImage() => PickPhoto(new UIImageView(), controller, new UIBarButtonItem(), false);
 
         public void PickPhoto(UIImageView imageView, UIViewController controller, UIBarButtonItem button, bool upload)
         {
@@ -120,7 +134,7 @@ namespace IXTADOR.IxneLio.iOS
                             string imageKey;
                             // The profile ID is added to the saved profile image keys only when
                             // one is stored.
-                            if (Helpers.UserDefaults.TryGetString(UserDefaults.PROFILE_ID, out imageKey))
+                            if (Helpers.UserDefaults.TryGetString(Helpers.UserDefaults.PROFILE_ID, out imageKey))
                             {
                                 Data.ProfileImages.Keys.Add(imageKey);
                                 Data.ProfileImages.Save();
@@ -146,6 +160,7 @@ namespace IXTADOR.IxneLio.iOS
                 activityIndicator.Hidden = true;
                 activityIndicator.StopAnimating();
                 button.Enabled = true;
+                ImagePickingFinished?.Invoke(this, EventArgs.Empty);
             });
         }
         #endregion

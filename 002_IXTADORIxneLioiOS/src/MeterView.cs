@@ -268,6 +268,13 @@ namespace IXTADOR.IxneLio.iOS
 			undoButton.Hidden = !isActive;
 		}
 
+		// Brings back the buttons a tutorial hid.
+		public void showButtons()
+		{
+			undoButton.Hidden = false;
+			hintButton.Hidden = false;
+		}
+
 		public void SetHintButtonActive(bool isActive)
 		{
 			hintButton.Hidden = !isActive;

@@ -1,12 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using Foundation;
-using Google.iOS;
-using IXTADOR.IxneLio.Iphone;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business2;
-using IXTADOR.IxneLio.Shared.Chess.GameLogic;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS

@@ -206,6 +206,8 @@ namespace IXTADOR.IxneLio.iOS
 
             currentTutorial = tutorials.First.Value;
             tutorials.RemoveFirst();
+            if (btnNext == null)
+                AddSubviews();
 
             UpdateContent();
         }
@@ -232,6 +234,7 @@ namespace IXTADOR.IxneLio.iOS
             // A popup without an image keeps the previous icon image.
             if (currentTutorial.ImagePath != null && currentTutorial.ImagePath.HasContent())
                 iconImage = UIImage.FromBundle(currentTutorial.ImagePath);
+            uiImageView.Image = iconImage;
 
             if (currentTutorial.TwoButtonDialog)
             {

@@ -40,7 +40,7 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		/// <summary>Saves level as the one to continue with and opens the game screen over the app.</summary>
-		static void StartGame(int level)
+		public static void StartGame(int level)
 		{
 			NSUserDefaults.StandardUserDefaults.SetInt(level, "LEVEL");
 			var game = Constants.MainStoryboard.InstantiateViewController("PlayAndWinVC");

@@ -5,7 +5,6 @@ namespace IXTADOR.IxneLio.iOS
 	using Foundation;
 	using IXTADOR.IxneLio.Shared;
 	using IXTADOR.IxneLio.Shared.Business;
-	using IXTADOR.IxneLio.Shared.Business.ApiData;
 	using IXTADOR.IxneLio.Shared.Business.CustomApi;
 	using IXTADOR.IxneLio.Shared.Business.ViewObjects;
 	using IXTADOR.IxneLio.Shared.Controller;
@@ -194,6 +193,11 @@ namespace IXTADOR.IxneLio.iOS
 				}
 			});
 		}
+
+		UIImage GetImage(string media) => UIImage.FromBundle(media);
+
+		[Outlet]
+		UIView OverlayView { get; set; }
 
 		[Outlet]
 		UIButton btn1 { get; set; }

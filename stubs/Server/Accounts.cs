@@ -43,6 +43,7 @@ namespace Server
 			public int BirthMonth { get; set; }
 			public int BirthYear { get; set; }
 			public string WebUsername { get; set; }
+			public string Role { get; set; } = "member";
 			public Dictionary<string, string> Links { get; set; } = new Dictionary<string, string> ();
 		}
 
@@ -79,7 +80,19 @@ namespace Server
 
 		static Account Named (string name) => seed.Accounts.FirstOrDefault (a => Same (a.Username, name) || Same (a.Email, name));
 
-		static object User (Account a) => new { a.Id, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername };
+		static object User (Account a) => new { a.Id, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername, a.Role };
+
+		public static Account ById (Guid id)
+		{
+			lock (gate)
+				return seed.Accounts.FirstOrDefault (a => a.Id == id);
+		}
+
+		public static Account BySession (string token)
+		{
+			lock (gate)
+				return sessions.TryGetValue (token ?? "", out var account) ? account : null;
+		}
 
 		static string StartSession (Account account)
 		{

@@ -14,6 +14,8 @@ namespace AudioToolbox
 
 		public static SystemSound FromFile (string filename) => new SystemSound (filename);
 
+		public static SystemSound FromUrl (NSUrl url) => new SystemSound (url.Path);
+
 		public void PlaySystemSound ()
 		{
 		}

@@ -8,6 +8,12 @@ namespace CoreAnimation
 	{
 		public nfloat CornerRadius { get; set; }
 
+		public CGColor ShadowColor { get; set; }
+
+		public float ShadowOpacity { get; set; }
+
+		public nfloat ShadowRadius { get; set; }
+
 		public nfloat BorderWidth { get; set; }
 
 		public CGColor BorderColor { get; set; }

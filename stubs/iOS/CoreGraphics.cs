@@ -52,6 +52,8 @@ namespace CoreGraphics
 		{
 		}
 
+		public CGRect Inset (nfloat dx, nfloat dy) => new CGRect (X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
+
 		public static readonly CGRect Empty;
 
 		public static implicit operator CGRect (System.Drawing.RectangleF rect) => new CGRect (rect.X, rect.Y, rect.Width, rect.Height);
@@ -91,7 +93,7 @@ namespace CoreGraphics
 	/// <summary>
 	/// A drawing context; nothing is drawn here, the driver shows views instead.
 	/// </summary>
-	public class CGContext
+	public class CGContext : System.IDisposable
 	{
 		public void SetGrayStrokeColor (nfloat gray, nfloat alpha)
 		{
@@ -104,5 +106,76 @@ namespace CoreGraphics
 		public void StrokeRect (CGRect rect)
 		{
 		}
+
+		public void SetLineCap (CGLineCap cap)
+		{
+		}
+
+		public void SetStrokeColor (CGColor color)
+		{
+		}
+
+		public void SetFillColor (CGColor color)
+		{
+		}
+
+		public void BeginPath ()
+		{
+		}
+
+		public void MoveTo (nfloat x, nfloat y)
+		{
+		}
+
+		public void AddLineToPoint (nfloat x, nfloat y)
+		{
+		}
+
+		public void AddRect (CGRect rect)
+		{
+		}
+
+		public void AddPath (CGPath path)
+		{
+		}
+
+		public void ClosePath ()
+		{
+		}
+
+		public void StrokePath ()
+		{
+		}
+
+		public void FillPath ()
+		{
+		}
+
+		public void Clip ()
+		{
+		}
+
+		public void SaveState ()
+		{
+		}
+
+		public void RestoreState ()
+		{
+		}
+
+		public void Dispose ()
+		{
+		}
+	}
+
+	public class CGPath
+	{
+	}
+
+	public enum CGLineCap
+	{
+		Butt,
+		Round,
+		Square,
 	}
 }

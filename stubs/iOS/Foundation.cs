@@ -124,6 +124,14 @@ namespace Foundation
 
 		public void BeginInvokeOnMainThread (Action action) => MainLoop.Post (action);
 
+		/// <summary>Calls the method exported under the selector's name after the delay, on the main loop.</summary>
+		public void PerformSelector (ObjCRuntime.Selector selector, NSObject withObject, double afterDelay)
+		{
+			var method = GetType ().GetMethods (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+				.First (m => (m.GetCustomAttributes (typeof (ExportAttribute), true).FirstOrDefault () as ExportAttribute)?.Selector == selector.Name);
+			NSTimer.CreateScheduledTimer (afterDelay, false, t => method.Invoke (this, method.GetParameters ().Length == 0 ? null : new object[] { withObject }));
+		}
+
 		public void InvokeInBackground (Action action) => System.Threading.Tasks.Task.Run (action);
 
 		public void Dispose ()
@@ -218,6 +226,12 @@ namespace Foundation
 		public byte[] ToArray () => (byte[])bytes.Clone ();
 
 		public nuint Length => (nuint)bytes.Length;
+
+		public System.IO.Stream AsStream () => new System.IO.MemoryStream (bytes, false);
+	}
+
+	public class NSExtensionItem : NSObject
+	{
 	}
 
 	public class NSError : NSObject
@@ -320,6 +334,8 @@ namespace Foundation
 		}
 
 		public NSObject this[string key] => this[(NSObject)new NSString (key)];
+
+		public NSObject this[NSString key] => this[(NSObject)key];
 
 		public NSObject ObjectForKey (NSObject key) => this[key];
 

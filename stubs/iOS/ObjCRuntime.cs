@@ -11,6 +11,16 @@ namespace ObjCRuntime
 		}
 	}
 
+	public class Selector
+	{
+		public Selector (string name)
+		{
+			Name = name;
+		}
+
+		public string Name { get; }
+	}
+
 	public struct BlockLiteral
 	{
 	}

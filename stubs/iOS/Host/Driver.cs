@@ -224,6 +224,14 @@ namespace IOSHost
 				for (int i = 0; i < buttons.Length; i++)
 					s.Append ("  ").Append (i).Append (": ").AppendLine (buttons[i]);
 			}
+			if (top is MediaPlayer.MPMoviePlayerViewController movie)
+				s.Append ("video: ").Append (movie.MoviePlayer.ContentUrl.AbsoluteString).AppendLine (movie.MoviePlayer.Playing ? " (playing)" : "");
+			if (top is UIActivityViewController sheet)
+				foreach (var item in sheet.ActivityItems)
+					s.Append ("sheet: ").AppendLine (item.ToString ());
+			if (UIPasteboard.General.Changed)
+				s.Append ("pasteboard: ").AppendLine (UIPasteboard.General.String);
+			UIPasteboard.General.Changed = false;
 			foreach (var url in app.OpenedUrls)
 				s.Append ("url: ").AppendLine (url);
 			app.OpenedUrls.Clear ();

@@ -44,6 +44,8 @@ namespace UIKit
 
 		public string CurrentTitle => Title (UIControlState.Normal);
 
+		public void SetAttributedTitle (NSAttributedString title, UIControlState forState) => SetTitle (title?.Value, forState);
+
 		public void SetTitleColor (UIColor color, UIControlState forState)
 		{
 		}
@@ -190,10 +192,18 @@ namespace UIKit
 	/// </summary>
 	public class UIImage : NSObject
 	{
-		UIImage (string name)
+		public UIImage () : this ("")
+		{
+		}
+
+		public UIImage (string name)
 		{
 			Name = name;
 		}
+
+		public static UIImage LoadFromData (NSData data) => data == null ? null : new UIImage ("data");
+
+		public NSData AsPNG () => NSData.FromArray (System.Text.Encoding.UTF8.GetBytes (Name));
 
 		internal string Name { get; }
 
@@ -233,6 +243,8 @@ namespace UIKit
 		public static UIColor FromWhiteAlpha (nfloat white, nfloat alpha) => new UIColor (white, white, white, alpha);
 
 		public CGColor CGColor => new CGColor ();
+
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);

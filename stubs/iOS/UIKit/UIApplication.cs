@@ -86,7 +86,14 @@ namespace UIKit
 	{
 		public static UIPasteboard General { get; } = new UIPasteboard ();
 
-		public string String { get; set; }
+		string text;
+
+		internal bool Changed;
+
+		public string String {
+			get { return text; }
+			set { text = value; Changed = true; }
+		}
 	}
 
 	public class UIApplicationDelegate : UIResponder

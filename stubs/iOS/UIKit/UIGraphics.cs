@@ -7,6 +7,16 @@ namespace UIKit
 	public static class UIGraphics
 	{
 		public static CGContext GetCurrentContext () => new CGContext ();
+
+		public static void BeginImageContext (CGSize size)
+		{
+		}
+
+		public static UIImage GetImageFromCurrentImageContext () => new UIImage ("drawn");
+
+		public static void EndImageContext ()
+		{
+		}
 	}
 
 	public static class UIStringDrawing

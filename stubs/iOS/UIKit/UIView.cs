@@ -43,6 +43,14 @@ namespace UIKit
 		}
 	}
 
+	public delegate void UICompletionHandler (bool finished);
+
+	[Flags]
+	public enum UIViewKeyframeAnimationOptions : ulong
+	{
+		LayoutSubviews = 1,
+	}
+
 	public class UIView : UIResponder
 	{
 		readonly List<UIView> subviews = new List<UIView> ();
@@ -123,6 +131,8 @@ namespace UIKit
 		}
 
 		public void Add (UIView view) => AddSubview (view);
+
+		public void InsertSubviewBelow (UIView view, UIView siblingSubview) => InsertSubview (view, Math.Max (0, subviews.IndexOf (siblingSubview)));
 
 		public void InsertSubview (UIView view, nint atIndex)
 		{
@@ -211,6 +221,14 @@ namespace UIKit
 		}
 
 		public static void Animate (double duration, double delay, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
+
+		public static void AnimateNotify (double duration, double delay, UIViewAnimationOptions options, Action animation, UICompletionHandler completion)
+		{
+			animation ();
+			completion?.Invoke (true);
+		}
+
+		public static void AnimateKeyframes (double duration, double delay, UIViewKeyframeAnimationOptions options, Action animations, UICompletionHandler completion) => AnimateNotify (duration, delay, 0, animations, completion);
 
 		public static void Transition (UIView withView, double duration, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
 	}

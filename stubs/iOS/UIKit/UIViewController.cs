@@ -171,6 +171,18 @@ namespace UIKit
 			VisibleChild?.ViewDidDisappearAll ();
 		}
 
+		public virtual UIInterfaceOrientationMask GetSupportedInterfaceOrientations () => UIInterfaceOrientationMask.AllButUpsideDown;
+
+		public void PresentModalViewController (UIViewController modalViewController, bool animated) => PresentViewController (modalViewController, animated, null);
+
+		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
+
+		public System.Threading.Tasks.Task DismissViewControllerAsync (bool animated)
+		{
+			DismissViewController (animated, null);
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
+
 		public virtual void PrepareForSegue (UIStoryboardSegue segue, NSObject sender)
 		{
 		}
@@ -314,6 +326,8 @@ namespace UIKit
 			}
 		}
 
+		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
+
 		public bool NavigationBarHidden { get; set; }
 
 		public void SetNavigationBarHidden (bool hidden, bool animated) => NavigationBarHidden = hidden;
@@ -400,6 +414,19 @@ namespace UIKit
 		public UIViewController SelectedViewController => SelectedIndex >= 0 && SelectedIndex < controllers.Length ? controllers[SelectedIndex] : null;
 	}
 
+	public class UINavigationBar : UIView
+	{
+		public void SetBackgroundImage (UIImage backgroundImage, UIBarMetrics barMetrics)
+		{
+		}
+	}
+
+	public enum UIBarMetrics : long
+	{
+		Default,
+		Compact,
+	}
+
 	public class UINavigationItem : NSObject
 	{
 		public string Title { get; set; }
@@ -415,6 +442,10 @@ namespace UIKit
 
 	public class UIBarButtonItem : NSObject
 	{
+		public UIBarButtonItem ()
+		{
+		}
+
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler)
 		{
 			Title = title;

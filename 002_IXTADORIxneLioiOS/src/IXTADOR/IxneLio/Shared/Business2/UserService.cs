@@ -14,6 +14,25 @@ namespace IXTADOR.IxneLio.Shared.Business2
 		/// </summary>
 		public Business.ReturnResults.ThirdPartyLoginResult LastLogin { get; private set; }
 
+		public UserService ()
+		{
+		}
+
+		public UserService (System.Net.Http.HttpMessageHandler handler)
+		{
+		}
+
+		/// <summary>
+		/// Sends the picture as the signed-in user's profile picture.
+		/// </summary>
+		public Task<SetImageResult> SetImage (System.IO.Stream image)
+		{
+			var bytes = new System.IO.MemoryStream ();
+			image.CopyTo (bytes);
+			image.Position = 0;
+			return ServerClient.PostAsync<SetImageResult> ("accounts/picture", new { sessionToken = UserIdentity.Instance.SessionToken, picture = System.Convert.ToBase64String (bytes.ToArray ()) });
+		}
+
 		public async Task<FacebookLoginResult> LoginWithFacebookAsync (string fbToken)
 		{
 			return await LoginWithTokenAsync<FacebookLoginResult> ("facebook", fbToken, null);
@@ -30,5 +49,18 @@ namespace IXTADOR.IxneLio.Shared.Business2
 				UserIdentity.Instance.SetLoginValues (result);
 			return result;
 		}
+	}
+
+	public enum UploadImageResultType
+	{
+		Saved,
+		Refused
+	}
+
+	public class SetImageResult
+	{
+		public UploadImageResultType Status { get; set; }
+
+		public int ImageQuality { get; set; }
 	}
 }

@@ -4,6 +4,18 @@ namespace IXTADOR.IxneLio.Shared.Helpers
 {
 	public static class UserDefaults
 	{
+		public const string PROFILE_ID = "ProfileId";
+
 		public static string GetString (string key) => NSUserDefaults.StandardUserDefaults.StringForKey (key);
+
+		public static bool TryGetString (string key, out string value)
+		{
+			value = GetString (key);
+			return value != null;
+		}
+
+		public static void Set (string value, string key) => NSUserDefaults.StandardUserDefaults.SetString (value, key);
+
+		public static void Set (int value, string key) => NSUserDefaults.StandardUserDefaults.SetInt (value, key);
 	}
 }

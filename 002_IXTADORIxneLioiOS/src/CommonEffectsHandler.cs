@@ -1,0 +1,15 @@
+using Foundation;
+using IXTADOR.IxneLio.Shared.Business.CustomApi;
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public static class CommonEffectsHandler
+	{
+		/// <summary>The share sheet with the text about the game.</summary>
+		public static void ShareGame (UIViewController controller, UIView view, NSObject sender, ShareGameInfo shareGameInfo)
+		{
+			ShareAction.PopOver (controller, shareGameInfo.Result, null);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using IXTADOR.IxneLio.iOS;
+
+namespace IXTADOR.IxneLio.Shared
+{
+	/// <summary>Texts of the app in the user's language.</summary>
+	public static class LocalizableText
+	{
+		public static string TUTORIAL_NEXT => BusinessInformation.GetTranslationByLanguage ("TUTORIAL_NEXT");
+		public static string GLOBALPOPUP_ACCEPT => BusinessInformation.GetTranslationByLanguage ("GLOBALPOPUP_ACCEPT");
+		public static string GLOBALPOPUP_DECLINE => BusinessInformation.GetTranslationByLanguage ("GLOBALPOPUP_DECLINE");
+		public static string MEDIAPICKER_NOACCESS_TITLE => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOACCESS_TITLE");
+		public static string MEDIAPICKER_NOACCESS => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOACCESS");
+		public static string MEDIAPICKER_NOCAMERA_TITLE => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOCAMERA_TITLE");
+		public static string MEDIAPICKER_NOCAMERA => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOCAMERA");
+		public static string GENERIC_CLOSE => BusinessInformation.GetTranslationByLanguage ("GENERIC_CLOSE");
+	}
+}

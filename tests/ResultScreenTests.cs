@@ -1,0 +1,151 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	[Collection ("Server")]
+	public class ResultScreenTests
+	{
+		static readonly string[] ToTheBoard = { "tap onClickPlayMe:", "alert 1", "tap onClickPlay:", "wait 500" };
+		static readonly string[] SignedInToTheBoard = { "tap onClickSignIn:", "type txtUsername {0}", "type txtPassword {1}", "tap onClickLogin:", "tap onClickPlayMe:", "tap onClickPlay:", "wait 500" };
+
+		readonly ServerFixture server;
+
+		public ResultScreenTests (ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		static string[] Screens (AppDriver app, string[] start, params string[] commands) => Regex.Split (app.Run (start.Concat (commands).ToArray ()), "(?m)^> ");
+
+		static string[] Screens (params string[] commands) => Screens (new AppDriver (), ToTheBoard, commands);
+
+		static string[] SignedIn (string user, string password, params string[] commands) => Screens (new AppDriver (), SignedInToTheBoard.Select (c => string.Format (c, user, password)).ToArray (), commands);
+
+		static string Top (string screen) => Regex.Match (screen, "== (\\w+)").Groups[1].Value;
+
+		[Fact]
+		public void TheMenuButtonLeavesTheBoard ()
+		{
+			var screens = Screens ("tap Menu");
+
+			Assert.Contains ("bar button: Menu", screens[4]);
+			Assert.Equal ("PlayMeVC", Top (screens[5]));
+		}
+
+		[Fact]
+		public void TheOptionsButtonOpensTheGameOptions ()
+		{
+			var options = Screens ("tap Options")[5];
+
+			Assert.Equal ("GameOptionsVC", Top (options));
+			Assert.Contains ("button btnOfferDraw: Offer a draw", options);
+			Assert.Contains ("button btnChangeBP: Change the background", options);
+		}
+
+		[Fact]
+		public void ExportCopiesTheMovesNoGoesBackAndInfoStillResigns ()
+		{
+			var screens = Screens ("drag boardView 205 296 205 205", "wait 1500", "tap Options", "tap onClickExport:", "alert 0",
+				"tap Options", "tap onClickOfferDraw:", "alert 1", "tap Options", "tap onClickResign:", "alert 2", "alert 0");
+
+			Assert.Matches ("pasteboard: 1\\. e4 \\S+ \\*", screens[9]);
+			Assert.Equal ("BoardVC", Top (screens[12]));
+			Assert.Contains ("alert: Info - A draw or a resignation", screens[15]);
+			Assert.Equal ("LoseVC", Top (screens[16]));
+		}
+
+		[Fact]
+		public void AnOfferedDrawShowsTheDrawOnceOverTheGameOverScreen ()
+		{
+			var screens = Screens ("tap Options", "tap onClickOfferDraw:", "alert 0", "back", "back");
+
+			Assert.Equal ("DrawVC", Top (screens[7]));
+			Assert.Contains ("label lblQuote: Every chess master was once a beginner.", screens[7]);
+			Assert.Equal ("GameOverVC", Top (screens[8]));
+			Assert.Equal ("BoardVC", Top (screens[9]));
+		}
+
+		[Fact]
+		public void ABackgroundNeedsManaOrATrainerAndWrapsAfterThe27th ()
+		{
+			var refused = Screens ("tap Options", "tap onClickChangeBP:");
+			var app = new AppDriver ();
+			Directory.CreateDirectory (Path.Combine (app.Home, "Library", "Preferences"));
+			File.WriteAllText (Path.Combine (app.Home, "Library", "Preferences", "defaults.json"), "{\"BoardPattern\": 26}");
+			var changed = Screens (app, SignedInToTheBoard.Select (c => string.Format (c, "trainer", "coaching")).ToArray (),
+				"tap Options", "tap onClickChangeBP:", "alert 0", "alert 0", "tap Options", "tap onClickChangeBP:", "alert 0", "alert 0");
+
+			Assert.Contains ("alert: You do not have enough mana for that.", refused[6]);
+			Assert.Contains ("image backgroundView: Backgrounds/pattern26", changed[7]);
+			Assert.Contains ("alert: Change the background of the board? - Mana: 0", changed[10]);
+			Assert.Contains ("image backgroundView: Backgrounds/pattern27", changed[11]);
+			Assert.Contains ("image backgroundView: Backgrounds/pattern1 ", changed[15]);
+		}
+
+		[Fact]
+		public void SimulatedEndsShowTheirScreensAndASimulatedDrawPlaysOn ()
+		{
+			var screens = Screens ("tap Options", "tap onClickWin:", "tap onClickButton1:", "tap Options", "tap onClickLose:", "back", "back", "tap Options", "tap onClickDraw:", "wait 1500");
+
+			Assert.Equal ("WinVC", Top (screens[6]));
+			Assert.Contains ("label lblTitle: You won!", screens[6]);
+			Assert.Contains ("button btn1: Play again", screens[6]);
+			Assert.Equal ("BoardVC", Top (screens[7]));
+			Assert.Equal ("LoseVC", Top (screens[9]));
+			Assert.Equal ("BoardVC", Top (screens[11]));
+			Assert.Equal ("BoardVC", Top (screens[13]));
+			Assert.Contains ("label sideToMoveLabel: White to move", screens[14]);
+		}
+
+		[Fact]
+		public void AfterAFoolsMateTheLossAdvisesTheGameOverTeachesAndBothPlayAgain ()
+		{
+			var screens = Screens ("drag boardView 250.94 296.56 250.94 250.94", "wait 1500", "drag boardView 114.06 296.56 114.06 250.94", "wait 1500", "drag boardView 296.56 296.56 296.56 205.31", "wait 1500",
+				"tap onClickShare:", "back", "tap onClickButton3:", "wait 500", "back", "back", "tap Next", "tap Decline", "tap btnBannerText", "tap btnBannerText",
+				"tap Options", "tap onClickLose:", "tap onClickPlayAgain:");
+			var loss = screens.First (s => Top (s) == "LoseVC");
+			int i = System.Array.IndexOf (screens, loss);
+
+			Assert.Contains ("label lblQuote: Well done for winning a game at level", loss);
+			Assert.Contains ("sheet: I just lost a game in the app World Chess Progress #IxneLio because I played against Level 1.", screens[i + 1]);
+			Assert.Contains ("/videos/beginners-course.mp4 (playing)", screens[i + 3]);
+			Assert.Contains ("label title: How to win", screens[i + 6]);
+			Assert.Contains ("button btnNext: Accept", screens[i + 7]);
+			Assert.DoesNotContain ("How to win", screens[i + 8]);
+			Assert.Equal ("GameOverVC", Top (screens[i + 9]));
+			Assert.Equal ("BoardVC", Top (screens[i + 10]));
+			Assert.Equal (32, Regex.Matches (screens[i + 10], "image pieceViews").Count);
+			Assert.Equal ("BoardVC", Top (screens.Last ()));
+		}
+
+		[Fact]
+		public void TheDrawPlaysAgainAndSharesToFacebookWithATransaction ()
+		{
+			var screens = Screens ("tap Options", "tap onClickOfferDraw:", "alert 0", "tap onClickShare:", "tap onClickFacebook:", "tap onClickPhoto:", "alert 1", "back", "tap onClickPlayAgain:");
+
+			Assert.Equal ("ShareResultVC", Top (screens[8]));
+			Assert.Contains ("label lblTitle: Round drawn", screens[8]);
+			Assert.Contains ("url: https://www.facebook.com/sharer/sharer.php?quote=I%20drew", screens[9]);
+			Assert.Contains ("alert: Picture", screens[10]);
+			Assert.Equal ("ShareResultVC", Top (screens[11]));
+			Assert.Equal ("BoardVC", Top (screens[13]));
+			Assert.Contains ("\"category\":\"usage\",\"action\":\"share\"", server.Get ("transactions"));
+		}
+
+		[Fact]
+		public void TheScoreUploadAsksToSignInThenRecordsItOnceAndTellsADuplicate ()
+		{
+			var signedOut = Screens ("tap Options", "tap onClickOfferDraw:", "alert 0", "tap onClickButton3:");
+			var signedIn = SignedIn ("alice", "wonderland", "tap Options", "tap onClickOfferDraw:", "alert 0", "tap onClickButton3:", "wait 500", "alert 0", "tap onClickButton3:", "wait 500");
+
+			Assert.Equal ("SignInVC", Top (signedOut[8]));
+			Assert.Contains ("alert: \n", signedIn[12]);
+			Assert.DoesNotContain ("Uh oh", signedIn[12]);
+			Assert.Contains ("alert: Uh oh - This score has been saved already.", signedIn[15]);
+			Assert.Single (Regex.Matches (server.Get ("scores/uploaded"), "\"nickname\":\"Alice\""));
+		}
+	}
+}
