@@ -17,7 +17,7 @@ namespace IOSHost
 			try {
 				app.Delegate.FinishedLaunching (app, null);
 				app.Delegate.OnActivated (app);
-				MainLoop.RunUntilIdle ();
+				Settle (app);
 				Print (app);
 				string line;
 				while ((line = Console.In.ReadLine ()) != null) {
@@ -26,7 +26,7 @@ namespace IOSHost
 						continue;
 					Console.WriteLine ("> " + line);
 					Execute (app, line);
-					MainLoop.RunUntilIdle ();
+					Settle (app);
 					Print (app);
 				}
 				app.Delegate.WillTerminate (app);
@@ -39,6 +39,22 @@ namespace IOSHost
 				Environment.Exit (1);
 			}
 			Console.Out.Flush ();
+		}
+
+		/// <summary>
+		/// Runs the main loop until it is idle and the tables on screen have asked for their rows.
+		/// </summary>
+		static void Settle (UIApplication app)
+		{
+			for (int pass = 0; pass < 10; pass++) {
+				MainLoop.RunUntilIdle ();
+				var top = Top (app);
+				var tables = top == null ? new List<UITableView> () : Visible (top.View).OfType<UITableView> ().Where (t => t.NeedsLoad).ToList ();
+				if (tables.Count == 0)
+					return;
+				foreach (var t in tables)
+					t.Load ();
+			}
 		}
 
 		static UIViewController Top (UIApplication app)
@@ -83,6 +99,20 @@ namespace IOSHost
 				view.TouchesBegan (new NSSet (new UITouch (view, new CGPoint (n[0], n[1]))), new UIEvent ());
 				view.TouchesMoved (new NSSet (new UITouch (view, new CGPoint (n[2], n[3]))), new UIEvent ());
 				view.TouchesEnded (new NSSet (new UITouch (view, new CGPoint (n[2], n[3]))), new UIEvent ());
+				break;
+			case "row":
+				var rowTable = words.Length > 3 ? Find (top, words[1]) as UITableView : Visible (top.View).OfType<UITableView> ().FirstOrDefault ();
+				var path = words.Length > 3 ? words.Skip (2) : words.Skip (1);
+				if (rowTable == null || words.Length < 3) {
+					Console.WriteLine ("no table " + (words.Length > 3 ? words[1] : ""));
+					break;
+				}
+				rowTable.Load ();
+				var indexPath = NSIndexPath.FromRowSection (int.Parse (path.ElementAt (1)), int.Parse (path.ElementAt (0)));
+				if (rowTable.CellAt (indexPath) == null)
+					Console.WriteLine ("no row " + string.Join (" ", path));
+				else
+					rowTable.Choose (indexPath);
 				break;
 			case "alert":
 				var alert = ShownAlerts.All.LastOrDefault ();
@@ -187,6 +217,12 @@ namespace IOSHost
 				foreach (var v in Visible (top.View)) {
 					var name = NameOf (v, names) ?? v.GetType ().Name;
 					switch (v) {
+					case UITableViewCell c when c.IndexPath != null:
+						var tableName = NameOf (c.Table, names) ?? "table";
+						if (c.IndexPath.Row == 0 && c.Table.HeaderTitles.TryGetValue (c.IndexPath.Section, out var header))
+							s.Append ("section ").Append (tableName).Append (' ').Append (c.IndexPath.Section).Append (": ").AppendLine (header);
+						s.Append ("row ").Append (tableName).Append (' ').Append (c.IndexPath.Section).Append (' ').Append (c.IndexPath.Row).Append (": ").AppendLine (c.RowText);
+						break;
 					case UIButton b:
 						var image = b.CurrentBackgroundImage ?? b.CurrentImage;
 						s.Append ("button ").Append (name).Append (':');

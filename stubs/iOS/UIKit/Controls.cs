@@ -304,6 +304,10 @@ namespace UIKit
 		{
 		}
 
+		public UIScrollView (CGRect frame) : base (frame)
+		{
+		}
+
 		public CGSize ContentSize { get; set; }
 
 		public CGPoint ContentOffset { get; set; }
