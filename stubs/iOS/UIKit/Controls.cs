@@ -316,6 +316,10 @@ namespace UIKit
 		{
 		}
 
+		public UIScrollView (CGRect frame) : base (frame)
+		{
+		}
+
 		public CGSize ContentSize { get; set; }
 
 		public CGPoint ContentOffset { get; set; }
