@@ -4,10 +4,7 @@ using Foundation;
 using IXTADOR.IxneLio.Shared;
 using UIKit;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.iOS.Shared;
 using System.Threading.Tasks;
-using IXTADOR.IxneLio.Shared.Business.UserManagement;
-using IXTADOR.IxneLio.Shared.Business.LocalPreferences;
 using IXTADOR.IxneLio.Shared.Business.CustomApi;
 
 namespace IXTADOR.IxneLio.iOS
@@ -30,6 +27,11 @@ namespace IXTADOR.IxneLio.iOS
             }
 
             ShowAlert("Share Game Failed", "Please retry or try again later.", "OK");
+        }
+
+        static void ShowAlert(string title, string message, string button)
+        {
+            new UIAlertView(title, message, null, button).Show();
         }
     }
 }

@@ -4,11 +4,7 @@ using UIKit;
 using IXTADOR.IxneLio.Shared;
 using Foundation;
 using CoreGraphics;
-using IXTADOR.IxneLio.iOS.Shared;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.Shared.Business.Playdom;
-using IXTADOR.IxneLio.Shared.Business.UserManagement;
-using IXTADOR.IxneLio.Shared.Business.CustomApi;
 namespace IXTADOR.IxneLio.iOS
 {
     public class RallaraTrainerPromptVC : UIViewController

@@ -45,6 +45,33 @@ namespace UIKit
 
 	public delegate void UICompletionHandler (bool finished);
 
+	/// <summary>The area of a view clear of bars; here the whole view.</summary>
+	public class UILayoutGuide : NSObject
+	{
+		internal UILayoutGuide (UIView view)
+		{
+			TopAnchor = new NSLayoutYAxisAnchor (view, true);
+			BottomAnchor = new NSLayoutYAxisAnchor (view, false);
+		}
+
+		public NSLayoutYAxisAnchor TopAnchor { get; }
+
+		public NSLayoutYAxisAnchor BottomAnchor { get; }
+	}
+
+	public class NSLayoutYAxisAnchor : NSObject
+	{
+		internal NSLayoutYAxisAnchor (UIView view, bool isTop)
+		{
+			View = view;
+			IsTop = isTop;
+		}
+
+		public UIView View { get; }
+
+		public bool IsTop { get; }
+	}
+
 	[Flags]
 	public enum UIViewKeyframeAnimationOptions : ulong
 	{
@@ -187,6 +214,8 @@ namespace UIKit
 		public virtual void LayoutSubviews ()
 		{
 		}
+
+		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide (this);
 
 		public virtual void LayoutIfNeeded ()
 		{
