@@ -88,11 +88,7 @@ namespace Masonry
 		}
 
 		public MASConstraint And () => this;
-		public MASConstraint Left () => With (MASEdge.Left);
 		public MASConstraint Right () => With (MASEdge.Right);
-		public MASConstraint Top () => With (MASEdge.Top);
-		public MASConstraint Bottom () => With (MASEdge.Bottom);
-		public MASConstraint Width () => With (MASEdge.Width);
 		public MASConstraint Height () => With (MASEdge.Height);
 
 		/// <summary>A number, a view (the same edge of it) or a layout anchor.</summary>

@@ -36,9 +36,6 @@ namespace UIKit
 	public enum UIPopoverArrowDirection : ulong
 	{
 		Up = 1,
-		Down = 2,
-		Left = 4,
-		Right = 8,
 		Any = 15,
 	}
 
@@ -46,11 +43,6 @@ namespace UIKit
 	public enum UIInterfaceOrientationMask : ulong
 	{
 		Portrait = 2,
-		LandscapeLeft = 16,
-		LandscapeRight = 8,
-		PortraitUpsideDown = 4,
-		Landscape = 24,
-		All = 30,
 		AllButUpsideDown = 26,
 	}
 
@@ -58,7 +50,6 @@ namespace UIKit
 	{
 		PhotoLibrary,
 		Camera,
-		SavedPhotosAlbum,
 	}
 
 	public enum UIImagePickerControllerCameraDevice : long
@@ -70,7 +61,6 @@ namespace UIKit
 	public enum UIImagePickerControllerCameraCaptureMode : long
 	{
 		Photo,
-		Video,
 	}
 
 	public class UIImagePickerMediaPickedEventArgs : EventArgs
@@ -95,9 +85,5 @@ namespace UIKit
 		public event EventHandler<UIImagePickerMediaPickedEventArgs> MediaPicked;
 
 		public event EventHandler Canceled;
-
-		internal void Pick (UIImagePickerMediaPickedEventArgs e) => MediaPicked?.Invoke (this, e);
-
-		internal void Cancel () => Canceled?.Invoke (this, EventArgs.Empty);
 	}
 }
