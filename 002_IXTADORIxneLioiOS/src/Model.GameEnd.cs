@@ -58,7 +58,7 @@ namespace IXTADOR.IxneLio.iOS
 
 		public void ShowPopupAlert (string text)
 		{
-			DialogService.Instance.ShowPopupAlert (UIApplication.SharedApplication.KeyWindow.RootViewController, text, null);
+			DialogService.Instance.ShowPopupAlert (UIApplication.SharedApplication.TopViewController (), text, null);
 		}
 
 		public System.Net.Http.HttpMessageHandler httpResponseHandler { get; } = new System.Net.Http.HttpClientHandler ();
