@@ -47,6 +47,23 @@ namespace IXTADOR.IxneLio.iOS
 
         public static System.Drawing.RectangleF ScreenRect { get; set; }
 
+        public static Reachability Reachable { get; set; }
+
+        /// <summary>
+        /// The tab bar the app starts with: the front page's navigation, then the social hub's.
+        /// </summary>
+        public static UITabBarController MainTabBarController => (UIApplication.SharedApplication.Delegate as AppDelegate)?.RootViewController as UITabBarController;
+
+        public static void TrackEvent(string category, string action, string label, int value)
+        {
+            GATracker.RegisterEvent(category, action, label, value);
+        }
+
+        public static void LogError(Exception exception)
+        {
+            InsightsLogHandler.WriteErrorToInsights(exception?.ToString());
+        }
+
         public string DeviceToken { get; set; }
 
         public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)

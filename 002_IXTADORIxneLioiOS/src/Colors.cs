@@ -7,5 +7,22 @@ namespace IXTADOR.IxneLio.iOS
 		public static readonly UIColor CLEAR = UIColor.Clear;
 		public static readonly UIColor BAR_TOP = UIColor.FromRGB(44, 62, 80);
 		public static readonly UIColor BAR_BORDER = UIColor.FromRGB(149, 165, 166);
+		public static readonly UIColor IXNELIO_PURPLE = UIColor.FromRGB(102, 51, 153);
+
+		public static class Background
+		{
+			public static readonly UIColor LightGray = UIColor.FromRGB(239, 239, 244);
+			public static readonly UIColor Red = UIColor.FromRGB(231, 76, 60);
+		}
+
+		public static class Font
+		{
+			public static readonly UIColor White = UIColor.White;
+		}
+
+		public static class Cell
+		{
+			public static readonly UIColor LightBorder = UIColor.FromRGB(221, 221, 221);
+		}
 	}
 }

@@ -43,6 +43,9 @@ namespace IXTADOR.IxneLio.iOS
 		public static UIColor NavbarTextColor => UIColor.White;
 		public static UIColor SeparatorColor => UIColor.FromRGB (199, 199, 204);
 
+		public static readonly Foundation.NSString NOTIFICATION_BELL_COUNT_CHANGED = new Foundation.NSString ("BellCountChanged");
+		public static UIColor COLOR_ORANGE => UIColor.FromRGB (243, 156, 18);
+
 		public const string APPSTOREURL = "https://itunes.apple.com/app/idYOUR_APP_ID";
 		public const string REGISTRATION_LASTPURCHASE = "REGISTRATION_LASTPURCHASE";
 	}

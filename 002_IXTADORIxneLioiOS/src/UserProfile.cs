@@ -3,7 +3,6 @@ using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.iOS.MobileServices;
 using IXTADOR.IxneLio.Shared.Services;
 using Foundation;
-using IXTADOR.IxneLio.Shared.Services.LoginWith;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -58,7 +57,7 @@ namespace IXTADOR.IxneLio.iOS
 
 			public static bool IsUser { get; }
 
-			public static string UserId { get; }
+			public static string UserId => LocalDataManager.UserInMemory.Id.ToString ();
 
 			public static string LoginType { get; }
 
@@ -78,7 +77,7 @@ namespace IXTADOR.IxneLio.iOS
 			{
 				public static string AuthId { get; }
 
-				public static string Token { get; }
+				public static string Token => LocalDataManager.UserInMemory.SessionToken;
 
 				public static string ExpireDate { get; }
 			}

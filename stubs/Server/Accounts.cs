@@ -44,6 +44,7 @@ namespace Server
 			public int BirthYear { get; set; }
 			public string WebUsername { get; set; }
 			public Dictionary<string, string> Links { get; set; } = new Dictionary<string, string> ();
+			public bool ShowProfile { get; set; } = true;
 		}
 
 		/// <summary>
@@ -67,6 +68,7 @@ namespace Server
 			public List<string> RegisterMessages { get; set; }
 			public List<Account> Accounts { get; set; }
 			public List<ThirdPartyProfile> ThirdParty { get; set; }
+			public List<Social.Follow> Follows { get; set; }
 		}
 
 		static readonly object gate = new object ();
@@ -74,6 +76,14 @@ namespace Server
 		static readonly Dictionary<string, string> devices = new Dictionary<string, string> ();
 		static readonly List<Reset> resets = new List<Reset> ();
 		static Seed seed;
+
+		public static Seed Seeded => seed;
+
+		public static Account BySession (string token)
+		{
+			lock (gate)
+				return sessions.TryGetValue (token ?? "", out var account) ? account : null;
+		}
 
 		static bool Same (string a, string b) => string.Equals (a, b, StringComparison.OrdinalIgnoreCase);
 

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.iOS's SystemConfiguration namespace: network reachability answered from this machine's network interfaces.
+// Stand-in for Xamarin.iOS's SystemConfiguration namespace: network reachability answered from this machine's network interfaces, or as the driver's `network off|on` set it.
 using System;
 using System.Net;
 using System.Net.NetworkInformation;
@@ -21,13 +21,25 @@ namespace SystemConfiguration
 
 		Notification callback;
 
+		static bool? available;
+		static event Action changed;
+
+		/// <summary>
+		/// The driver's `network off|on`: from now on the network is (not) there, and those scheduled hear it.
+		/// </summary>
+		internal static void Set (bool on)
+		{
+			available = on;
+			changed?.Invoke ();
+		}
+
 		public NetworkReachability (IPAddress address)
 		{
 		}
 
 		public bool TryGetFlags (out NetworkReachabilityFlags flags)
 		{
-			flags = NetworkInterface.GetIsNetworkAvailable () ? NetworkReachabilityFlags.Reachable : 0;
+			flags = (available ?? NetworkInterface.GetIsNetworkAvailable ()) ? NetworkReachabilityFlags.Reachable : 0;
 			return true;
 		}
 
@@ -39,11 +51,13 @@ namespace SystemConfiguration
 
 		public bool Schedule (CFRunLoop runLoop, NSString mode)
 		{
-			NetworkChange.NetworkAvailabilityChanged += (s, e) => {
+			Action tell = () => {
 				NetworkReachabilityFlags flags;
 				if (TryGetFlags (out flags))
 					callback?.Invoke (flags);
 			};
+			NetworkChange.NetworkAvailabilityChanged += (s, e) => tell ();
+			changed += tell;
 			return true;
 		}
 	}

@@ -100,6 +100,9 @@ namespace IOSHost
 			case "wait":
 				MainLoop.RunFor (int.Parse (words[1]));
 				break;
+			case "network":
+				SystemConfiguration.NetworkReachability.Set (words.Length > 1 && words[1] == "on");
+				break;
 			case "screen":
 				break;
 			default:
