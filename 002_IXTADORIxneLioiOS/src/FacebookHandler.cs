@@ -27,6 +27,13 @@ namespace IXTADOR.IxneLio.iOS
         }
 
         /// <summary>
+        /// The invite rows' form; the controller is handed to PrepareInvite.
+        /// </summary>
+        public FacebookHandler(UIViewController controller, Action<bool> activate) : this()
+        {
+        }
+
+        /// <summary>
         /// Finisheds the launching.
         /// </summary>
         public static void FinishedLaunching()

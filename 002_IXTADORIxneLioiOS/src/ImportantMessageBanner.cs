@@ -1,3 +1,4 @@
+using System;
 using CoreGraphics;
 using Foundation;
 using IXTADOR.IxneLio.Shared;
@@ -17,6 +18,27 @@ namespace IXTADOR.IxneLio.iOS
             Frame = rect;
             BackgroundColor = Colors.Background.Red;
             Initialize(message);
+        }
+
+        /// <summary>
+        /// The connection banner: its button runs buttonEvent; BannerType tells which message it shows.
+        /// </summary>
+        public ImportantMessageBanner(CGRect rect, EventHandler buttonEvent) : this(rect, LocalizableText.OFFLINE_ERROR)
+        {
+            if (buttonEvent != null)
+                closeButton.TouchUpInside += buttonEvent;
+        }
+
+        private int? bannerType;
+
+        /// <summary>
+        /// The state the banner tells (IxneLioController.WaitingConnection); a change to Offline shows it, one to Online hides it.
+        /// </summary>
+        public void BannerType(int type)
+        {
+            if (bannerType != null && bannerType != type)
+                Hidden = type != (int)IxneLioController.WaitingConnection.Offline;
+            bannerType = type;
         }
 
         private UILabel messageLabel { get; set; }

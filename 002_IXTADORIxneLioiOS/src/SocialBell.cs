@@ -5,6 +5,7 @@ using Foundation;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business2;
+using IXTADOR.IxneLio.Shared.Business.BellNotificationData;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -27,7 +28,7 @@ namespace IXTADOR.IxneLio.iOS
             // pushes a new bell screen.
             this.Event(UIControlEvent.AllEvents, (sender, e) =>
             {
-                var socialBellVC = UIStoryboard.FromName("Main", null).InstantiateViewController("SocialBellVC") as SocialBellViewController;
+                var socialBellVC = UIStoryboard.FromName("Main", null).InstantiateViewController("SocialBellVC") as SocialBellVC;
                 navigationController.PushViewController(socialBellVC, true);
             });
             this.SetBackgroundImage(image, UIControlState.Normal);
@@ -69,7 +70,7 @@ namespace IXTADOR.IxneLio.iOS
             // well as opening the screen.
             this.AddGestureRecognizer(new UITapGestureRecognizer(() =>
             {
-                var socialBellVC = UIStoryboard.FromName("Main", null).InstantiateViewController("SocialBellVC") as SocialBellViewController;
+                var socialBellVC = UIStoryboard.FromName("Main", null).InstantiateViewController("SocialBellVC") as SocialBellVC;
                 navigationController.PushViewController(socialBellVC, true);
             }) { CancelsTouchesInView = false });
             Add(new UIImageView(notificationImage) { ContentMode = UIViewContentMode.ScaleAspectFit });
@@ -245,6 +246,8 @@ namespace IXTADOR.IxneLio.iOS
 
         private volatile bool countSyncInProgress;
 
+        private readonly SocialBellVC controller;
+
         public static BellNotificationHandler Instance
         {
             get
@@ -263,11 +266,49 @@ namespace IXTADOR.IxneLio.iOS
             Initialize();
         }
 
+        public BellNotificationHandler(SocialBellVC controller)
+        {
+            this.controller = controller;
+        }
 
+        public int BadgeCount => badgeCount;
+
+        /// <summary>
+        /// Takes the stored count, then asks the server for the unread count every syncIntervalSeconds.
+        /// </summary>
         void Initialize()
         {
+            badgeCount = (int)NSUserDefaults.StandardUserDefaults.IntForKey(countStorageKey);
+            SyncCount();
+            NSTimer.CreateRepeatingScheduledTimer(syncIntervalSeconds, t => SyncCount());
+        }
 
+        private async void SyncCount()
+        {
+            if (countSyncInProgress || Settings.Instance.AccessToken == null)
+                return;
+            countSyncInProgress = true;
+            try
+            {
+                var result = await new SocialBellService().GetCount();
+                SaveCount(result.Count, result.Timestamp.ToString("o"));
+            }
+            catch (Exception)
+            {
+            }
+            countSyncInProgress = false;
+        }
 
+        /// <summary>
+        /// Shows the notifications in the table; they count as read from now on.
+        /// </summary>
+        public void UpdateNotifications(UITableView table, NotificationResult result)
+        {
+            table.Source = new NotificationsTableDataSource(table, result.Notifications, controller.ActivateIndicator, controller.NavigationController, result.FetchTime);
+            table.ReloadData();
+            var timestamp = result.FetchTime.ToString("o");
+            Instance.SaveNotificationsFetchTimestamp(timestamp);
+            Instance.SaveCount(0, timestamp);
         }
 
 
@@ -367,7 +408,7 @@ namespace IXTADOR.IxneLio.iOS
             if (cell is UserConnectionCell)
             {
 
-                var notification = notifications[indexPath.Row];
+                var notification = notifications[(int)indexPath.Row];
 
                 var model = new Model();
 
@@ -436,12 +477,12 @@ namespace IXTADOR.IxneLio.iOS
 
 
 
-                    var result = await new SocialBellService().ChangeDismissedStatus(notifications[indexPath.Row].Data.TargetID);
+                    var result = await new SocialBellService().ChangeDismissedStatus(notifications[(int)indexPath.Row].Data.TargetID);
 
 
                     // IndexOf finds the same item it was given, so index equals indexPath.Row
                     // unless the list holds duplicates.
-                    var index = notifications.IndexOf(notifications[indexPath.Row]);
+                    var index = notifications.IndexOf(notifications[(int)indexPath.Row]);
 
                     notifications[index].Data.Action = result.Data.Action;
 
@@ -471,10 +512,10 @@ namespace IXTADOR.IxneLio.iOS
                 btn.Enabled = false;
                 SetActivePendingCell(false, indexPath);
 
-                var result = await new SocialBellService().DismissRequest(notifications[indexPath.Row].Data.TargetID);
+                var result = await new SocialBellService().DismissRequest(notifications[(int)indexPath.Row].Data.TargetID);
                 btn.Enabled = true;
 
-                var index = notifications.IndexOf(notifications[indexPath.Row]);
+                var index = notifications.IndexOf(notifications[(int)indexPath.Row]);
 
                 notifications[index].Data.Action = result.Data.Action;
 
@@ -507,9 +548,9 @@ namespace IXTADOR.IxneLio.iOS
 
                 SetActivePendingCell(false, indexPath);
 
-                var result = await new SocialBellService().Accept(notifications[indexPath.Row].Data.TargetID);
+                var result = await new SocialBellService().Accept(notifications[(int)indexPath.Row].Data.TargetID);
 
-                var index = notifications.IndexOf(notifications[indexPath.Row]);
+                var index = notifications.IndexOf(notifications[(int)indexPath.Row]);
 
                 notifications[index].Data.Action = result.Data.Action;
 

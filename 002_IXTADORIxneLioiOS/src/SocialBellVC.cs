@@ -12,6 +12,7 @@ using WebKit;
 
 namespace IXTADOR.IxneLio.iOS
 {
+    [Register("SocialBellVC")]
     public class SocialBellVC : UIViewController
     {
         private readonly bool iPad;
@@ -29,9 +30,16 @@ namespace IXTADOR.IxneLio.iOS
         {
         }
 
+        public SocialBellVC(IntPtr handle) : base(handle)
+        {
+        }
+
         public override void ViewDidLoad()
         {
             View.BackgroundColor = Colors.Background.LightGray;
+            Title = "Notifications";
+            notificationsTable = new UITableView(View.Bounds, UITableViewStyle.Plain);
+            View.AddSubview(notificationsTable);
 
             // NOTE - activity indicator
             UIBarButtonItem barButton = NavigationBar.ActivityIndicatorBarButtonItem(out activityIndicator);
@@ -50,9 +58,7 @@ namespace IXTADOR.IxneLio.iOS
 
                 reload = false;
                 BellNotificationHandler notificationHandler = new BellNotificationHandler(this);
-                // The fetched result is not passed on; the handler fills notificationsTable, which
-                // is never assigned here.
-                notificationHandler.UpdateNotifications(notificationsTable);
+                notificationHandler.UpdateNotifications(notificationsTable, result);
             }
         }
 

@@ -15,6 +15,7 @@ namespace IXTADOR.IxneLio.iOS
     /// Hosts the three social tabs (find and invite, followers, following) and caches one
     /// connections view per tab, so switching back to a tab reuses its view and state.
     /// </summary>
+    [Register("SocialConnectionsVC")]
     public class SocialConnectionsVC:UIViewController
     {
         private UIActivityIndicatorView activityIndicator;
@@ -45,6 +46,11 @@ namespace IXTADOR.IxneLio.iOS
         public SocialConnectionsVC(int startingTab = (int)Tab.Followers) 
         {
             this.startingTab = startingTab;
+        }
+
+        public SocialConnectionsVC(IntPtr handle) : base(handle)
+        {
+            startingTab = (int)Tab.Followers;
         }
 
         /// <summary>
@@ -217,13 +223,13 @@ namespace IXTADOR.IxneLio.iOS
             {
                 ActivateIndicator(reload);
                 await Task.Delay(500);
-                NavigationController.PushViewController(new NotificationsVC(), false);
+                NavigationController.PushViewController(new SocialBellVC(), false);
                 reload = false;
             }
             else
             {
                 ActivateIndicator(reload);
-                NavigationController.PushViewController(new NotificationsVC(), false);
+                NavigationController.PushViewController(new SocialBellVC(), false);
                 await Task.Delay(500);
                 reload = true;
             }
@@ -235,6 +241,11 @@ namespace IXTADOR.IxneLio.iOS
             // is logged and does not crash.
             lock (GameState.UserConnections)
                 Task.Run(() => GameState.UserConnections.Pull(null, null, /* spin */ true, /* quiet */ true, excludeTableType: excludedTableType)).ContinueWith(t => AppDelegate.LogError(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
+        }
+
+        void ReminderButtonEvent(object sender, EventArgs e)
+        {
+            PullUserConnections(userConnectionView?.UserConnectionsTableType ?? UserConnectionsTableType.Search);
         }
 
         void OnSearchButtonTouched()

@@ -52,6 +52,7 @@ namespace IXTADOR.IxneLio.iOS
         {
             // The row and section values of -1 mean that no index path has been stored yet.
             this.resumableIndexPath = NSIndexPath.FromRowSection (-1, -1);
+            this.userConnections = userConnectionsResult;
             this.controller = controller;
             this.navigationController = navigationController;
             this.activateActivityIndicator = activateActivityIndicator;
@@ -127,15 +128,11 @@ namespace IXTADOR.IxneLio.iOS
         private List<UserConnectionHeaderCell> headerRows;
         private void UpdateHeaders()
         {
-            // While offline or without a logged-in user's connections, every header shows 0 for
-            // both counts.
+            // While offline or without a logged-in user's connections, every header shows 0.
             if (Context.IsOffline || GameState.LoggedInUser == null || GameState.LoggedInUser.UserConnections == null)
             {
                 foreach (var headerCell in headerRows)
-                {
-                    headerCell.UpdateCell(UserConnectionsTableType.UserConnectionFollowing, 0);
-                    headerCell.UpdateCell(UserConnectionsTableType.UserConnectionFollowers, 0);
-                }
+                    headerCell.UpdateCell(headerCell.tableType, 0);
                 return;
             }
             foreach (var header in headerRows)
@@ -158,7 +155,7 @@ namespace IXTADOR.IxneLio.iOS
             var cells = new UITableViewCell[1];
             // Only row 0 is passed to DeleteRows. Cells after it are just detached from the view.
             var rows = userConnectionsTableView.NumberOfRowsInSection(section);
-            if (rows > 1)
+            if (rows > 0)
             {
                 for (int i = 1; i < rows; i++)
                 {
@@ -185,6 +182,15 @@ namespace IXTADOR.IxneLio.iOS
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
         {
             tableView.DeselectRow(indexPath, true);
+            if (!FindAndInvite || indexPath.Section < Featured || indexPath.Row == 0)
+                return;
+            if (inviteCells[(int)indexPath.Row - 1].CellType == InviteCellType.Facebook)
+            {
+                facebookHandler.PrepareInvite(controller);
+                facebookHandler.InviteFriends();
+            }
+            else
+                ShareAction.PopOver(controller, Constants.APPSTOREURL, null);
         }
 
         /// <summary>
@@ -229,7 +235,7 @@ namespace IXTADOR.IxneLio.iOS
                                 selectedUser.Status = UserConnectionStatus.Pending;
                             if (tableType == UserConnectionsTableType.PotentialUserConnections)
                                 cell.dontHighlight = true;
-                            MoveUserConnectionCell(sender);
+                            Update();
                         }
                 }
                 else

@@ -12,12 +12,20 @@ namespace IXTADOR.IxneLio.iOS
 		/// <summary>
 		/// The cell layout differs between iPad and phone.
 		/// </summary>
+		public UserConnectionsTableType tableType;
+
 		public UserConnectionHeaderCell (NSString cellId) : base (UITableViewCellStyle.Default, cellId)
 		{
 		}
 
 		public void UpdateCell (string text)
 		{
+			TextLabel.Text = text;
+		}
+
+		public void UpdateCell (UserConnectionsTableType type, int count)
+		{
+			UpdateCell ((type == UserConnectionsTableType.UserConnectionFollowers ? "Followers " : "Following ") + count);
 		}
 
 		public override void LayoutSubviews ()

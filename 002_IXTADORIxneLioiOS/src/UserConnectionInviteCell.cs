@@ -18,10 +18,14 @@ namespace IXTADOR.IxneLio.iOS
 
 		public UserConnectionInviteCell (NSString cellId) : base (UITableViewCellStyle.Default, cellId)
 		{
+			titleText = TextLabel;
+			ContentView.AddSubviews (socialIconImageView = new UIImageView (), disclosureIconImageView = new UIImageView (UIImage.FromBundle ("Images/disclosure")));
 		}
 
 		public void UpdateCell (string text, string iconLocation)
 		{
+			titleText.Text = text;
+			socialIconImageView.Image = UIImage.FromBundle (iconLocation);
 		}
 
 		public override void Draw(CGRect rect)

@@ -14,18 +14,24 @@ namespace IXTADOR.IxneLio.iOS
 
 		public UserConnectionSearchCell (NSString cellId) : base (UITableViewCellStyle.Default, cellId)
 		{
+			InitializeView ();
+			InitializeSubviews ();
 		}
 
 		void InitializeView()
 		{
+			fakeSearchInput = new UserConnectionSearchField { Placeholder = "Find Users", UserInteractionEnabled = false };
 		}
 
 		void InitializeSubviews()
 		{
+			invisibleSearchButton = new UIButton { BackgroundColor = UIColor.Clear };
+			ContentView.AddSubviews (fakeSearchInput, invisibleSearchButton);
 		}
 
 		public void SetTouchEvent(EventHandler eventHandler)
 		{
+			invisibleSearchButton.TouchUpInside += eventHandler;
 		}
 
 		public override void LayoutSubviews ()

@@ -22,12 +22,16 @@ namespace IXTADOR.IxneLio.iOS
 		private readonly UIImageView searchIconImageView;
 		private readonly UIButton clearButton;
 
+		public event EventHandler SearchButtonPressed;
+
 		public UserConnectionSearchField()
 		{
+			InitializeView ();
 		}
 
 		void InitializeView()
 		{
+			EditingDidEnd += HandleEditingStateEnd;
 		}
 
 		public override void LayoutSubviews()
@@ -56,6 +60,7 @@ namespace IXTADOR.IxneLio.iOS
 
 		void HandleEditingStateEnd (object sender, EventArgs e)
 		{
+			SearchButtonPressed?.Invoke (this, e);
 		}
 	}
 }

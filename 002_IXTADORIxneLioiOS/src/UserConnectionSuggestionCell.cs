@@ -15,6 +15,7 @@ namespace IXTADOR.IxneLio.iOS
 
 		public void UpdateCell (string text)
 		{
+			TextLabel.Text = text;
 		}
 
 		public override void LayoutSubviews ()

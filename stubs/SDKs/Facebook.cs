@@ -90,10 +90,17 @@ namespace Facebook.ShareKit
 
 		public event EventHandler<AppInviteDialogFailedEventArgs> DidFail;
 
+		/// <summary>
+		/// Shows the invite sheet over the presenting controller; with none it fails.
+		/// </summary>
 		public bool Show ()
 		{
-			DidFail?.Invoke (this, new AppInviteDialogFailedEventArgs (new NSError ((NSString)"com.facebook.sdk.share", 2)));
-			return false;
+			if (PresentingViewController == null) {
+				DidFail?.Invoke (this, new AppInviteDialogFailedEventArgs (new NSError ((NSString)"com.facebook.sdk.share", 2)));
+				return false;
+			}
+			PresentingViewController.PresentViewController (new UIViewController { Title = "Facebook app invite: " + AppInviteContent?.AppLinkURL }, true, null);
+			return true;
 		}
 	}
 }

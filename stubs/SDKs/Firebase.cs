@@ -14,3 +14,10 @@ namespace Firebase.CloudMessaging
 		}
 	}
 }
+
+namespace Firebase.Analytics
+{
+	public class Analytics : NSObject
+	{
+	}
+}

@@ -79,6 +79,10 @@ namespace CoreGraphics
 		public nfloat GetMaxY () => Y + Height;
 
 		public bool Contains (CGPoint p) => p.X >= X && p.X < X + Width && p.Y >= Y && p.Y < Y + Height;
+
+		public bool IsEmpty => Width <= 0 || Height <= 0;
+
+		public CGRect Inset (nfloat dx, nfloat dy) => new CGRect (X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
 	}
 }
 
@@ -91,8 +95,36 @@ namespace CoreGraphics
 	/// <summary>
 	/// A drawing context; nothing is drawn here, the driver shows views instead.
 	/// </summary>
-	public class CGContext
+	public class CGPath
 	{
+	}
+
+	public enum CGPathDrawingMode
+	{
+		Fill,
+		EOFill,
+		Stroke,
+		FillStroke,
+	}
+
+	public class CGContext : IDisposable
+	{
+		public void Dispose ()
+		{
+		}
+
+		public void SetFillColor (CGColor color)
+		{
+		}
+
+		public void AddArc (nfloat x, nfloat y, nfloat radius, nfloat startAngle, nfloat endAngle, bool clockwise)
+		{
+		}
+
+		public void DrawPath (CGPathDrawingMode mode)
+		{
+		}
+
 		public void SetGrayStrokeColor (nfloat gray, nfloat alpha)
 		{
 		}

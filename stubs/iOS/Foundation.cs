@@ -197,6 +197,8 @@ namespace Foundation
 
 		public int Int32Value => (int)value;
 
+		public static NSNumber FromInt32 (int value) => new NSNumber (value);
+
 		public override string ToString () => value.ToString (System.Globalization.CultureInfo.InvariantCulture);
 
 		public override bool Equals (object obj) => obj is NSNumber other && other.value == value;
@@ -255,6 +257,8 @@ namespace Foundation
 		}
 
 		public string AbsoluteString { get; }
+
+		public string Host => new Uri (AbsoluteString).Host;
 
 		public string Path { get; private set; }
 

@@ -152,12 +152,21 @@ namespace IOSHost
 					}
 				}
 			}
-			var bar = new[] { top.NavigationItem.LeftBarButtonItem, top.NavigationItem.RightBarButtonItem }.FirstOrDefault (b => b != null && b.Title == target);
+			var bar = Bars (top).FirstOrDefault (b => b.Title == target);
 			if (bar != null) {
 				bar.Click ();
 				return;
 			}
-			var view = Find (top, target);
+			var tabs = TabBar ();
+			var tab = tabs == null ? -1 : Array.FindIndex (tabs.ViewControllers, c => c.TabBarItem.Title == target);
+			if (tab >= 0) {
+				tabs.SelectedIndex = tab;
+				return;
+			}
+			var words = target.Split (' ');
+			var view = words.Length == 3 && int.TryParse (words[0], out var section) && int.TryParse (words[1], out var row)
+				? InRow (top, section, row, words[2])
+				: Find (top, target);
 			if (view is UIControl control)
 				control.SendActionForControlEvents (UIControlEvent.TouchUpInside);
 			else if (view != null && view.GestureRecognizers.OfType<UITapGestureRecognizer> ().Any ())
@@ -170,8 +179,33 @@ namespace IOSHost
 		static UIView Find (UIViewController top, string name)
 		{
 			var names = Names (top);
-			return Visible (top.View).FirstOrDefault (v => NameOf (v, names) == name)
-				?? Visible (top.View).OfType<UIButton> ().FirstOrDefault (b => b.CurrentTitle == name);
+			return Shown (top).FirstOrDefault (v => NameOf (v, names) == name)
+				?? Shown (top).OfType<UIButton> ().FirstOrDefault (b => b.CurrentTitle == name || (b.CurrentImage ?? b.CurrentBackgroundImage)?.ToString () == name);
+		}
+
+		/// <summary>
+		/// A control by name or title in row R of section S of the first table on screen.
+		/// </summary>
+		static UIView InRow (UIViewController top, int section, int row, string name)
+		{
+			var names = Names (top);
+			var cell = Shown (top).OfType<UITableView> ().FirstOrDefault ()?.CellAt (NSIndexPath.FromRowSection (row, section));
+			return cell == null ? null : Visible (cell).FirstOrDefault (v => NameOf (v, names) == name || (v as UIButton)?.CurrentTitle == name);
+		}
+
+		/// <summary>
+		/// The screen's views, then those of its navigation bar items.
+		/// </summary>
+		static IEnumerable<UIView> Shown (UIViewController top) => Visible (top.View).Concat (Bars (top).Where (b => b.CustomView != null).SelectMany (b => Visible (b.CustomView)));
+
+		static IEnumerable<UIBarButtonItem> Bars (UIViewController top) => new[] { top.NavigationItem.LeftBarButtonItem }.Concat (top.NavigationItem.RightBarButtonItems ?? new[] { top.NavigationItem.RightBarButtonItem }).Where (b => b != null);
+
+		static UITabBarController TabBar ()
+		{
+			for (var c = UIApplication.SharedApplication.KeyWindow?.RootViewController; c != null; c = c.VisibleChild)
+				if (c is UITabBarController tabs)
+					return tabs;
+			return null;
 		}
 
 		static IEnumerable<UIView> Visible (UIView view)
@@ -195,6 +229,8 @@ namespace IOSHost
 						var value = f.GetValue (owner);
 						if (value is UIView v && !names.ContainsKey (v))
 							names[v] = name;
+						else if (value is UIBarButtonItem item && item.CustomView != null && !names.ContainsKey (item.CustomView))
+							names[item.CustomView] = name;
 						else if (value is UIView[] array)
 							for (int i = 0; i < array.Length; i++)
 								if (array[i] != null && !names.ContainsKey (array[i]))
@@ -203,7 +239,7 @@ namespace IOSHost
 				}
 			}
 			Scan (top);
-			foreach (var v in Visible (top.View).Where (v => v.GetType ().Assembly != typeof (NSObject).Assembly).ToList ())
+			foreach (var v in Shown (top).Where (v => v.GetType ().Assembly != typeof (NSObject).Assembly).ToList ())
 				Scan (v);
 			return names;
 		}
@@ -217,7 +253,7 @@ namespace IOSHost
 			s.Append ("== ").Append (top?.GetType ().Name).Append (": ").AppendLine (top?.Title ?? top?.NavigationItem.Title);
 			if (top != null) {
 				var names = Names (top);
-				foreach (var v in Visible (top.View)) {
+				foreach (var v in Shown (top)) {
 					var name = NameOf (v, names) ?? v.GetType ().Name;
 					switch (v) {
 					case UITableViewCell c when c.IndexPath != null:
@@ -250,9 +286,12 @@ namespace IOSHost
 						break;
 					}
 				}
-				foreach (var bar in new[] { top.NavigationItem.LeftBarButtonItem, top.NavigationItem.RightBarButtonItem })
-					if (bar?.Title != null)
+				foreach (var bar in Bars (top))
+					if (bar.Title != null)
 						s.Append ("bar button: ").AppendLine (bar.Title);
+				var tabs = TabBar ();
+				for (int i = 0; tabs != null && i < tabs.ViewControllers.Length; i++)
+					s.Append ("tab: ").Append (tabs.ViewControllers[i].TabBarItem.Title).AppendLine (i == tabs.SelectedIndex ? " (selected)" : "");
 			}
 			foreach (var a in ShownAlerts.All) {
 				s.Append ("alert: ").Append (a.AlertTitle);

@@ -25,6 +25,7 @@ namespace IOSHost
 		public string StoryboardId;
 		public string Root;
 		public List<string> Tabs = new List<string> ();
+		public string TabTitle;
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<string> HiddenOutlets = new List<string> ();
 	}
@@ -49,6 +50,7 @@ namespace IOSHost
 						Element = e.Name.LocalName,
 						ClassName = (string)e.Attribute ("customClass"),
 						StoryboardId = (string)e.Attribute ("storyboardIdentifier"),
+						TabTitle = (string)e.Elements ("tabBarItem").FirstOrDefault ()?.Attribute ("title"),
 					};
 					foreach (var s in e.Elements ("connections").Elements ("segue")) {
 						var kind = (string)s.Attribute ("kind");

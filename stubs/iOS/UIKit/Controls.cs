@@ -42,6 +42,8 @@ namespace UIKit
 
 		public string Title (UIControlState state) => titles.TryGetValue (state, out var t) ? t : null;
 
+		public UIFont Font { get; set; }
+
 		public string CurrentTitle => Title (UIControlState.Normal);
 
 		public void SetTitleColor (UIColor color, UIControlState forState)
@@ -92,6 +94,11 @@ namespace UIKit
 		public virtual nfloat MinimumFontSize { get; set; }
 
 		public virtual UILineBreakMode LineBreakMode { get; set; }
+
+		public void SizeToFit ()
+		{
+			Frame = new CGRect (Frame.X, Frame.Y, Frame.Width, Font?.LineHeight ?? 17);
+		}
 	}
 
 	public enum UILineBreakMode : long
@@ -110,6 +117,8 @@ namespace UIKit
 		Center,
 		Right,
 	}
+
+	public delegate bool UITextFieldCondition (UITextField textField);
 
 	public class UITextField : UIControl
 	{
@@ -134,6 +143,42 @@ namespace UIKit
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
+
+		public UIKeyboardType KeyboardType { get; set; }
+
+		public UIReturnKeyType ReturnKeyType { get; set; }
+
+		public UITextBorderStyle BorderStyle { get; set; }
+
+		public UIImage Background { get; set; }
+	}
+
+	public enum UIKeyboardType : long
+	{
+		Default,
+		ASCIICapable,
+	}
+
+	public enum UIReturnKeyType : long
+	{
+		Default,
+		Go,
+		Search = 6,
+	}
+
+	public enum UITextBorderStyle : long
+	{
+		None,
+		Line,
+		Bezel,
+		RoundedRect,
+	}
+
+	public class UIBezierPath : NSObject
+	{
+		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
+
+		public CGPath CGPath { get; } = new CGPath ();
 	}
 
 	public class UISwitch : UIControl
@@ -190,10 +235,16 @@ namespace UIKit
 	/// </summary>
 	public class UIImage : NSObject
 	{
-		UIImage (string name)
+		public UIImage ()
+		{
+		}
+
+		public UIImage (string name)
 		{
 			Name = name;
 		}
+
+		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 
 		internal string Name { get; }
 
@@ -234,6 +285,8 @@ namespace UIKit
 
 		public CGColor CGColor => new CGColor ();
 
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
+
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
@@ -259,6 +312,8 @@ namespace UIKit
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont ("System-Bold", size);
 
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
+
+		public nfloat LineHeight => PointSize * 1.2;
 	}
 
 	public class UIActivityIndicatorView : UIView
@@ -281,6 +336,8 @@ namespace UIKit
 		public bool IsAnimating { get; private set; }
 
 		public bool HidesWhenStopped { get; set; } = true;
+
+		public UIColor Color { get; set; }
 
 		public void StartAnimating () => IsAnimating = true;
 
@@ -311,6 +368,11 @@ namespace UIKit
 		public CGSize ContentSize { get; set; }
 
 		public CGPoint ContentOffset { get; set; }
+
+		public void ScrollRectToVisible (CGRect rect, bool animated)
+		{
+			ContentOffset = new CGPoint (0, Math.Max (0, (double)rect.Y));
+		}
 
 		public bool AlwaysBounceVertical { get; set; }
 

@@ -94,6 +94,8 @@ namespace UIKit
 
 		public virtual bool ClipsToBounds { get; set; }
 
+		public UIViewContentMode ContentMode { get; set; }
+
 		public CALayer Layer { get; } = new CALayer ();
 
 		public virtual UIViewAutoresizing AutoresizingMask { get; set; }
@@ -118,8 +120,14 @@ namespace UIKit
 		public virtual void AddSubview (UIView view)
 		{
 			view.RemoveFromSuperview ();
+			if (Window != null)
+				view.WillMoveToWindow (Window);
 			subviews.Add (view);
 			view.Superview = this;
+		}
+
+		public virtual void WillMoveToWindow (UIWindow window)
+		{
 		}
 
 		public void Add (UIView view) => AddSubview (view);
@@ -147,6 +155,14 @@ namespace UIKit
 		{
 			if (subviews.Remove (view))
 				subviews.Insert (0, view);
+		}
+
+		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide { TopAnchor = new NSLayoutYAxisAnchor (this), BottomAnchor = new NSLayoutYAxisAnchor (this) };
+
+		public void AddSubviews (params UIView[] views)
+		{
+			foreach (var v in views)
+				AddSubview (v);
 		}
 
 		public UIView ViewWithTag (nint tag)
@@ -179,6 +195,10 @@ namespace UIKit
 		}
 
 		public virtual void LayoutIfNeeded ()
+		{
+		}
+
+		public virtual void DrawRect (CGRect area, UIViewPrintFormatter formatter)
 		{
 		}
 
@@ -278,6 +298,7 @@ namespace UIKit
 		EditingDidBegin = 1 << 16,
 		EditingChanged = 1 << 17,
 		EditingDidEnd = 1 << 18,
+		AllEvents = 0xFFFFFFFF,
 	}
 
 	[Flags]
@@ -371,5 +392,44 @@ namespace Foundation
 		public NSObject AnyObject => items.FirstOrDefault ();
 
 		public T[] ToArray<T> () where T : NSObject => items.OfType<T> ().ToArray ();
+	}
+}
+
+namespace UIKit
+{
+	public enum UIViewContentMode : long
+	{
+		ScaleToFill,
+		ScaleAspectFit,
+		ScaleAspectFill,
+	}
+
+	public class UIViewPrintFormatter : Foundation.NSObject
+	{
+	}
+
+	public enum NSLayoutAttribute : long
+	{
+		NoAttribute, Left, Right, Top, Bottom, Leading, Trailing, Width, Height, CenterX, CenterY,
+	}
+
+	public class UILayoutGuide : Foundation.NSObject
+	{
+		public NSLayoutYAxisAnchor TopAnchor { get; internal set; }
+
+		public NSLayoutYAxisAnchor BottomAnchor { get; internal set; }
+	}
+
+	/// <summary>
+	/// An edge of a view's safe area, here the view's own edge.
+	/// </summary>
+	public class NSLayoutYAxisAnchor : Foundation.NSObject
+	{
+		internal NSLayoutYAxisAnchor (UIView owner)
+		{
+			Owner = owner;
+		}
+
+		public UIView Owner { get; }
 	}
 }

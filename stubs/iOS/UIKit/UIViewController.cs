@@ -85,6 +85,8 @@ namespace UIKit
 
 		public UINavigationItem NavigationItem { get; } = new UINavigationItem ();
 
+		public UITabBarItem TabBarItem { get; } = new UITabBarItem ();
+
 		public UIViewController ParentViewController { get; internal set; }
 
 		public UIViewController PresentingViewController { get; private set; }
@@ -176,6 +178,8 @@ namespace UIKit
 		}
 
 		public virtual bool ShouldPerformSegue (string segueIdentifier, NSObject sender) => true;
+
+		public virtual UIInterfaceOrientationMask GetSupportedInterfaceOrientations () => UIInterfaceOrientationMask.AllButUpsideDown;
 
 		public virtual void PerformSegue (string identifier, NSObject sender)
 		{
@@ -316,6 +320,8 @@ namespace UIKit
 
 		public bool NavigationBarHidden { get; set; }
 
+		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
+
 		public void SetNavigationBarHidden (bool hidden, bool animated) => NavigationBarHidden = hidden;
 
 		public virtual void PushViewController (UIViewController viewController, bool animated)
@@ -389,15 +395,31 @@ namespace UIKit
 
 		nint selectedIndex;
 
+		/// <summary>
+		/// Choosing another tab takes the shown one away and shows the chosen one.
+		/// </summary>
 		public nint SelectedIndex {
 			get { return selectedIndex; }
 			set {
+				var old = SelectedViewController;
 				selectedIndex = value;
+				if (old != SelectedViewController && IsViewLoaded) {
+					old?.ViewWillDisappearAll ();
+					SelectedViewController?.ViewWillAppearAll ();
+					old?.ViewIfLoaded?.RemoveFromSuperview ();
+					old?.ViewDidDisappearAll ();
+					SelectedViewController?.ViewDidAppearAll ();
+				}
 				DidChangeValue ("selectedViewController");
 			}
 		}
 
 		public UIViewController SelectedViewController => SelectedIndex >= 0 && SelectedIndex < controllers.Length ? controllers[SelectedIndex] : null;
+	}
+
+	public class UITabBarItem : NSObject
+	{
+		public string Title { get; set; }
 	}
 
 	public class UINavigationItem : NSObject
@@ -411,6 +433,21 @@ namespace UIKit
 		public bool HidesBackButton { get; set; }
 
 		public void SetHidesBackButton (bool hides, bool animated) => HidesBackButton = hides;
+
+		public UIBarButtonItem[] RightBarButtonItems { get; set; }
+
+		public void SetRightBarButtonItem (UIBarButtonItem item, bool animated) => RightBarButtonItem = item;
+
+		public void SetLeftBarButtonItem (UIBarButtonItem item, bool animated) => LeftBarButtonItem = item;
+
+		/// <summary>
+		/// The first item is the right-most one.
+		/// </summary>
+		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated)
+		{
+			RightBarButtonItems = items;
+			RightBarButtonItem = items?.Length > 0 ? items[0] : null;
+		}
 	}
 
 	public class UIBarButtonItem : NSObject
@@ -427,6 +464,10 @@ namespace UIKit
 			Image = image;
 			if (handler != null)
 				Clicked += handler;
+		}
+
+		public UIBarButtonItem ()
+		{
 		}
 
 		public UIBarButtonItem (UIView customView)
@@ -499,6 +540,7 @@ namespace UIKit
 			var controller = IOSHost.StoryboardFile.Create (scene);
 			controller.Storyboard = this;
 			controller.Scene = scene;
+			controller.TabBarItem.Title = scene.TabTitle;
 			if (controller is UINavigationController nav && scene.Root != null)
 				nav.SetRoot (Instantiate (scene.Root));
 			if (controller is UITabBarController tabs)
