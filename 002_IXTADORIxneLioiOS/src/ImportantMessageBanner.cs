@@ -32,11 +32,11 @@ namespace IXTADOR.IxneLio.iOS
         private int? bannerType;
 
         /// <summary>
-        /// The state the banner tells (IxneLioController.WaitingConnection); a change to Offline shows it, one to Online hides it.
+        /// The state the banner tells (IxneLioController.WaitingConnection); after the first, Offline shows it and Online hides it.
         /// </summary>
         public void BannerType(int type)
         {
-            if (bannerType != null && bannerType != type)
+            if (bannerType != null)
                 Hidden = type != (int)IxneLioController.WaitingConnection.Offline;
             bannerType = type;
         }

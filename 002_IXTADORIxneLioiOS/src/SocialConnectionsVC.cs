@@ -128,8 +128,6 @@ namespace IXTADOR.IxneLio.iOS
             // created it yet.
             if (AppDelegate.Reachable == null)
                 AppDelegate.Reachable = new Reachability();
-            // This handler is removed again in ViewDidDisappear. Each load adds it once more.
-            AppDelegate.Reachable.ReachabilityChanged += NetworkChanged;
             if (!AppDelegate.Reachable.IsNetworkReachable())
                 connectivityBanner.Hidden = false;
 
@@ -200,6 +198,8 @@ namespace IXTADOR.IxneLio.iOS
         public override void ViewDidAppear(bool animated)
         {
             base.ViewDidAppear(animated);
+            // Removed again in ViewDidDisappear.
+            AppDelegate.Reachable.ReachabilityChanged += NetworkChanged;
             IxneLioController.IsWaitingConnection = false;
             if (userConnectionView != null)
                 userConnectionView.RefreshTable();

@@ -314,7 +314,7 @@ namespace IXTADOR.IxneLio.iOS
                     AppDelegate.LogError(result?.Exception);
                 }
             }
-            UpdateHeaders();
+            Update();
         }
 
         void OnPermissionTouched(object sender, EventArgs e)
