@@ -102,10 +102,11 @@ namespace Tests
 		[Fact]
 		public void OfflineTheBannerShowsHeadersCountNothingAndAFailedUnfollowIsUndone ()
 		{
-			var output = Social ("alice", "wonderland", "tap Images/Buttons/btn-search", "back", "network off", "tap 0 1 Unfollow", "tap Images/Buttons/btn-search");
+			var output = Social ("alice", "wonderland", "tap Images/Buttons/btn-search", "back", "network off", "tap 0 1 Unfollow", "tap Following", "tap Images/Buttons/btn-search");
 
 			Assert.Contains ("button closeButton: ×", After (output, "network off"));
 			Assert.Contains ("row UserConnectionsTable 0 0: Followers 0\nrow UserConnectionsTable 0 1: Bob | Following\nbutton disapproveButton: Unfollow", After (output, "tap 0 1 Unfollow"));
+			Assert.Contains ("row UserConnectionsTable 0 0: Following 0", After (output, "tap Following"));
 			Assert.Contains ("alert: Offline - You are currently offline!", AppDriver.Last (output));
 		}
 	}

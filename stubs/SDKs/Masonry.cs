@@ -1,7 +1,6 @@
 // Stand-in for the Masonry auto layout binding: the constraints a view is given set its frame in its superview at once.
 using System;
 using System.Collections.Generic;
-using CoreGraphics;
 using UIKit;
 
 namespace Masonry
@@ -12,18 +11,31 @@ namespace Masonry
 		{
 			var maker = new MASConstraintMaker ();
 			block (maker);
-			maker.Apply (view);
+			var f = view.Frame;
+			var parent = view.Superview?.Bounds ?? f;
+			foreach (var c in maker.Constraints)
+				foreach (var a in c.Attributes) {
+					var number = c.Target is UIView || c.Target is NSLayoutYAxisAnchor ? 0 : Convert.ToDouble (c.Target);
+					switch (a) {
+					case "top": f.Y = number; break;
+					case "left": f.X = number; break;
+					case "right": f.Width = (c.Target is UIView ? parent.Width : number) - f.X; break;
+					case "bottom": f.Height = (c.Target is UIView ? parent.Height : number) - f.Y; break;
+					case "height": f.Height = number; break;
+					}
+				}
+			view.Frame = f;
 		}
 	}
 
 	public class MASConstraintMaker
 	{
-		internal readonly List<MASConstraint> constraints = new List<MASConstraint> ();
+		internal readonly List<MASConstraint> Constraints = new List<MASConstraint> ();
 
 		MASConstraint Make (string attribute)
 		{
-			var c = new MASConstraint (this, attribute);
-			constraints.Add (c);
+			var c = new MASConstraint (attribute);
+			Constraints.Add (c);
 			return c;
 		}
 
@@ -34,35 +46,18 @@ namespace Masonry
 		public MASConstraint Bottom => Make ("bottom");
 
 		public MASConstraint Height => Make ("height");
-
-		internal void Apply (UIView view)
-		{
-			var f = view.Frame;
-			foreach (var c in constraints)
-				foreach (var a in c.Attributes) {
-					var target = c.Target is UIView v ? v.Frame : c.Target is NSLayoutYAxisAnchor anchor ? anchor.Owner.Frame : CGRect.Empty;
-					var number = c.Target is UIView || c.Target is NSLayoutYAxisAnchor ? 0 : Convert.ToDouble (c.Target);
-					switch (a) {
-					case "top": f.Y = c.Target is UIView ? target.Y : number; break;
-					case "left": f.X = c.Target is UIView ? 0 : number; break;
-					case "right": f.Width = c.Target is UIView ? target.Width - f.X : number - f.X; break;
-					case "bottom": f.Height = (c.Target is UIView ? target.Height : number) - f.Y; break;
-					case "height": f.Height = number; break;
-					}
-				}
-			view.Frame = f;
-		}
 	}
 
+	/// <summary>
+	/// Edges of the view, equal to a number or to the same edges of its superview (a view or one of its anchors).
+	/// </summary>
 	public class MASConstraint
 	{
-		readonly MASConstraintMaker maker;
 		internal readonly List<string> Attributes = new List<string> ();
 		internal object Target;
 
-		internal MASConstraint (MASConstraintMaker maker, string attribute)
+		internal MASConstraint (string attribute)
 		{
-			this.maker = maker;
 			Attributes.Add (attribute);
 		}
 

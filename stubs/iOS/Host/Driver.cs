@@ -158,7 +158,7 @@ namespace IOSHost
 				return;
 			}
 			var tabs = TabBar ();
-			var tab = tabs == null ? -1 : Array.FindIndex (tabs.ViewControllers, c => c.TabBarItem.Title == target);
+			var tab = tabs == null || tabs.TabBar.Hidden ? -1 : Array.FindIndex (tabs.ViewControllers, c => c.TabBarItem.Title == target);
 			if (tab >= 0) {
 				tabs.SelectedIndex = tab;
 				return;
@@ -290,7 +290,7 @@ namespace IOSHost
 					if (bar.Title != null)
 						s.Append ("bar button: ").AppendLine (bar.Title);
 				var tabs = TabBar ();
-				for (int i = 0; tabs != null && i < tabs.ViewControllers.Length; i++)
+				for (int i = 0; tabs != null && !tabs.TabBar.Hidden && i < tabs.ViewControllers.Length; i++)
 					s.Append ("tab: ").Append (tabs.ViewControllers[i].TabBarItem.Title).AppendLine (i == tabs.SelectedIndex ? " (selected)" : "");
 			}
 			foreach (var a in ShownAlerts.All) {

@@ -384,6 +384,8 @@ namespace UIKit
 
 		internal override UIViewController VisibleChild => SelectedViewController;
 
+		public UITabBar TabBar { get; } = new UITabBar ();
+
 		public UIViewController[] ViewControllers {
 			get { return controllers; }
 			set {
@@ -415,6 +417,10 @@ namespace UIKit
 		}
 
 		public UIViewController SelectedViewController => SelectedIndex >= 0 && SelectedIndex < controllers.Length ? controllers[SelectedIndex] : null;
+	}
+
+	public class UITabBar : UIView
+	{
 	}
 
 	public class UITabBarItem : NSObject
