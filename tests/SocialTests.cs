@@ -90,12 +90,13 @@ namespace Tests
 		[Fact]
 		public void TheBellAnswersRequestsAndClearsTheBadge ()
 		{
-			var output = Social ("lena", "lantern", "tap socialBell", "tap 0 0 Accept", "tap 0 1 Reject", "back");
+			var output = Social ("lena", "lantern", "tap socialBell", "tap 0 0 Accept", "tap 0 1 Reject", "row 0 0", "back", "back");
 
 			Assert.Contains ("label badge: 2", After (output, "tap Social"));
 			var answered = After (output, "tap 0 1 Reject");
 			Assert.Contains ("follows you\n", answered);
 			Assert.Contains ("| dismissed\nbutton BtnChange: Undo", answered);
+			Assert.StartsWith ("> row 0 0\n== MemberProfileViewController", After (output, "row 0 0"));
 			Assert.DoesNotContain ("label badge", AppDriver.Last (output));
 		}
 

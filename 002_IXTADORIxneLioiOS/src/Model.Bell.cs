@@ -41,11 +41,5 @@ namespace IXTADOR.IxneLio.iOS
 		public string playerId { get; set; }
 
 		public SixLetterCode SixLetterCode { get; set; }
-
-		public override void ViewDidLoad ()
-		{
-			base.ViewDidLoad ();
-			Title = playerId;
-		}
 	}
 }
