@@ -110,7 +110,7 @@ namespace Tests
 			int i = System.Array.IndexOf (screens, loss);
 
 			Assert.Contains ("label lblQuote: Well done for winning a game at level", loss);
-			Assert.Contains ("sheet: I just lost a game in the app World Chess Progress #IxneLio because I played against Level 1.", screens[i + 1]);
+			Assert.Contains ("Share: I just lost a game in the app World Chess Progress #IxneLio because I played against Level 1.", screens[i + 1]);
 			Assert.Contains ("/videos/beginners-course.mp4 (playing)", screens[i + 3]);
 			Assert.Contains ("label title: How to win", screens[i + 6]);
 			Assert.Contains ("button btnNext: Accept", screens[i + 7]);

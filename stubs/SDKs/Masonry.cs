@@ -16,7 +16,7 @@ namespace Masonry
 		Height,
 	}
 
-	public static class MasonryExtensions
+	public static class MasonryViewExtensions
 	{
 		public static void MakeConstraints (this UIView view, Action<MASConstraintMaker> make)
 		{
@@ -91,7 +91,7 @@ namespace Masonry
 		public MASConstraint Right () => With (MASEdge.Right);
 		public MASConstraint Height () => With (MASEdge.Height);
 
-		/// <summary>A number, a view (the same edge of it) or a layout anchor.</summary>
+		/// <summary>A number, or the same edge of a view or of the view of a layout anchor.</summary>
 		public MASConstraint EqualTo (object target)
 		{
 			this.target = target;
@@ -107,7 +107,7 @@ namespace Masonry
 		internal nfloat Resolve (UIView view, MASEdge edge)
 		{
 			if (target is NSLayoutYAxisAnchor anchor)
-				return Edge (view, anchor.View, anchor.IsTop ? MASEdge.Top : MASEdge.Bottom) + offset;
+				return Edge (view, anchor.Owner, edge) + offset;
 			if (target is UIView other)
 				return Edge (view, other, edge) + offset;
 			return (nfloat)Convert.ToDouble (target) + offset;

@@ -45,6 +45,7 @@ namespace Server
 			public string WebUsername { get; set; }
 			public string Role { get; set; } = "member";
 			public Dictionary<string, string> Links { get; set; } = new Dictionary<string, string> ();
+			public bool ShowProfile { get; set; } = true;
 		}
 
 		/// <summary>
@@ -68,6 +69,7 @@ namespace Server
 			public List<string> RegisterMessages { get; set; }
 			public List<Account> Accounts { get; set; }
 			public List<ThirdPartyProfile> ThirdParty { get; set; }
+			public List<Social.Follow> Follows { get; set; }
 		}
 
 		static readonly object gate = new object ();
@@ -75,6 +77,14 @@ namespace Server
 		static readonly Dictionary<string, string> devices = new Dictionary<string, string> ();
 		static readonly List<Reset> resets = new List<Reset> ();
 		static Seed seed;
+
+		public static Seed Seeded => seed;
+
+		public static Account BySession (string token)
+		{
+			lock (gate)
+				return sessions.TryGetValue (token ?? "", out var account) ? account : null;
+		}
 
 		static bool Same (string a, string b) => string.Equals (a, b, StringComparison.OrdinalIgnoreCase);
 
@@ -86,12 +96,6 @@ namespace Server
 		{
 			lock (gate)
 				return seed.Accounts.FirstOrDefault (a => a.Id == id);
-		}
-
-		public static Account BySession (string token)
-		{
-			lock (gate)
-				return sessions.TryGetValue (token ?? "", out var account) ? account : null;
 		}
 
 		static string StartSession (Account account)

@@ -205,6 +205,8 @@ namespace Foundation
 
 		public int Int32Value => (int)value;
 
+		public static NSNumber FromInt32 (int value) => new NSNumber (value);
+
 		public override string ToString () => value.ToString (System.Globalization.CultureInfo.InvariantCulture);
 
 		public override bool Equals (object obj) => obj is NSNumber other && other.value == value;
@@ -228,10 +230,6 @@ namespace Foundation
 		public nuint Length => (nuint)bytes.Length;
 
 		public System.IO.Stream AsStream () => new System.IO.MemoryStream (bytes, false);
-	}
-
-	public class NSExtensionItem : NSObject
-	{
 	}
 
 	public class NSError : NSObject
@@ -269,6 +267,8 @@ namespace Foundation
 		}
 
 		public string AbsoluteString { get; }
+
+		public string Host => new Uri (AbsoluteString).Host;
 
 		public string Path { get; private set; }
 

@@ -42,6 +42,8 @@ namespace UIKit
 
 		public string Title (UIControlState state) => titles.TryGetValue (state, out var t) ? t : null;
 
+		public UIFont Font { get; set; }
+
 		public string CurrentTitle => Title (UIControlState.Normal);
 
 		public void SetAttributedTitle (NSAttributedString title, UIControlState forState) => SetTitle (title?.Value, forState);
@@ -94,6 +96,11 @@ namespace UIKit
 		public virtual nfloat MinimumFontSize { get; set; }
 
 		public virtual UILineBreakMode LineBreakMode { get; set; }
+
+		public void SizeToFit ()
+		{
+			Frame = new CGRect (Frame.X, Frame.Y, Frame.Width, Font?.LineHeight ?? 17);
+		}
 	}
 
 	public enum UILineBreakMode : long
@@ -112,6 +119,8 @@ namespace UIKit
 		Center,
 		Right,
 	}
+
+	public delegate bool UITextFieldCondition (UITextField textField);
 
 	public class UITextField : UIControl
 	{
@@ -136,6 +145,50 @@ namespace UIKit
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
+
+		public UIKeyboardType KeyboardType { get; set; }
+
+		public UIReturnKeyType ReturnKeyType { get; set; }
+
+		public UITextBorderStyle BorderStyle { get; set; }
+
+		public UIImage Background { get; set; }
+	}
+
+	public enum UIKeyboardType : long
+	{
+		Default,
+		ASCIICapable,
+	}
+
+	public enum UIReturnKeyType : long
+	{
+		Default,
+		Go,
+		Search = 6,
+	}
+
+	public enum UITextBorderStyle : long
+	{
+		None,
+		Line,
+		Bezel,
+		RoundedRect,
+	}
+
+	public class UIBezierPath : NSObject
+	{
+		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
+
+		public static UIBezierPath FromRoundedRect (CGRect rect, nfloat cornerRadius) => new UIBezierPath ();
+
+		public void AppendPath (UIBezierPath path)
+		{
+		}
+
+		public bool UsesEvenOddFillRule { get; set; }
+
+		public CGPath CGPath { get; } = new CGPath ();
 	}
 
 	public class UISwitch : UIControl
@@ -205,6 +258,8 @@ namespace UIKit
 
 		public NSData AsPNG () => NSData.FromArray (System.Text.Encoding.UTF8.GetBytes (Name));
 
+		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
+
 		internal string Name { get; }
 
 		public CGSize Size { get; } = new CGSize (1, 1);
@@ -271,6 +326,8 @@ namespace UIKit
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont ("System-Bold", size);
 
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
+
+		public nfloat LineHeight => PointSize * 1.2;
 	}
 
 	public class UIActivityIndicatorView : UIView
@@ -293,6 +350,8 @@ namespace UIKit
 		public bool IsAnimating { get; private set; }
 
 		public bool HidesWhenStopped { get; set; } = true;
+
+		public UIColor Color { get; set; }
 
 		public void StartAnimating () => IsAnimating = true;
 
@@ -323,6 +382,11 @@ namespace UIKit
 		public CGSize ContentSize { get; set; }
 
 		public CGPoint ContentOffset { get; set; }
+
+		public void ScrollRectToVisible (CGRect rect, bool animated)
+		{
+			ContentOffset = new CGPoint (0, Math.Max (0, (double)rect.Y));
+		}
 
 		public bool AlwaysBounceVertical { get; set; }
 

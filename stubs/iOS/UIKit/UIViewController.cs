@@ -85,6 +85,8 @@ namespace UIKit
 
 		public UINavigationItem NavigationItem { get; } = new UINavigationItem ();
 
+		public UITabBarItem TabBarItem { get; } = new UITabBarItem ();
+
 		public UIViewController ParentViewController { get; internal set; }
 
 		public UIViewController PresentingViewController { get; private set; }
@@ -171,8 +173,6 @@ namespace UIKit
 			VisibleChild?.ViewDidDisappearAll ();
 		}
 
-		public virtual UIInterfaceOrientationMask GetSupportedInterfaceOrientations () => UIInterfaceOrientationMask.AllButUpsideDown;
-
 		public void PresentModalViewController (UIViewController modalViewController, bool animated) => PresentViewController (modalViewController, animated, null);
 
 		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
@@ -188,6 +188,8 @@ namespace UIKit
 		}
 
 		public virtual bool ShouldPerformSegue (string segueIdentifier, NSObject sender) => true;
+
+		public virtual UIInterfaceOrientationMask GetSupportedInterfaceOrientations () => UIInterfaceOrientationMask.AllButUpsideDown;
 
 		public virtual void PerformSegue (string identifier, NSObject sender)
 		{
@@ -326,9 +328,9 @@ namespace UIKit
 			}
 		}
 
-		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
-
 		public bool NavigationBarHidden { get; set; }
+
+		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
 
 		public void SetNavigationBarHidden (bool hidden, bool animated) => NavigationBarHidden = hidden;
 
@@ -392,6 +394,8 @@ namespace UIKit
 
 		internal override UIViewController VisibleChild => SelectedViewController;
 
+		public UITabBar TabBar { get; } = new UITabBar ();
+
 		public UIViewController[] ViewControllers {
 			get { return controllers; }
 			set {
@@ -403,10 +407,21 @@ namespace UIKit
 
 		nint selectedIndex;
 
+		/// <summary>
+		/// Choosing another tab takes the shown one away and shows the chosen one.
+		/// </summary>
 		public nint SelectedIndex {
 			get { return selectedIndex; }
 			set {
+				var old = SelectedViewController;
 				selectedIndex = value;
+				if (old != SelectedViewController && IsViewLoaded) {
+					old?.ViewWillDisappearAll ();
+					SelectedViewController?.ViewWillAppearAll ();
+					old?.ViewIfLoaded?.RemoveFromSuperview ();
+					old?.ViewDidDisappearAll ();
+					SelectedViewController?.ViewDidAppearAll ();
+				}
 				DidChangeValue ("selectedViewController");
 			}
 		}
@@ -414,17 +429,13 @@ namespace UIKit
 		public UIViewController SelectedViewController => SelectedIndex >= 0 && SelectedIndex < controllers.Length ? controllers[SelectedIndex] : null;
 	}
 
-	public class UINavigationBar : UIView
+	public class UITabBar : UIView
 	{
-		public void SetBackgroundImage (UIImage backgroundImage, UIBarMetrics barMetrics)
-		{
-		}
 	}
 
-	public enum UIBarMetrics : long
+	public class UITabBarItem : NSObject
 	{
-		Default,
-		Compact,
+		public string Title { get; set; }
 	}
 
 	public class UINavigationItem : NSObject
@@ -438,14 +449,25 @@ namespace UIKit
 		public bool HidesBackButton { get; set; }
 
 		public void SetHidesBackButton (bool hides, bool animated) => HidesBackButton = hides;
+
+		public UIBarButtonItem[] RightBarButtonItems { get; set; }
+
+		public void SetRightBarButtonItem (UIBarButtonItem item, bool animated) => RightBarButtonItem = item;
+
+		public void SetLeftBarButtonItem (UIBarButtonItem item, bool animated) => LeftBarButtonItem = item;
+
+		/// <summary>
+		/// The first item is the right-most one.
+		/// </summary>
+		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated)
+		{
+			RightBarButtonItems = items;
+			RightBarButtonItem = items?.Length > 0 ? items[0] : null;
+		}
 	}
 
 	public class UIBarButtonItem : NSObject
 	{
-		public UIBarButtonItem ()
-		{
-		}
-
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler)
 		{
 			Title = title;
@@ -458,6 +480,10 @@ namespace UIKit
 			Image = image;
 			if (handler != null)
 				Clicked += handler;
+		}
+
+		public UIBarButtonItem ()
+		{
 		}
 
 		public UIBarButtonItem (UIView customView)
@@ -530,6 +556,7 @@ namespace UIKit
 			var controller = IOSHost.StoryboardFile.Create (scene);
 			controller.Storyboard = this;
 			controller.Scene = scene;
+			controller.TabBarItem.Title = scene.TabTitle;
 			if (controller is UINavigationController nav && scene.Root != null)
 				nav.SetRoot (Instantiate (scene.Root));
 			if (controller is UITabBarController tabs)
