@@ -71,7 +71,7 @@ namespace Tests
 		[Fact]
 		public void ABackgroundNeedsManaOrATrainerAndWrapsAfterThe27th ()
 		{
-			var refused = Screens ("tap Options", "tap onClickChangeBP:");
+			var refused = Screens ("tap Options", "tap onClickChangeBP:", "alert 1", "alert 0");
 			var app = new AppDriver ();
 			Directory.CreateDirectory (Path.Combine (app.Home, "Library", "Preferences"));
 			File.WriteAllText (Path.Combine (app.Home, "Library", "Preferences", "defaults.json"), "{\"BoardPattern\": 26}");
@@ -79,6 +79,8 @@ namespace Tests
 				"tap Options", "tap onClickChangeBP:", "alert 0", "alert 0", "tap Options", "tap onClickChangeBP:", "alert 0", "alert 0");
 
 			Assert.Contains ("alert: You do not have enough mana for that.", refused[6]);
+			Assert.Equal ("BoardVC", Top (refused[8]));
+			Assert.DoesNotContain ("backgroundView", refused[8]);
 			Assert.Contains ("image backgroundView: Backgrounds/pattern26", changed[7]);
 			Assert.Contains ("alert: Change the background of the board? - Mana: 0", changed[10]);
 			Assert.Contains ("image backgroundView: Backgrounds/pattern27", changed[11]);

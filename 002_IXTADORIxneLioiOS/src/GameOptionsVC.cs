@@ -173,7 +173,8 @@ namespace IXTADOR.IxneLio.iOS
 					if(e.ButtonIndex == 0) {
 						this.NavigationController.PopViewController (true);
 					} else {
-						InfoSave();
+						// Without the mana the info only explains; the background stays.
+						this.Info (() => this.NavigationController.PopViewController (true), this);
 					}
 				};
 				logginAlert.Show ();
