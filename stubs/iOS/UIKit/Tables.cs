@@ -9,17 +9,17 @@ namespace Foundation
 {
 	public class NSIndexPath : NSObject
 	{
-		NSIndexPath (nint row, nint section)
+		NSIndexPath (int row, int section)
 		{
 			Row = row;
 			Section = section;
 		}
 
-		public static NSIndexPath FromRowSection (nint row, nint section) => new NSIndexPath (row, section);
+		public static NSIndexPath FromRowSection (nint row, nint section) => new NSIndexPath ((int)row, (int)section);
 
-		public nint Row { get; }
+		public int Row { get; }
 
-		public nint Section { get; }
+		public int Section { get; }
 
 		public override bool Equals (object obj) => obj is NSIndexPath p && p.Row == Row && p.Section == Section;
 
