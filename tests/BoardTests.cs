@@ -98,12 +98,31 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheLockedMeterOffersTheFullVersion ()
+		public void TheLockedMeterOpensOnceTheYearlyUnlockIsPaid ()
 		{
-			var screens = Screens (new[] { "tap btnMeter", "alert 1" });
+			var screens = Screens (new[] { "tap btnMeter", "alert 1", "tap onClickBuy:", "pay IXTADOR.IxneLio.iAP.UnlockYear", "tap onClickBuy:", "wait 300" });
 
 			Assert.Contains ("alert: Magnometer - Magnometer is part of the full version.", screens[5]);
-			Assert.Contains ("== UnlockController: Unlock", screens[6]);
+			Assert.Contains ("== UnlockMeterVC", screens[6]);
+			Assert.Contains ("button btnBuy: Unlock for a year now", screens[6]);
+			Assert.Contains ("alert: The purchase did not go through.", screens[7]);
+			Assert.Contains ("== UnlockMeterVC", screens[8]);
+			Assert.StartsWith ("== BoardVC", AppDriver.Last (screens.Last ()));
+			Assert.DoesNotContain ("btnMeter", screens.Last ());
+			Assert.Contains ("button hintButton: Hint", screens.Last ());
+		}
+
+		[Fact]
+		public void TheBannersUpgradeIsBoughtOnlyOncePaid ()
+		{
+			var screens = Screens (new[] { "tap bannerButton", "alert 1", "tap onClickBuy:", "wait 300", "pay IXTADOR.IxneLio.iAP.Upgrade", "tap onClickBuy:", "wait 300" });
+
+			Assert.Contains ("== UpgradeVC", screens[6]);
+			Assert.Contains ("label lblPrice: $4.99", screens[8]);
+			Assert.Contains ("label lblTitle: Upgrade to the full version", screens[8]);
+			Assert.Contains ("button btnBuy:\n", screens[8]);
+			Assert.Contains ("label lblTitle: Upgraded: you have the full version", screens.Last ());
+			Assert.Contains ("button btnBuy: (disabled)", screens.Last ());
 		}
 	}
 }

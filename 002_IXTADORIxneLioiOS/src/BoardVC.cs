@@ -909,8 +909,7 @@ namespace IXTADOR.IxneLio.iOS
 					BuyOrSubscribePressed();
 				}else {
 					model.StopActivityIndicator();
-					var viewController = new UnlockController();
-					NavigationController.PushViewController(viewController, true);	
+					ShowUpgrade(null);
 				}				
 			};
 			
@@ -1181,15 +1180,33 @@ namespace IXTADOR.IxneLio.iOS
 			meterState = 1;
 		}
 
-		// Purchases are made in the shop; what is asked for stays locked until it is bought there.
+		// What is asked for stays locked until it is bought: the unlock on the meter's screen, anything else on the
+		// upgrade screen; onPurchased runs once a purchase has been provided.
 		public void NeedPurchase(string title, Action onPurchased, ProductTypes type, LocalizedProduct product)
 		{
 			var alert = new UIAlertView(title, String.Format(Strings.NeedPurchase, title), null, Strings.Cancel, Strings.Unlock);
 			alert.Clicked += (sender, e) => {
-				if (e.ButtonIndex == 1)
-					NavigationController.PushViewController(new UnlockController(), true);
+				if (e.ButtonIndex != 1)
+					return;
+				NSObject purchased = null;
+				purchased = NSNotificationCenter.DefaultCenter.AddObserver(InAppPurchaseManager.InAppPurchaseManagerTransactionSucceededNotification, notification => {
+					NSNotificationCenter.DefaultCenter.RemoveObserver(purchased);
+					onPurchased?.Invoke();
+				});
+				if (type == ProductTypes.Unlock)
+					NavigationController.PushViewController(Storyboard.InstantiateViewController("UnlockMeterVC"), true);
+				else
+					ShowUpgrade(product);
 			};
 			alert.Show();
+		}
+
+		// The upgrade screen shows the price once the store has told it.
+		void ShowUpgrade(LocalizedProduct product)
+		{
+			model.UpgradeVo.SelectedPid = product?.Pid ?? UpgradeVO.Upgrade;
+			NavigationController.PushViewController(Storyboard.InstantiateViewController("UpgradeVC"), true);
+			model.GetProducts();
 		}
 
 		void BuyOrSubscribePressed()

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Threading.Tasks;
 using Foundation;
 using IXTADOR.IxneLio.Shared.Controller;
 using IXTADOR.IxneLio.Shared.Net;
@@ -16,6 +18,16 @@ namespace IXTADOR.IxneLio.iOS
 			public CacheManager DataCacheManager { get; } = new CacheManager();
 
 			public ServerCall serverCall { get; } = new ServerCall();
+
+			public async Task Buy(string pid)
+			{
+				await InAppPurchaseService.BuyProduct((await Model.GetProducts()).First(p => p.Pid == pid));
+			}
+		}
+
+		public static class AppSetup
+		{
+			public static bool IS_IPAD => Utils.IPad;
 		}
 
 		/// <summary>Counts kept on the phone between sessions.</summary>

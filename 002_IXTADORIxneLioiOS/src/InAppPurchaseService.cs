@@ -6,8 +6,6 @@ using IXTADOR.IxneLio.iOS.Annotations;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business.Content;
-using IXTADOR.IxneLio.Shared.Business.GameCenter;
-using IXTADOR.IxneLio.Shared.Business.GameCenter.Model;
 using IXTADOR.IxneLio.Shared.Business.ReturnResults;
 using UIKit;
 using StoreKit;

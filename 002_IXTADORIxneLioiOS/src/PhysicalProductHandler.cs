@@ -1,7 +1,5 @@
-using IXTADOR.IxneLio.Models.Chess;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.Shared.Model;
 using IXTADOR.IxneLio.Shared.Services;
 using System;
 

@@ -7,17 +7,10 @@ using Google.Analytics;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business.Content;
-using IXTADOR.IxneLio.Shared.Business.MenuManagement;
-using IXTADOR.IxneLio.Shared.Resources;
 using UIKit;
 using System.ComponentModel;
-using IXTADOR.IxneLio.Shared.Business.LocalNotifications;
 using IXTADOR.IxneLio.iOS.Annotations;
-using IXTADOR.IxneLio.Shared.Business.UserManagement;
 using IXTADOR.IxneLio.Shared.Business.CustomApi;
-using IXTADOR.IxneLio.Shared.Business.Playdom;
-using IXTADOR.IxneLio.Shared.Business.LocalPreferences;
-using Newtonsoft.Json;
 
 namespace IXTADOR.IxneLio.iOS
 {

@@ -4,7 +4,6 @@ using Foundation;
 using UIKit;
 using CoreGraphics;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.iOS.Helper;
 using IXTADOR.IxneLio.Shared.ViewModels;
 using System.Threading.Tasks;
 using IXTADOR.IxneLio.Shared;

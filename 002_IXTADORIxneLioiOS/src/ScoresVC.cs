@@ -11,7 +11,6 @@ using Xamarin;
 using IXTADOR.IxneLio.Shared.Business2;
 using IXTADOR.IxneLio.Shared.Business.PostResults;
 using IXTADOR.IxneLio.iOS.Services;
-using IXTADOR.IxneLio.iOS.Helper;
 using IXTADOR.IxneLio.Shared.Business.ReturnInputs;
 using IXTADOR.IxneLio.Shared.ViewModels;
 using IXTADOR.IxneLio.Shared;

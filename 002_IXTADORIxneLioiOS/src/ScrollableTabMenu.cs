@@ -30,6 +30,23 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		/// <summary>
+		/// The buttons side by side, each as wide as given, with the handler on the event.
+		/// </summary>
+		void SetLayoutMargins(nfloat buttonWidth, nfloat fontSize, UIControlEvent controlEvent, EventHandler handler)
+		{
+			nfloat x = tabMargin;
+			foreach (var button in Buttons)
+			{
+				button.Frame = new CGRect(x, 0, buttonWidth, Frame.Height);
+				button.Font = UIFont.SystemFontOfSize(fontSize);
+				button.AddTarget(handler, controlEvent);
+				AddSubview(button);
+				x += buttonWidth;
+			}
+			ContentSize = new CGSize(x + tabMargin, Frame.Height);
+		}
+
+		/// <summary>
 		/// Every subview is removed first, then the button whose Tag matches is tapped from code so
 		/// its handler rebuilds the tab.
 		/// </summary>
@@ -64,5 +81,15 @@ namespace IXTADOR.IxneLio.iOS
 
 			base.Draw(rect);
 		}
+	}
+
+	public static class TabBar
+	{
+		public static readonly nfloat CloseTabButtonWidth = 100;
+	}
+
+	public static class CloseTabButton
+	{
+		public static readonly nfloat FontSize = 15;
 	}
 }

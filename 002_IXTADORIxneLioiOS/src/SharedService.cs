@@ -3,12 +3,19 @@ using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business2;
 using IXTADOR.IxneLio.Shared.Services;
 using IXTADOR.IxneLio.Shared.Storage;
+using IXTADOR.IxneLio.Shared.ViewModels;
 
 namespace IXTADOR.IxneLio.iOS
 {
 	public static class SharedService
 	{
 		public static AppStorage Storage { get; private set; }
+
+		public static IInAppBillingService InAppService { get; } = new ITunesBillingService();
+
+		public static CategoryManager CategoryManager { get; } = new CategoryManager();
+
+		public static Filesystem Filesystem { get; } = new Filesystem();
 
 		public static void SetupSharedLibrary()
 		{

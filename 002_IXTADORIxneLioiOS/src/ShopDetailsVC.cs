@@ -4,12 +4,9 @@ using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
 using Google.iOS;
-using IXTADOR.IxneLio.Iphone;
 using IXTADOR.IxneLio.Shared.Business;
-using MonoTouch.Dialog;
 using IXTADOR.IxneLio.Shared;
 using UIKit;
-using IXTADOR.IxneLio.Shared.Chess.GameLogic;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -83,6 +80,7 @@ namespace IXTADOR.IxneLio.iOS
             // ActionButtonText must be set before the view loads, because the title is looked up
             // once here. ShopVC sets it right after instantiating this controller.
             actionButton.SetTitle(Helper.loc(ActionButtonText), UIControlState.Normal);
+            actionButton.SetImage(UIImage.FromBundle("shop_button.png"), UIControlState.Normal);
             actionButton.TitleLabel.Font = UIFont.FromName("Arial Rounded MT Bold", 16.5f);
             actionButton.TouchUpInside += ActionButtonPressed;
             View.AddSubview(actionButton);
@@ -159,8 +157,7 @@ namespace IXTADOR.IxneLio.iOS
 
             imageView.Frame = new CGRect(rect.X, rect.Y, rect.Width, rect.Height);
             // The button's frame is scaled from its image's pixel size against an 854 reference
-            // width. Example: a 320-point screen and a 427-pixel image give 160 points. This line
-            // needs the button to already have an image.
+            // width. Example: a 320-point screen and a 427-pixel image give 160 points.
             actionButton.Frame = CGRect.FromLTRB(0, 0, screenWidth * actionButton.ImageView.Image.CGImage.Width / 854.0f, screenWidth * actionButton.ImageView.Image.CGImage.Height / 854.0f);
             scrollView.Frame = CGRect.FromLTRB(0, NavigationController.View.Frame.Top + NavigationController.NavigationBar.Frame.Height, View.Bounds.Width, NavigationController.NavigationBar.Frame.Height + imageView.Frame.Height + spacing + actionButton.Frame.Height - UIApplication.SharedApplication.StatusBarFrame.Height);
             scrollView.ContentSize = new CGSize(scrollView.Bounds.Width, scrollView.Bounds.Height - 40);

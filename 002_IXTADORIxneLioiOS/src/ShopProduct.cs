@@ -2,22 +2,32 @@ using System;
 using System.Linq;
 using Foundation;
 using UIKit;
-using MobileCoreServices;
-using AssetsLibrary;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
 using Google.Analytics;
 using System.Net.Http;
 using IXTADOR.IxneLio.Shared.Services;
-using IXTADOR.IxneLio.Shared.Business.Video;
 using MPMonoTouch;
 using System.IO;
 using IXTADOR.IxneLio.Shared.Services.InAppBilling;
 
 namespace IXTADOR.IxneLio.iOS
 {
-	public static class ShopProduct
+	public class ShopProduct
 	{
+		/// <summary>A banner of the shop; its image is the one named as the address's file.</summary>
+		public ShopProduct(ShopProducts shopProducts, string title, string imageUrl, Action onSelected)
+		{
+			Image = UIImage.FromBundle(imageUrl.ExtractFilename());
+		}
+
+		public UIImage Image { get; }
+
+		public static void showUpgradesConfirmView(int price)
+		{
+			new UIAlertView(Helper.loc("SHOP_UPGRADES_TEXT"), price.ToString(), null, Helper.loc("BUTTON_OK")).Show();
+		}
+
 		public static void AskToBuy(LocalizedProduct product, Action onCompletion = null, Action showIndicator = null, Action hideIndicator = null, Action<string, ProductTypes> onPurchaseCompleted = null, string gaLocation = "Shop", UIView view = null, UINavigationController navigation = null, bool forceToRoot = true)
 		{
 			// Runs only after the user confirms the alert, or straight away when a brain power

@@ -6,16 +6,9 @@ using UIKit;
 using CoreGraphics;
 using Foundation;
 using IXTADOR.IxneLio.Shared;
-using IXTADOR.IxneLio.Shared.Model;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.Models.Chess;
 using IXTADOR.IxneLio.Shared.ViewModels;
 using IXTADOR.IxneLio.Shared.Services;
-using IXTADOR.IxneLio.Models;
-using IXTADOR.IxneLio.Models.Draughts;
-using IXTADOR.IxneLio.Models.Common;
-using IXTADOR.IxneLio.Shared.Business.Video;
-using IXTADOR.IxneLio.Shared.Games;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -76,7 +69,7 @@ namespace IXTADOR.IxneLio.iOS
 				priceIndicatorMarginY = 66;
 			}
 
-			model = AppDelegate.Model;
+			model = Model.Instance;
 		}
 
 		public void AddProducts(UIScrollView scrollView, List<LocalizedProduct> products, int tab, bool hasBanner = true, float detailViewHeight = 0)

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using CoreGraphics;
 using Foundation;
 using Google.iOS;
-using IXTADOR.IxneLio.Iphone;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.Shared.Chess.GameLogic;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -124,7 +122,7 @@ namespace IXTADOR.IxneLio.iOS
         public override void ViewDidAppear(bool animated)
         {
             observer = NSNotificationCenter.DefaultCenter.AddObserver((NSString)"ManaChanged", ManaChanged);
-            purchaseFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver((NSString)"PurchaseFailed", PurchaseFailed);
+            purchaseFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver(InAppPurchaseManager.InAppPurchaseManagerPurchaseFailedNotification, PurchaseFailed);
 
             Google.iOS.SessionManager.SharedInstance.LogSetScreen("Shop", "com.mwplaym.iphone");
             Google.iOS.SessionManager.SharedInstance.LogViewHit("IOS/Shop/Mana Balance: " + shopProducts.ManaBalance);
@@ -163,8 +161,11 @@ namespace IXTADOR.IxneLio.iOS
         {
             spinner = new ActivitySpinner();
             activityIndicator = spinner.ActivityIndicator;
-            NavigationItem.RightBarButtonItem = spinner.BarButtonItem;
+            NavigationItem.RightBarButtonItem = spinner;
             spinner.CustomView.Hidden = true;
+
+            manaBalanceLabel = new UILabel(new CGRect(margin, 0, screenWidth - 2 * margin, 30));
+            View.AddSubview(manaBalanceLabel);
 
             ShowActivityIndicator();
 

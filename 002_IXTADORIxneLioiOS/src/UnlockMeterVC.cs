@@ -3,6 +3,7 @@ using Foundation;
 using IXTADOR.IxneLio.Shared.GameText;
 using IXTADOR.IxneLio.Shared.Utilities;
 using IXTADOR.IxneLio.iOS.MobileServices;
+using IXTADOR.IxneLio.Shared.UI;
 using UIKit;
 using StoreKit;
 

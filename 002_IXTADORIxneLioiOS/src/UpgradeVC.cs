@@ -6,6 +6,7 @@ namespace IXTADOR.IxneLio.iOS
 	using IXTADOR.IxneLio.Shared.Controller;
 	using System;
 	using System.Drawing;
+	using System.Linq;
 	using UIKit;
 
 	[Register("UpgradeVC")]
@@ -25,6 +26,7 @@ namespace IXTADOR.IxneLio.iOS
 		public override void ViewDidLoad()
 		{
 			base.ViewDidLoad();
+			model = Model.Instance;
 			this.NavigationController.NavigationBar.SetBackgroundImage(null, UIBarMetrics.Default);
 
 			activityIndicator = new UIActivityIndicatorView(UIActivityIndicatorViewStyle.WhiteLarge);
@@ -103,6 +105,22 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			UpdateUI();
 			StopActivityIndicator();
+		}
+
+		private void UpdateLabels()
+		{
+			lblTitle.Text = GameStrings.Get(Utils.IsUpgraded() ? "UPGRADE_DONE" : "UPGRADE_TITLE");
+		}
+
+		private void UpdateUI()
+		{
+			lblPrice.Text = Utils.GetLocalizedProducts().FirstOrDefault(p => p.Pid == model.UpgradeVo.SelectedPid)?.Price;
+			btnBuy.Enabled = !Utils.IsUpgraded();
+		}
+
+		private void StopActivityIndicator()
+		{
+			activityIndicator.StopAnimating();
 		}
 
 		private void loadResources()

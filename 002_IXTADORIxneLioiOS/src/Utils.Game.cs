@@ -12,8 +12,6 @@ namespace IXTADOR.IxneLio.iOS
 		const string UpgradedKey = "Upgraded";
 		const string PremiumKey = "Premium";
 
-		static readonly List<LocalizedProduct> localizedProducts = new List<LocalizedProduct>();
-
 		public static DateTime ScoreChangeLoggingStarted { get; private set; }
 
 		public static bool IPad => UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad;
@@ -25,6 +23,11 @@ namespace IXTADOR.IxneLio.iOS
 		public static bool IsUpgraded() => NSUserDefaults.StandardUserDefaults.BoolForKey(UpgradedKey);
 
 		public static bool IsPremium() => NSUserDefaults.StandardUserDefaults.BoolForKey(PremiumKey);
+
+		public static void Upgrade() => NSUserDefaults.StandardUserDefaults.SetBool(true, UpgradedKey);
+
+		public static readonly NSString StoreKitTransactionSucceeded = InAppPurchaseManager.InAppPurchaseManagerTransactionSucceededNotification;
+		public static readonly NSString StoreKitTransactionFailed = InAppPurchaseManager.InAppPurchaseManagerTransactionFailedNotification;
 
 		/// <summary>A game against the computer at level, without the server.</summary>
 		public static void OfflineGame(int level)
@@ -61,7 +64,7 @@ namespace IXTADOR.IxneLio.iOS
 			onLoaded();
 		}
 
-		public static List<LocalizedProduct> GetLocalizedProducts() => localizedProducts;
+		public static List<LocalizedProduct> GetLocalizedProducts() => SharedService.InAppService.LocalizedProducts;
 
 		public static string GetProductId(Products product) => product.ToString();
 	}

@@ -56,6 +56,8 @@ namespace CoreGraphics
 
 		public static implicit operator CGRect (System.Drawing.RectangleF rect) => new CGRect (rect.X, rect.Y, rect.Width, rect.Height);
 
+		public static CGRect FromLTRB (nfloat left, nfloat top, nfloat right, nfloat bottom) => new CGRect (left, top, right - left, bottom - top);
+
 		public CGPoint Location {
 			get { return new CGPoint (X, Y); }
 			set { X = value.X; Y = value.Y; }
@@ -104,5 +106,25 @@ namespace CoreGraphics
 		public void StrokeRect (CGRect rect)
 		{
 		}
+	}
+
+	public class CGImage
+	{
+		public CGImage (nint width, nint height)
+		{
+			Width = width;
+			Height = height;
+		}
+
+		public nint Width { get; }
+
+		public nint Height { get; }
+	}
+
+	public struct CGAffineTransform
+	{
+		public nfloat xx, yy;
+
+		public static CGAffineTransform MakeScale (nfloat sx, nfloat sy) => new CGAffineTransform { xx = sx, yy = sy };
 	}
 }

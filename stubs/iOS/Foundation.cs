@@ -151,6 +151,8 @@ namespace Foundation
 
 		public override string ToString () => value;
 
+		public static NSString FromData (NSData data, NSStringEncoding encoding) => new NSString (System.Text.Encoding.UTF8.GetString (data.ToArray ()));
+
 		public override bool Equals (object obj) => obj is NSString other && other.value == value;
 
 		public override int GetHashCode () => value?.GetHashCode () ?? 0;
@@ -214,6 +216,10 @@ namespace Foundation
 		}
 
 		public static NSData FromArray (byte[] bytes) => new NSData (bytes);
+
+		public static NSData FromString (string s) => new NSData (System.Text.Encoding.UTF8.GetBytes (s));
+
+		public static NSData FromUrl (NSUrl url) => url.Path != null && File.Exists (url.Path) ? new NSData (File.ReadAllBytes (url.Path)) : null;
 
 		public byte[] ToArray () => (byte[])bytes.Clone ();
 
@@ -320,6 +326,8 @@ namespace Foundation
 		}
 
 		public NSObject this[string key] => this[(NSObject)new NSString (key)];
+
+		public NSObject this[NSString key] => this[(NSObject)key];
 
 		public NSObject ObjectForKey (NSObject key) => this[key];
 
@@ -501,6 +509,8 @@ namespace Foundation
 
 		public NSObject ObjectForInfoDictionary (string key) => InfoDictionary[key];
 
+		public NSUrl AppStoreReceiptUrl => NSUrl.FromFilename (StoreKit.SKPaymentQueue.ReceiptPath);
+
 		NSDictionary info;
 
 		public NSDictionary InfoDictionary => info ?? (info = PropertyList.Read (Path.Combine (BundlePath, "Info.plist")));
@@ -627,5 +637,41 @@ namespace Foundation
 				return new[] { AppContainer.Library };
 			}
 		}
+	}
+}
+
+namespace Foundation
+{
+	public enum NSStringEncoding : ulong
+	{
+		UTF8 = 4,
+	}
+
+	public class NSDecimalNumber : NSNumber
+	{
+		readonly string text;
+
+		public NSDecimalNumber (string text) : base (double.Parse (text, System.Globalization.CultureInfo.InvariantCulture))
+		{
+			this.text = text;
+		}
+
+		public override string ToString () => text;
+	}
+
+	public class NSLocale : NSObject
+	{
+		public NSLocale (string identifier)
+		{
+			LocaleIdentifier = identifier;
+		}
+
+		public string LocaleIdentifier { get; }
+
+		public string CountryCode => LocaleIdentifier.Substring (LocaleIdentifier.IndexOf ('_') + 1);
+
+		public string CurrencyCode => "USD";
+
+		public string CurrencySymbol => "$";
 	}
 }

@@ -1,7 +1,7 @@
 using Foundation;
 using UIKit;
 
-namespace IXTADOR.IxneLio.iOS.Helper
+namespace IXTADOR.IxneLio.iOS
 {
 	public static class UIApplicationExtensions
 	{

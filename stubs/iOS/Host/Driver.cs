@@ -102,6 +102,9 @@ namespace IOSHost
 				break;
 			case "screen":
 				break;
+			case "pay":
+				StoreKit.SKPaymentQueue.Pay (rest);
+				break;
 			default:
 				Console.WriteLine ("unknown command " + words[0]);
 				break;

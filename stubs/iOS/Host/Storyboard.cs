@@ -24,6 +24,7 @@ namespace IOSHost
 		public string ClassName;
 		public string StoryboardId;
 		public string Root;
+		public XElement Xml;
 		public List<string> Tabs = new List<string> ();
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<string> HiddenOutlets = new List<string> ();
@@ -49,6 +50,7 @@ namespace IOSHost
 						Element = e.Name.LocalName,
 						ClassName = (string)e.Attribute ("customClass"),
 						StoryboardId = (string)e.Attribute ("storyboardIdentifier"),
+						Xml = e,
 					};
 					foreach (var s in e.Elements ("connections").Elements ("segue")) {
 						var kind = (string)s.Attribute ("kind");
@@ -121,7 +123,24 @@ namespace IOSHost
 			FillOutlets (controller, root);
 			foreach (var name in scene.HiddenOutlets)
 				((UIView)type.GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Hidden = true;
+			Nest (controller, scene);
 			return controller;
+		}
+
+		/// <summary>
+		/// An outlet's view goes into the outlet view it sits in; a plain image view, label or view inside an outlet view is made for it, in order.
+		/// </summary>
+		static void Nest (UIViewController controller, Scene scene)
+		{
+			var outlets = scene.Xml.Elements ("connections").Elements ("outlet").ToDictionary (o => (string)o.Attribute ("destination"), o => (string)o.Attribute ("property"));
+			UIView ViewOf (XElement e) => outlets.TryGetValue ((string)e.Attribute ("id") ?? "", out var p) ? (UIView)controller.GetType ().GetProperty (p, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller) : null;
+			foreach (var subviews in scene.Xml.Descendants ("subviews")) {
+				var parent = ViewOf (subviews.Parent);
+				if (parent == null)
+					continue;
+				foreach (var e in subviews.Elements ())
+					parent.AddSubview (ViewOf (e) ?? (e.Name.LocalName == "imageView" ? new UIImageView () : e.Name.LocalName == "label" ? new UILabel () : new UIView ()));
+			}
 		}
 
 		public static void FillOutlets (object owner, UIView root)

@@ -55,6 +55,14 @@ namespace UIKit
 		public UIImage CurrentImage => images.TryGetValue (UIControlState.Normal, out var i) ? i : null;
 
 		public UIImage CurrentBackgroundImage => backgrounds.TryGetValue (UIControlState.Normal, out var i) ? i : null;
+
+		/// <summary>Shows the current image.</summary>
+		public UIImageView ImageView => new UIImageView { Image = CurrentImage };
+
+		public UIFont Font {
+			get => TitleLabel.Font;
+			set => TitleLabel.Font = value;
+		}
 	}
 
 	public enum UIButtonType : long
@@ -78,6 +86,8 @@ namespace UIKit
 		}
 
 		public virtual string Text { get; set; }
+
+		public void SizeToFit () => Bounds = new CGRect (0, 0, (Text?.Length ?? 0) * (Font?.PointSize ?? 17) * 0.6f, (Font?.PointSize ?? 17) * 1.2f);
 
 		public virtual UIColor TextColor { get; set; }
 
@@ -190,14 +200,20 @@ namespace UIKit
 	/// </summary>
 	public class UIImage : NSObject
 	{
-		UIImage (string name)
+		public UIImage (string name)
 		{
 			Name = name;
+		}
+
+		public UIImage () : this ("")
+		{
 		}
 
 		internal string Name { get; }
 
 		public CGSize Size { get; } = new CGSize (1, 1);
+
+		public CGImage CGImage => new CGImage ((nint)Size.Width, (nint)Size.Height);
 
 		public static UIImage FromFile (string filename) => filename == null ? null : new UIImage (Path.GetFileName (filename));
 
@@ -223,6 +239,8 @@ namespace UIKit
 		internal nfloat Red, Green, Blue, Alpha;
 
 		public static UIColor FromRGB (nfloat red, nfloat green, nfloat blue) => new UIColor (red, green, blue, 1);
+
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
 
 		public static UIColor FromRGB (int red, int green, int blue) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, 1);
 

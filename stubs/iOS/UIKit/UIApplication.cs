@@ -16,6 +16,8 @@ namespace UIKit
 
 		public UIWindow KeyWindow { get; internal set; }
 
+		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
+
 		public nint ApplicationIconBadgeNumber { get; set; }
 
 		public bool NetworkActivityIndicatorVisible { get; set; }

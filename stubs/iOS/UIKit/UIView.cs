@@ -43,7 +43,7 @@ namespace UIKit
 		}
 	}
 
-	public class UIView : UIResponder
+	public partial class UIView : UIResponder
 	{
 		readonly List<UIView> subviews = new List<UIView> ();
 		readonly List<UIGestureRecognizer> recognizers = new List<UIGestureRecognizer> ();
@@ -123,6 +123,12 @@ namespace UIKit
 		}
 
 		public void Add (UIView view) => AddSubview (view);
+
+		public void AddSubviews (params UIView[] views)
+		{
+			foreach (var view in views)
+				AddSubview (view);
+		}
 
 		public void InsertSubview (UIView view, nint atIndex)
 		{

@@ -259,7 +259,7 @@ namespace UIKit
 		}
 	}
 
-	public class UINavigationController : UIViewController
+	public partial class UINavigationController : UIViewController
 	{
 		readonly List<UIViewController> stack = new List<UIViewController> ();
 
@@ -415,6 +415,10 @@ namespace UIKit
 
 	public class UIBarButtonItem : NSObject
 	{
+		public UIBarButtonItem ()
+		{
+		}
+
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler)
 		{
 			Title = title;

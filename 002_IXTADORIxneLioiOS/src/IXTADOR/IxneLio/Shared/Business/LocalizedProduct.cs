@@ -8,6 +8,15 @@ namespace IXTADOR.IxneLio.Shared.Business
 		Endgame
 	}
 
+	public enum ProductCategory
+	{
+		PhysicalProducts,
+		Valuables,
+		Chess,
+		Coaching,
+		Merchandise
+	}
+
 	public enum Products
 	{
 		OneHintSaverPuzzlePack
@@ -21,6 +30,59 @@ namespace IXTADOR.IxneLio.Shared.Business
 		public string Name { get; set; }
 
 		public Inventory Inventory { get; set; }
+
+		public string Id => Pid;
+
+		public string Title => Name;
+
+		/// <summary>The App Store's price, with its currency, once the store has told it.</summary>
+		public string Price { get; set; }
+
+		public string CurrencyCode { get; set; }
+
+		public string CurrencySymbol { get; set; }
+
+		/// <summary>The shop category's id, a dot, and the product's own name, e.g. "2.goldenknight".</summary>
+		public string UniqueId { get; set; }
+
+		public string ThumbnailURL { get; set; }
+
+		public ProductCategory Category { get; set; }
+
+		public bool IsVideoProduct { get; set; }
+
+		public bool IsPromoted { get; set; }
+
+		public bool IsUpgradeProduct { get; set; }
+
+		public LocalizedProduct Product => this;
+
+		public string PurchaseIdiOS => Pid;
+
+		public bool Consumable => Inventory?.InventoryType == ProductTypes.Consumable;
+
+		public T GetCategoryMetaData<T>(ProductCategory category) where T : class, new() => Category == category ? new T() : null;
+	}
+
+	/// <summary>A product as the store sees it: what is bought and of which kind.</summary>
+	public class BaseProduct
+	{
+		public string UniqueId { get; private set; }
+
+		public ProductTypes Type { get; private set; }
+
+		public LocalizedProduct Product { get; private set; }
+
+		public static BaseProduct FromLocalizedProduct(LocalizedProduct product) => new BaseProduct { UniqueId = product.UniqueId, Type = product.Inventory?.InventoryType ?? ProductTypes.Consumable, Product = product };
+	}
+
+	public static class ShopProductCategories
+	{
+		public const int Videos = 1;
+		public const int Valuables = 2;
+		public const int Upgrades = 3;
+
+		public static int UniqueIdToId(string uniqueId) => int.Parse(uniqueId.Substring(0, uniqueId.IndexOf('.')));
 	}
 
 	public class Inventory

@@ -18,6 +18,15 @@ namespace IXTADOR.IxneLio.Shared.GameText
 		string Get ([CallerMemberName] string name = null) => texts.TryGetValue (name, out var text) ? text : name;
 
 		public string Text_OK => Get ();
+		public string Text_UnlockPopup_FullUnlocked_Title => Get ();
+		public string Text_UnlockPopup_FullUnlocked_Description => Get ();
+		public string Description_PriceTest => Get ();
+		public string Title_ClubPresident => Get ();
+		public string PlayThatWorksForYou_UnlockScreen => Get ();
+		public string Text_ApplyNowLower => Get ();
+		public string Text_Purchases_1 => Get ();
+		public string Text_Purchases_2 => Get ();
+		public string Text_UpgradeForde99AYearPlanTerms => Get ();
 		public string Text_Close => Get ();
 		public string Text_LogIn => Get ();
 		public string Text_OrLogInWith => Get ();

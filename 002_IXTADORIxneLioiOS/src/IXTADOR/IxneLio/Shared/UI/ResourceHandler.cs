@@ -7,6 +7,8 @@ namespace IXTADOR.IxneLio.Shared.UI
     {
         public static string LanguageCode = "tr";
 
+        public static string Back => IXTADOR.IxneLio.iOS.BusinessInformation.GetTranslationByLanguage("BACK");
+
         private static XmlDocument _root;
 
         private static Dictionary<string, string> cache;

@@ -1,0 +1,8 @@
+namespace IXTADOR.IxneLio.Shared.Services.InAppBilling
+{
+	public enum PurchaseTransactionResult
+	{
+		Completed,
+		Failed
+	}
+}
