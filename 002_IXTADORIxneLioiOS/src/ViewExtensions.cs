@@ -35,17 +35,5 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		public static NSLayoutConstraint FrameConstraintForHeight(this UIButton button, float height) => new NSLayoutConstraint { Constant = height };
-
-		public static void Select(this UIButton button)
-		{
-			button.Selected = true;
-			button.SetTitleColor(UIColor.White, UIControlState.Normal);
-		}
-
-		public static void Deselect(this UIButton button)
-		{
-			button.Selected = false;
-			button.SetTitleColor(UIColor.White.ColorWithAlpha(0.4f), UIControlState.Normal);
-		}
 	}
 }

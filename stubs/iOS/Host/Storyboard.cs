@@ -26,6 +26,7 @@ namespace IOSHost
 		public string Root;
 		public XElement Xml;
 		public List<string> Tabs = new List<string> ();
+		public string TabTitle;
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<string> HiddenOutlets = new List<string> ();
 	}
@@ -50,6 +51,7 @@ namespace IOSHost
 						Element = e.Name.LocalName,
 						ClassName = (string)e.Attribute ("customClass"),
 						StoryboardId = (string)e.Attribute ("storyboardIdentifier"),
+						TabTitle = (string)e.Elements ("tabBarItem").FirstOrDefault ()?.Attribute ("title"),
 						Xml = e,
 					};
 					foreach (var s in e.Elements ("connections").Elements ("segue")) {

@@ -42,6 +42,8 @@ namespace UIKit
 
 		public string Title (UIControlState state) => titles.TryGetValue (state, out var t) ? t : null;
 
+		public UIFont Font { get; set; }
+
 		public string CurrentTitle => Title (UIControlState.Normal);
 
 		public void SetTitleColor (UIColor color, UIControlState forState)
@@ -58,11 +60,6 @@ namespace UIKit
 
 		/// <summary>Shows the current image.</summary>
 		public UIImageView ImageView => new UIImageView { Image = CurrentImage };
-
-		public UIFont Font {
-			get => TitleLabel.Font;
-			set => TitleLabel.Font = value;
-		}
 	}
 
 	public enum UIButtonType : long
@@ -87,8 +84,6 @@ namespace UIKit
 
 		public virtual string Text { get; set; }
 
-		public void SizeToFit () => Bounds = new CGRect (0, 0, (Text?.Length ?? 0) * (Font?.PointSize ?? 17) * 0.6f, (Font?.PointSize ?? 17) * 1.2f);
-
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
@@ -102,6 +97,11 @@ namespace UIKit
 		public virtual nfloat MinimumFontSize { get; set; }
 
 		public virtual UILineBreakMode LineBreakMode { get; set; }
+
+		public void SizeToFit ()
+		{
+			Frame = new CGRect (Frame.X, Frame.Y, Frame.Width, Font?.LineHeight ?? 17);
+		}
 	}
 
 	public enum UILineBreakMode : long
@@ -120,6 +120,8 @@ namespace UIKit
 		Center,
 		Right,
 	}
+
+	public delegate bool UITextFieldCondition (UITextField textField);
 
 	public class UITextField : UIControl
 	{
@@ -144,6 +146,42 @@ namespace UIKit
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
+
+		public UIKeyboardType KeyboardType { get; set; }
+
+		public UIReturnKeyType ReturnKeyType { get; set; }
+
+		public UITextBorderStyle BorderStyle { get; set; }
+
+		public UIImage Background { get; set; }
+	}
+
+	public enum UIKeyboardType : long
+	{
+		Default,
+		ASCIICapable,
+	}
+
+	public enum UIReturnKeyType : long
+	{
+		Default,
+		Go,
+		Search = 6,
+	}
+
+	public enum UITextBorderStyle : long
+	{
+		None,
+		Line,
+		Bezel,
+		RoundedRect,
+	}
+
+	public class UIBezierPath : NSObject
+	{
+		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
+
+		public CGPath CGPath { get; } = new CGPath ();
 	}
 
 	public class UISwitch : UIControl
@@ -200,14 +238,16 @@ namespace UIKit
 	/// </summary>
 	public class UIImage : NSObject
 	{
+		public UIImage ()
+		{
+		}
+
 		public UIImage (string name)
 		{
 			Name = name;
 		}
 
-		public UIImage () : this ("")
-		{
-		}
+		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 
 		internal string Name { get; }
 
@@ -240,8 +280,6 @@ namespace UIKit
 
 		public static UIColor FromRGB (nfloat red, nfloat green, nfloat blue) => new UIColor (red, green, blue, 1);
 
-		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
-
 		public static UIColor FromRGB (int red, int green, int blue) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, 1);
 
 		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
@@ -251,6 +289,8 @@ namespace UIKit
 		public static UIColor FromWhiteAlpha (nfloat white, nfloat alpha) => new UIColor (white, white, white, alpha);
 
 		public CGColor CGColor => new CGColor ();
+
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
@@ -277,6 +317,8 @@ namespace UIKit
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont ("System-Bold", size);
 
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
+
+		public nfloat LineHeight => PointSize * 1.2;
 	}
 
 	public class UIActivityIndicatorView : UIView
@@ -299,6 +341,8 @@ namespace UIKit
 		public bool IsAnimating { get; private set; }
 
 		public bool HidesWhenStopped { get; set; } = true;
+
+		public UIColor Color { get; set; }
 
 		public void StartAnimating () => IsAnimating = true;
 
@@ -329,6 +373,11 @@ namespace UIKit
 		public CGSize ContentSize { get; set; }
 
 		public CGPoint ContentOffset { get; set; }
+
+		public void ScrollRectToVisible (CGRect rect, bool animated)
+		{
+			ContentOffset = new CGPoint (0, Math.Max (0, (double)rect.Y));
+		}
 
 		public bool AlwaysBounceVertical { get; set; }
 
