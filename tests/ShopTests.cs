@@ -90,12 +90,14 @@ namespace Tests
 			}
 			var buyer = Guid.NewGuid ();
 			new System.Net.Http.HttpClient ().PostAsync (ServerFixture.Address + "purchases/finish", System.Net.Http.Json.JsonContent.Create (new { userId = buyer.ToString (), productId = "IXTADOR.IxneLio.iAP.Upgrade", transactionId = "t1", receipt = "IXTADOR.IxneLio.iAP.Upgrade t1\n" })).Result.EnsureSuccessStatusCode ();
+			var context = System.Threading.SynchronizationContext.Current;
 			loop.GetMethod ("Start").Invoke (null, null);
 			try {
 				Assert.Equal (0, Restore (Guid.NewGuid ()));
 				Assert.Equal (1, Restore (buyer));
 			} finally {
 				loop.GetField ("mainThread", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, null);
+				System.Threading.SynchronizationContext.SetSynchronizationContext (context);
 			}
 		}
 	}
