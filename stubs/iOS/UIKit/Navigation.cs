@@ -5,7 +5,7 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UINavigationBar : UIView
+	public partial class UINavigationBar : UIView
 	{
 		public UIImage BackIndicatorImage { get; set; }
 

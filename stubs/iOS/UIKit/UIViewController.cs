@@ -263,7 +263,7 @@ namespace UIKit
 		}
 	}
 
-	public class UINavigationController : UIViewController
+	public partial class UINavigationController : UIViewController
 	{
 		readonly List<UIViewController> stack = new List<UIViewController> ();
 
