@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using CoreGraphics;
 using IXTADOR.IxneLio.Shared.Business.CustomApi;
@@ -21,6 +22,11 @@ namespace IXTADOR.IxneLio.iOS
 			public CacheManager DataCacheManager { get; } = new CacheManager();
 
 			public ServerCall serverCall { get; } = new ServerCall();
+
+			public async Task Buy(string pid)
+			{
+				await InAppPurchaseService.BuyProduct((await Model.GetProducts()).First(p => p.Pid == pid));
+			}
 
 			/// <summary>The two players of the game: the user and Rallara.</summary>
 			public PlayersData ServerData { get; } = new PlayersData();
@@ -61,6 +67,11 @@ namespace IXTADOR.IxneLio.iOS
 				ShareAction.PopOver(UIApplication.SharedApplication.TopViewController(), new UIImageView(image), null);
 				return Task.CompletedTask;
 			}
+		}
+
+		public static class AppSetup
+		{
+			public static bool IS_IPAD => Utils.IPad;
 		}
 
 		/// <summary>Counts kept on the phone between sessions.</summary>

@@ -59,6 +59,9 @@ namespace UIKit
 		public UIImage CurrentImage => images.TryGetValue (UIControlState.Normal, out var i) ? i : null;
 
 		public UIImage CurrentBackgroundImage => backgrounds.TryGetValue (UIControlState.Normal, out var i) ? i : null;
+
+		/// <summary>Shows the current image.</summary>
+		public UIImageView ImageView => new UIImageView { Image = CurrentImage };
 	}
 
 	public enum UIButtonType : long
@@ -263,6 +266,8 @@ namespace UIKit
 		internal string Name { get; }
 
 		public CGSize Size { get; } = new CGSize (1, 1);
+
+		public CGImage CGImage => new CGImage ((nint)Size.Width, (nint)Size.Height);
 
 		public static UIImage FromFile (string filename) => filename == null ? null : new UIImage (Path.GetFileName (filename));
 

@@ -5,21 +5,11 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UINavigationBar : UIView
+	public partial class UINavigationBar : UIView
 	{
 		public UIImage BackIndicatorImage { get; set; }
 
 		public UIImage BackIndicatorTransitionMaskImage { get; set; }
-
-		public void SetBackgroundImage (UIImage backgroundImage, UIBarMetrics barMetrics)
-		{
-		}
-	}
-
-	public enum UIBarMetrics : long
-	{
-		Default,
-		Compact,
 	}
 
 	public struct UIEdgeInsets

@@ -51,7 +51,7 @@ namespace UIKit
 		LayoutSubviews = 1,
 	}
 
-	public class UIView : UIResponder
+	public partial class UIView : UIResponder
 	{
 		readonly List<UIView> subviews = new List<UIView> ();
 		readonly List<UIGestureRecognizer> recognizers = new List<UIGestureRecognizer> ();
