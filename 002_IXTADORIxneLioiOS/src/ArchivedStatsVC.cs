@@ -78,7 +78,10 @@ namespace IXTADOR.IxneLio.iOS
 			}
 		}
 
-		void LoadResources() { }
+		void LoadResources()
+		{
+			NavigationItem.LeftBarButtonItem = new UIBarButtonItem(BusinessInformation.GetTranslationByLanguage("BUTTON_BACK"), UIBarButtonItemStyle.Plain, OnClickBack);
+		}
 
 		[Outlet]
 		UITableView tableViewStats { get; set; }
@@ -92,11 +95,11 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		// This handles the stats cell laout
-		private class StatsDataSource : UITableViewSource
+		private class StatsDataSource : IXTADOR.IxneLio.iOS.StatsDataSource
 		{
 			StatisticsHelper statisticsHelper;
-			public StatsDataSource() {}
-			public StatsDataSource(StatisticsHelper statisticsHelper)
+			public StatsDataSource() : base(null) {}
+			public StatsDataSource(StatisticsHelper statisticsHelper) : base(statisticsHelper)
 			{
 				this.statisticsHelper = statisticsHelper; 
 			}

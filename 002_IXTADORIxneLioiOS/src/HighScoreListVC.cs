@@ -63,6 +63,7 @@ namespace IXTADOR.IxneLio.iOS
 			var tracker = GA.SharedTracker;
 			tracker.ScreenName = "Highscore page";
 			tracker.Send(DictionaryBuilder.CreateScreenView().Build());
+			startLoading();
 		}
 
 		public override void ViewWillDisappear (bool animated)
@@ -156,7 +157,7 @@ namespace IXTADOR.IxneLio.iOS
 				if (highscoreOverallList == null) {
 					// Event mode reads the event id and token from the stored data before the
 					// service call.
-					LocalStorageFileVO localStorageFileVO = (LocalStorageFileVO)model.getData();
+					LocalStorageFile localStorageFileVO = (LocalStorageFile)model.getData();
 					highscoreEventVO.EventId = localStorageFileVO.EventId;
 					highscoreEventVO.VerificationToken = localStorageFileVO.VerificationToken;
 
@@ -220,6 +221,19 @@ namespace IXTADOR.IxneLio.iOS
 
 			public override void RowSelected (UITableView tableView, NSIndexPath indexPath)
 			{
+			}
+
+			public override nint RowsInSection (UITableView tableview, nint section) => (eventActive ? highscoreOverallList?.Count : highscoreList?.Count) ?? 0;
+
+			public override UITableViewCell GetCell (UITableView tableView, NSIndexPath indexPath)
+			{
+				var cell = tableView.DequeueReusableCell ("Cell");
+				var row = (int)indexPath.Row;
+				((UILabel)cell.ViewWithTag (TAG_POSITION)).Text = eventActive ? highscoreOverallList[row].Rank : highscoreList[row].Rank;
+				((UILabel)cell.ViewWithTag (TAG_NAME)).Text = eventActive ? highscoreOverallList[row].Name : highscoreList[row].Name;
+				((UILabel)cell.ViewWithTag (TAG_POINTS)).Text = (eventActive ? highscoreOverallList[row].Points : highscoreList[row].Points).ToString ();
+				((UILabel)cell.ViewWithTag (TAG_COUNTRY)).Text = eventActive ? highscoreOverallList[row].Country : highscoreList[row].Country;
+				return cell;
 			}
 		}
     }

@@ -1,9 +1,26 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using IXTADOR.IxneLio.Shared.ViewModels;
 
 namespace IXTADOR.IxneLio.iOS
 {
 	public class LocalStorageFile
 	{
 		public List<LocalEvent> Events = new List<LocalEvent> ();
+
+		/// <summary>
+		/// The account's number and session, as the highscore lists are asked for.
+		/// </summary>
+		public int Id => UserIdentity.Instance.GetIdentifier ();
+
+		public string SessionValue => LocalDataManager.UserInMemory.SessionToken;
+
+		/// <summary>
+		/// The event going on now, 0 if none.
+		/// </summary>
+		public int EventId => Events.FirstOrDefault (e => e.Start <= DateTime.UtcNow && DateTime.UtcNow <= e.End)?.Id ?? 0;
+
+		public string VerificationToken => SessionValue;
 	}
 }

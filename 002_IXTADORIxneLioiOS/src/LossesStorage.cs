@@ -1,7 +1,6 @@
 using Foundation;
 using UIKit;
 using CoreGraphics;
-using IXTADOR.IxneLio.iOS.Shared;
 using IXTADOR.IxneLio.Shared;
 namespace IXTADOR.IxneLio.iOS
 {

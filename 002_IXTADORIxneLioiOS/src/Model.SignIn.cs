@@ -68,7 +68,12 @@ namespace IXTADOR.IxneLio.iOS
 
 		public string Username { get; set; }
 
-		public string Password { get; set; }
+		public string Password {
+			get { return GetPasswordFromPreferences (); }
+			set { NSUserDefaults.StandardUserDefaults.SetString (value, "Password"); }
+		}
+
+		public string GetPasswordFromPreferences () => NSUserDefaults.StandardUserDefaults.StringForKey ("Password");
 
 		public bool ValidateLastSync { get; set; }
 

@@ -29,6 +29,20 @@ namespace IXTADOR.IxneLio.iOS
 		public string GetSessionId () => sessionId;
 
 		/// <summary>
+		/// The tab of the scores screen shown: its highscores or the user's statistics.
+		/// </summary>
+		public int CurrentCategory { get; set; }
+
+		/// <summary>
+		/// Loads the local storage file into memory, then runs onLoaded.
+		/// </summary>
+		public void getLocalStorage (Action onLoaded)
+		{
+			getData ();
+			onLoaded ();
+		}
+
+		/// <summary>
 		/// The in-memory copy of the local storage file, loaded on first use.
 		/// </summary>
 		public object getData ()
@@ -80,7 +94,7 @@ namespace IXTADOR.IxneLio.iOS
 		public string NickName => NSUserDefaults.StandardUserDefaults.StringForKey ("NickName");
 
 		/// <summary>The signed-in user, or null.</summary>
-		public UserInfo UserInfo => LocalDataManager.isLoggedIn () ? new UserInfo { Name = LocalDataManager.UserInMemory.Username } : null;
+		public UserInfo UserInfo => LocalDataManager.isLoggedIn () ? new UserInfo { Name = LocalDataManager.UserInMemory.Username, Email = Shared.ViewModels.UserIdentity.Instance.Profile?.Email } : null;
 
 		public bool Sound { get; set; } = true;
 
@@ -136,5 +150,7 @@ namespace IXTADOR.IxneLio.iOS
 	public class UserInfo
 	{
 		public string Name;
+
+		public string Email;
 	}
 }

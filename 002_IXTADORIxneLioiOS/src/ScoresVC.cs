@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Foundation;
 using UIKit;
@@ -9,10 +10,8 @@ using IXTADOR.IxneLio.Shared.Business.CustomApi;
 using IXTADOR.IxneLio.Shared.Helper;
 using Xamarin;
 using IXTADOR.IxneLio.Shared.Business2;
-using IXTADOR.IxneLio.Shared.Business.PostResults;
-using IXTADOR.IxneLio.iOS.Services;
+using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.iOS.Helper;
-using IXTADOR.IxneLio.Shared.Business.ReturnInputs;
 using IXTADOR.IxneLio.Shared.ViewModels;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business.ReturnResults;
@@ -37,22 +36,40 @@ namespace IXTADOR.IxneLio.iOS
 		{
 		}
 
+		public override void ViewDidLoad ()
+		{
+			base.ViewDidLoad ();
+			LoadResources ();
+			tableViewHighscores.Source = new HighscoreSource ();
+		}
+
+		public override void ViewWillAppear (bool animated)
+		{
+			base.ViewWillAppear (animated);
+			HighscoreSource.RowClicked += onClickHighscoreRow;
+		}
+
+		public override void ViewWillDisappear (bool animated)
+		{
+			base.ViewWillDisappear (animated);
+			HighscoreSource.RowClicked -= onClickHighscoreRow;
+		}
+
 
 
 
 		#region -= private helpers =-
 
 		/// <summary>
-		/// A write-only property: assigning any value only starts loading, and the value itself is
-		/// discarded.
+		/// A write-only property: the tab chosen is kept in model.CurrentCategory, then loading starts.
 		/// </summary>
-		int currentSelection { set { this.startLoading (); } }
+		int currentSelection { set { model.CurrentCategory = value; this.startLoading (); } }
 		static UIImage profileImage;
 		static int LiveEventSeparatorRow;
 		static int LiveChallengeSeparatorRow;
 		static int LevelSeparatorRow;
 
-		Model model;
+		Model model = Model.Instance;
 
 		NSIndexPath currentIndexPath;
         NSIndexPath currentIndexPathStats;
@@ -88,6 +105,8 @@ namespace IXTADOR.IxneLio.iOS
 			cellHeight = (int)UIScreen.MainScreen.Bounds.Height / 12;
 			cellMargin = cellHeight / 4;
 			expandedCellHeight = (int)UIScreen.MainScreen.Bounds.Height * 3 / 10;
+			lblJoinTitle.Text = BusinessInformation.GetTranslationByLanguage ("SCORES_JOIN_TITLE");
+			lblJoinText.Text = BusinessInformation.GetTranslationByLanguage ("SCORES_JOIN_TEXT");
 		}
 
 		/// <summary>
@@ -154,14 +173,52 @@ namespace IXTADOR.IxneLio.iOS
 		private async void startLoading ()
 		{
 			await Task<int>.Run (() => 10);
+			if (model.CurrentCategory != PROFILE)
+				return;
+
+			var result = await new GameStatsService ().GetStatisticsAsync ();
+			if (result.ErrorText != null) {
+				MWToast.Show (result.ErrorText, enormousView: View);
+				return;
+			}
+			name = result.Statistics.Name;
+			statisticsHelper = new StatisticsHelper (tableViewStats, new StatisticsHelper (result.Statistics, name).Cells, Settings.Instance.UserId, this);
+			cells = statisticsHelper.Cells;
+			statisticsDataSource = new StatsDataSource (statisticsHelper);
+			statisticsDataSource.UpdateName (name);
+			statisticsDataSource.UpdateProfileImage (UIImage.FromBundle ("ic_avatar_default.png"));
+			statisticsDataSource.RowClicked += onClickStatsRow;
+			tableViewStats.Source = statisticsDataSource;
+			tableViewStats.ReloadData ();
         }
 
 		#endregion
 
 		#region -= event handlers =-
 
+		/// <summary>
+		/// A header row (0) offers to join the event scores; an archived challenge or event row opens its archive.
+		/// </summary>
 		private void onClickStatsRow(object sender, EventArgs e)
         {
+			var code = int.Parse (sender.ToString ());
+			currentIndexPathStats = NSIndexPath.FromRowSection (code == 0 ? 0 : code - 2, 0);
+			if (code == 0) {
+				viewJoin.Hidden = false;
+				return;
+			}
+			var cell = cells[(int)currentIndexPathStats.Row];
+			if (cell.Type == CellType.ArchivedLiveChallenge || cell.Type == CellType.ArchivedLiveEvent) {
+				var archive = (ArchivedStatsVC)Constants.MainStoryboard.InstantiateViewController ("ArchivedStatsVC");
+				archive.ChallengeId = cell.Id.ToString ();
+				archive.ChallengeName = cell.Title;
+				PresentViewController (archive, true, null);
+			}
+		}
+
+		void onClickHighscoreRow (object sender, EventArgs e)
+		{
+			NavigationController.PushViewController (Constants.MainStoryboard.InstantiateViewController ("HighScoreListVC"), true);
 		}
 		#endregion
 
@@ -263,16 +320,37 @@ namespace IXTADOR.IxneLio.iOS
 			{
 				RowClicked(indexPath.Row, EventArgs.Empty);
 			}
+
+			public override nint RowsInSection (UITableView tableview, nint section) => highscoreList?.Count ?? 0;
+
+			/// <summary>
+			/// The last row, after the list's players, is the user's own.
+			/// </summary>
+			public override UITableViewCell GetCell (UITableView tableView, NSIndexPath indexPath)
+			{
+				var cell = tableView.DequeueReusableCell ((indexPath.Row == 8) ? "CellSummary" : "Cell");
+				((UILabel)cell.ViewWithTag (TAG_CELL_TITLE)).Text = highscoreList[(int)indexPath.Row].Name;
+				((UILabel)cell.ViewWithTag (TAG_CELL_SUBTITLE)).Text = highscoreList[(int)indexPath.Row].Points.ToString ();
+				return cell;
+			}
 		}
 
-		class StatsDataSource : UITableViewSource
+		class StatsDataSource : IXTADOR.IxneLio.iOS.StatsDataSource
 		{
 
 			StatisticsHelper statisticsHelper;
 
-			public StatsDataSource(StatisticsHelper statisticsHelper)
+			public StatsDataSource(StatisticsHelper statisticsHelper) : base(statisticsHelper)
 			{
 				this.statisticsHelper = statisticsHelper;
+			}
+
+			/// <summary>
+			/// The events going on, the last rows, show only once the user has chosen to see event scores.
+			/// </summary>
+			public override nint RowsInSection (UITableView tableview, nint section)
+			{
+				return base.RowsInSection (tableview, section) - (showEventScores ? 0 : statisticsHelper.Cells.Count (c => c.Type == CellType.CurrentLiveEvent));
 			}
 
 			public event EventHandler RowClicked = delegate { };

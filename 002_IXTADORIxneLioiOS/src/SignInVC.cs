@@ -380,6 +380,7 @@ namespace IXTADOR.IxneLio.iOS
 			if (result.Result == LoginResultCode.Logged_in)
 			{
 				UserIdentity.Instance.SetLoginValues(result);
+				Model.Instance.Password = txtPassword.Text;
 				UserStateManager.UpdateUserState(UserState.LoggedInAsRegularUser);
 				NavigationController.PopToRootViewController(true);
 				return;

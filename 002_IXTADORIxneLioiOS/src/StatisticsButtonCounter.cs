@@ -6,6 +6,8 @@ namespace IXTADOR.IxneLio.iOS
 {
 	public partial class StatisticsButtonCounter : UILabel
 	{
+		UIEdgeInsets insets;
+
 		public StatisticsButtonCounter(UIEdgeInsets edgeInsets)
 		{
 			// The insets are copied field by field into a new struct; DrawText reads them at draw

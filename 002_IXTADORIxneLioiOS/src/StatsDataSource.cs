@@ -19,6 +19,14 @@ namespace IXTADOR.IxneLio.iOS
         public StatsDataSource(StatisticsHelper statisticsHelper)
         {
             this.statisticsHelper = statisticsHelper;
+            cells = statisticsHelper?.Cells;
+        }
+
+        public override nint RowsInSection(UITableView tableview, nint section) => cells?.Count ?? 0;
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            return statisticsHelper.GetCell(tableView, cells[(int)indexPath.Row], name ?? statisticsHelper.Name, profileImage);
         }
 
         public void UpdateName(string name)

@@ -1,4 +1,5 @@
 using System;
+using CoreAnimation;
 using CoreGraphics;
 using Foundation;
 using ObjCRuntime;
@@ -81,6 +82,13 @@ namespace IXTADOR.IxneLio.iOS
             this.AddSubview(countingLabel);
             this.TouchUpInside += touchUpInside;
         }
+        void RoundCorners(bool leftCornersOnly = false, bool rightCornersOnly = false)
+        {
+            Layer.MaskedCorners = leftCornersOnly ? CACornerMask.MinXMinYCorner | CACornerMask.MinXMaxYCorner
+                : rightCornersOnly ? CACornerMask.MaxXMinYCorner | CACornerMask.MaxXMaxYCorner
+                : Layer.MaskedCorners;
+        }
+
         public override void Draw(CGRect rect)
         {
             // For example, a 60 point high button on a phone gets floor(60 × 0.26 × 0.7) = 10 for

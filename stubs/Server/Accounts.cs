@@ -79,7 +79,18 @@ namespace Server
 
 		static Account Named (string name) => seed.Accounts.FirstOrDefault (a => Same (a.Username, name) || Same (a.Email, name));
 
-		static object User (Account a) => new { a.Id, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername };
+		static object User (Account a) => new { a.Id, Number = seed.Accounts.IndexOf (a) + 1, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername };
+
+		/// <summary>
+		/// The accounts, numbered from 1 in the order they were made.
+		/// </summary>
+		public static List<Account> All => seed.Accounts;
+
+		public static Account InSession (string token)
+		{
+			lock (gate)
+				return sessions.TryGetValue (token ?? "", out var account) ? account : null;
+		}
 
 		static string StartSession (Account account)
 		{

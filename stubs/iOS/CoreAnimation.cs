@@ -17,5 +17,16 @@ namespace CoreAnimation
 		public nfloat ZPosition { get; set; }
 
 		public CGPoint AnchorPoint { get; set; } = new CGPoint (0.5, 0.5);
+
+		public CACornerMask MaskedCorners { get; set; } = CACornerMask.MinXMinYCorner | CACornerMask.MaxXMinYCorner | CACornerMask.MinXMaxYCorner | CACornerMask.MaxXMaxYCorner;
+	}
+
+	[Flags]
+	public enum CACornerMask : ulong
+	{
+		MinXMinYCorner = 1,
+		MaxXMinYCorner = 2,
+		MinXMaxYCorner = 4,
+		MaxXMaxYCorner = 8,
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues and hidden outlet views, read from the storyboard XML.
+// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues, outlet views (hidden, inside other outlet views) and the prototype cells of outlet tables, read from the storyboard XML.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +27,8 @@ namespace IOSHost
 		public List<string> Tabs = new List<string> ();
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<string> HiddenOutlets = new List<string> ();
+		public Dictionary<string, List<XElement>> Prototypes = new Dictionary<string, List<XElement>> ();
+		public Dictionary<string, string> Parents = new Dictionary<string, string> ();
 	}
 
 	class StoryboardFile
@@ -60,10 +62,16 @@ namespace IOSHost
 						else
 							scene.Segues.Add (new SegueInfo { Identifier = (string)s.Attribute ("identifier"), Destination = destination, Kind = kind });
 					}
+					var outlets = e.Elements ("connections").Elements ("outlet").ToDictionary (o => (string)o.Attribute ("destination"), o => (string)o.Attribute ("property"));
 					foreach (var o in e.Elements ("connections").Elements ("outlet")) {
 						var view = e.Descendants ().FirstOrDefault (d => (string)d.Attribute ("id") == (string)o.Attribute ("destination"));
+						var parent = view?.Ancestors ().FirstOrDefault (a => outlets.ContainsKey ((string)a.Attribute ("id") ?? ""));
+						if (parent != null)
+							scene.Parents[(string)o.Attribute ("property")] = outlets[(string)parent.Attribute ("id")];
 						if ((string)view?.Attribute ("hidden") == "YES")
 							scene.HiddenOutlets.Add ((string)o.Attribute ("property"));
+						if (view?.Name.LocalName == "tableView")
+							scene.Prototypes[(string)o.Attribute ("property")] = view.Descendants ("tableViewCell").ToList ();
 					}
 					file.Scenes.Add (scene);
 				}
@@ -121,7 +129,38 @@ namespace IOSHost
 			FillOutlets (controller, root);
 			foreach (var name in scene.HiddenOutlets)
 				((UIView)type.GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Hidden = true;
+			foreach (var p in scene.Parents)
+				Outlet (controller, p.Value).AddSubview (Outlet (controller, p.Key));
+			foreach (var p in scene.Prototypes) {
+				var table = (UITableView)type.GetProperty (p.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);
+				foreach (var cell in p.Value)
+					table.Prototypes[(string)cell.Attribute ("reuseIdentifier")] = () => NewCell (cell);
+			}
 			return controller;
+		}
+
+		static UIView Outlet (UIViewController controller, string name) => (UIView)controller.GetType ().GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);
+
+		static readonly Dictionary<string, Type> viewTypes = new Dictionary<string, Type> {
+			{ "label", typeof (UILabel) },
+			{ "imageView", typeof (UIImageView) },
+			{ "button", typeof (UIButton) },
+			{ "view", typeof (UIView) },
+		};
+
+		/// <summary>
+		/// A cell made from a prototype: its views with their tags, named by their ids.
+		/// </summary>
+		static UITableViewCell NewCell (XElement prototype)
+		{
+			var cell = new UITableViewCell (UITableViewCellStyle.Default, (string)prototype.Attribute ("reuseIdentifier"));
+			foreach (var e in prototype.Descendants ().Where (d => viewTypes.ContainsKey (d.Name.LocalName))) {
+				var view = (UIView)New (viewTypes[e.Name.LocalName]);
+				view.Tag = (int?)e.Attribute ("tag") ?? 0;
+				view.OutletName = (string)e.Attribute ("id");
+				cell.ContentView.AddSubview (view);
+			}
+			return cell;
 		}
 
 		public static void FillOutlets (object owner, UIView root)

@@ -33,6 +33,13 @@ namespace UIKit
 
 		public UILabel TitleLabel { get; } = new UILabel ();
 
+		public UIFont Font {
+			get { return TitleLabel.Font; }
+			set { TitleLabel.Font = value; }
+		}
+
+		public UIEdgeInsets TitleEdgeInsets { get; set; }
+
 		public void SetTitle (string title, UIControlState forState)
 		{
 			titles[forState] = title;
@@ -92,6 +99,25 @@ namespace UIKit
 		public virtual nfloat MinimumFontSize { get; set; }
 
 		public virtual UILineBreakMode LineBreakMode { get; set; }
+
+		public virtual void DrawText (CGRect rect)
+		{
+		}
+	}
+
+	public struct UIEdgeInsets
+	{
+		public nfloat Top, Left, Bottom, Right;
+
+		public UIEdgeInsets (nfloat top, nfloat left, nfloat bottom, nfloat right)
+		{
+			Top = top;
+			Left = left;
+			Bottom = bottom;
+			Right = right;
+		}
+
+		public CGRect InsetRect (CGRect rect) => new CGRect (rect.X + Left, rect.Y + Top, rect.Width - Left - Right, rect.Height - Top - Bottom);
 	}
 
 	public enum UILineBreakMode : long
@@ -203,6 +229,8 @@ namespace UIKit
 
 		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
 
+		public static UIImage LoadFromData (NSData data) => data == null ? null : new UIImage ("data");
+
 		public void Draw (CGRect rect)
 		{
 		}
@@ -235,6 +263,8 @@ namespace UIKit
 		public CGColor CGColor => new CGColor ();
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
+
+		public static UIColor DarkGray => new UIColor (1f / 3, 1f / 3, 1f / 3, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);

@@ -162,6 +162,11 @@ namespace UIKit
 
 		internal bool NeedsLoad => !loaded && dataSource != null;
 
+		/// <summary>
+		/// The storyboard's prototype cells, by reuse identifier.
+		/// </summary>
+		internal readonly Dictionary<string, Func<UITableViewCell>> Prototypes = new Dictionary<string, Func<UITableViewCell>> ();
+
 		public void ReloadData () => loaded = false;
 
 		public void ReloadSections (NSIndexSet sections, UITableViewRowAnimation withRowAnimation) => loaded = false;
@@ -191,6 +196,8 @@ namespace UIKit
 		/// </summary>
 		public UITableViewCell DequeueReusableCell (string identifier)
 		{
+			if (Prototypes.TryGetValue (identifier, out var prototype))
+				return prototype ();
 			if (!registered.TryGetValue (identifier, out var type))
 				return null;
 			var cell = (UITableViewCell)IOSHost.StoryboardFile.New (type);

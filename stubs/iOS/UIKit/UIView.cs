@@ -124,6 +124,12 @@ namespace UIKit
 
 		public void Add (UIView view) => AddSubview (view);
 
+		public void AddSubviews (params UIView[] views)
+		{
+			foreach (var v in views)
+				AddSubview (v);
+		}
+
 		public void InsertSubview (UIView view, nint atIndex)
 		{
 			view.RemoveFromSuperview ();

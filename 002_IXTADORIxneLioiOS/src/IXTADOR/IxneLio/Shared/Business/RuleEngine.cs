@@ -8,6 +8,10 @@ namespace IXTADOR.IxneLio.Shared.Business
 		public bool FastRegister { get; set; }
 
 		public bool GetTracking { get; set; }
+
+		public bool CheckHighscore { get; set; }
+
+		public int HighscoreListSize { get; set; }
 	}
 
 	/// <summary>

@@ -9,6 +9,8 @@ namespace IXTADOR.IxneLio.Shared.Models
 	{
 		public Guid Id { get; set; }
 
+		public int Number { get; set; }
+
 		public string Username { get; set; }
 
 		public string Nickname { get; set; }

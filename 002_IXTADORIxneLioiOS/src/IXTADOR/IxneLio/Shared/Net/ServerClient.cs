@@ -23,6 +23,8 @@ namespace IXTADOR.IxneLio.Shared.Net
 			return await http.GetFromJsonAsync<T> (new Uri (Address, path), json);
 		}
 
+		public static Task<byte[]> GetBytesAsync (string path) => http.GetByteArrayAsync (new Uri (Address, path));
+
 		public static async Task<T> PostAsync<T> (string path, object body)
 		{
 			var response = await http.PostAsJsonAsync (new Uri (Address, path), body, json);

@@ -51,5 +51,14 @@ namespace IXTADOR.IxneLio.Shared.ViewModels
 		public string Gender => GetGender;
 
 		public string UserDisplayName => GetNickname ?? GetUsername;
+
+		/// <summary>
+		/// The account's number; 0 while nobody is logged in.
+		/// </summary>
+		public int GetIdentifier () => Profile?.Number ?? 0;
+
+		public string GetPassword () => iOS.Model.Instance.GetPasswordFromPreferences ();
+
+		public RatingChartType GetRatingType => RatingChartType.Live_Rating;
 	}
 }

@@ -1,0 +1,7 @@
+namespace IXTADOR.IxneLio.Shared.Business.CustomApi
+{
+	public class CacheItem<T>
+	{
+		public T Item { get; set; }
+	}
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using IXTADOR.IxneLio.iOS;
+using Xunit;
+
+namespace Tests
+{
+	[Collection ("Server")]
+	public class ScoresTests
+	{
+		static readonly string[] AliceOnScores = { "tap onClickSignIn:", "type txtUsername alice", "type txtPassword wonderland", "tap onClickLogin:", "tap onClickScores:" };
+
+		static string Run (AppDriver app, params string[] commands) => AppDriver.Last (app.Run (AliceOnScores.Concat (commands).ToArray ()));
+
+		static string[] Labels (string screen, string name) => Regex.Matches (screen, "label " + name + ": (.*)").Select (m => m.Groups[1].Value).ToArray ();
+
+		[Fact]
+		public void HighscoresComeInTheServersOrderWithAlicesOwnRowLast ()
+		{
+			var screen = Run (new AppDriver (), "tap onClickHighscores:");
+
+			Assert.Equal (new[] { "Alice", "Bob", "Carol", "Dave", "Erin", "Frank", "Grace", "Heidi" }, Labels (screen, "name"));
+			Assert.Equal ("150", Labels (screen, "points")[0]);
+			Assert.Contains ("row tableViewHighscores 0 8: \nlabel ownName: Alice\nlabel ownPoints: 150", screen);
+			Assert.DoesNotContain ("alert:", screen);
+		}
+
+		[Fact]
+		public void HighscoresAskedSignedOutAreRefusedWithTheAlert ()
+		{
+			var screen = AppDriver.Last (new AppDriver ().Run ("tap onClickScores:", "tap onClickHighscores:"));
+
+			Assert.StartsWith ("== ScoresVC", screen);
+			Assert.Contains ("alert:  - Er is een storing ontdekt in de communicatie. Probeer het later a.u.b. opnieuw.", screen);
+			Assert.DoesNotContain ("row tableViewHighscores", screen);
+		}
+
+		[Fact]
+		public void AHighscoreRowOpensTheFullListRankedOrTheActiveEventsList ()
+		{
+			var overall = Run (new AppDriver (), "tap onClickHighscores:", "row tableViewHighscores 0 2");
+			var app = new AppDriver ();
+			using (var db = app.LocalData ())
+				db.Insert (new LocalEvent { Name = "Winter Cup", Start = DateTime.UtcNow.AddDays (-1), End = DateTime.UtcNow.AddDays (1) });
+			var winterCup = Run (app, "tap onClickHighscores:", "row tableViewHighscores 0 0");
+
+			Assert.StartsWith ("== HighScoreListVC", overall);
+			Assert.Equal (Enumerable.Range (1, 9).Select (i => i.ToString ()), Labels (overall, "position"));
+			Assert.Equal ("Ivan", Labels (overall, "name")[8]);
+			Assert.Equal (new[] { "1", "2", "3" }, Labels (winterCup, "position"));
+			Assert.Equal (new[] { "Bob", "Carol", "Alice" }, Labels (winterCup, "name"));
+		}
+
+		[Fact]
+		public void StatisticsShowAlicesGamesAndAHeaderRowOffersTheEventScores ()
+		{
+			var app = new AppDriver ();
+			var output = app.Run (AliceOnScores.Concat (new[] { "tap onClickStatistics:", "row tableViewStats 0 1", "tap onClickJoin:" }).ToArray ());
+			var screens = output.Split ("\n> ");
+			var statistics = screens[^3];
+
+			Assert.Contains ("row tableViewStats 0 0: Alice", statistics);
+			Assert.Equal (new[] { "150", "5", "1232" }, Labels (statistics, "countingLabel"));
+			Assert.Contains ("row tableViewStats 0 1: 3 won - 1 drawn - 1 lost", statistics);
+			Assert.Contains ("row tableViewStats 0 3: January Challenge | Place 2 - 30 points", statistics);
+			Assert.DoesNotContain ("Winter Cup", statistics);
+			Assert.DoesNotContain ("lblJoinTitle", statistics);
+			Assert.Contains ("label lblJoinTitle: Event scores", screens[^2]);
+			Assert.Contains ("row tableViewStats 0 5: Winter Cup | Place 3 - 50 points", screens[^1]);
+		}
+
+		[Fact]
+		public void AnArchivedRowOpensItsArchiveAndBackCloses ()
+		{
+			var output = new AppDriver ().Run (AliceOnScores.Concat (new[] { "tap onClickStatistics:", "row tableViewStats 0 4", "tap Back" }).ToArray ());
+			var archive = output.Split ("\n> ")[^2];
+
+			Assert.StartsWith ("row tableViewStats 0 4\n== ArchivedStatsVC", archive);
+			Assert.Contains ("row tableViewStats 0 3: January Challenge | Place 2 - 30 points", archive);
+			Assert.Contains ("row tableViewStats 0 4: December Open | Place 2 - 50 points", archive);
+			Assert.DoesNotContain ("Winter Cup", archive);
+			Assert.StartsWith ("== ScoresVC", AppDriver.Last (output));
+		}
+	}
+}
