@@ -71,6 +71,39 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheHeadersRatingOpensAlicesRatingAndShareShowsItsText ()
+		{
+			var output = new AppDriver ().Run (AliceOnScores.Concat (new[] { "tap onClickStatistics:", "tap Rating", "tap shareButton" }).ToArray ());
+			var rating = output.Split ("\n> ")[^2];
+
+			Assert.StartsWith ("tap Rating\n== RatingVC", rating);
+			foreach (var line in new[] { "todayHeader: Today", "ratingToday: 1232", "ratingTodaySuffix: points", "gamesPlayed: 3W : 2L" })
+				Assert.Contains ("label " + line + "\n", rating);
+			Assert.Matches ("label ratedHigherThan: ([7-9]|\\d\\d+) Players\n", rating);
+			Assert.EndsWith ("== UIActivityViewController: \nsheet: Look at my live rating in IxneLio!\n", output);
+		}
+
+		[Fact]
+		public void LossesCountUntilAWinAndNotAfterCountingStops ()
+		{
+			var defaults = Foundation.NSUserDefaults.StandardUserDefaults;
+			defaults.SetBool (false, "LossesStopCounting");
+			LossesStorage.resetLosses ();
+
+			LossesStorage.addLoss (null);
+			LossesStorage.addLoss (null);
+			var twoLost = defaults.IntForKey ("LossesCount");
+			LossesStorage.resetLosses ();
+			var won = defaults.IntForKey ("LossesCount");
+			LossesStorage.stopCounting ();
+			LossesStorage.addLoss (null);
+
+			Assert.Equal (2, (int)twoLost);
+			Assert.Equal (0, (int)won);
+			Assert.Equal (0, (int)defaults.IntForKey ("LossesCount"));
+		}
+
+		[Fact]
 		public void AnArchivedRowOpensItsArchiveAndBackCloses ()
 		{
 			var output = new AppDriver ().Run (AliceOnScores.Concat (new[] { "tap onClickStatistics:", "row tableViewStats 0 4", "tap Back" }).ToArray ());

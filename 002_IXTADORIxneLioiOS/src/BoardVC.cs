@@ -806,6 +806,7 @@ namespace IXTADOR.IxneLio.iOS
 		public void HandleWin()
 		{
 			game.TestGameResult = ChessGameResults.BlackMate;
+			LossesStorage.resetLosses();
 			GameOver();
 			UpdateBanner();
 			WinAnimation();
@@ -819,6 +820,7 @@ namespace IXTADOR.IxneLio.iOS
 		public void HandleLose()
 		{
 			game.TestGameResult = ChessGameResults.WhiteMate;
+			LossesStorage.addLoss(this);
             resignCounter--;
 
             dynamic[] array = new dynamic[] { resignCounter };
@@ -859,6 +861,7 @@ namespace IXTADOR.IxneLio.iOS
 		public void Resign()
 		{
 			game.TestGameResult = ChessGameResults.WhiteMate;
+			LossesStorage.addLoss(this);
 			--resignCounter;
 
             dynamic[] arguments = new dynamic[] {resignCounter};

@@ -8,5 +8,17 @@ namespace IXTADOR.IxneLio.iOS
 		public static readonly UIColor BAR_TOP = UIColor.FromRGB(44, 62, 80);
 		public static readonly UIColor BAR_BORDER = UIColor.FromRGB(149, 165, 166);
 		public static readonly UIColor IXNELIO_PURPLE = UIColor.FromRGB(102, 45, 145);
+
+		public static class Background
+		{
+			public static readonly UIColor Cell = UIColor.FromRGB(247, 247, 247);
+			public static readonly UIColor CellWithTransparency = UIColor.FromRGBA(247, 247, 247, 230);
+		}
+
+		public static class Font
+		{
+			public static readonly UIColor Dark = UIColor.FromRGB(51, 51, 51);
+			public static readonly UIColor Medium = UIColor.FromRGB(128, 128, 128);
+		}
 	}
 }

@@ -42,6 +42,8 @@ namespace IXTADOR.IxneLio.iOS
 		public static UIColor DarkBackground => UIColor.FromRGB (28, 28, 30);
 		public static UIColor NavbarTextColor => UIColor.White;
 		public static UIColor SeparatorColor => UIColor.FromRGB (199, 199, 204);
+		public static UIColor COLOR_BACKGROUND_BLUE => UIColor.FromRGB (22, 42, 74);
+		public static UIColor COLOR_TEXT_LIGHT_BLUE => UIColor.FromRGB (120, 180, 240);
 
 		public const string APPSTOREURL = "https://itunes.apple.com/app/idYOUR_APP_ID";
 		public const string REGISTRATION_LASTPURCHASE = "REGISTRATION_LASTPURCHASE";

@@ -17,6 +17,16 @@ namespace IXTADOR.IxneLio.iOS
     {
         private readonly List<UserRating> ratings;
 
+        /// <summary>
+        /// The chart of the ratings, filling the host view.
+        /// </summary>
+        public RatingGraphView(UIView host, List<UserRating> ratings) : base(host.Bounds)
+        {
+            this.ratings = ratings;
+            AddSubview(new RatingGraph(new CGRect(0, 0, host.Bounds.Width, host.Bounds.Height), ratings));
+            host.AddSubview(this);
+        }
+
         private class RatingGraph : UIView
         {
             private readonly List<UserRating> ratings;
@@ -125,5 +135,12 @@ namespace IXTADOR.IxneLio.iOS
         private static readonly int gridRectAmountY;
         private static readonly nfloat gridWidth;
         private static readonly nfloat gridHeigth;
+    }
+
+    public class RatingGraph : RatingGraphView
+    {
+        public RatingGraph(UIView host, List<UserRating> history) : base(host, history)
+        {
+        }
     }
 }

@@ -8,7 +8,6 @@ using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business2;
 using IXTADOR.IxneLio.Shared.Business2.UserData;
 using UIKit;
-using static IXTADOR.IxneLio.iOS.SizeUtilities;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -41,6 +40,8 @@ namespace IXTADOR.IxneLio.iOS
         UILabel gamesPlayed, ratedHigherThan;
 
         UIView ratingGraph;
+
+        RsvpCVTable rsvpTable_;
 
         // scaling fonts
         float fontSizeS, fontSizeL2;

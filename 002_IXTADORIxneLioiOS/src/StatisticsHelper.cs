@@ -59,7 +59,7 @@ namespace IXTADOR.IxneLio.iOS
 			};
 			buttons[0].Initialize ("Points", content.Points.ToString (), null);
 			buttons[1].Initialize ("Played", content.Played.ToString (), null);
-			buttons[2].Initialize ("Rating", content.Rating.ToString (), null);
+			buttons[2].Initialize ("Rating", content.Rating.ToString (), (s, e) => controller.NavigationController.PushViewController (new RatingVC (userId, content.Rating, name), true));
 			cell.ContentView.AddSubviews (buttons);
 			return cell;
 		}

@@ -5,6 +5,6 @@ using Server;
 var builder = WebApplication.CreateBuilder (args);
 var app = builder.Build ();
 app.MapAccounts ();
-app.MapScores ();
 app.MapTelemetry ();
+app.MapScores ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

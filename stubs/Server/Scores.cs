@@ -176,7 +176,7 @@ namespace Server
 					var rating = Rating (account);
 					var mine = seed.Results.Where (x => Account (x.Username) == account).ToList ();
 					return Results.Json (new {
-						ratings = new[] { new { rating, gamesPlayed = mine.Count, gamesWon = mine.Count (x => x.Outcome == "won"), gamesLost = mine.Count (x => x.Outcome == "lost"), ratings = Accounts.All.Count (a => Rating (a) < rating) } },
+						ratings = new[] { new { rating, gamesPlayed = mine.Count, gamesWon = mine.Count (x => x.Outcome == "won"), ratings = Accounts.All.Count (a => Rating (a) < rating) } }.Take (mine.Count == 0 ? 0 : 1),
 						user = new { history = History (account).Select (h => new { h.Rating, date = h.Time }) }
 					});
 				}

@@ -88,11 +88,42 @@ namespace CoreGraphics
 	{
 	}
 
+	public class CGPath
+	{
+		public void AddLines (CGPoint[] points)
+		{
+		}
+	}
+
 	/// <summary>
 	/// A drawing context; nothing is drawn here, the driver shows views instead.
 	/// </summary>
-	public class CGContext
+	public class CGContext : System.IDisposable
 	{
+		public void SetStrokeColor (CGColor color)
+		{
+		}
+
+		public void AddRect (CGRect rect)
+		{
+		}
+
+		public void AddPath (CGPath path)
+		{
+		}
+
+		public void AddEllipseInRect (CGRect rect)
+		{
+		}
+
+		public void StrokePath ()
+		{
+		}
+
+		public void Dispose ()
+		{
+		}
+
 		public void SetGrayStrokeColor (nfloat gray, nfloat alpha)
 		{
 		}

@@ -220,6 +220,10 @@ namespace Foundation
 		public nuint Length => (nuint)bytes.Length;
 	}
 
+	public class NSExtensionItem : NSObject
+	{
+	}
+
 	public class NSError : NSObject
 	{
 		public NSError (NSString domain, nint code)
@@ -488,6 +492,11 @@ namespace Foundation
 	public class NSBundle : NSObject
 	{
 		public static NSBundle MainBundle { get; } = new NSBundle ();
+
+		/// <summary>
+		/// The app has no Localizable.strings: the value the code gives.
+		/// </summary>
+		public string LocalizedString (string key, string value) => value;
 
 		public string BundlePath => AppContext.BaseDirectory.TrimEnd ('/');
 

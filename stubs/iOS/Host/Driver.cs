@@ -260,6 +260,9 @@ namespace IOSHost
 				for (int i = 0; i < buttons.Length; i++)
 					s.Append ("  ").Append (i).Append (": ").AppendLine (buttons[i]);
 			}
+			if (top is UIActivityViewController sheet)
+				foreach (var item in sheet.ActivityItems)
+					s.Append ("sheet: ").AppendLine (item.ToString ());
 			foreach (var url in app.OpenedUrls)
 				s.Append ("url: ").AppendLine (url);
 			app.OpenedUrls.Clear ();

@@ -103,6 +103,12 @@ namespace UIKit
 		public virtual void DrawText (CGRect rect)
 		{
 		}
+
+		public override void SizeToFit ()
+		{
+			if (Text != null && Font != null)
+				Frame = new CGRect (Frame.Location, Text.StringSize (Font));
+		}
 	}
 
 	public struct UIEdgeInsets
@@ -216,6 +222,10 @@ namespace UIKit
 	/// </summary>
 	public class UIImage : NSObject
 	{
+		public UIImage () : this ("")
+		{
+		}
+
 		UIImage (string name)
 		{
 			Name = name;
@@ -289,6 +299,17 @@ namespace UIKit
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont ("System-Bold", size);
 
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
+
+		public nfloat LineHeight => PointSize * 1.2f;
+
+		public static UIFont SystemFontOfSize (nfloat size, UIFontWeight weight) => new UIFont (weight == UIFontWeight.Regular ? "System" : "System-" + weight, size);
+	}
+
+	public enum UIFontWeight
+	{
+		Regular,
+		Medium,
+		Bold,
 	}
 
 	public class UIActivityIndicatorView : UIView
@@ -342,6 +363,10 @@ namespace UIKit
 
 		public CGPoint ContentOffset { get; set; }
 
+		public UIEdgeInsets ContentInset { get; set; }
+
+		public UIScrollViewContentInsetAdjustmentBehavior ContentInsetAdjustmentBehavior { get; set; }
+
 		public bool AlwaysBounceVertical { get; set; }
 
 		public event EventHandler DraggingStarted;
@@ -360,6 +385,26 @@ namespace UIKit
 			if (animated)
 				IOSHost.MainLoop.Post (() => ScrollAnimationEnded?.Invoke (this, EventArgs.Empty));
 		}
+	}
+
+	public enum UIScrollViewContentInsetAdjustmentBehavior : long
+	{
+		Automatic,
+		ScrollableAxes,
+		Never,
+		Always,
+	}
+
+	public class UICollectionView : UIScrollView
+	{
+		public void ReloadData ()
+		{
+		}
+	}
+
+	public class UICollectionViewController : UIViewController
+	{
+		public UICollectionView CollectionView { get; } = new UICollectionView ();
 	}
 
 	public class NSLayoutConstraint : NSObject

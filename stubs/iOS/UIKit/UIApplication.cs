@@ -22,6 +22,8 @@ namespace UIKit
 
 		public UIStatusBarStyle StatusBarStyle { get; set; }
 
+		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
+
 		public bool OpenUrl (NSUrl url)
 		{
 			OpenedUrls.Add (url.AbsoluteString);

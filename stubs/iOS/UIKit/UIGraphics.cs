@@ -14,5 +14,14 @@ namespace UIKit
 		public static CGSize StringSize (this string text, UIFont font) => new CGSize (text.Length * font.PointSize / 2, font.PointSize * 1.2);
 
 		public static CGSize DrawString (this string text, CGPoint point, UIFont font) => text.StringSize (font);
+
+		public static CGSize DrawString (this Foundation.NSString text, CGPoint point, UIStringAttributes attributes) => text.ToString ().StringSize (attributes.Font);
+	}
+
+	public class UIStringAttributes
+	{
+		public UIFont Font { get; set; }
+
+		public UIColor ForegroundColor { get; set; }
 	}
 }

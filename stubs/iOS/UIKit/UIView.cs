@@ -124,6 +124,10 @@ namespace UIKit
 
 		public void Add (UIView view) => AddSubview (view);
 
+		public virtual void SizeToFit ()
+		{
+		}
+
 		public void AddSubviews (params UIView[] views)
 		{
 			foreach (var v in views)

@@ -55,6 +55,10 @@ namespace UIKit
 		{
 		}
 
+		public virtual void ViewWillLayoutSubviews ()
+		{
+		}
+
 		public virtual void ViewWillAppear (bool animated)
 		{
 		}
@@ -170,6 +174,8 @@ namespace UIKit
 			ViewDidDisappear (false);
 			VisibleChild?.ViewDidDisappearAll ();
 		}
+
+		public virtual UIInterfaceOrientationMask GetSupportedInterfaceOrientations () => UIInterfaceOrientationMask.AllButUpsideDown;
 
 		public virtual void PrepareForSegue (UIStoryboardSegue segue, NSObject sender)
 		{
@@ -415,6 +421,10 @@ namespace UIKit
 
 	public class UIBarButtonItem : NSObject
 	{
+		public UIBarButtonItem ()
+		{
+		}
+
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler)
 		{
 			Title = title;

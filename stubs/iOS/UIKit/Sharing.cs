@@ -1,0 +1,56 @@
+// Stand-in for UIKit's share sheet: the sheet keeps its items (the driver prints them).
+using System;
+using Foundation;
+
+namespace UIKit
+{
+	public delegate void UIActivityViewControllerCompletion (NSString activityType, bool completed, NSExtensionItem[] returnedItems, NSError error);
+
+	public class UIActivityViewController : UIViewController
+	{
+		public UIActivityViewController (NSObject[] activityItems, UIActivity[] applicationActivities)
+		{
+			ActivityItems = activityItems;
+		}
+
+		public NSObject[] ActivityItems { get; }
+
+		public UIActivityViewControllerCompletion CompletionWithItemsHandler { get; set; }
+
+		/// <summary>Null on a phone, where the sheet is not a popover.</summary>
+		public UIPopoverPresentationController PopoverPresentationController => null;
+	}
+
+	public class UIActivity : NSObject
+	{
+	}
+
+	public class UIPopoverPresentationController : NSObject
+	{
+		public UIBarButtonItem BarButtonItem { get; set; }
+
+		public UIPopoverArrowDirection PermittedArrowDirections { get; set; }
+	}
+
+	[Flags]
+	public enum UIPopoverArrowDirection : ulong
+	{
+		Up = 1,
+		Down = 2,
+		Left = 4,
+		Right = 8,
+		Any = 15,
+	}
+
+	[Flags]
+	public enum UIInterfaceOrientationMask : ulong
+	{
+		Portrait = 2,
+		LandscapeLeft = 16,
+		LandscapeRight = 8,
+		PortraitUpsideDown = 4,
+		Landscape = 24,
+		All = 30,
+		AllButUpsideDown = 26,
+	}
+}
