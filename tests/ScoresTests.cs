@@ -80,7 +80,7 @@ namespace Tests
 			foreach (var line in new[] { "todayHeader: Today", "ratingToday: 1232", "ratingTodaySuffix: points", "gamesPlayed: 3W : 2L" })
 				Assert.Contains ("label " + line + "\n", rating);
 			Assert.Matches ("label ratedHigherThan: ([7-9]|\\d\\d+) Players\n", rating);
-			Assert.EndsWith ("== UIActivityViewController: \nsheet: Look at my live rating in IxneLio!\n", output);
+			Assert.StartsWith ("== UIActivityViewController: Share: Look at my live rating in IxneLio!\n", AppDriver.Last (output));
 		}
 
 		[Fact]

@@ -45,6 +45,9 @@ namespace IXTADOR.IxneLio.iOS
 		public static UIColor COLOR_BACKGROUND_BLUE => UIColor.FromRGB (22, 42, 74);
 		public static UIColor COLOR_TEXT_LIGHT_BLUE => UIColor.FromRGB (120, 180, 240);
 
+		public static readonly Foundation.NSString NOTIFICATION_BELL_COUNT_CHANGED = new Foundation.NSString ("BellCountChanged");
+		public static UIColor COLOR_ORANGE => UIColor.FromRGB (243, 156, 18);
+
 		public const string APPSTOREURL = "https://itunes.apple.com/app/idYOUR_APP_ID";
 		public const string REGISTRATION_LASTPURCHASE = "REGISTRATION_LASTPURCHASE";
 	}

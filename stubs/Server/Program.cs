@@ -6,5 +6,6 @@ var builder = WebApplication.CreateBuilder (args);
 var app = builder.Build ();
 app.MapAccounts ();
 app.MapTelemetry ();
+app.MapSocial ();
 app.MapScores ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

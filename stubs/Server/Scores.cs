@@ -133,7 +133,7 @@ namespace Server
 
 			app.MapPost ("/highscores/overall", (OverallListRequest r) => {
 				lock (gate) {
-					var account = Accounts.InSession (r.SessionValue);
+					var account = Accounts.BySession (r.SessionValue);
 					if (account == null || Accounts.All.IndexOf (account) + 1 != r.Id)
 						return Results.StatusCode (StatusCodes.Status401Unauthorized);
 					return Results.Json (Ranking (seed.Results).Select (p => Row (p.Account, p.Points, p.Level)));
@@ -142,7 +142,7 @@ namespace Server
 
 			app.MapPost ("/highscores/event", (EventListRequest r) => {
 				lock (gate) {
-					if (Accounts.InSession (r.VerificationToken) == null)
+					if (Accounts.BySession (r.VerificationToken) == null)
 						return Results.StatusCode (StatusCodes.Status401Unauthorized);
 					return Results.Json (Ranking (seed.Results.Where (x => x.EventId == r.EventId)).Select (p => Row (p.Account, p.Points, p.Level)));
 				}
@@ -150,14 +150,14 @@ namespace Server
 
 			app.MapPost ("/statistics", (StatisticsRequest r) => {
 				lock (gate) {
-					var account = Accounts.InSession (r.SessionToken);
+					var account = Accounts.BySession (r.SessionToken);
 					return account == null ? Results.Json (new { errorText = "Log in to see your statistics." }) : Results.Json (new { statistics = Statistics (account, e => true) });
 				}
 			});
 
 			app.MapPost ("/statistics/archived", (StatisticsRequest r) => {
 				lock (gate) {
-					var account = Accounts.InSession (r.SessionToken);
+					var account = Accounts.BySession (r.SessionToken);
 					if (account == null)
 						return Results.Json (new { errorText = "Log in to see your statistics." });
 					var archived = seed.Events.Where (e => e.End < DateTime.UtcNow && seed.Results.Any (x => x.EventId == e.Id && Account (x.Username) == account))
@@ -168,7 +168,7 @@ namespace Server
 
 			app.MapPost ("/ratings", (RatingsRequest r) => {
 				lock (gate) {
-					if (Accounts.InSession (r.AccessToken) == null)
+					if (Accounts.BySession (r.AccessToken) == null)
 						return Results.Json (new { errorText = "Log in to see ratings." });
 					var account = Accounts.All.FirstOrDefault (a => a.Id.ToString () == r.UserId);
 					if (account == null)

@@ -18,6 +18,18 @@ namespace CoreAnimation
 
 		public CGPoint AnchorPoint { get; set; } = new CGPoint (0.5, 0.5);
 
+		public float Opacity { get; set; } = 1;
+
+		public CGColor ShadowColor { get; set; }
+
+		public CGSize ShadowOffset { get; set; }
+
+		public float ShadowOpacity { get; set; }
+
+		public CGPath ShadowPath { get; set; }
+
+		public nfloat ShadowRadius { get; set; }
+
 		public CACornerMask MaskedCorners { get; set; } = CACornerMask.MinXMinYCorner | CACornerMask.MaxXMinYCorner | CACornerMask.MinXMaxYCorner | CACornerMask.MaxXMaxYCorner;
 	}
 

@@ -33,11 +33,6 @@ namespace UIKit
 
 		public UILabel TitleLabel { get; } = new UILabel ();
 
-		public UIFont Font {
-			get { return TitleLabel.Font; }
-			set { TitleLabel.Font = value; }
-		}
-
 		public UIEdgeInsets TitleEdgeInsets { get; set; }
 
 		public void SetTitle (string title, UIControlState forState)
@@ -48,6 +43,8 @@ namespace UIKit
 		}
 
 		public string Title (UIControlState state) => titles.TryGetValue (state, out var t) ? t : null;
+
+		public UIFont Font { get; set; }
 
 		public string CurrentTitle => Title (UIControlState.Normal);
 
@@ -106,24 +103,8 @@ namespace UIKit
 
 		public override void SizeToFit ()
 		{
-			if (Text != null && Font != null)
-				Frame = new CGRect (Frame.Location, Text.StringSize (Font));
+			Frame = new CGRect (Frame.X, Frame.Y, Text != null && Font != null ? Text.StringSize (Font).Width : Frame.Width, Font?.LineHeight ?? 17);
 		}
-	}
-
-	public struct UIEdgeInsets
-	{
-		public nfloat Top, Left, Bottom, Right;
-
-		public UIEdgeInsets (nfloat top, nfloat left, nfloat bottom, nfloat right)
-		{
-			Top = top;
-			Left = left;
-			Bottom = bottom;
-			Right = right;
-		}
-
-		public CGRect InsetRect (CGRect rect) => new CGRect (rect.X + Left, rect.Y + Top, rect.Width - Left - Right, rect.Height - Top - Bottom);
 	}
 
 	public enum UILineBreakMode : long
@@ -142,6 +123,8 @@ namespace UIKit
 		Center,
 		Right,
 	}
+
+	public delegate bool UITextFieldCondition (UITextField textField);
 
 	public class UITextField : UIControl
 	{
@@ -166,6 +149,42 @@ namespace UIKit
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
+
+		public UIKeyboardType KeyboardType { get; set; }
+
+		public UIReturnKeyType ReturnKeyType { get; set; }
+
+		public UITextBorderStyle BorderStyle { get; set; }
+
+		public UIImage Background { get; set; }
+	}
+
+	public enum UIKeyboardType : long
+	{
+		Default,
+		ASCIICapable,
+	}
+
+	public enum UIReturnKeyType : long
+	{
+		Default,
+		Go,
+		Search = 6,
+	}
+
+	public enum UITextBorderStyle : long
+	{
+		None,
+		Line,
+		Bezel,
+		RoundedRect,
+	}
+
+	public class UIBezierPath : NSObject
+	{
+		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
+
+		public CGPath CGPath { get; } = new CGPath ();
 	}
 
 	public class UISwitch : UIControl
@@ -222,14 +241,16 @@ namespace UIKit
 	/// </summary>
 	public class UIImage : NSObject
 	{
-		public UIImage () : this ("")
+		public UIImage ()
 		{
 		}
 
-		UIImage (string name)
+		public UIImage (string name)
 		{
 			Name = name;
 		}
+
+		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 
 		internal string Name { get; }
 
@@ -272,6 +293,8 @@ namespace UIKit
 
 		public CGColor CGColor => new CGColor ();
 
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
+
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 
 		public static UIColor DarkGray => new UIColor (1f / 3, 1f / 3, 1f / 3, 1);
@@ -300,7 +323,7 @@ namespace UIKit
 
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
 
-		public nfloat LineHeight => PointSize * 1.2f;
+		public nfloat LineHeight => PointSize * 1.2;
 
 		public static UIFont SystemFontOfSize (nfloat size, UIFontWeight weight) => new UIFont (weight == UIFontWeight.Regular ? "System" : "System-" + weight, size);
 	}
@@ -332,6 +355,8 @@ namespace UIKit
 		public bool IsAnimating { get; private set; }
 
 		public bool HidesWhenStopped { get; set; } = true;
+
+		public UIColor Color { get; set; }
 
 		public void StartAnimating () => IsAnimating = true;
 
@@ -366,6 +391,11 @@ namespace UIKit
 		public UIEdgeInsets ContentInset { get; set; }
 
 		public UIScrollViewContentInsetAdjustmentBehavior ContentInsetAdjustmentBehavior { get; set; }
+
+		public void ScrollRectToVisible (CGRect rect, bool animated)
+		{
+			ContentOffset = new CGPoint (0, Math.Max (0, (double)rect.Y));
+		}
 
 		public bool AlwaysBounceVertical { get; set; }
 

@@ -94,6 +94,8 @@ namespace UIKit
 
 		public virtual bool ClipsToBounds { get; set; }
 
+		public UIViewContentMode ContentMode { get; set; }
+
 		public CALayer Layer { get; } = new CALayer ();
 
 		public virtual UIViewAutoresizing AutoresizingMask { get; set; }
@@ -118,20 +120,20 @@ namespace UIKit
 		public virtual void AddSubview (UIView view)
 		{
 			view.RemoveFromSuperview ();
+			if (Window != null)
+				view.WillMoveToWindow (Window);
 			subviews.Add (view);
 			view.Superview = this;
+		}
+
+		public virtual void WillMoveToWindow (UIWindow window)
+		{
 		}
 
 		public void Add (UIView view) => AddSubview (view);
 
 		public virtual void SizeToFit ()
 		{
-		}
-
-		public void AddSubviews (params UIView[] views)
-		{
-			foreach (var v in views)
-				AddSubview (v);
 		}
 
 		public void InsertSubview (UIView view, nint atIndex)
@@ -157,6 +159,14 @@ namespace UIKit
 		{
 			if (subviews.Remove (view))
 				subviews.Insert (0, view);
+		}
+
+		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide { TopAnchor = new NSLayoutYAxisAnchor (this), BottomAnchor = new NSLayoutYAxisAnchor (this) };
+
+		public void AddSubviews (params UIView[] views)
+		{
+			foreach (var v in views)
+				AddSubview (v);
 		}
 
 		public UIView ViewWithTag (nint tag)
@@ -189,6 +199,10 @@ namespace UIKit
 		}
 
 		public virtual void LayoutIfNeeded ()
+		{
+		}
+
+		public virtual void DrawRect (CGRect area, UIViewPrintFormatter formatter)
 		{
 		}
 
@@ -288,6 +302,7 @@ namespace UIKit
 		EditingDidBegin = 1 << 16,
 		EditingChanged = 1 << 17,
 		EditingDidEnd = 1 << 18,
+		AllEvents = 0xFFFFFFFF,
 	}
 
 	[Flags]
@@ -381,5 +396,44 @@ namespace Foundation
 		public NSObject AnyObject => items.FirstOrDefault ();
 
 		public T[] ToArray<T> () where T : NSObject => items.OfType<T> ().ToArray ();
+	}
+}
+
+namespace UIKit
+{
+	public enum UIViewContentMode : long
+	{
+		ScaleToFill,
+		ScaleAspectFit,
+		ScaleAspectFill,
+	}
+
+	public class UIViewPrintFormatter : Foundation.NSObject
+	{
+	}
+
+	public enum NSLayoutAttribute : long
+	{
+		NoAttribute, Left, Right, Top, Bottom, Leading, Trailing, Width, Height, CenterX, CenterY,
+	}
+
+	public class UILayoutGuide : Foundation.NSObject
+	{
+		public NSLayoutYAxisAnchor TopAnchor { get; internal set; }
+
+		public NSLayoutYAxisAnchor BottomAnchor { get; internal set; }
+	}
+
+	/// <summary>
+	/// An edge of a view's safe area, here the view's own edge.
+	/// </summary>
+	public class NSLayoutYAxisAnchor : Foundation.NSObject
+	{
+		internal NSLayoutYAxisAnchor (UIView owner)
+		{
+			Owner = owner;
+		}
+
+		public UIView Owner { get; }
 	}
 }

@@ -13,7 +13,7 @@ namespace IXTADOR.IxneLio.Shared.Business2
 
 		public GameStatsService (string accessToken = null)
 		{
-			this.accessToken = accessToken ?? iOS.Settings.Instance.AccessToken;
+			this.accessToken = accessToken ?? Settings.Instance.AccessToken;
 		}
 
 		public Task<StatisticsResult> GetStatisticsAsync ()
