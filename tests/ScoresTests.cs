@@ -53,6 +53,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheNoConnectionBoxShowsOnlyWhenNoListWasLoadedBefore ()
+		{
+			string[] signedOutFullList = { "back", "tap onClickSignIn:", "alert 0", "tap onClickScores:", "tap onClickHighscores:", "alert 0", "row tableViewHighscores 0 1" };
+			var none = Run (new AppDriver (), new[] { "tap onClickHighscores:" }.Concat (signedOutFullList).ToArray ());
+			var earlier = Run (new AppDriver (), new[] { "tap onClickHighscores:", "row tableViewHighscores 0 1", "back" }.Concat (signedOutFullList).ToArray ());
+
+			Assert.StartsWith ("== HighScoreListVC", none);
+			Assert.Contains ("alert: No connection - The highscores could not be loaded. Check your internet connection.", none);
+			Assert.DoesNotContain ("row tableView", none);
+			Assert.StartsWith ("== HighScoreListVC", earlier);
+			Assert.DoesNotContain ("alert:", earlier);
+			Assert.Equal (9, Labels (earlier, "position").Length);
+		}
+
+		[Fact]
 		public void StatisticsShowAlicesGamesAndAHeaderRowOffersTheEventScores ()
 		{
 			var app = new AppDriver ();

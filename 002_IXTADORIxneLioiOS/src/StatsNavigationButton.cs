@@ -15,7 +15,7 @@ namespace IXTADOR.IxneLio.iOS
     {
         private readonly bool iPad;
 
-        private readonly UILabel countingLabel = new UILabel();
+        private readonly UILabel countingLabel = new StatisticsButtonCounter(new UIEdgeInsets(0, 4, 0, 4));
         private float subtitleFontSize = 0;
         private float counterFontSize = 0;
         private StatsNavigationButtonLocation location;
