@@ -11,7 +11,6 @@ using IXTADOR.IxneLio.Shared.Helper;
 using Xamarin;
 using IXTADOR.IxneLio.Shared.Business2;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.iOS.Helper;
 using IXTADOR.IxneLio.Shared.ViewModels;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business.ReturnResults;

@@ -16,13 +16,13 @@ namespace UIKit
 
 		public UIWindow KeyWindow { get; internal set; }
 
+		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
+
 		public nint ApplicationIconBadgeNumber { get; set; }
 
 		public bool NetworkActivityIndicatorVisible { get; set; }
 
 		public UIStatusBarStyle StatusBarStyle { get; set; }
-
-		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
 
 		public bool OpenUrl (NSUrl url)
 		{
