@@ -8,4 +8,5 @@ app.MapAccounts ();
 app.MapTelemetry ();
 app.MapSocial ();
 app.MapShop ();
+app.MapScores ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

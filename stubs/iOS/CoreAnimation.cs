@@ -29,5 +29,16 @@ namespace CoreAnimation
 		public CGPath ShadowPath { get; set; }
 
 		public nfloat ShadowRadius { get; set; }
+
+		public CACornerMask MaskedCorners { get; set; } = CACornerMask.MinXMinYCorner | CACornerMask.MaxXMinYCorner | CACornerMask.MinXMaxYCorner | CACornerMask.MaxXMaxYCorner;
+	}
+
+	[Flags]
+	public enum CACornerMask : ulong
+	{
+		MinXMinYCorner = 1,
+		MaxXMinYCorner = 2,
+		MinXMaxYCorner = 4,
+		MaxXMaxYCorner = 8,
 	}
 }

@@ -99,6 +99,9 @@ namespace CoreGraphics
 	/// </summary>
 	public class CGPath
 	{
+		public void AddLines (CGPoint[] points)
+		{
+		}
 	}
 
 	public enum CGPathDrawingMode
@@ -112,6 +115,26 @@ namespace CoreGraphics
 	public class CGContext : IDisposable
 	{
 		public void Dispose ()
+		{
+		}
+
+		public void SetStrokeColor (CGColor color)
+		{
+		}
+
+		public void AddRect (CGRect rect)
+		{
+		}
+
+		public void AddPath (CGPath path)
+		{
+		}
+
+		public void AddEllipseInRect (CGRect rect)
+		{
+		}
+
+		public void StrokePath ()
 		{
 		}
 

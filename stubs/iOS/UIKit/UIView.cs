@@ -132,6 +132,9 @@ namespace UIKit
 
 		public void Add (UIView view) => AddSubview (view);
 
+		public virtual void SizeToFit ()
+		{
+		}
 
 		public void InsertSubview (UIView view, nint atIndex)
 		{

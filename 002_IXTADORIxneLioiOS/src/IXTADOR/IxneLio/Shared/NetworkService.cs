@@ -12,5 +12,7 @@ namespace IXTADOR.IxneLio.Shared
 		public static readonly NetworkService service = new NetworkService ();
 
 		public readonly List<NetworkExceptions> MessagesList = new List<NetworkExceptions> ();
+
+		public string PrintError (System.Exception error) => "The server could not be reached: " + error.Message;
 	}
 }

@@ -1,0 +1,4 @@
+namespace IXTADOR.IxneLio.Shared.Business2
+{
+	public enum SettingsWebRequestPath { PendingInvitesViewPath, UserProfilePic }
+}
