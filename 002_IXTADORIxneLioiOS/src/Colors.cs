@@ -13,11 +13,15 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			public static readonly UIColor LightGray = UIColor.FromRGB(239, 239, 244);
 			public static readonly UIColor Red = UIColor.FromRGB(231, 76, 60);
+			public static readonly UIColor Cell = UIColor.FromRGB(247, 247, 247);
+			public static readonly UIColor CellWithTransparency = UIColor.FromRGBA(247, 247, 247, 230);
 		}
 
 		public static class Font
 		{
 			public static readonly UIColor White = UIColor.White;
+			public static readonly UIColor Dark = UIColor.FromRGB(51, 51, 51);
+			public static readonly UIColor Medium = UIColor.FromRGB(128, 128, 128);
 		}
 
 		public static class Cell

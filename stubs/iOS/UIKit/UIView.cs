@@ -142,6 +142,10 @@ namespace UIKit
 
 		public void InsertSubviewBelow (UIView view, UIView siblingSubview) => InsertSubview (view, Math.Max (0, subviews.IndexOf (siblingSubview)));
 
+		public virtual void SizeToFit ()
+		{
+		}
+
 		public void InsertSubview (UIView view, nint atIndex)
 		{
 			view.RemoveFromSuperview ();
