@@ -43,6 +43,7 @@ namespace Server
 			public int BirthMonth { get; set; }
 			public int BirthYear { get; set; }
 			public string WebUsername { get; set; }
+			public string Role { get; set; } = "member";
 			public Dictionary<string, string> Links { get; set; } = new Dictionary<string, string> ();
 			public bool ShowProfile { get; set; } = true;
 		}
@@ -89,12 +90,18 @@ namespace Server
 
 		static Account Named (string name) => seed.Accounts.FirstOrDefault (a => Same (a.Username, name) || Same (a.Email, name));
 
-		static object User (Account a) => new { a.Id, Number = seed.Accounts.IndexOf (a) + 1, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername };
+		static object User (Account a) => new { a.Id, Number = seed.Accounts.IndexOf (a) + 1, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername, a.Role };
 
 		/// <summary>
 		/// The accounts, numbered from 1 in the order they were made.
 		/// </summary>
 		public static List<Account> All => seed.Accounts;
+
+		public static Account ById (Guid id)
+		{
+			lock (gate)
+				return seed.Accounts.FirstOrDefault (a => a.Id == id);
+		}
 
 		static string StartSession (Account account)
 		{

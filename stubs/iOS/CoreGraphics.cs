@@ -161,6 +161,50 @@ namespace CoreGraphics
 		public void StrokeRect (CGRect rect)
 		{
 		}
+
+		public void SetLineCap (CGLineCap cap)
+		{
+		}
+
+		public void BeginPath ()
+		{
+		}
+
+		public void MoveTo (nfloat x, nfloat y)
+		{
+		}
+
+		public void AddLineToPoint (nfloat x, nfloat y)
+		{
+		}
+
+		public void ClosePath ()
+		{
+		}
+
+		public void FillPath ()
+		{
+		}
+
+		public void Clip ()
+		{
+		}
+
+		public void SaveState ()
+		{
+		}
+
+		public void RestoreState ()
+		{
+		}
+
+	}
+
+	public enum CGLineCap
+	{
+		Butt,
+		Round,
+		Square,
 	}
 
 	public class CGImage
