@@ -26,6 +26,7 @@ namespace IOSHost
 		{
 			mainThread = Thread.CurrentThread;
 			SynchronizationContext.SetSynchronizationContext (new MainContext ());
+			DiagnosticListener.AllListeners.Subscribe (new HttpRequests ());
 		}
 
 		public static void Post (Action action)
@@ -137,6 +138,34 @@ namespace IOSHost
 					next ();
 				else
 					due.Fire ();
+			}
+		}
+
+		/// <summary>
+		/// A request the app has sent keeps the loop from counting as idle until its answer has come.
+		/// </summary>
+		class HttpRequests : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+		{
+			public void OnNext (DiagnosticListener listener)
+			{
+				if (listener.Name == "HttpHandlerDiagnosticListener")
+					listener.Subscribe (this);
+			}
+
+			public void OnNext (KeyValuePair<string, object> e)
+			{
+				if (e.Key == "System.Net.Http.Request")
+					OperationStarted ();
+				else if (e.Key == "System.Net.Http.Response")
+					OperationCompleted ();
+			}
+
+			public void OnCompleted ()
+			{
+			}
+
+			public void OnError (Exception error)
+			{
 			}
 		}
 
