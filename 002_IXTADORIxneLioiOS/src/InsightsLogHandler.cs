@@ -9,5 +9,20 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			Insights.Report (new Exception (message), Insights.Severity.Warning);
 		}
+
+		public static void WriteErrorToInsights (string message, Exception exception)
+		{
+			Insights.Report (new Exception (message, exception), Insights.Severity.Warning);
+		}
+
+		public static void WriteErrorToInsights (string message, Exception exception, LogSecurity security)
+		{
+			Insights.Report (new Exception (message, exception), Insights.Severity.Error);
+		}
+	}
+
+	public enum LogSecurity
+	{
+		Extended
 	}
 }

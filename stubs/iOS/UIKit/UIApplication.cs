@@ -58,6 +58,7 @@ namespace UIKit
 		{
 			IOSHost.MainLoop.Start ();
 			IOSHost.NativeLibraries.Register ();
+			Environment.CurrentDirectory = AppContext.BaseDirectory;
 			var app = new UIApplication ();
 			SharedApplication = app;
 			var type = IOSHost.StoryboardFile.FindRegistered (delegateClassName);

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
-using Xamarin.Insights;
+using IXTADOR.IxneLio.iOS;
 
 namespace IXTADOR.IxneLio.VideoEncryption
 {

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using IXTADOR.IxneLio.VideoEncryption;
-using Xamarin.Insights;
+using IXTADOR.IxneLio.iOS;
 
 namespace IXTADOR.IxneLio.Shared.UI
 {

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Xamarin.Insights;
+using IXTADOR.IxneLio.iOS;
 
 namespace IXTADOR.IxneLio.Shared.UI
 {
