@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using CoreGraphics;
 using IXTADOR.IxneLio.Shared.Business.CustomApi;
@@ -33,6 +34,11 @@ namespace IXTADOR.IxneLio.iOS
 
 			// The board reads its colours and pieces from the defaults when it opens.
 			public void CheckBoardSelectionLookup() => NSUserDefaults.StandardUserDefaults.Synchronize();
+
+			public async Task Buy(string pid)
+			{
+				await InAppPurchaseService.BuyProduct((await Model.GetProducts()).First(p => p.Pid == pid));
+			}
 		}
 
 		public class PlayersData
@@ -61,6 +67,11 @@ namespace IXTADOR.IxneLio.iOS
 				ShareAction.PopOver(UIApplication.SharedApplication.TopViewController(), new UIImageView(image), null);
 				return Task.CompletedTask;
 			}
+		}
+
+		public static class AppSetup
+		{
+			public static bool IS_IPAD => Utils.IPad;
 		}
 
 		/// <summary>Counts kept on the phone between sessions.</summary>

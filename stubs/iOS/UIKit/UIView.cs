@@ -51,7 +51,7 @@ namespace UIKit
 		LayoutSubviews = 1,
 	}
 
-	public class UIView : UIResponder
+	public partial class UIView : UIResponder
 	{
 		readonly List<UIView> subviews = new List<UIView> ();
 		readonly List<UIGestureRecognizer> recognizers = new List<UIGestureRecognizer> ();
@@ -133,6 +133,12 @@ namespace UIKit
 		public void Add (UIView view) => AddSubview (view);
 
 		public void InsertSubviewBelow (UIView view, UIView siblingSubview) => InsertSubview (view, Math.Max (0, subviews.IndexOf (siblingSubview)));
+
+		public void AddSubviews (params UIView[] views)
+		{
+			foreach (var view in views)
+				AddSubview (view);
+		}
 
 		public void InsertSubview (UIView view, nint atIndex)
 		{
