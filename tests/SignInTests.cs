@@ -90,9 +90,11 @@ namespace Tests
 		public void FacebookSignsInTheStandInAccount ()
 		{
 			var app = new AppDriver ();
-			var output = app.Run ("tap onClickSignIn:", "tap onClickFacebook:", "back");
+			var screens = app.Run ("tap onClickSignIn:", "tap onClickFacebook:", "tap btnTrainerChange").Split ("> tap btnTrainerChange");
 
-			AssertFrontPageLoggedIn (AppDriver.Last (output));
+			Assert.Contains ("== TrainWithMeVC: Train with me\nrow tableView 0 0: Hop in and squat\nrow tableView 1 0: Strength", screens[0]);
+			Assert.Contains ("button btnTrainerChange", screens[0]);
+			Assert.StartsWith ("\n== TrainersVC", screens[1]);
 			Assert.StartsWith ("femke", LoggedInUser (app));
 			using (var db = app.LocalData ())
 				Assert.Contains (db.Table<Identity> ().ToList (), p => p.Nickname == "Femke");

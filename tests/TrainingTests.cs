@@ -1,11 +1,96 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using IXTADOR.IxneLio.Shared.UI;
 using IXTADOR.IxneLio.VideoEncryption;
 using Xunit;
 
 namespace Tests
 {
+	[Collection ("Server")]
+	public class TrainingScreenTests
+	{
+		static readonly string[] ToTheVideo = { "tap onClickTrainWithMe:", "row 1 0", "row 0 0" };
+
+		static string[] Screens (params string[] commands) => Regex.Split (new AppDriver ().Run (commands), "(?m)^> ");
+
+		[Fact]
+		public void TrainingShowsTheGoalsAfterTheHopInRowWithoutTrainerButtonForAGuest ()
+		{
+			var menu = Screens ("tap onClickTrainWithMe:")[1];
+
+			Assert.StartsWith ("tap onClickTrainWithMe:\n== TrainWithMeVC: Train with me", menu);
+			Assert.Contains ("row tableView 0 0: Hop in and squat\nrow tableView 1 0: Strength\nrow tableView 2 0: Endurance\n", menu);
+			Assert.DoesNotContain ("btnTrainerChange", menu);
+		}
+
+		[Fact]
+		public void AGoalsRowListsTheVideosOfItsStageAndTheHopInRowTheSquatOnes ()
+		{
+			var screens = Screens ("tap onClickTrainWithMe:", "row 1 0", "back", "row 2 0", "back", "row 0 0");
+
+			Assert.Contains ("== TrainingDifficultiesVC: Difficulty 1\nrow tableView 0 0: Squats for beginners | $1.99\n", screens[2]);
+			Assert.Contains ("== TrainingDifficultiesVC: Difficulty 2\nrow tableView 0 0: Lunges | $2.99\n", screens[4]);
+			Assert.Contains ("== TrainingDifficultiesVC: Difficulty 0\n", screens[6]);
+			Assert.DoesNotContain ("row", screens[6].Substring (screens[6].IndexOf ('\n')));
+		}
+
+		[Fact]
+		public void AVideoShowsItsTitleTimeExerciseAndThumbnailAndWaitsForTheRefusedLicence ()
+		{
+			var video = Screens (ToTheVideo).Last ();
+
+			Assert.Contains ("== PurchasedTrainingVC", video);
+			foreach (var line in new[] { "label lblTitle: SQUATS FOR BEGINNERS", "label lblTime: 125s", "label lblDescription: Ten squats, slowly, back straight.", "image imgIcon: squats.png", "image imgPreview: IXTADOR.IxneLio.Training.Squats-thumb.png", "label lblMessageTitle: MENSAGEM", "label lblMessageText: AGUARDE UM MOMENTO..." })
+				Assert.Contains (line, video);
+		}
+
+		[Fact]
+		public void PlayAndPauseSwitchThePlayButton ()
+		{
+			var screens = Screens (ToTheVideo.Concat (new[] { "tap _playButton", "tap _playButton" }).ToArray ());
+
+			Assert.Contains ("button _playButton: [player_play.png]", screens[3]);
+			Assert.Contains ("button _bigPlayButton", screens[3]);
+			Assert.Contains ("button _playButton: [player_pause.png]", screens[4]);
+			Assert.DoesNotContain ("_bigPlayButton", screens[4]);
+			Assert.Contains ("button _playButton: [player_play.png]", screens[5]);
+		}
+
+		[Fact]
+		public void UnlockStaysLockedUnpaidAndIsBoughtAndKeptOncePaid ()
+		{
+			var app = new AppDriver ();
+			var screens = Regex.Split (app.Run (ToTheVideo.Concat (new[] { "tap onClickUnlock:", "wait 1500", "back", "row 0 0", "pay IXTADOR.IxneLio.Training.Squats", "tap onClickUnlock:", "wait 1500" }).ToArray ()), "(?m)^> ");
+			var restarted = Regex.Split (app.Run ("tap onClickTrainWithMe:", "row 1 0"), "(?m)^> ");
+
+			Assert.DoesNotContain ("alert", screens[5]);
+			Assert.Contains ("row tableView 0 0: Squats for beginners | $1.99", screens[6]);
+			Assert.Contains ("alert: COMPRA EFETUADA - PARABÉNS! O treino foi comprado e liberado", screens[10]);
+			Assert.Contains ("row tableView 0 0: Squats for beginners\n", restarted[2]);
+		}
+
+		[Fact]
+		public void TheUnlockOfferStaysUnpaidUnwindsOncePaidAndWhenUnlockedAlertsAndGoesBack ()
+		{
+			var screens = Screens ("tap onClickTrainWithMe:", "tap btnUnlock", "tap onClickBuy:", "wait 300", "pay IXTADOR.IxneLio.iAP.UnlockMonth", "tap onClickBuy:", "wait 300", "tap btnUnlock");
+
+			Assert.Contains ("== UnlockMonthSelectorVC: \nbutton btnBuy: Upgrade Test price  now\nlabel lblPrice: Test price", screens[3]);
+			Assert.StartsWith ("wait 300\n== UnlockMonthSelectorVC", screens[4]);
+			Assert.StartsWith ("wait 300\n== TrainWithMeVC", screens[7]);
+			Assert.StartsWith ("tap btnUnlock\n== TrainWithMeVC", screens[8]);
+			Assert.Contains ("alert: Fully unlocked - You have unlocked everything already.", screens[8]);
+		}
+
+		[Fact]
+		public void TutorialShowsTheOverviewStory ()
+		{
+			var tutorial = Screens ("tap onClickTrainWithMe:", "tap btnTutorial").Last ();
+
+			Assert.Contains ("== VideoVC: TUTORIAL\nrow tableView 0 0: Overview | How the app trains you", tutorial);
+		}
+	}
+
 	public class TrainingTests
 	{
 		static string Downloaded (string content)

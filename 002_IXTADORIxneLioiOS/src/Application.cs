@@ -7,6 +7,10 @@ namespace IXTADOR.IxneLio.iOS
     {
         public static AppDelegate AppDelegate => (AppDelegate)UIApplication.SharedApplication.Delegate;
 
+        public static UIViewController CurrentController { get; set; }
+
+        public static bool TrainingPurchased { get; set; }
+
         // This is the main entry point of the application.
         static void Main(string[] args)
         {

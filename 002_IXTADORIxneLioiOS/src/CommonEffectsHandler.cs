@@ -11,5 +11,13 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			ShareAction.PopOver (controller, shareGameInfo.Result, null);
 		}
+
+		/// <summary>
+		/// The screens pushed next show this title on their back button.
+		/// </summary>
+		public static void SetNavigationBackButton (UIViewController controller, string target)
+		{
+			controller.NavigationItem.BackBarButtonItem = new UIBarButtonItem (target, UIBarButtonItemStyle.Plain, null);
+		}
 	}
 }

@@ -67,5 +67,8 @@ namespace IXTADOR.IxneLio.iOS
 				backgrounds.Add (new ChessBackground { ImageName = "Backgrounds/pattern" + i });
 			return backgrounds;
 		}
+
+		public const string navig8ToMonthSel = "Months";
+		public const string segControls = "segControls";
 	}
 }

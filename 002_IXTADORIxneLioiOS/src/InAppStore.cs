@@ -6,6 +6,7 @@ namespace IXTADOR.IxneLio.iOS
 	public static class InAppStore
 	{
 		public const string IAP_SECOND_UNLOCK_YEAR_PRODUCT_ID = "IXTADOR.IxneLio.iAP.UnlockYear";
+		public const string IAP_FIRST_UNLOCK_MONTH_PRODUCT_ID = "IXTADOR.IxneLio.iAP.UnlockMonth";
 
 		public static readonly NSString ProductsFetched = InAppPurchaseManager.InAppPurchaseManagerProductsFetchedNotification;
 		public static readonly NSString InAppPurchaseRequestFailed = InAppPurchaseManager.InAppPurchaseManagerRequestFailedNotification;

@@ -24,6 +24,7 @@ namespace IXTADOR.IxneLio.iOS
         public override void ViewDidLoad()
         {
             base.ViewDidLoad();
+            _model = Model.Instance;
 
             loadResources();
             // Set on every load, so screens reached from here run in training-plan mode.

@@ -1,10 +1,7 @@
-using Firebase.RemoteConfig;
 using Foundation;
 using MediaPlayer;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Api.Service;
-using IXTADOR.IxneLio.Shared.DatabaseObject;
-using StoreKit;
 using System;
 using System.Linq;
 using UIKit;
@@ -112,7 +109,7 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			base.ViewDidLoad ();
 
-			IXTADOR.IxneLio.iOS.IxneLioApplication.CurrentController = this;
+			Application.CurrentController = this;
 			_model = Model.instance;
 
 			refreshScreen ();
@@ -170,7 +167,7 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			base.ViewDidAppear (animated);
 
-			IXTADOR.IxneLio.iOS.IxneLioApplication.CurrentController = this;
+			Application.CurrentController = this;
 			this._isVisible = true;
 
 			if (_model.getEncrypt()) {
@@ -250,7 +247,7 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			this.setupSpinnerView ();
 
-			IXTADOR.IxneLio.iOS.IxneLioApplication.CurrentController = this;
+			Application.CurrentController = this;
 			this._moviePlayer = new MPMoviePlayerController ();
 			this._moviePlayer.View.Frame = new CoreGraphics.CGRect (0, 0, this.View.Bounds.Size.Width, (this.View.Frame.Height / 16 * 9));
 			this._moviePlayer.View.Hidden = false;
@@ -629,7 +626,7 @@ namespace IXTADOR.IxneLio.iOS
 													{ 	Caption = "FALHA DE COMPRA!",
 														Message = "Não localizamos sua conexão com a Internet, favor checar sua rede sem fio e/ou ligação de dados e tentar novamente" };
 
-													IXTADOR.IxneLio.iOS.IxneLioApplication.CurrentController.InvokeOnMainThread(() => alert.Show());
+													Application.CurrentController.InvokeOnMainThread(() => alert.Show());
 												}, null, 750, System.Threading.Timeout.Infinite);
 
 											break;
@@ -645,7 +642,7 @@ namespace IXTADOR.IxneLio.iOS
 													{ 	Caption = "FALHA DE COMPRA!",
 														Message = "Não foi possível obter o background de compra, favor aguardar alguns segundos e tentar novamente" };
 
-													IXTADOR.IxneLio.iOS.IxneLioApplication.CurrentController.InvokeOnMainThread(() => alert.Show());
+													Application.CurrentController.InvokeOnMainThread(() => alert.Show());
 												}, null, 750, System.Threading.Timeout.Infinite);
 
 											break;
@@ -661,7 +658,7 @@ namespace IXTADOR.IxneLio.iOS
 													{ 	Caption = "FALHA DE COMPRA!",
 														Message = "O processo de compra não está montaddo, favor aguardar alguns segundos e tentar novamente" };
 
-													IXTADOR.IxneLio.iOS.IxneLioApplication.CurrentController.InvokeOnMainThread(() => alert.Show());
+													Application.CurrentController.InvokeOnMainThread(() => alert.Show());
 												}, null, 750, System.Threading.Timeout.Infinite);
 
 											break;
@@ -677,7 +674,7 @@ namespace IXTADOR.IxneLio.iOS
 													{ 	Caption = "NOVIDADE NO IXNELIO",
 														Message = String.Format("O treino {0} é uma novidade do IxneLio e está tendo até 25% de desconto, só nos primeiros 7 dias após sua publicação", TrainingItem.title) };
 
-													IXTADOR.IxneLio.iOS.IxneLioApplication.CurrentController.InvokeOnMainThread(() => alert.Show());
+													Application.CurrentController.InvokeOnMainThread(() => alert.Show());
 												}, null, 750, System.Threading.Timeout.Infinite);
 
 											break;
@@ -703,7 +700,7 @@ namespace IXTADOR.IxneLio.iOS
 			TrainingItem.message = "";
 			TrainingItem.lock_ = false;
 			TrainingItem.update();
-			IXTADOR.IxneLio.iOS.IxneLioApplication.TrainingPurchased = true;
+			Application.TrainingPurchased = true;
 
 			viewMessage.Hidden = false;
 			viewUnlock.Hidden = true;
@@ -719,7 +716,7 @@ namespace IXTADOR.IxneLio.iOS
 				{ 	Caption = "COMPRA EFETUADA",
 					Message = "PARABÉNS! O treino foi comprado e liberado" };
 
-				IXTADOR.IxneLio.iOS.IxneLioApplication.CurrentController.InvokeOnMainThread(() => alert.Show());
+				Application.CurrentController.InvokeOnMainThread(() => alert.Show());
 			}, null, 750, System.Threading.Timeout.Infinite);
 
 			onClickDownload (null);

@@ -17,6 +17,10 @@ namespace IXTADOR.IxneLio.iOS
 
 		public static Filesystem Filesystem { get; } = new Filesystem();
 
+		public static VideoTrainingManager VideoTrainingManager { get; } = new VideoTrainingManager();
+
+		public static VideoService VideoService { get; } = new VideoService();
+
 		public static void SetupSharedLibrary()
 		{
 			Storage = new AppStorage(new iOSUserDefaultsKeyValueStore());

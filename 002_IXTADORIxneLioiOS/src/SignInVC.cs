@@ -203,12 +203,10 @@ namespace IXTADOR.IxneLio.iOS
 							// hosting TrainWithMeVC with the bar hidden, so this screen is not
 							// reachable by going back.
 							Session.SuccessfullLogin();
-#if TRAINWITHMEVC
 							var trainingViewController = Storyboards.iPhoneStoryboard.InstantiateViewController("TrainWithMeVC") as TrainWithMeVC;
 							var navigationController = new UINavigationController(trainingViewController);
 							navigationController.SetNavigationBarHidden(true, false);
 							Application.AppDelegate.Window.RootViewController = navigationController;
-#endif
 
 						}
 						else if (result.Result == LoginResult.LOGIN_LINKED_TO_DIFFERENT_USER)

@@ -31,6 +31,22 @@ namespace IXTADOR.IxneLio.iOS
             commonInit();
         }
 
+        public SpinnerView(UIImage image)
+        {
+            commonInit();
+            setImage(image);
+        }
+
+        public void Start()
+        {
+            Hidden = false;
+        }
+
+        public void Stop()
+        {
+            Hidden = true;
+        }
+
         void commonInit()
         {
             _maskLayer = new CALayer();

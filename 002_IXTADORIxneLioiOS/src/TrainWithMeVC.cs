@@ -10,7 +10,6 @@ using IXTADOR.IxneLio.iOS.Storyboard;
 using System.Net.Http;
 using IXTADOR.IxneLio.Shared.Net;
 
-using IXTADOR.IxneLio.iOS.Other;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Utilities;
 
@@ -65,9 +64,15 @@ namespace IXTADOR.IxneLio.iOS
 
             _model = Model.Instance;
             _dataSource = new DataSource();
+            tableView.Source = _dataSource;
+            trainerImageView = new UIImageView();
+            View.AddSubview(trainerImageView);
+            btnTrainerChange.TouchUpInside += onClickTrainerChange;
+            btnTutorial.TouchUpInside += onClickTutorial;
+            btnUnlock.TouchUpInside += onClickUnlock;
             // Stage 1 and above opens the difficulty picker for that stage. Stage 0 follows the
             // ShowSquatSegment segue instead.
-            DataSource.RowClicked += (sender2, e2) =>
+            _dataSource.RowClicked += (sender2, e2) =>
             {
                 var args = e2 as RowSelectedEventArgs;
                 if (args.Stage >= 1)
@@ -99,8 +104,8 @@ namespace IXTADOR.IxneLio.iOS
                 }
 
                 NSIndexPath pathClicked = tableView.IndexPathForRowAtPoint(recognizer.LocationInView(tableView));
-                // Row 0 is the hop-in row. With 3 training goals, only rows 1 to 3 are stored.
-                if (pathClicked != null && pathClicked.Row >= 1 && pathClicked.Row < _model.TrainingGoals.Count + 1)
+                // Section 0 is the hop-in row. With 3 training goals, only sections 1 to 3 are stored.
+                if (pathClicked != null && pathClicked.Section >= 1 && pathClicked.Section < _model.TrainingGoals.Count + 1)
                 {
                     // Only add if this is a real training goal row and not the hop in row
                     this._dataSource.TrainingSections.Add(pathClicked);
@@ -355,10 +360,12 @@ namespace IXTADOR.IxneLio.iOS
 
         void onClickUnlock(object sender, EventArgs e)
         {
+            NavigationController.PushViewController(Storyboards.iPhoneStoryboard.InstantiateViewController("UnlockMonthSelectorVC"), true);
         }
 
         void onClickTutorial(object sender, EventArgs e)
         {
+            NavigationController.PushViewController(Storyboards.iPhoneStoryboard.InstantiateViewController("VideoVC"), true);
         }
 
 
@@ -394,8 +401,43 @@ namespace IXTADOR.IxneLio.iOS
                 TrainingSections = new List<NSIndexPath>();
             }
 
+            public override nint NumberOfSections(UITableView tableView)
+            {
+                return 1 + _model.TrainingGoals.Count;
+            }
 
-			public static event EventHandler RowClicked = (a, d) => { };
+            public override nint RowsInSection(UITableView tableview, nint section)
+            {
+                if (section == 0 || !TrainingSections.Any(indexPath => indexPath.Section == section))
+                {
+                    return 1;
+                }
+                return 1 + _model.TrainingGoals[(int)section - 1].AvailableTrainingDifficulties.Count;
+            }
+
+            public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+            {
+                var cell = new UITableViewCell(UITableViewCellStyle.Default, "TrainingCell");
+                if (indexPath.Section == 0)
+                {
+                    cell.Tag = TAG_FIRST_HEADER;
+                    cell.TextLabel.Text = "Hop in and squat";
+                }
+                else if (indexPath.Row == 0)
+                {
+                    cell.Tag = TAG_HEADER;
+                    cell.TextLabel.Text = _model.TrainingGoals[(int)indexPath.Section - 1].Title;
+                }
+                else
+                {
+                    cell.Tag = TAG_TITLE;
+                    cell.TextLabel.Text = _model.TrainingGoals[(int)indexPath.Section - 1].AvailableTrainingDifficulties[(int)indexPath.Row - 1];
+                }
+                return cell;
+            }
+
+
+			public event EventHandler RowClicked = (a, d) => { };
 
 
 			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)

@@ -47,6 +47,39 @@ namespace IXTADOR.IxneLio.iOS
 		/// </summary>
 		public int Percentage;
 
+		public string price;
+
+		public string currency;
+
+		public string message;
+
+		public string extension;
+
+		public string ImageUrl => ImageFilename;
+
+		public string id => ProductId;
+
+		public string product_id => ProductId;
+
+		public string title => Title;
+
+		public int duration => SecondsLength;
+
+		public string thumbpath {
+			get { return ThumbnailFilename; }
+			set { ThumbnailFilename = value; }
+		}
+
+		public bool lock_ {
+			get { return !Unlocked; }
+			set { Unlocked = !value; }
+		}
+
+		public void update ()
+		{
+			Foundation.NSUserDefaults.StandardUserDefaults.SetBool (Unlocked, "TrainingUnlocked" + ProductId);
+		}
+
 		public TrainingItemVO ()
 		{
 		}

@@ -4,8 +4,6 @@ using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Storage;
 using IXTADOR.IxneLio.Shared.Services;
 using SQLite;
-using IXTADOR.IxneLio.Shared.Business.Video;
-using IXTADOR.IxneLio.Shared.Services.LoginWith;
 
 namespace IXTADOR.IxneLio.iOS
 {

@@ -4,6 +4,7 @@ using UIKit;
 using IXTADOR.IxneLio.Shared.GameText;
 using IXTADOR.IxneLio.Shared.Utilities;
 using IXTADOR.IxneLio.iOS.MobileServices;
+using IXTADOR.IxneLio.Shared.UI;
 using StoreKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -97,6 +98,8 @@ namespace IXTADOR.IxneLio.iOS
         [Export("startLoading")]
         private void startLoading()
 		{
+			_activityIndicator.StartAnimating();
+			View.UserInteractionEnabled = false;
 		}
 
         private void ProductsFetched(NSNotification notification)

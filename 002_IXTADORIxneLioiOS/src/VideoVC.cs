@@ -26,6 +26,8 @@ namespace IXTADOR.IxneLio.iOS
 		public override void ViewDidLoad()
 		{
 			base.ViewDidLoad();
+			CreateStoryList();
+			tableView.Source = new DataSource();
 		}
 
 		public override void ViewDidAppear(bool animated)
@@ -79,6 +81,15 @@ namespace IXTADOR.IxneLio.iOS
 
 			public DataSource()
 			{
+			}
+
+			public override nint RowsInSection(UITableView tableview, nint section) => StoryList.Count;
+
+			public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+			{
+				var cell = new UITableViewCell(UITableViewCellStyle.Subtitle, "Story");
+				StoryList[(int)indexPath.Row].ShowIn(cell);
+				return cell;
 			}
 		}
 	}

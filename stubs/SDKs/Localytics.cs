@@ -8,4 +8,8 @@ public class LocalyticsSession : NSObject
 	public void TagEvent (string eventName, NSDictionary attributes)
 	{
 	}
+
+	public void TagScreen (string screenName)
+	{
+	}
 }

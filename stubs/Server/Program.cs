@@ -8,4 +8,5 @@ app.MapAccounts ();
 app.MapTelemetry ();
 app.MapScores ();
 app.MapShop ();
+app.MapTraining ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

@@ -4,7 +4,7 @@ using CoreGraphics;
 
 namespace CoreAnimation
 {
-	public class CALayer
+	public partial class CALayer
 	{
 		public nfloat CornerRadius { get; set; }
 

@@ -456,7 +456,7 @@ namespace Foundation
 		}
 	}
 
-	public class NSTimer : NSObject
+	public partial class NSTimer : NSObject
 	{
 		readonly Action<NSTimer> action;
 		readonly double interval;

@@ -11,7 +11,7 @@ namespace ObjCRuntime
 		}
 	}
 
-	public class Selector
+	public partial class Selector
 	{
 		public Selector (string name)
 		{

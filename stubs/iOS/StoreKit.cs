@@ -47,11 +47,15 @@ namespace StoreKit
 		static readonly Dictionary<string, string> prices = new Dictionary<string, string> {
 			{ "IXTADOR.IxneLio.iAP.Upgrade", "4.99" },
 			{ "IXTADOR.IxneLio.iAP.UnlockYear", "29.99" },
+			{ "IXTADOR.IxneLio.iAP.UnlockMonth", "2.99" },
 			{ "IXTADOR.IxneLio.iAP.BeginnerPack3", "2.99" },
 			{ "IXTADOR.IxneLio.iAP.Endgames", "1.99" },
 			{ "IXTADOR.IxneLio.iAP.GoldenKnight", "0.99" },
 			{ "IXTADOR.IxneLio.iAP.SilverRook", "0.99" },
 			{ "IXTADOR.IxneLio.iAP.ChessSet", "49.99" },
+			{ "IXTADOR.IxneLio.Training.Squats", "1.99" },
+			{ "IXTADOR.IxneLio.Training.Lunges", "2.99" },
+			{ "IXTADOR.IxneLio.Training.Intervals", "0" },
 		};
 
 		readonly string[] ids;

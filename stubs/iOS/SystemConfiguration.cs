@@ -25,6 +25,10 @@ namespace SystemConfiguration
 		{
 		}
 
+		public NetworkReachability (string host)
+		{
+		}
+
 		public bool TryGetFlags (out NetworkReachabilityFlags flags)
 		{
 			flags = NetworkInterface.GetIsNetworkAvailable () ? NetworkReachabilityFlags.Reachable : 0;

@@ -112,7 +112,7 @@ namespace IOSHost
 				if (rowTable.CellAt (indexPath) == null)
 					Console.WriteLine ("no row " + string.Join (" ", path));
 				else
-					rowTable.Choose (indexPath);
+					rowTable.Touch (indexPath);
 				break;
 			case "alert":
 				var alert = ShownAlerts.All.LastOrDefault ();

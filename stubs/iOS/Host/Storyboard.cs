@@ -28,6 +28,7 @@ namespace IOSHost
 		public List<string> Tabs = new List<string> ();
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<string> HiddenOutlets = new List<string> ();
+		public Dictionary<string, int> OutletTags = new Dictionary<string, int> ();
 	}
 
 	class StoryboardFile
@@ -66,6 +67,8 @@ namespace IOSHost
 						var view = e.Descendants ().FirstOrDefault (d => (string)d.Attribute ("id") == (string)o.Attribute ("destination"));
 						if ((string)view?.Attribute ("hidden") == "YES")
 							scene.HiddenOutlets.Add ((string)o.Attribute ("property"));
+						if (view?.Attribute ("tag") != null)
+							scene.OutletTags[(string)o.Attribute ("property")] = (int)view.Attribute ("tag");
 					}
 					file.Scenes.Add (scene);
 				}
@@ -123,6 +126,8 @@ namespace IOSHost
 			FillOutlets (controller, root);
 			foreach (var name in scene.HiddenOutlets)
 				((UIView)type.GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Hidden = true;
+			foreach (var tag in scene.OutletTags)
+				((UIView)type.GetProperty (tag.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Tag = tag.Value;
 			Nest (controller, scene);
 			return controller;
 		}

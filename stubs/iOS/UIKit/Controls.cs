@@ -7,7 +7,7 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UIButton : UIControl
+	public partial class UIButton : UIControl
 	{
 		readonly Dictionary<UIControlState, string> titles = new Dictionary<UIControlState, string> ();
 		readonly Dictionary<UIControlState, UIImage> images = new Dictionary<UIControlState, UIImage> ();
@@ -54,7 +54,7 @@ namespace UIKit
 
 		public void SetBackgroundImage (UIImage image, UIControlState forState) => backgrounds[forState] = image;
 
-		public UIImage CurrentImage => images.TryGetValue (UIControlState.Normal, out var i) ? i : null;
+		public UIImage CurrentImage => images.TryGetValue (Selected ? UIControlState.Normal | UIControlState.Selected : UIControlState.Normal, out var i) || images.TryGetValue (UIControlState.Normal, out i) ? i : null;
 
 		public UIImage CurrentBackgroundImage => backgrounds.TryGetValue (UIControlState.Normal, out var i) ? i : null;
 
@@ -200,7 +200,7 @@ namespace UIKit
 	/// <summary>
 	/// Every image is a blank placeholder that remembers the name it was asked for.
 	/// </summary>
-	public class UIImage : NSObject
+	public partial class UIImage : NSObject
 	{
 		public UIImage () : this ("")
 		{
@@ -217,7 +217,7 @@ namespace UIKit
 
 		internal string Name { get; }
 
-		public CGSize Size { get; } = new CGSize (1, 1);
+		public CGSize Size { get; private set; } = new CGSize (1, 1);
 
 		public CGImage CGImage => new CGImage ((nint)Size.Width, (nint)Size.Height);
 
@@ -234,7 +234,7 @@ namespace UIKit
 
 	public class UIColor : NSObject
 	{
-		UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha)
+		public UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha)
 		{
 			Red = red;
 			Green = green;
@@ -251,6 +251,7 @@ namespace UIKit
 		public static UIColor FromRGB (int red, int green, int blue) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, 1);
 
 		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
+
 
 		public static UIColor FromRGBA (int red, int green, int blue, int alpha) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, alpha / 255.0);
 

@@ -7,7 +7,7 @@ using Foundation;
 
 namespace Foundation
 {
-	public class NSIndexPath : NSObject
+	public partial class NSIndexPath : NSObject
 	{
 		NSIndexPath (nint row, nint section)
 		{
@@ -105,7 +105,7 @@ namespace UIKit
 		Automatic = 100,
 	}
 
-	public class UITableView : UIScrollView
+	public partial class UITableView : UIScrollView
 	{
 		readonly Dictionary<string, Type> registered = new Dictionary<string, Type> ();
 		readonly List<UITableViewCell> cells = new List<UITableViewCell> ();

@@ -22,7 +22,7 @@ namespace UIKit
 		public override string ToString () => Value;
 	}
 
-	public class UIBezierPath : NSObject
+	public partial class UIBezierPath : NSObject
 	{
 		public static UIBezierPath FromRoundedRect (CGRect rect, nfloat cornerRadius) => new UIBezierPath ();
 

@@ -212,6 +212,8 @@ namespace UIKit
 
 		public UIDeviceOrientation Orientation => UIDeviceOrientation.Portrait;
 
+		public static readonly NSString OrientationDidChangeNotification = new NSString ("UIDeviceOrientationDidChangeNotification");
+
 		public bool BatteryMonitoringEnabled { get; set; }
 
 		public float BatteryLevel => BatteryMonitoringEnabled ? 1f : -1f;
@@ -254,6 +256,8 @@ namespace UIKit
 		public static UIScreen MainScreen { get; } = new UIScreen ();
 
 		public CGRect Bounds => new CGRect (0, 0, 375, 667);
+
+		public CGRect ApplicationFrame => Bounds;
 
 		public nfloat Scale => 2;
 	}

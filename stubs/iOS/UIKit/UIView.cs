@@ -239,7 +239,7 @@ namespace UIKit
 		public static void Transition (UIView withView, double duration, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
 	}
 
-	public class UIControl : UIView
+	public partial class UIControl : UIView
 	{
 		public UIControl ()
 		{
@@ -368,7 +368,7 @@ namespace UIKit
 		public bool CancelsTouchesInView { get; set; } = true;
 	}
 
-	public class UITapGestureRecognizer : UIGestureRecognizer
+	public partial class UITapGestureRecognizer : UIGestureRecognizer
 	{
 		internal readonly Action Handler;
 

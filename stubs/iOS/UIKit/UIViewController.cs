@@ -7,7 +7,7 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UIViewController : UIResponder
+	public partial class UIViewController : UIResponder
 	{
 		UIView view;
 		bool viewLoaded;
@@ -419,6 +419,8 @@ namespace UIKit
 		public UIBarButtonItem LeftBarButtonItem { get; set; }
 
 		public UIBarButtonItem RightBarButtonItem { get; set; }
+
+		public UIBarButtonItem BackBarButtonItem { get; set; }
 
 		public bool HidesBackButton { get; set; }
 

@@ -10,6 +10,23 @@ namespace IXTADOR.IxneLio
 {
 	public static class Session
 	{
+		public static Trainer TrainWithMeTrainer { get; set; }
+
+		public static Foundation.NSDate TimeStartedSeconds { get; set; }
+
+		/// <summary>
+		/// The training-video collection, loaded on first use.
+		/// </summary>
+		public static VideoCollection CurrentMission {
+			get {
+				if (SharedService.VideoTrainingManager.Collection == null) {
+					TrainingVideo.UpdateItems ();
+					TrainWithMeTrainer = SharedService.VideoTrainingManager.Collection.Trainer;
+				}
+				return SharedService.VideoTrainingManager.Collection;
+			}
+		}
+
 		/// <summary>
 		/// Keeps the identity just logged in as the user logged in on this device.
 		/// </summary>
@@ -38,5 +55,10 @@ namespace IXTADOR.IxneLio
 				SuccessfullLogin ();
 			return result.IsSuccessful;
 		}
+	}
+
+	public static class Mission
+	{
+		public static Trainer Trainer => Session.CurrentMission.Trainer;
 	}
 }

@@ -20,5 +20,10 @@ namespace IXTADOR.IxneLio.Shared
 			}
 			return NSDictionary.FromObjectsAndKeys (values.ToArray (), keys.ToArray ());
 		}
+
+		/// <summary>
+		/// An analytics screen's key, e.g. "Screen_TrainWithMe".
+		/// </summary>
+		public static string KeyToStringWithSeperator (string screenName) => "Screen_" + screenName;
 	}
 }

@@ -7,5 +7,6 @@ namespace IXTADOR.IxneLio.Shared
 		public const string CLICKON_SIGNUP = "ClickOn_SignUp";
 		public const string LOGIN = "Login";
 		public const string LINKEDFACEBOOK = "LinkedFacebook";
+		public const string TRAINWITHME = "TrainWithMe";
 	}
 }

@@ -25,6 +25,16 @@ namespace IXTADOR.IxneLio.Shared.Business
 	/// <summary>A product of the App Store with its name in the user's language.</summary>
 	public class LocalizedProduct
 	{
+		public LocalizedProduct ()
+		{
+		}
+
+		public LocalizedProduct (string pid, string name, string price, string description, string imageUrl, string color)
+		{
+			Pid = pid;
+			Name = name;
+		}
+
 		public string Pid { get; set; }
 
 		public string Name { get; set; }

@@ -49,5 +49,7 @@ namespace IXTADOR.IxneLio.Shared.GameText
 		public string Plugin_SignUp_No_Success_Title => Get ();
 		public string Plugin_SignUp_No_Success_Description => Get ();
 		public string Description_ResetPasswordNotAvailable_iOS => Get ();
+		public string Mode_Training => Get ();
+		public string Button_Upgrade => Get ();
 	}
 }

@@ -38,6 +38,10 @@ namespace IXTADOR.IxneLio.Shared.Services
 		public string File(string filename) => Path.Combine(iOS.Model.Instance.workingDocsDir, filename);
 
 		public Task WriteAllBytesAsync(string filename, byte[] bytes) => System.IO.File.WriteAllBytesAsync(File(filename), bytes);
+
+		public static string FilenameWithoutExtension(string path) => Path.GetFileNameWithoutExtension(path);
+
+		public static void Remove(string path) => System.IO.File.Delete(path);
 	}
 
 	public static class StoreProductIds

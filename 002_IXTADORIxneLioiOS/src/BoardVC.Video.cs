@@ -1,0 +1,12 @@
+using Foundation;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public partial class BoardVC
+	{
+		public static void HideVideoLearning ()
+		{
+			NSUserDefaults.StandardUserDefaults.SetBool (true, "HideVideoLearning");
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace IXTADOR.IxneLio.Shared
+{
+	public static class ServerUtil
+	{
+		public static string ServerEndPoint => Net.ServerClient.Address.ToString ().TrimEnd ('/');
+	}
+}
