@@ -7,7 +7,7 @@ using Foundation;
 
 namespace Foundation
 {
-	public partial class NSIndexPath : NSObject
+	public class NSIndexPath : NSObject
 	{
 		NSIndexPath (nint row, nint section)
 		{

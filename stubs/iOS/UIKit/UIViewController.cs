@@ -7,7 +7,7 @@ using Foundation;
 
 namespace UIKit
 {
-	public partial class UIViewController : UIResponder
+	public class UIViewController : UIResponder
 	{
 		UIView view;
 		bool viewLoaded;

@@ -33,6 +33,8 @@ namespace IXTADOR.IxneLio.Shared.Business
 		{
 			Pid = pid;
 			Name = name;
+			Price = price;
+			ThumbnailURL = imageUrl;
 		}
 
 		public string Pid { get; set; }
