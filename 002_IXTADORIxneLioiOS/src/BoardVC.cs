@@ -812,6 +812,7 @@ namespace IXTADOR.IxneLio.iOS
 		public void HandleWin()
 		{
 			game.TestGameResult = ChessGameResults.BlackMate;
+			LossesStorage.resetLosses();
 			GameOver();
 			UpdateBanner();
 			WinAnimation();
@@ -825,6 +826,7 @@ namespace IXTADOR.IxneLio.iOS
 		public void HandleLose()
 		{
 			game.TestGameResult = ChessGameResults.WhiteMate;
+			LossesStorage.addLoss(this);
             resignCounter--;
 
             dynamic[] array = new dynamic[] { resignCounter };
@@ -862,6 +864,7 @@ namespace IXTADOR.IxneLio.iOS
 		public void Resign()
 		{
 			game.TestGameResult = ChessGameResults.WhiteMate;
+			LossesStorage.addLoss(this);
 			--resignCounter;
 
             dynamic[] arguments = new dynamic[] {resignCounter};

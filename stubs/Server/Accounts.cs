@@ -45,6 +45,7 @@ namespace Server
 			public string WebUsername { get; set; }
 			public string Role { get; set; } = "member";
 			public Dictionary<string, string> Links { get; set; } = new Dictionary<string, string> ();
+			public bool ShowProfile { get; set; } = true;
 		}
 
 		/// <summary>
@@ -68,6 +69,7 @@ namespace Server
 			public List<string> RegisterMessages { get; set; }
 			public List<Account> Accounts { get; set; }
 			public List<ThirdPartyProfile> ThirdParty { get; set; }
+			public List<Social.Follow> Follows { get; set; }
 		}
 
 		static readonly object gate = new object ();
@@ -76,22 +78,29 @@ namespace Server
 		static readonly List<Reset> resets = new List<Reset> ();
 		static Seed seed;
 
-		static bool Same (string a, string b) => string.Equals (a, b, StringComparison.OrdinalIgnoreCase);
-
-		static Account Named (string name) => seed.Accounts.FirstOrDefault (a => Same (a.Username, name) || Same (a.Email, name));
-
-		static object User (Account a) => new { a.Id, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername, a.Role };
-
-		public static Account ById (Guid id)
-		{
-			lock (gate)
-				return seed.Accounts.FirstOrDefault (a => a.Id == id);
-		}
+		public static Seed Seeded => seed;
 
 		public static Account BySession (string token)
 		{
 			lock (gate)
 				return sessions.TryGetValue (token ?? "", out var account) ? account : null;
+		}
+
+		static bool Same (string a, string b) => string.Equals (a, b, StringComparison.OrdinalIgnoreCase);
+
+		static Account Named (string name) => seed.Accounts.FirstOrDefault (a => Same (a.Username, name) || Same (a.Email, name));
+
+		static object User (Account a) => new { a.Id, Number = seed.Accounts.IndexOf (a) + 1, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername, a.Role };
+
+		/// <summary>
+		/// The accounts, numbered from 1 in the order they were made.
+		/// </summary>
+		public static List<Account> All => seed.Accounts;
+		
+		public static Account ById (Guid id)
+		{
+			lock (gate)
+				return seed.Accounts.FirstOrDefault (a => a.Id == id);
 		}
 
 		static string StartSession (Account account)

@@ -207,6 +207,8 @@ namespace Foundation
 
 		public int Int32Value => (int)value;
 
+		public static NSNumber FromInt32 (int value) => new NSNumber (value);
+
 		public override string ToString () => value.ToString (System.Globalization.CultureInfo.InvariantCulture);
 
 		public override bool Equals (object obj) => obj is NSNumber other && other.value == value;
@@ -275,6 +277,8 @@ namespace Foundation
 		}
 
 		public string AbsoluteString { get; }
+
+		public string Host => new Uri (AbsoluteString).Host;
 
 		public string Path { get; private set; }
 
@@ -510,6 +514,11 @@ namespace Foundation
 	public class NSBundle : NSObject
 	{
 		public static NSBundle MainBundle { get; } = new NSBundle ();
+
+		/// <summary>
+		/// The app has no Localizable.strings: the value the code gives.
+		/// </summary>
+		public string LocalizedString (string key, string value) => value;
 
 		public string BundlePath => AppContext.BaseDirectory.TrimEnd ('/');
 

@@ -1,4 +1,4 @@
-// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues and hidden outlet views, read from the storyboard XML.
+// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues, hidden outlet views and the prototype cells of outlet tables, read from the storyboard XML.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,9 +26,11 @@ namespace IOSHost
 		public string Root;
 		public XElement Xml;
 		public List<string> Tabs = new List<string> ();
+		public string TabTitle;
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<string> HiddenOutlets = new List<string> ();
 		public Dictionary<string, int> OutletTags = new Dictionary<string, int> ();
+		public Dictionary<string, List<XElement>> Prototypes = new Dictionary<string, List<XElement>> ();
 	}
 
 	class StoryboardFile
@@ -51,6 +53,7 @@ namespace IOSHost
 						Element = e.Name.LocalName,
 						ClassName = (string)e.Attribute ("customClass"),
 						StoryboardId = (string)e.Attribute ("storyboardIdentifier"),
+						TabTitle = (string)e.Elements ("tabBarItem").FirstOrDefault ()?.Attribute ("title"),
 						Xml = e,
 					};
 					foreach (var s in e.Elements ("connections").Elements ("segue")) {
@@ -69,6 +72,8 @@ namespace IOSHost
 							scene.HiddenOutlets.Add ((string)o.Attribute ("property"));
 						if (view?.Attribute ("tag") != null)
 							scene.OutletTags[(string)o.Attribute ("property")] = (int)view.Attribute ("tag");
+						if (view?.Name.LocalName == "tableView")
+							scene.Prototypes[(string)o.Attribute ("property")] = view.Descendants ("tableViewCell").ToList ();
 					}
 					file.Scenes.Add (scene);
 				}
@@ -129,6 +134,11 @@ namespace IOSHost
 			foreach (var tag in scene.OutletTags)
 				((UIView)type.GetProperty (tag.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Tag = tag.Value;
 			Nest (controller, scene);
+			foreach (var p in scene.Prototypes) {
+				var table = (UITableView)type.GetProperty (p.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);
+				foreach (var cell in p.Value)
+					table.Prototypes[(string)cell.Attribute ("reuseIdentifier")] = () => NewCell (cell);
+			}
 			return controller;
 		}
 
@@ -146,6 +156,28 @@ namespace IOSHost
 				foreach (var e in subviews.Elements ())
 					parent.AddSubview (ViewOf (e) ?? (e.Name.LocalName == "imageView" ? new UIImageView () : e.Name.LocalName == "label" ? new UILabel () : new UIView ()));
 			}
+		}
+
+		static readonly Dictionary<string, Type> viewTypes = new Dictionary<string, Type> {
+			{ "label", typeof (UILabel) },
+			{ "imageView", typeof (UIImageView) },
+			{ "button", typeof (UIButton) },
+			{ "view", typeof (UIView) },
+		};
+
+		/// <summary>
+		/// A cell made from a prototype: its views with their tags, named by their ids.
+		/// </summary>
+		static UITableViewCell NewCell (XElement prototype)
+		{
+			var cell = new UITableViewCell (UITableViewCellStyle.Default, (string)prototype.Attribute ("reuseIdentifier"));
+			foreach (var e in prototype.Descendants ().Where (d => viewTypes.ContainsKey (d.Name.LocalName))) {
+				var view = (UIView)New (viewTypes[e.Name.LocalName]);
+				view.Tag = (int?)e.Attribute ("tag") ?? 0;
+				view.OutletName = (string)e.Attribute ("id");
+				cell.ContentView.AddSubview (view);
+			}
+			return cell;
 		}
 
 		public static void FillOutlets (object owner, UIView root)

@@ -33,6 +33,8 @@ namespace UIKit
 
 		public UILabel TitleLabel { get; } = new UILabel ();
 
+		public UIEdgeInsets TitleEdgeInsets { get; set; }
+
 		public void SetTitle (string title, UIControlState forState)
 		{
 			titles[forState] = title;
@@ -41,6 +43,8 @@ namespace UIKit
 		}
 
 		public string Title (UIControlState state) => titles.TryGetValue (state, out var t) ? t : null;
+
+		public UIFont Font { get; set; }
 
 		public string CurrentTitle => Title (UIControlState.Normal);
 
@@ -60,11 +64,6 @@ namespace UIKit
 
 		/// <summary>Shows the current image.</summary>
 		public UIImageView ImageView => new UIImageView { Image = CurrentImage };
-
-		public UIFont Font {
-			get => TitleLabel.Font;
-			set => TitleLabel.Font = value;
-		}
 	}
 
 	public enum UIButtonType : long
@@ -89,8 +88,6 @@ namespace UIKit
 
 		public virtual string Text { get; set; }
 
-		public void SizeToFit () => Bounds = new CGRect (0, 0, (Text?.Length ?? 0) * (Font?.PointSize ?? 17) * 0.6f, (Font?.PointSize ?? 17) * 1.2f);
-
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
@@ -104,6 +101,15 @@ namespace UIKit
 		public virtual nfloat MinimumFontSize { get; set; }
 
 		public virtual UILineBreakMode LineBreakMode { get; set; }
+
+		public virtual void DrawText (CGRect rect)
+		{
+		}
+
+		public override void SizeToFit ()
+		{
+			Frame = new CGRect (Frame.X, Frame.Y, Text != null && Font != null ? Text.StringSize (Font).Width : Frame.Width, Font?.LineHeight ?? 17);
+		}
 	}
 
 	public enum UILineBreakMode : long
@@ -122,6 +128,8 @@ namespace UIKit
 		Center,
 		Right,
 	}
+
+	public delegate bool UITextFieldCondition (UITextField textField);
 
 	public class UITextField : UIControl
 	{
@@ -146,6 +154,42 @@ namespace UIKit
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
+
+		public UIKeyboardType KeyboardType { get; set; }
+
+		public UIReturnKeyType ReturnKeyType { get; set; }
+
+		public UITextBorderStyle BorderStyle { get; set; }
+
+		public UIImage Background { get; set; }
+	}
+
+	public enum UIKeyboardType : long
+	{
+		Default,
+		ASCIICapable,
+	}
+
+	public enum UIReturnKeyType : long
+	{
+		Default,
+		Go,
+		Search = 6,
+	}
+
+	public enum UITextBorderStyle : long
+	{
+		None,
+		Line,
+		Bezel,
+		RoundedRect,
+	}
+
+	public partial class UIBezierPath : NSObject
+	{
+		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
+
+		public CGPath CGPath { get; } = new CGPath ();
 	}
 
 	public class UISwitch : UIControl
@@ -215,6 +259,8 @@ namespace UIKit
 
 		public NSData AsPNG () => NSData.FromArray (System.Text.Encoding.UTF8.GetBytes (Name));
 
+		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
+
 		internal string Name { get; }
 
 		public CGSize Size { get; private set; } = new CGSize (1, 1);
@@ -224,6 +270,7 @@ namespace UIKit
 		public static UIImage FromFile (string filename) => filename == null ? null : new UIImage (Path.GetFileName (filename));
 
 		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
+
 
 		public void Draw (CGRect rect)
 		{
@@ -246,8 +293,6 @@ namespace UIKit
 
 		public static UIColor FromRGB (nfloat red, nfloat green, nfloat blue) => new UIColor (red, green, blue, 1);
 
-		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
-
 		public static UIColor FromRGB (int red, int green, int blue) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, 1);
 
 		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
@@ -259,8 +304,11 @@ namespace UIKit
 
 		public CGColor CGColor => new CGColor ();
 
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
+
+		public static UIColor DarkGray => new UIColor (1f / 3, 1f / 3, 1f / 3, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
@@ -285,6 +333,17 @@ namespace UIKit
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont ("System-Bold", size);
 
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
+
+		public nfloat LineHeight => PointSize * 1.2;
+
+		public static UIFont SystemFontOfSize (nfloat size, UIFontWeight weight) => new UIFont (weight == UIFontWeight.Regular ? "System" : "System-" + weight, size);
+	}
+
+	public enum UIFontWeight
+	{
+		Regular,
+		Medium,
+		Bold,
 	}
 
 	public class UIActivityIndicatorView : UIView
@@ -307,6 +366,8 @@ namespace UIKit
 		public bool IsAnimating { get; private set; }
 
 		public bool HidesWhenStopped { get; set; } = true;
+
+		public UIColor Color { get; set; }
 
 		public void StartAnimating () => IsAnimating = true;
 
@@ -338,6 +399,15 @@ namespace UIKit
 
 		public CGPoint ContentOffset { get; set; }
 
+		public UIEdgeInsets ContentInset { get; set; }
+
+		public UIScrollViewContentInsetAdjustmentBehavior ContentInsetAdjustmentBehavior { get; set; }
+
+		public void ScrollRectToVisible (CGRect rect, bool animated)
+		{
+			ContentOffset = new CGPoint (0, Math.Max (0, (double)rect.Y));
+		}
+
 		public bool AlwaysBounceVertical { get; set; }
 
 		public event EventHandler DraggingStarted;
@@ -356,6 +426,26 @@ namespace UIKit
 			if (animated)
 				IOSHost.MainLoop.Post (() => ScrollAnimationEnded?.Invoke (this, EventArgs.Empty));
 		}
+	}
+
+	public enum UIScrollViewContentInsetAdjustmentBehavior : long
+	{
+		Automatic,
+		ScrollableAxes,
+		Never,
+		Always,
+	}
+
+	public class UICollectionView : UIScrollView
+	{
+		public void ReloadData ()
+		{
+		}
+	}
+
+	public class UICollectionViewController : UIViewController
+	{
+		public UICollectionView CollectionView { get; } = new UICollectionView ();
 	}
 
 	public class NSLayoutConstraint : NSObject

@@ -1,16 +1,10 @@
-// Stand-in for UIKit's layout: content modes, transforms, auto layout anchors and constraints, the navigation bar; they keep what the app sets.
+// Stand-in for UIKit's layout: transforms, auto layout anchors and constraints, the navigation bar's background; they keep what the app sets.
 using System;
 using CoreGraphics;
 using Foundation;
 
 namespace UIKit
 {
-	public enum UIViewContentMode : long
-	{
-		ScaleToFill,
-		ScaleAspectFit,
-	}
-
 	public enum UIBarMetrics : long
 	{
 		Default,
@@ -28,8 +22,6 @@ namespace UIKit
 
 	public partial class UIView
 	{
-		public UIViewContentMode ContentMode { get; set; }
-
 		public CGAffineTransform Transform { get; set; }
 
 		public bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
@@ -47,19 +39,10 @@ namespace UIKit
 		}
 	}
 
-	public class UINavigationBar : UIView
+	public partial class UINavigationBar
 	{
-		public UINavigationBar () : base (new CGRect (0, 20, UIScreen.MainScreen.Bounds.Width, 44))
-		{
-		}
-
 		public UIImage BackgroundImage { get; private set; }
 
 		public void SetBackgroundImage (UIImage backgroundImage, UIBarMetrics barMetrics) => BackgroundImage = backgroundImage;
-	}
-
-	public partial class UINavigationController
-	{
-		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
 	}
 }

@@ -105,19 +105,6 @@ namespace UIKit
 		}
 	}
 
-	public struct UIEdgeInsets
-	{
-		public UIEdgeInsets (nfloat top, nfloat left, nfloat bottom, nfloat right)
-		{
-			Top = top;
-			Left = left;
-			Bottom = bottom;
-			Right = right;
-		}
-
-		public nfloat Top, Left, Bottom, Right;
-	}
-
 	public class UISlider : UIControl
 	{
 		public float Value { get; set; }

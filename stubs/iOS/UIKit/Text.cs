@@ -5,11 +5,6 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UIStringAttributes : NSObject
-	{
-		public UIFont Font { get; set; }
-	}
-
 	public class NSAttributedString : NSObject
 	{
 		public NSAttributedString (string text, UIStringAttributes attributes)
@@ -31,7 +26,5 @@ namespace UIKit
 		}
 
 		public bool UsesEvenOddFillRule { get; set; }
-
-		public CGPath CGPath { get; } = new CGPath ();
 	}
 }

@@ -55,6 +55,10 @@ namespace UIKit
 		{
 		}
 
+		public virtual void ViewWillLayoutSubviews ()
+		{
+		}
+
 		public virtual void ViewWillAppear (bool animated)
 		{
 		}
@@ -84,6 +88,8 @@ namespace UIKit
 		public void Add (UIView view) => View.AddSubview (view);
 
 		public UINavigationItem NavigationItem { get; } = new UINavigationItem ();
+
+		public UITabBarItem TabBarItem { get; } = new UITabBarItem ();
 
 		public UIViewController ParentViewController { get; internal set; }
 
@@ -328,6 +334,8 @@ namespace UIKit
 
 		public bool NavigationBarHidden { get; set; }
 
+		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
+
 		public void SetNavigationBarHidden (bool hidden, bool animated) => NavigationBarHidden = hidden;
 
 		public virtual void PushViewController (UIViewController viewController, bool animated)
@@ -390,6 +398,8 @@ namespace UIKit
 
 		internal override UIViewController VisibleChild => SelectedViewController;
 
+		public UITabBar TabBar { get; } = new UITabBar ();
+
 		public UIViewController[] ViewControllers {
 			get { return controllers; }
 			set {
@@ -401,15 +411,35 @@ namespace UIKit
 
 		nint selectedIndex;
 
+		/// <summary>
+		/// Choosing another tab takes the shown one away and shows the chosen one.
+		/// </summary>
 		public nint SelectedIndex {
 			get { return selectedIndex; }
 			set {
+				var old = SelectedViewController;
 				selectedIndex = value;
+				if (old != SelectedViewController && IsViewLoaded) {
+					old?.ViewWillDisappearAll ();
+					SelectedViewController?.ViewWillAppearAll ();
+					old?.ViewIfLoaded?.RemoveFromSuperview ();
+					old?.ViewDidDisappearAll ();
+					SelectedViewController?.ViewDidAppearAll ();
+				}
 				DidChangeValue ("selectedViewController");
 			}
 		}
 
 		public UIViewController SelectedViewController => SelectedIndex >= 0 && SelectedIndex < controllers.Length ? controllers[SelectedIndex] : null;
+	}
+
+	public class UITabBar : UIView
+	{
+	}
+
+	public class UITabBarItem : NSObject
+	{
+		public string Title { get; set; }
 	}
 
 	public class UINavigationItem : NSObject
@@ -425,14 +455,25 @@ namespace UIKit
 		public bool HidesBackButton { get; set; }
 
 		public void SetHidesBackButton (bool hides, bool animated) => HidesBackButton = hides;
+
+		public UIBarButtonItem[] RightBarButtonItems { get; set; }
+
+		public void SetRightBarButtonItem (UIBarButtonItem item, bool animated) => RightBarButtonItem = item;
+
+		public void SetLeftBarButtonItem (UIBarButtonItem item, bool animated) => LeftBarButtonItem = item;
+
+		/// <summary>
+		/// The first item is the right-most one.
+		/// </summary>
+		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated)
+		{
+			RightBarButtonItems = items;
+			RightBarButtonItem = items?.Length > 0 ? items[0] : null;
+		}
 	}
 
 	public class UIBarButtonItem : NSObject
 	{
-		public UIBarButtonItem ()
-		{
-		}
-
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler)
 		{
 			Title = title;
@@ -445,6 +486,10 @@ namespace UIKit
 			Image = image;
 			if (handler != null)
 				Clicked += handler;
+		}
+
+		public UIBarButtonItem ()
+		{
 		}
 
 		public UIBarButtonItem (UIView customView)
@@ -517,6 +562,7 @@ namespace UIKit
 			var controller = IOSHost.StoryboardFile.Create (scene);
 			controller.Storyboard = this;
 			controller.Scene = scene;
+			controller.TabBarItem.Title = scene.TabTitle;
 			if (controller is UINavigationController nav && scene.Root != null)
 				nav.SetRoot (Instantiate (scene.Root));
 			if (controller is UITabBarController tabs)

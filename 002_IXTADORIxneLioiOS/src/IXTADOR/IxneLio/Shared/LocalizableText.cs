@@ -13,5 +13,6 @@ namespace IXTADOR.IxneLio.Shared
 		public static string MEDIAPICKER_NOCAMERA_TITLE => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOCAMERA_TITLE");
 		public static string MEDIAPICKER_NOCAMERA => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOCAMERA");
 		public static string GENERIC_CLOSE => BusinessInformation.GetTranslationByLanguage ("GENERIC_CLOSE");
+		public const string OFFLINE_ERROR = "You are currently offline!";
 	}
 }
