@@ -71,7 +71,7 @@ namespace Tests
 		[Fact]
 		public void ABackgroundNeedsManaOrATrainerAndWrapsAfterThe27th ()
 		{
-			var refused = Screens ("tap Options", "tap onClickChangeBP:");
+			var refused = Screens ("tap Options", "tap onClickChangeBP:", "alert 1", "alert 0");
 			var app = new AppDriver ();
 			Directory.CreateDirectory (Path.Combine (app.Home, "Library", "Preferences"));
 			File.WriteAllText (Path.Combine (app.Home, "Library", "Preferences", "defaults.json"), "{\"BoardPattern\": 26}");
@@ -79,6 +79,8 @@ namespace Tests
 				"tap Options", "tap onClickChangeBP:", "alert 0", "alert 0", "tap Options", "tap onClickChangeBP:", "alert 0", "alert 0");
 
 			Assert.Contains ("alert: You do not have enough mana for that.", refused[6]);
+			Assert.Equal ("BoardVC", Top (refused[8]));
+			Assert.DoesNotContain ("backgroundView", refused[8]);
 			Assert.Contains ("image backgroundView: Backgrounds/pattern26", changed[7]);
 			Assert.Contains ("alert: Change the background of the board? - Mana: 0", changed[10]);
 			Assert.Contains ("image backgroundView: Backgrounds/pattern27", changed[11]);
@@ -110,7 +112,7 @@ namespace Tests
 			int i = System.Array.IndexOf (screens, loss);
 
 			Assert.Contains ("label lblQuote: Well done for winning a game at level", loss);
-			Assert.Contains ("sheet: I just lost a game in the app World Chess Progress #IxneLio because I played against Level 1.", screens[i + 1]);
+			Assert.Contains ("Share: I just lost a game in the app World Chess Progress #IxneLio because I played against Level 1.", screens[i + 1]);
 			Assert.Contains ("/videos/beginners-course.mp4 (playing)", screens[i + 3]);
 			Assert.Contains ("label title: How to win", screens[i + 6]);
 			Assert.Contains ("button btnNext: Accept", screens[i + 7]);
@@ -145,7 +147,7 @@ namespace Tests
 			Assert.Contains ("alert: \n", signedIn[12]);
 			Assert.DoesNotContain ("Uh oh", signedIn[12]);
 			Assert.Contains ("alert: Uh oh - This score has been saved already.", signedIn[15]);
-			Assert.Single (Regex.Matches (server.Get ("scores/uploaded"), "\"nickname\":\"Alice\""));
+			Assert.Single (Regex.Matches (server.Get ("scores/uploaded"), "\"username\":\"alice\""));
 		}
 	}
 }

@@ -23,6 +23,11 @@ namespace IXTADOR.IxneLio.iOS
 
 			public ServerCall serverCall { get; } = new ServerCall();
 
+			public async Task Buy(string pid)
+			{
+				await InAppPurchaseService.BuyProduct((await Model.GetProducts()).First(p => p.Pid == pid));
+			}
+
 			/// <summary>The two players of the game: the user and Rallara.</summary>
 			public PlayersData ServerData { get; } = new PlayersData();
 
@@ -34,11 +39,6 @@ namespace IXTADOR.IxneLio.iOS
 
 			// The board reads its colours and pieces from the defaults when it opens.
 			public void CheckBoardSelectionLookup() => NSUserDefaults.StandardUserDefaults.Synchronize();
-
-			public async Task Buy(string pid)
-			{
-				await InAppPurchaseService.BuyProduct((await Model.GetProducts()).First(p => p.Pid == pid));
-			}
 		}
 
 		public class PlayersData

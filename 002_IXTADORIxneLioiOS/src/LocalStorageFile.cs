@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Foundation;
 using System.Linq;
+using Foundation;
 using IXTADOR.IxneLio.Shared.ViewModels;
 
 namespace IXTADOR.IxneLio.iOS

@@ -96,7 +96,7 @@ namespace Server
 		/// The accounts, numbered from 1 in the order they were made.
 		/// </summary>
 		public static List<Account> All => seed.Accounts;
-		
+
 		public static Account ById (Guid id)
 		{
 			lock (gate)

@@ -1,4 +1,4 @@
-// Stand-in for the game server's scores: one store of game results, seeded from seed.json, from which the highscore lists, statistics, archive, ratings and pictures are computed.
+// Stand-in for the game server's scores: one store of game results, seeded from seed.json and added to by the members' score uploads, from which the highscore lists, statistics, archive, ratings and pictures are computed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +19,10 @@ namespace Server
 
 	public record RatingsRequest (string AccessToken, string UserId);
 
+	public record UploadScoreRequest (string Level, string GameYear, string UserId, string PercentCorrect, string ActivityCode, string Direction, bool NewHighestDifficultyUnlocked,
+		string DeviceModel, string OperatingSystemName, string OperatingSystemVersion, string AppVersion, string MobileShare, string MobileShareType, string Country, string Language,
+		string Birthday, string LastName, string FirstName, string Email, string CustomerId, string Created);
+
 	public static class Scores
 	{
 		/// <summary>
@@ -32,6 +36,9 @@ namespace Server
 			public string Outcome { get; set; }
 			public DateTime Time { get; set; }
 			public int? EventId { get; set; }
+			/// <summary>Set on a result a member uploaded: the activity and the game year it was played in.</summary>
+			public string ActivityCode { get; set; }
+			public string GameYear { get; set; }
 		}
 
 		/// <summary>
@@ -183,6 +190,26 @@ namespace Server
 			});
 
 			app.MapGet ("/pictures/{media}", (string media) => Results.Bytes (Array.Empty<byte> ()));
+
+			app.MapPost ("/scores/upload", (UploadScoreRequest r) => {
+				var account = Guid.TryParse (r.UserId, out var id) ? Accounts.ById (id) : null;
+				if (account == null)
+					return new { message = "BADTOKEN=CLIENT_NOT_FOUND" };
+				if (!int.TryParse (r.Level, out var level) || !int.TryParse (r.PercentCorrect, out var percent) || string.IsNullOrEmpty (r.ActivityCode))
+					return new { message = "BADTOKEN=REQUEST_EMPTY" };
+				var outcome = percent == 100 ? "won" : percent == 0 ? "lost" : "drawn";
+				lock (gate) {
+					if (seed.Results.Any (x => Account (x.Username) == account && x.ActivityCode == r.ActivityCode && x.Level == level && x.GameYear == r.GameYear && x.Outcome == outcome))
+						return new { message = "BADTOKEN=DUPLICATE" };
+					seed.Results.Add (new Result { Username = account.Username, Level = level, Points = percent, Outcome = outcome, Time = DateTime.UtcNow, ActivityCode = r.ActivityCode, GameYear = r.GameYear });
+				}
+				return new { message = "categorychallenges" };
+			});
+
+			app.MapGet ("/scores/uploaded", () => {
+				lock (gate)
+					return seed.Results.Where (x => x.ActivityCode != null).ToList ();
+			});
 		}
 	}
 }

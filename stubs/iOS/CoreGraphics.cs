@@ -197,6 +197,7 @@ namespace CoreGraphics
 		public void RestoreState ()
 		{
 		}
+
 	}
 
 	public enum CGLineCap

@@ -238,10 +238,6 @@ namespace Foundation
 		public System.IO.Stream AsStream () => new System.IO.MemoryStream (bytes, false);
 	}
 
-	public class NSExtensionItem : NSObject
-	{
-	}
-
 	public class NSError : NSObject
 	{
 		public NSError (NSString domain, nint code)

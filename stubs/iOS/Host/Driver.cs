@@ -307,9 +307,6 @@ namespace IOSHost
 			}
 			if (top is MediaPlayer.MPMoviePlayerViewController movie)
 				s.Append ("video: ").Append (movie.MoviePlayer.ContentUrl.AbsoluteString).AppendLine (movie.MoviePlayer.Playing ? " (playing)" : "");
-			if (top is UIActivityViewController sheet)
-				foreach (var item in sheet.ActivityItems)
-					s.Append ("sheet: ").AppendLine (item.ToString ());
 			if (UIPasteboard.General.Changed)
 				s.Append ("pasteboard: ").AppendLine (UIPasteboard.General.String);
 			UIPasteboard.General.Changed = false;

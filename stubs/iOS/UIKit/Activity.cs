@@ -1,4 +1,4 @@
-// Stand-in for UIKit's share sheet: presented like any controller, its title names what is shared; it keeps its items (the driver prints them).
+// Stand-in for UIKit's share sheet: presented like any controller, its title names what is shared.
 using System;
 using System.Linq;
 using Foundation;
@@ -14,10 +14,7 @@ namespace UIKit
 		public UIActivityViewController (NSObject[] activityItems, UIActivity[] applicationActivities)
 		{
 			Title = "Share: " + string.Join (", ", activityItems.Select (i => i.ToString ()));
-			ActivityItems = activityItems;
 		}
-
-		public NSObject[] ActivityItems { get; }
 
 		public UIActivityViewControllerCompletion CompletionWithItemsHandler { get; set; }
 
@@ -54,4 +51,11 @@ namespace UIKit
 		All = Portrait | LandscapeLeft | LandscapeRight | PortraitUpsideDown,
 	}
 
+}
+
+namespace Foundation
+{
+	public class NSExtensionItem : NSObject
+	{
+	}
 }

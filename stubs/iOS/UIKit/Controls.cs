@@ -189,6 +189,14 @@ namespace UIKit
 	{
 		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
 
+		public static UIBezierPath FromRoundedRect (CGRect rect, nfloat cornerRadius) => new UIBezierPath ();
+
+		public void AppendPath (UIBezierPath path)
+		{
+		}
+
+		public bool UsesEvenOddFillRule { get; set; }
+
 		public CGPath CGPath { get; } = new CGPath ();
 	}
 
@@ -246,7 +254,7 @@ namespace UIKit
 	/// </summary>
 	public partial class UIImage : NSObject
 	{
-		public UIImage () : this ("")
+		public UIImage ()
 		{
 		}
 
@@ -254,8 +262,6 @@ namespace UIKit
 		{
 			Name = name;
 		}
-
-		public static UIImage LoadFromData (NSData data) => data == null ? null : new UIImage ("data");
 
 		public NSData AsPNG () => NSData.FromArray (System.Text.Encoding.UTF8.GetBytes (Name));
 
@@ -271,6 +277,7 @@ namespace UIKit
 
 		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
 
+		public static UIImage LoadFromData (NSData data) => data == null ? null : new UIImage ("data");
 
 		public void Draw (CGRect rect)
 		{
@@ -296,7 +303,6 @@ namespace UIKit
 		public static UIColor FromRGB (int red, int green, int blue) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, 1);
 
 		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
-
 
 		public static UIColor FromRGBA (int red, int green, int blue, int alpha) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, alpha / 255.0);
 

@@ -177,8 +177,6 @@ namespace UIKit
 			VisibleChild?.ViewDidDisappearAll ();
 		}
 
-		public virtual UIInterfaceOrientationMask GetSupportedInterfaceOrientations () => UIInterfaceOrientationMask.AllButUpsideDown;
-
 		public void PresentModalViewController (UIViewController modalViewController, bool animated) => PresentViewController (modalViewController, animated, null);
 
 		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
@@ -194,6 +192,8 @@ namespace UIKit
 		}
 
 		public virtual bool ShouldPerformSegue (string segueIdentifier, NSObject sender) => true;
+
+		public virtual UIInterfaceOrientationMask GetSupportedInterfaceOrientations () => UIInterfaceOrientationMask.AllButUpsideDown;
 
 		public virtual void PerformSegue (string identifier, NSObject sender)
 		{

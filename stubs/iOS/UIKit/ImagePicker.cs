@@ -8,7 +8,6 @@ namespace UIKit
 	{
 		PhotoLibrary,
 		Camera,
-		SavedPhotosAlbum,
 	}
 
 	public enum UIImagePickerControllerCameraDevice : long
@@ -20,7 +19,6 @@ namespace UIKit
 	public enum UIImagePickerControllerCameraCaptureMode : long
 	{
 		Photo,
-		Video,
 	}
 
 	public class UIImagePickerMediaPickedEventArgs : EventArgs
@@ -45,9 +43,5 @@ namespace UIKit
 		public event EventHandler<UIImagePickerMediaPickedEventArgs> MediaPicked;
 
 		public event EventHandler Canceled;
-
-		internal void Pick (UIImagePickerMediaPickedEventArgs e) => MediaPicked?.Invoke (this, e);
-
-		internal void Cancel () => Canceled?.Invoke (this, EventArgs.Empty);
 	}
 }
