@@ -8,7 +8,6 @@ namespace UIKit
 	public enum UIBarMetrics : long
 	{
 		Default,
-		Compact,
 	}
 
 	public class NSLayoutAnchor : NSObject
