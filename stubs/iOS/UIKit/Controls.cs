@@ -33,6 +33,8 @@ namespace UIKit
 
 		public UILabel TitleLabel { get; } = new UILabel ();
 
+		public UIEdgeInsets TitleEdgeInsets { get; set; }
+
 		public void SetTitle (string title, UIControlState forState)
 		{
 			titles[forState] = title;
@@ -95,9 +97,13 @@ namespace UIKit
 
 		public virtual UILineBreakMode LineBreakMode { get; set; }
 
-		public void SizeToFit ()
+		public virtual void DrawText (CGRect rect)
 		{
-			Frame = new CGRect (Frame.X, Frame.Y, Frame.Width, Font?.LineHeight ?? 17);
+		}
+
+		public override void SizeToFit ()
+		{
+			Frame = new CGRect (Frame.X, Frame.Y, Text != null && Font != null ? Text.StringSize (Font).Width : Frame.Width, Font?.LineHeight ?? 17);
 		}
 	}
 
@@ -254,6 +260,8 @@ namespace UIKit
 
 		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
 
+		public static UIImage LoadFromData (NSData data) => data == null ? null : new UIImage ("data");
+
 		public void Draw (CGRect rect)
 		{
 		}
@@ -288,6 +296,8 @@ namespace UIKit
 		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
+
+		public static UIColor DarkGray => new UIColor (1f / 3, 1f / 3, 1f / 3, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
@@ -314,6 +324,15 @@ namespace UIKit
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
 
 		public nfloat LineHeight => PointSize * 1.2;
+
+		public static UIFont SystemFontOfSize (nfloat size, UIFontWeight weight) => new UIFont (weight == UIFontWeight.Regular ? "System" : "System-" + weight, size);
+	}
+
+	public enum UIFontWeight
+	{
+		Regular,
+		Medium,
+		Bold,
 	}
 
 	public class UIActivityIndicatorView : UIView
@@ -369,6 +388,10 @@ namespace UIKit
 
 		public CGPoint ContentOffset { get; set; }
 
+		public UIEdgeInsets ContentInset { get; set; }
+
+		public UIScrollViewContentInsetAdjustmentBehavior ContentInsetAdjustmentBehavior { get; set; }
+
 		public void ScrollRectToVisible (CGRect rect, bool animated)
 		{
 			ContentOffset = new CGPoint (0, Math.Max (0, (double)rect.Y));
@@ -392,6 +415,26 @@ namespace UIKit
 			if (animated)
 				IOSHost.MainLoop.Post (() => ScrollAnimationEnded?.Invoke (this, EventArgs.Empty));
 		}
+	}
+
+	public enum UIScrollViewContentInsetAdjustmentBehavior : long
+	{
+		Automatic,
+		ScrollableAxes,
+		Never,
+		Always,
+	}
+
+	public class UICollectionView : UIScrollView
+	{
+		public void ReloadData ()
+		{
+		}
+	}
+
+	public class UICollectionViewController : UIViewController
+	{
+		public UICollectionView CollectionView { get; } = new UICollectionView ();
 	}
 
 	public class NSLayoutConstraint : NSObject
