@@ -7,5 +7,7 @@ var app = builder.Build ();
 app.MapAccounts ();
 app.MapTelemetry ();
 app.MapSocial ();
+app.MapShop ();
 app.MapScores ();
+app.MapSharing ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

@@ -124,6 +124,14 @@ namespace Foundation
 
 		public void BeginInvokeOnMainThread (Action action) => MainLoop.Post (action);
 
+		/// <summary>Calls the method exported under the selector's name after the delay, on the main loop.</summary>
+		public void PerformSelector (ObjCRuntime.Selector selector, NSObject withObject, double afterDelay)
+		{
+			var method = GetType ().GetMethods (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+				.First (m => (m.GetCustomAttributes (typeof (ExportAttribute), true).FirstOrDefault () as ExportAttribute)?.Selector == selector.Name);
+			NSTimer.CreateScheduledTimer (afterDelay, false, t => method.Invoke (this, method.GetParameters ().Length == 0 ? null : new object[] { withObject }));
+		}
+
 		public void InvokeInBackground (Action action) => System.Threading.Tasks.Task.Run (action);
 
 		public void Dispose ()
@@ -150,6 +158,8 @@ namespace Foundation
 		public static implicit operator string (NSString value) => value?.value;
 
 		public override string ToString () => value;
+
+		public static NSString FromData (NSData data, NSStringEncoding encoding) => new NSString (System.Text.Encoding.UTF8.GetString (data.ToArray ()));
 
 		public override bool Equals (object obj) => obj is NSString other && other.value == value;
 
@@ -217,9 +227,15 @@ namespace Foundation
 
 		public static NSData FromArray (byte[] bytes) => new NSData (bytes);
 
+		public static NSData FromString (string s) => new NSData (System.Text.Encoding.UTF8.GetBytes (s));
+
+		public static NSData FromUrl (NSUrl url) => url.Path != null && File.Exists (url.Path) ? new NSData (File.ReadAllBytes (url.Path)) : null;
+
 		public byte[] ToArray () => (byte[])bytes.Clone ();
 
 		public nuint Length => (nuint)bytes.Length;
+
+		public System.IO.Stream AsStream () => new System.IO.MemoryStream (bytes, false);
 	}
 
 	public class NSError : NSObject
@@ -324,6 +340,8 @@ namespace Foundation
 		}
 
 		public NSObject this[string key] => this[(NSObject)new NSString (key)];
+
+		public NSObject this[NSString key] => this[(NSObject)key];
 
 		public NSObject ObjectForKey (NSObject key) => this[key];
 
@@ -510,6 +528,8 @@ namespace Foundation
 
 		public NSObject ObjectForInfoDictionary (string key) => InfoDictionary[key];
 
+		public NSUrl AppStoreReceiptUrl => NSUrl.FromFilename (StoreKit.SKPaymentQueue.ReceiptPath);
+
 		NSDictionary info;
 
 		public NSDictionary InfoDictionary => info ?? (info = PropertyList.Read (Path.Combine (BundlePath, "Info.plist")));
@@ -636,5 +656,41 @@ namespace Foundation
 				return new[] { AppContainer.Library };
 			}
 		}
+	}
+}
+
+namespace Foundation
+{
+	public enum NSStringEncoding : ulong
+	{
+		UTF8 = 4,
+	}
+
+	public class NSDecimalNumber : NSNumber
+	{
+		readonly string text;
+
+		public NSDecimalNumber (string text) : base (double.Parse (text, System.Globalization.CultureInfo.InvariantCulture))
+		{
+			this.text = text;
+		}
+
+		public override string ToString () => text;
+	}
+
+	public class NSLocale : NSObject
+	{
+		public NSLocale (string identifier)
+		{
+			LocaleIdentifier = identifier;
+		}
+
+		public string LocaleIdentifier { get; }
+
+		public string CountryCode => LocaleIdentifier.Substring (LocaleIdentifier.IndexOf ('_') + 1);
+
+		public string CurrencyCode => "USD";
+
+		public string CurrencySymbol => "$";
 	}
 }

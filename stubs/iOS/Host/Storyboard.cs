@@ -1,4 +1,4 @@
-// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues, outlet views (hidden, inside other outlet views) and the prototype cells of outlet tables, read from the storyboard XML.
+// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues, hidden outlet views and the prototype cells of outlet tables, read from the storyboard XML.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,12 +24,12 @@ namespace IOSHost
 		public string ClassName;
 		public string StoryboardId;
 		public string Root;
+		public XElement Xml;
 		public List<string> Tabs = new List<string> ();
 		public string TabTitle;
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<string> HiddenOutlets = new List<string> ();
 		public Dictionary<string, List<XElement>> Prototypes = new Dictionary<string, List<XElement>> ();
-		public Dictionary<string, string> Parents = new Dictionary<string, string> ();
 	}
 
 	class StoryboardFile
@@ -53,6 +53,7 @@ namespace IOSHost
 						ClassName = (string)e.Attribute ("customClass"),
 						StoryboardId = (string)e.Attribute ("storyboardIdentifier"),
 						TabTitle = (string)e.Elements ("tabBarItem").FirstOrDefault ()?.Attribute ("title"),
+						Xml = e,
 					};
 					foreach (var s in e.Elements ("connections").Elements ("segue")) {
 						var kind = (string)s.Attribute ("kind");
@@ -64,12 +65,8 @@ namespace IOSHost
 						else
 							scene.Segues.Add (new SegueInfo { Identifier = (string)s.Attribute ("identifier"), Destination = destination, Kind = kind });
 					}
-					var outlets = e.Elements ("connections").Elements ("outlet").ToDictionary (o => (string)o.Attribute ("destination"), o => (string)o.Attribute ("property"));
 					foreach (var o in e.Elements ("connections").Elements ("outlet")) {
 						var view = e.Descendants ().FirstOrDefault (d => (string)d.Attribute ("id") == (string)o.Attribute ("destination"));
-						var parent = view?.Ancestors ().FirstOrDefault (a => outlets.ContainsKey ((string)a.Attribute ("id") ?? ""));
-						if (parent != null)
-							scene.Parents[(string)o.Attribute ("property")] = outlets[(string)parent.Attribute ("id")];
 						if ((string)view?.Attribute ("hidden") == "YES")
 							scene.HiddenOutlets.Add ((string)o.Attribute ("property"));
 						if (view?.Name.LocalName == "tableView")
@@ -131,8 +128,7 @@ namespace IOSHost
 			FillOutlets (controller, root);
 			foreach (var name in scene.HiddenOutlets)
 				((UIView)type.GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Hidden = true;
-			foreach (var p in scene.Parents)
-				Outlet (controller, p.Value).AddSubview (Outlet (controller, p.Key));
+			Nest (controller, scene);
 			foreach (var p in scene.Prototypes) {
 				var table = (UITableView)type.GetProperty (p.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);
 				foreach (var cell in p.Value)
@@ -141,7 +137,21 @@ namespace IOSHost
 			return controller;
 		}
 
-		static UIView Outlet (UIViewController controller, string name) => (UIView)controller.GetType ().GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);
+		/// <summary>
+		/// An outlet's view goes into the outlet view it sits in; a plain image view, label or view inside an outlet view is made for it, in order.
+		/// </summary>
+		static void Nest (UIViewController controller, Scene scene)
+		{
+			var outlets = scene.Xml.Elements ("connections").Elements ("outlet").ToDictionary (o => (string)o.Attribute ("destination"), o => (string)o.Attribute ("property"));
+			UIView ViewOf (XElement e) => outlets.TryGetValue ((string)e.Attribute ("id") ?? "", out var p) ? (UIView)controller.GetType ().GetProperty (p, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller) : null;
+			foreach (var subviews in scene.Xml.Descendants ("subviews")) {
+				var parent = ViewOf (subviews.Parent);
+				if (parent == null)
+					continue;
+				foreach (var e in subviews.Elements ())
+					parent.AddSubview (ViewOf (e) ?? (e.Name.LocalName == "imageView" ? new UIImageView () : e.Name.LocalName == "label" ? new UILabel () : new UIView ()));
+			}
+		}
 
 		static readonly Dictionary<string, Type> viewTypes = new Dictionary<string, Type> {
 			{ "label", typeof (UILabel) },

@@ -48,6 +48,8 @@ namespace UIKit
 
 		public string CurrentTitle => Title (UIControlState.Normal);
 
+		public void SetAttributedTitle (NSAttributedString title, UIControlState forState) => SetTitle (title?.Value, forState);
+
 		public void SetTitleColor (UIColor color, UIControlState forState)
 		{
 		}
@@ -59,6 +61,9 @@ namespace UIKit
 		public UIImage CurrentImage => images.TryGetValue (UIControlState.Normal, out var i) ? i : null;
 
 		public UIImage CurrentBackgroundImage => backgrounds.TryGetValue (UIControlState.Normal, out var i) ? i : null;
+
+		/// <summary>Shows the current image.</summary>
+		public UIImageView ImageView => new UIImageView { Image = CurrentImage };
 	}
 
 	public enum UIButtonType : long
@@ -184,6 +189,14 @@ namespace UIKit
 	{
 		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
 
+		public static UIBezierPath FromRoundedRect (CGRect rect, nfloat cornerRadius) => new UIBezierPath ();
+
+		public void AppendPath (UIBezierPath path)
+		{
+		}
+
+		public bool UsesEvenOddFillRule { get; set; }
+
 		public CGPath CGPath { get; } = new CGPath ();
 	}
 
@@ -250,11 +263,15 @@ namespace UIKit
 			Name = name;
 		}
 
+		public NSData AsPNG () => NSData.FromArray (System.Text.Encoding.UTF8.GetBytes (Name));
+
 		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 
 		internal string Name { get; }
 
 		public CGSize Size { get; } = new CGSize (1, 1);
+
+		public CGImage CGImage => new CGImage ((nint)Size.Width, (nint)Size.Height);
 
 		public static UIImage FromFile (string filename) => filename == null ? null : new UIImage (Path.GetFileName (filename));
 

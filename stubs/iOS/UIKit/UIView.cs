@@ -43,7 +43,15 @@ namespace UIKit
 		}
 	}
 
-	public class UIView : UIResponder
+	public delegate void UICompletionHandler (bool finished);
+
+	[Flags]
+	public enum UIViewKeyframeAnimationOptions : ulong
+	{
+		LayoutSubviews = 1,
+	}
+
+	public partial class UIView : UIResponder
 	{
 		readonly List<UIView> subviews = new List<UIView> ();
 		readonly List<UIGestureRecognizer> recognizers = new List<UIGestureRecognizer> ();
@@ -131,6 +139,8 @@ namespace UIKit
 		}
 
 		public void Add (UIView view) => AddSubview (view);
+
+		public void InsertSubviewBelow (UIView view, UIView siblingSubview) => InsertSubview (view, Math.Max (0, subviews.IndexOf (siblingSubview)));
 
 		public virtual void SizeToFit ()
 		{
@@ -235,6 +245,14 @@ namespace UIKit
 		}
 
 		public static void Animate (double duration, double delay, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
+
+		public static void AnimateNotify (double duration, double delay, UIViewAnimationOptions options, Action animation, UICompletionHandler completion)
+		{
+			animation ();
+			completion?.Invoke (true);
+		}
+
+		public static void AnimateKeyframes (double duration, double delay, UIViewKeyframeAnimationOptions options, Action animations, UICompletionHandler completion) => AnimateNotify (duration, delay, 0, animations, completion);
 
 		public static void Transition (UIView withView, double duration, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
 	}

@@ -177,6 +177,16 @@ namespace UIKit
 			VisibleChild?.ViewDidDisappearAll ();
 		}
 
+		public void PresentModalViewController (UIViewController modalViewController, bool animated) => PresentViewController (modalViewController, animated, null);
+
+		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
+
+		public System.Threading.Tasks.Task DismissViewControllerAsync (bool animated)
+		{
+			DismissViewController (animated, null);
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
+
 		public virtual void PrepareForSegue (UIStoryboardSegue segue, NSObject sender)
 		{
 		}
@@ -267,7 +277,7 @@ namespace UIKit
 		}
 	}
 
-	public class UINavigationController : UIViewController
+	public partial class UINavigationController : UIViewController
 	{
 		readonly List<UIViewController> stack = new List<UIViewController> ();
 
