@@ -22,6 +22,12 @@ namespace IXTADOR.IxneLio.iOS
 			public static readonly UIColor White = UIColor.White;
 			public static readonly UIColor Dark = UIColor.FromRGB(51, 51, 51);
 			public static readonly UIColor Medium = UIColor.FromRGB(128, 128, 128);
+			public static readonly UIColor Light = UIColor.FromRGB(242, 242, 242);
+		}
+
+		public static class Precise
+		{
+			public static readonly UIColor TransparentBlack = UIColor.FromRGBA(0, 0, 0, 160);
 		}
 
 		public static class Cell

@@ -150,6 +150,7 @@ namespace IXTADOR.IxneLio.iOS
 
                     errorAlert.AddAction(UIAlertAction.Create(
                         "OK", UIAlertActionStyle.Cancel, null));
+                    PresentViewController(errorAlert, true, null);
                 }
 
                 // DENIED is reported and the screen is dismissed even when the call failed, since
@@ -173,8 +174,7 @@ namespace IXTADOR.IxneLio.iOS
                     MWToast.Show(NetworkService.service.PrintError(result.Error), enormousView: View);
                 }
 
-                // After unblocking, the old DENIED status is passed back, not an accepted one.
-                this.dismissAction(connectionStatus);
+                this.dismissAction(UserConnectionStatus.ACCEPTED);
                 DismissViewController(true, null);
             }
         }

@@ -57,6 +57,7 @@ namespace IXTADOR.IxneLio.iOS
             this.countryCode = countryCode;
             this.connectionStatus = connectionStatus;
             this.reciprocatedStatus = reciprocatedStatus;
+            onBehalfOfUserId = userId != Settings.Instance.UserId ? userId : null;
         }
 
         public override void ViewDidLoad()
@@ -65,7 +66,7 @@ namespace IXTADOR.IxneLio.iOS
             
             // navigation
             activityIndicatorItem = NavigationBar.ActivityIndicatorItem(out activityIndicator);
-            hamburgerMenuItem = NavigationBar.HamburgerMenuItem();
+            hamburgerMenuItem = NavigationBar.HamburgerMenuItem(HamburgerMenuItemTouched);
 
             NavigationItem.RightBarButtonItems = new UIBarButtonItem[]
             {
@@ -353,9 +354,8 @@ namespace IXTADOR.IxneLio.iOS
                                 // block disposes the stream.
                                 NSData image = NSData.FromArray(data.ToArray());
 
-                                // An empty payload, described as "0 bytes", falls back to the
-                                // default avatar.
-                                profileImage = (!image.Description.Equals("0 bytes"))
+                                // An empty payload falls back to the default avatar.
+                                profileImage = (image.Length > 0)
                                     ? new UIImage(image)
                                     : UIImage.FromBundle("ic_avatar_default.png");
                             }

@@ -29,16 +29,14 @@ namespace IXTADOR.IxneLio.iOS
 	}
 
 	/// <summary>
-	/// Another player's profile, the start of storyboard MemberProfile; the profile itself comes with another issue.
+	/// Another player's profile, the start of storyboard MemberProfile.
 	/// </summary>
 	[Foundation.Register ("MemberProfileViewController")]
-	public class MemberProfileViewController : UIViewController
+	public class MemberProfileViewController : InspectUserProfileVC
 	{
 		public MemberProfileViewController (IntPtr handle) : base (handle)
 		{
 		}
-
-		public string playerId { get; set; }
 
 		public SixLetterCode SixLetterCode { get; set; }
 	}

@@ -13,12 +13,14 @@ namespace IXTADOR.IxneLio.iOS
 			return new UIBarButtonItem (activityIndicator);
 		}
 
+		public static UIBarButtonItem ActivityIndicatorItem (out UIActivityIndicatorView activityIndicator) => ActivityIndicatorBarButtonItem (out activityIndicator);
+
 		/// <summary>
-		/// Goes to the first tab, the front page's menu.
+		/// Goes to the first tab, the front page's menu, unless the screen has a menu of its own.
 		/// </summary>
-		public static UIBarButtonItem HamburgerMenuItem ()
+		public static UIBarButtonItem HamburgerMenuItem (System.EventHandler touched = null)
 		{
-			return new UIBarButtonItem ("Menu", UIBarButtonItemStyle.Plain, (s, e) => AppDelegate.MainTabBarController.SelectedIndex = 0);
+			return new UIBarButtonItem ("Menu", UIBarButtonItemStyle.Plain, touched ?? ((s, e) => AppDelegate.MainTabBarController.SelectedIndex = 0));
 		}
 	}
 }

@@ -27,6 +27,8 @@ namespace IXTADOR.IxneLio.iOS
 			reachability.Schedule (CFRunLoop.Current, CFRunLoop.ModeDefault);
 		}
 
+		public static bool isInternetAvailable () => !Context.IsOffline;
+
 		public bool IsNetworkReachable ()
 		{
 			NetworkReachabilityFlags flags;

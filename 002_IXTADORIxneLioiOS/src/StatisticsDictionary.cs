@@ -6,5 +6,10 @@ namespace IXTADOR.IxneLio.iOS
 		/// The address of the profile last shared.
 		/// </summary>
 		public static string userServices;
+
+		/// <summary>
+		/// The profile shown last.
+		/// </summary>
+		public static UIKit.UIViewController statVC;
 	}
 }

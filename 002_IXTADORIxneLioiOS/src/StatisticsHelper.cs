@@ -41,6 +41,16 @@ namespace IXTADOR.IxneLio.iOS
 
 		public UITableViewCell GetCell (UITableView tableView, CellContent content, string name, UIImage avatar)
 		{
+			if (content is CellContentWithActions actions) {
+				var counts = new UITableViewCell (UITableViewCellStyle.Default, "Counts");
+				var half = tableView.Frame.Width / 2;
+				var followers = new StatsNavigationButton (new CGRect (0, 0, half, 60), StatsNavigationButton.StatsNavigationButtonLocation.Left);
+				var following = new StatsNavigationButton (new CGRect (half, 0, half, 60), StatsNavigationButton.StatsNavigationButtonLocation.Right);
+				followers.Initialize ("Followers", actions.Followers.ToString (), (s, e) => controller.NavigationController.PushViewController (new InspectSocialConnectionsVC (userId, actions.Title, 0), true));
+				following.Initialize ("Following", actions.Following.ToString (), (s, e) => controller.NavigationController.PushViewController (new InspectSocialConnectionsVC (userId, actions.Title, 1), true));
+				counts.ContentView.AddSubviews (followers, following);
+				return counts;
+			}
 			var cell = new UITableViewCell (UITableViewCellStyle.Subtitle, content.Type.ToString ());
 			if (content.Type != CellType.HeaderWithAvatar) {
 				cell.TextLabel.Text = content.Title;

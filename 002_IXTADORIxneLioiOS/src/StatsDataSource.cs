@@ -22,10 +22,19 @@ namespace IXTADOR.IxneLio.iOS
             cells = statisticsHelper?.Cells;
         }
 
-        public override nint RowsInSection(UITableView tableview, nint section) => cells?.Count ?? 0;
+        public override nint NumberOfSections(UITableView tableView) => header ? 2 : 1;
+
+        public override nint RowsInSection(UITableView tableview, nint section) => header && section == 0 ? 1 : cells?.Count ?? 0;
 
         public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
         {
+            if (header && indexPath.Section == 0)
+            {
+                var cell = new UITableViewCell(UITableViewCellStyle.Default, "Header");
+                cell.TextLabel.Text = name ?? cells[0].Title;
+                cell.ContentView.AddSubview(new UIImageView(new CoreGraphics.CGRect(16, 8, 44, 44)) { Image = profileImage });
+                return cell;
+            }
             return statisticsHelper.GetCell(tableView, cells[(int)indexPath.Row], name ?? statisticsHelper.Name, profileImage);
         }
 
@@ -33,6 +42,12 @@ namespace IXTADOR.IxneLio.iOS
         {
             this.name = name;
         }
+
+        /// <summary>
+        /// A player's profile, whose rows start with the Followers and Following counts, shows the name and the picture
+        /// in a section of their own, before the rows.
+        /// </summary>
+        bool header => cells?.Count > 0 && cells[0] is CellContentWithActions;
 
 		public void UpdateProfileImage(UIImage image)
         {

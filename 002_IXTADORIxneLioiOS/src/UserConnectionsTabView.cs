@@ -41,6 +41,14 @@ namespace IXTADOR.IxneLio.iOS
 			RefreshTable ();
 		}
 
+		/// <summary>
+		/// An empty page of another player's lists, named by name.
+		/// </summary>
+		public UserConnectionsTabView(UIViewController controller, string userId, string name)
+			: this (controller.View.Bounds, controller.NavigationController, new UserConnectionsResult (), null, UserConnectionsTableType.Followers, true, name, controller)
+		{
+		}
+
 		public UserConnectionsTableType UserConnectionsTableType { get; }
 
 		public void FirstResponder()

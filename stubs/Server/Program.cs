@@ -10,4 +10,5 @@ app.MapSocial ();
 app.MapShop ();
 app.MapScores ();
 app.MapSharing ();
+app.MapProfiles ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

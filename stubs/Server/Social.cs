@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.Http;
 
 namespace Server
 {
-	public record StatusRequest (string Token, string UserId, string Status);
+	public record StatusRequest (string Token, string UserId, string Status, string Table);
 
 	public record BellRequest (string Token, string TargetId);
 
@@ -77,14 +77,25 @@ namespace Server
 			}));
 
 			app.MapGet ("/users/search", (string token, string text) => Answer (token, me => new {
-				users = Accounts.Seeded.Accounts.Where (a => a != me && (a.Username + " " + a.Nickname).Contains (text ?? "", StringComparison.OrdinalIgnoreCase)).Select (o => Row (me, o))
+				users = Accounts.Seeded.Accounts.Where (a => a != me && !Profiles.Blocked (a.Username, me.Username) && (a.Username + " " + a.Nickname).Contains (text ?? "", StringComparison.OrdinalIgnoreCase)).Select (o => Row (me, o))
 			}));
 
 			// None stops following; Pending asks to follow, which a player showing the profile takes at once and another one is asked in the bell.
+			// From a profile: ACCEPTED follows or befriends (table IS_FRIEND), any other capitalised status ends it or takes the request back.
 			app.MapPost ("/connections/status", (StatusRequest r) => Answer (r.Token, me => {
 				var other = Player (r.UserId);
 				if (other == null || other == me)
 					return new { status = "Exception" };
+				if (Profiles.Blocked (other.Username, me.Username))
+					return new { status = "Exception" };
+				if (r.Table == "IS_FRIEND") {
+					if (r.Status == "ACCEPTED")
+						Profiles.Friends.Add ((me.Username, other.Username));
+					else
+						Profiles.Friends.Remove ((me.Username, other.Username));
+					return new { status = "Success" };
+				}
+				r = r with { Status = r.Status == "ACCEPTED" ? "Pending" : r.Status != null && r.Status == r.Status.ToUpperInvariant () ? "None" : r.Status };
 				var follow = Find (me.Username, other.Username);
 				if (r.Status == "None" && follow != null)
 					Follows.Remove (follow);

@@ -279,6 +279,13 @@ namespace UIKit
 
 		public static UIImage LoadFromData (NSData data) => data == null ? null : new UIImage ("data");
 
+		/// <summary>
+		/// An image made from downloaded bytes is named by their count.
+		/// </summary>
+		public UIImage (NSData data) : this (data.Length + " bytes")
+		{
+		}
+
 		public void Draw (CGRect rect)
 		{
 		}

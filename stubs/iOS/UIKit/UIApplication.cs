@@ -16,6 +16,8 @@ namespace UIKit
 
 		public UIWindow KeyWindow { get; internal set; }
 
+		public UIInterfaceOrientation StatusBarOrientation => UIInterfaceOrientation.Portrait;
+
 		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
 
 		public nint ApplicationIconBadgeNumber { get; set; }
@@ -255,5 +257,14 @@ namespace UIKit
 		public CGRect Bounds => new CGRect (0, 0, 375, 667);
 
 		public nfloat Scale => 2;
+	}
+
+	public enum UIInterfaceOrientation : long
+	{
+		Unknown,
+		Portrait,
+		PortraitUpsideDown,
+		LandscapeRight,
+		LandscapeLeft,
 	}
 }

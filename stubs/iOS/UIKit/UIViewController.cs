@@ -59,6 +59,10 @@ namespace UIKit
 		{
 		}
 
+		public virtual void ViewDidLayoutSubviews ()
+		{
+		}
+
 		public virtual void ViewWillAppear (bool animated)
 		{
 		}
@@ -155,6 +159,7 @@ namespace UIKit
 
 		internal void ViewDidAppearAll ()
 		{
+			ViewDidLayoutSubviews ();
 			ViewDidAppear (false);
 			VisibleChild?.ViewDidAppearAll ();
 		}
@@ -180,6 +185,10 @@ namespace UIKit
 		public void PresentModalViewController (UIViewController modalViewController, bool animated) => PresentViewController (modalViewController, animated, null);
 
 		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
+
+		public UIModalPresentationStyle ModalPresentationStyle { get; set; }
+
+		public UIModalTransitionStyle ModalTransitionStyle { get; set; }
 
 		public System.Threading.Tasks.Task DismissViewControllerAsync (bool animated)
 		{
@@ -450,6 +459,8 @@ namespace UIKit
 
 		public UIBarButtonItem RightBarButtonItem { get; set; }
 
+		public UIBarButtonItem BackBarButtonItem { get; set; }
+
 		public bool HidesBackButton { get; set; }
 
 		public void SetHidesBackButton (bool hides, bool animated) => HidesBackButton = hides;
@@ -570,5 +581,20 @@ namespace UIKit
 		}
 
 		internal UIViewController Instantiate (string sceneId) => Instantiate (file.Scenes.First (s => s.Id == sceneId));
+	}
+
+	public enum UIModalPresentationStyle : long
+	{
+		FullScreen,
+		FormSheet = 2,
+		OverCurrentContext = 6,
+		Popover = 7,
+	}
+
+	public enum UIModalTransitionStyle : long
+	{
+		CoverVertical,
+		FlipHorizontal,
+		CrossDissolve,
 	}
 }

@@ -11,7 +11,7 @@ namespace IXTADOR.IxneLio.Shared.Business
 	/// <summary>
 	/// The app's user's connection to a player: None, Pending while the player has to approve, or Following.
 	/// </summary>
-	public enum UserConnectionStatus { None, Pending, Following, Pending_approval }
+	public enum UserConnectionStatus { None, Pending, Following, Pending_approval, PENDING, ACCEPTED, DENIED, REMOVED, REPORTED, LastUserConnectionStatus, NoConnectionStatus }
 
 	public enum RequestResultStatus { Success, Exception }
 
@@ -30,6 +30,12 @@ namespace IXTADOR.IxneLio.Shared.Business
 		/// The player approves each follower.
 		/// </summary>
 		public bool Private { get; set; }
+
+		[System.Text.Json.Serialization.JsonIgnore]
+		public UserConnectionResult User => this;
+
+		[System.Text.Json.Serialization.JsonIgnore]
+		public string id => UserId;
 	}
 
 	/// <summary>
@@ -51,6 +57,10 @@ namespace IXTADOR.IxneLio.Shared.Business
 		public RequestResultStatus Status { get; set; }
 
 		public Exception Exception { get; set; }
+
+		public string ErrorText { get; set; }
+
+		public Exception Error { get; set; }
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ namespace IXTADOR.IxneLio.Shared.Business2
 		/// <summary>
 		/// The server's answer to the last token log-in.
 		/// </summary>
-		public Business.ReturnResults.ThirdPartyLoginResult LastLogin { get; private set; }
+		public Shared.Business.ReturnResults.ThirdPartyLoginResult LastLogin { get; private set; }
 
 		public UserService ()
 		{
@@ -41,7 +41,7 @@ namespace IXTADOR.IxneLio.Shared.Business2
 		/// <summary>
 		/// Logs in with a Facebook, Twitter or Google token; the server registers an unknown one, under the nickname if one is given.
 		/// </summary>
-		public async Task<T> LoginWithTokenAsync<T> (string provider, string token, string nickname) where T : Business.ReturnResults.ThirdPartyLoginResult
+		public async Task<T> LoginWithTokenAsync<T> (string provider, string token, string nickname) where T : Shared.Business.ReturnResults.ThirdPartyLoginResult
 		{
 			var result = await ServerClient.PostAsync<T> ("accounts/thirdparty", new { provider, token, nickname });
 			LastLogin = result;

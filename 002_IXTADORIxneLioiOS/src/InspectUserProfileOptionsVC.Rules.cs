@@ -1,0 +1,9 @@
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public partial class InspectUserProfileOptionsVC
+	{
+		UIView rules;
+	}
+}
