@@ -33,6 +33,8 @@ namespace IXTADOR.IxneLio.iOS
 			return new NetworkReachability (host).TryGetFlags (out flags) && flags.HasFlag (NetworkReachabilityFlags.Reachable);
 		}
 
+		public static bool isInternetAvailable () => !Context.IsOffline;
+
 		public bool IsNetworkReachable ()
 		{
 			NetworkReachabilityFlags flags;

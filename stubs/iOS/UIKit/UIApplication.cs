@@ -16,6 +16,8 @@ namespace UIKit
 
 		public UIWindow KeyWindow { get; internal set; }
 
+		public UIInterfaceOrientation StatusBarOrientation => UIInterfaceOrientation.Portrait;
+
 		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
 
 		public nint ApplicationIconBadgeNumber { get; set; }
@@ -260,5 +262,14 @@ namespace UIKit
 		public CGRect ApplicationFrame => Bounds;
 
 		public nfloat Scale => 2;
+	}
+
+	public enum UIInterfaceOrientation : long
+	{
+		Unknown,
+		Portrait,
+		PortraitUpsideDown,
+		LandscapeRight,
+		LandscapeLeft,
 	}
 }
