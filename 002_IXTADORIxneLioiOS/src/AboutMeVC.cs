@@ -4,7 +4,6 @@ using Foundation;
 using UIKit;
 using IXTADOR.IxneLio.iOS.MobileServices;
 using AVFoundation;
-using Masonry;
 
 namespace IXTADOR.IxneLio.iOS
 {

@@ -739,6 +739,8 @@ namespace IXTADOR.IxneLio.iOS
 
 			GameOverFunction(arguments);
 			UpdateBanner();
+			Helpers.UserDefaults.SetInt(Helpers.UserDefaults.GetInt(Constants.REGISTRATION_ROUNDSPLAYED) + 1, Constants.REGISTRATION_ROUNDSPLAYED);
+			RateApp.PerformCheck(View);
 		}
 
 		void UpdateBanner()

@@ -11,10 +11,13 @@ namespace IXTADOR.IxneLio.iOS
 		public const string ShowTrainModeToUser = "ShowTrainModeToUser";
 		public const string HideTrainModeToUser = "HideTrainModeToUser";
 
-		const string LanguageKey = "Language";
+		public const string LanguageKey = "Language";
+		public const string LanguageChanged = LanguageKey + "Changed";
 		const string DefaultLanguage = "en";
 
 		static Dictionary<string, Dictionary<string, string>> translations;
+
+		public static bool IPAD => Utils.IPad;
 
 		public static string Language {
 			get { return NSUserDefaults.StandardUserDefaults.StringForKey (LanguageKey) ?? DefaultLanguage; }

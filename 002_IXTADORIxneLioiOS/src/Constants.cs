@@ -45,5 +45,12 @@ namespace IXTADOR.IxneLio.iOS
 
 		public const string APPSTOREURL = "https://itunes.apple.com/app/idYOUR_APP_ID";
 		public const string REGISTRATION_LASTPURCHASE = "REGISTRATION_LASTPURCHASE";
+
+		public const string REGISTRATION_ROUNDSPLAYED = "REGISTRATION_ROUNDSPLAYED";
+		public const string REGISTRATION_DISPLAYEDRATEPOPUP = "REGISTRATION_DISPLAYEDRATEPOPUP";
+		public const string TERMS_URL = "https://www.website.example/terms";
+		public const string PRIVACY_URL = "https://www.website.example/privacy";
+		public static UIFont HelveticaNeueCondMedium (float size) => UIFont.FromName ("HelveticaNeue-CondensedMedium", size);
+		public static UIFont IxnelioSymbolsOther (float size) => UIFont.FromName ("IxnelioSymbolsOther", size);
 	}
 }

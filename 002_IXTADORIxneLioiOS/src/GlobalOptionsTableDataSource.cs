@@ -5,7 +5,6 @@ using CoreGraphics;
 using Foundation;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
-using StoreKit;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -39,11 +38,11 @@ namespace IXTADOR.IxneLio.iOS
         private const int rowInvalidateAuthenticationToken = 20;
         private const int amountDebugRows = 4;
 
-        private readonly List<int> headings;
+        private readonly List<int> headings = new List<int> { 1, 1, 1, 1, 1 };
 
         private UINavigationController navigationController;
 
-        private Model model;
+        private Model model = Model.Instance;
         private Action restorePurchases;
         private Action<NSIndexPath> setIndexPath;
 
@@ -91,12 +90,19 @@ namespace IXTADOR.IxneLio.iOS
                     tableView.ReloadSections(NSIndexSet.FromIndex(4), UITableViewRowAnimation.Fade);
                     break;
                 case ActionType.Language:
+                    navigationController.PresentViewController(LanguagePicker(), true, null);
                     break;
                 case ActionType.Sound:
+                    model.Sound = !model.Sound;
+                    tableView.ReloadData();
                     break;
                 case ActionType.LegalMoves:
+                    model.LegalMoves = !model.LegalMoves;
+                    tableView.ReloadData();
                     break;
                 case ActionType.LastMove:
+                    model.LastMove = !model.LastMove;
+                    tableView.ReloadData();
                     break;
                 case ActionType.Tutorial:
                     Analytics.Default.Track(Analytics.TrackableEvent.GlobaloptionTrainingSelected, DateTime.Now);
@@ -137,7 +143,7 @@ namespace IXTADOR.IxneLio.iOS
                     break;
                 case ActionType.About:
                     Analytics.Default.Track(Analytics.TrackableEvent.GlobaloptionAboutUsSelected, DateTime.Now);
-                    Runner.RunInMainThread(() => navigationController.PushViewController(new AboutSiteViewController(LocalizableText.ABOUTPAGE_NAVIGATIONBAR_TITLE), true));
+                    Runner.RunInMainThread(() => navigationController.PushViewController(AboutSiteViewController(LocalizableText.ABOUTPAGE_NAVIGATIONBAR_TITLE), true));
                     SendFlurryEvent(rowAbout);
                     break;
                 case ActionType.Terms:

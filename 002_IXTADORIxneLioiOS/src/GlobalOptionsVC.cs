@@ -37,7 +37,7 @@ namespace IXTADOR.IxneLio.iOS
 			base.ViewWillAppear (animated);
 			EdgesForExtendedLayout = UIRectEdge.None;
 
-			tableView.Source = new DataSource (this);
+			tableView.Source = new GlobalOptionsTableDataSource (NavigationController, RestorePurchases, indexPath => _currentIndexPath = indexPath);
 		}
 
 		public override void ViewDidAppear (bool animated)

@@ -82,8 +82,6 @@ namespace IXTADOR.IxneLio.iOS
 		/// <summary>The signed-in user, or null.</summary>
 		public UserInfo UserInfo => LocalDataManager.isLoggedIn () ? new UserInfo { Name = LocalDataManager.UserInMemory.Username } : null;
 
-		public bool Sound { get; set; } = true;
-
 		public bool CorrectAngleBrackets { get; set; }
 
 		public int Visits { get; set; }

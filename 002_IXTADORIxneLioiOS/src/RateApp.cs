@@ -20,7 +20,20 @@ namespace IXTADOR.IxneLio.iOS
                 view,
                 3.0,
                 UIViewAnimationOptions.TransitionCurlDown,
-                delegate { },
+                delegate
+                {
+                    var prompt = new UIAlertView(GameStrings.Get("RATE_TITLE"), GameStrings.Get("RATE_MESSAGE"), null, GameStrings.Get("RATE_NOW"), GameStrings.Get("RATE_LATER"), GameStrings.Get("RATE_NEVER"));
+                    prompt.Clicked += (sender, e) =>
+                    {
+                        if (e.ButtonIndex == 0)
+                            RateNow();
+                        else if (e.ButtonIndex == 1)
+                            RateLater();
+                        else
+                            RateNever();
+                    };
+                    prompt.Show();
+                },
                 delegate { });
             }
         }

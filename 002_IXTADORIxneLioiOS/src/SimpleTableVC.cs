@@ -29,7 +29,7 @@ namespace IXTADOR.IxneLio.iOS
                 // The top inset keeps the first row clear of the top edge. The empty footer stops
                 // separators being drawn below the last row.
                 TableView.ContentInset = new UIEdgeInsets(iPhoneConstants.StandardVerticalInset, 0, 0, 0);
-				View.BackgroundColor = Shared.Utilities.ColourHelper.WithIxneLioGrayColour();
+				View.BackgroundColor = ColorHelper.WithIxneLioGrayColour();
                 TableView.Source = new DataSource(this);
                 TableView.ReloadData();
                 TableView.TableFooterView = new UIView(CoreGraphics.CGRect.Empty);
@@ -61,6 +61,20 @@ namespace IXTADOR.IxneLio.iOS
                 this._controller = controller;
             }
 
+            public override nint NumberOfSections(UITableView tableView) => _controller.TableVO.Groups.Length;
+
+            public override nint RowsInSection(UITableView tableview, nint section) => _controller.TableVO.Groups[section].Rows.Length;
+
+            public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+            {
+                var rowOption = _controller.TableVO.Groups[indexPath.Section].Rows[indexPath.Row];
+                var cell = new UITableViewCell(UITableViewCellStyle.Default, "option");
+                cell.TextLabel.Text = rowOption.Value;
+                cell.TextLabel.Font = UIFont.SystemFontOfSize(_normalFontsize);
+                cell.Accessory = rowOption.Key == (_controller.CurrentSelectedKey ?? _controller.CurrentStoredKey) ? UITableViewCellAccessory.Checkmark : UITableViewCellAccessory.None;
+                return cell;
+            }
+
            
 			/// <summary>
 			/// The first selection is seeded from CurrentStoredKey so that choosing the already
@@ -78,6 +92,8 @@ namespace IXTADOR.IxneLio.iOS
                 if (_controller.CurrentSelectedKey != rowOption.Key)
                 {
                     _controller.CurrentSelectedKey = Convert.ToString(rowOption.Key);
+                    NSUserDefaults.StandardUserDefaults.SetString(_controller.CurrentSelectedKey, _controller.TableVO.StoredValueKey);
+                    NSNotificationCenter.DefaultCenter.PostNotificationName(_controller.TableVO.StoredValueKey + "Changed", null);
                     tableView.ReloadData();
                 }
                 _controller.DismissModalViewController(true);

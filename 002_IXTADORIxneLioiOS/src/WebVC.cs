@@ -12,12 +12,28 @@ namespace IXTADOR.IxneLio.iOS
 	public partial class WebVC : UIViewController
 	{
 		public string HtmlFilename;
+		public string Url;
 
 		private UIActivityIndicatorView _activityIndicator;
 		private static UIWebLoaderControl _webLoaderControl;
 
 		public WebVC(IntPtr handle) : base(handle)
 		{
+		}
+
+		public WebVC()
+		{
+			var view = new UIView(UIScreen.MainScreen.Bounds);
+			view.AddSubview(web_back_image = new UIImageView(view.Bounds));
+			view.AddSubview(webView = new UIWebView(view.Bounds));
+			View = view;
+		}
+
+		public void Present(UINavigationController nc, string url, string title)
+		{
+			Url = url;
+			Title = title;
+			nc.PushViewController(this, true);
 		}
 
 		public override void ViewDidLoad()
@@ -70,7 +86,11 @@ namespace IXTADOR.IxneLio.iOS
 
 			subView.BackgroundColor = UIColor.Clear;
 
-			if (String.IsNullOrEmpty(HtmlFilename)) 
+			if (Url != null)
+			{
+				this.webView.LoadRequest(new NSUrlRequest(new NSUrl(Url)));
+			}
+			else if (String.IsNullOrEmpty(HtmlFilename)) 
 			{
 				var pi = NSBundle.MainBundle.ResourcePath;
 				var robotname = NSBundle.MainBundle.PathForResource("htmlhtmlhtml/index", "html", pi);

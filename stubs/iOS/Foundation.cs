@@ -261,6 +261,8 @@ namespace Foundation
 		public static NSUrl FromFilename (string path) => new NSUrl ("file://" + path) { Path = path };
 
 		public override string ToString () => AbsoluteString;
+
+		public static implicit operator NSUrl (Uri uri) => new NSUrl (uri.OriginalString);
 	}
 
 	public class NSDictionary : NSObject
@@ -498,6 +500,10 @@ namespace Foundation
 			var path = Path.Combine (BundlePath, string.IsNullOrEmpty (ofType) ? name : name + "." + ofType);
 			return File.Exists (path) ? path : null;
 		}
+
+		public string PathForResource (string name, string ofType, string inDirectory) => PathForResource (Path.Combine (Path.GetRelativePath (BundlePath, inDirectory), name), ofType);
+
+		public NSUrl BundleUrl => NSUrl.FromFilename (BundlePath);
 
 		public NSObject ObjectForInfoDictionary (string key) => InfoDictionary[key];
 

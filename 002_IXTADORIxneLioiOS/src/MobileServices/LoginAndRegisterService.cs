@@ -16,7 +16,7 @@ namespace IXTADOR.IxneLio.iOS.MobileServices
 	/// <summary>
 	/// The account calls of the sign-in and registration screens, to the game server and the Facebook and Google sign-in.
 	/// </summary>
-	public class LoginAndRegisterService
+	public class LoginAndRegisterService : System.IDisposable
 	{
 		readonly LoginManager loginManager = new LoginManager ();
 
@@ -35,6 +35,19 @@ namespace IXTADOR.IxneLio.iOS.MobileServices
 		/// The body is empty, so calling this has no effect.
 		/// </summary>
 		public void ClearUserToken()
+		{
+		}
+
+		/// <summary>
+		/// Ends the session of the user logged in on the server; the app keeps its token, which no longer works.
+		/// </summary>
+		public void InvalidateAuthenticationToken ()
+		{
+			var sessionToken = LocalDataManager.UserInMemory.SessionToken;
+			Task.Run (() => ServerClient.PostAsync<JsonElement> ("accounts/logout", new { sessionToken })).Wait ();
+		}
+
+		public void Dispose ()
 		{
 		}
 

@@ -149,7 +149,11 @@ namespace IOSHost
 					}
 				}
 			}
-			var bar = new[] { top.NavigationItem.LeftBarButtonItem, top.NavigationItem.RightBarButtonItem }.FirstOrDefault (b => b != null && b.Title == target);
+			var bar = new[] { top.NavigationItem.LeftBarButtonItem, top.NavigationItem.RightBarButtonItem }.FirstOrDefault (b => b != null && BarTitle (b) == target);
+			if (bar?.CustomView is UIControl custom) {
+				custom.SendActionForControlEvents (UIControlEvent.TouchUpInside);
+				return;
+			}
 			if (bar != null) {
 				bar.Click ();
 				return;
@@ -163,6 +167,8 @@ namespace IOSHost
 			else
 				Console.WriteLine ("nothing to tap: " + target);
 		}
+
+		static string BarTitle (UIBarButtonItem bar) => (bar.CustomView as UIButton)?.CurrentTitle ?? bar.Title;
 
 		static UIView Find (UIViewController top, string name)
 		{
@@ -211,7 +217,7 @@ namespace IOSHost
 		{
 			var top = Top (app);
 			var s = new StringBuilder ();
-			s.Append ("== ").Append (top?.GetType ().Name).Append (": ").AppendLine (top?.Title ?? top?.NavigationItem.Title);
+			s.Append ("== ").Append (top?.GetType ().Name).Append (": ").AppendLine (top?.Title ?? top?.NavigationItem.Title ?? (top?.NavigationItem.TitleView as UILabel)?.Text);
 			if (top != null) {
 				var names = Names (top);
 				foreach (var v in Visible (top.View)) {
@@ -232,6 +238,9 @@ namespace IOSHost
 							s.Append (" [").Append (image).Append (']');
 						s.AppendLine (b.Enabled ? "" : " (disabled)");
 						break;
+					case UIWebView w:
+						s.Append ("web ").Append (name).Append (": ").AppendLine (w.Request?.Url?.AbsoluteString);
+						break;
 					case UILabel l:
 						s.Append ("label ").Append (name).Append (": ").AppendLine (l.Text);
 						break;
@@ -248,8 +257,8 @@ namespace IOSHost
 					}
 				}
 				foreach (var bar in new[] { top.NavigationItem.LeftBarButtonItem, top.NavigationItem.RightBarButtonItem })
-					if (bar?.Title != null)
-						s.Append ("bar button: ").AppendLine (bar.Title);
+					if (bar != null && BarTitle (bar) != null)
+						s.Append ("bar button: ").AppendLine (BarTitle (bar));
 			}
 			foreach (var a in ShownAlerts.All) {
 				s.Append ("alert: ").Append (a.AlertTitle);

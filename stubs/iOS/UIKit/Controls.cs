@@ -7,7 +7,7 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UIButton : UIControl
+	public partial class UIButton : UIControl
 	{
 		readonly Dictionary<UIControlState, string> titles = new Dictionary<UIControlState, string> ();
 		readonly Dictionary<UIControlState, UIImage> images = new Dictionary<UIControlState, UIImage> ();
@@ -216,11 +216,11 @@ namespace UIKit
 		{
 			Red = red;
 			Green = green;
-			Blue = blue;
+			BlueValue = blue;
 			Alpha = alpha;
 		}
 
-		internal nfloat Red, Green, Blue, Alpha;
+		internal nfloat Red, Green, BlueValue, Alpha;
 
 		public static UIColor FromRGB (nfloat red, nfloat green, nfloat blue) => new UIColor (red, green, blue, 1);
 
@@ -237,6 +237,7 @@ namespace UIKit
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
+		public static UIColor Blue => new UIColor (0, 0, 1, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
 	}
 
@@ -294,7 +295,7 @@ namespace UIKit
 		Gray,
 	}
 
-	public class UIScrollView : UIView
+	public partial class UIScrollView : UIView
 	{
 		public UIScrollView ()
 		{

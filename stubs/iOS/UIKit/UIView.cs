@@ -296,6 +296,7 @@ namespace UIKit
 		CurveEaseIn = 1 << 16,
 		CurveEaseOut = 2 << 16,
 		TransitionCurlUp = 3 << 20,
+		TransitionCurlDown = 4 << 20,
 	}
 
 	[Flags]

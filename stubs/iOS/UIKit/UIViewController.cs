@@ -232,6 +232,8 @@ namespace UIKit
 			completionHandler?.Invoke ();
 		}
 
+		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
+
 		public virtual void DismissViewController (bool animated, Action completionHandler)
 		{
 			var presented = TopPresenter.PresentedViewController;
@@ -313,6 +315,8 @@ namespace UIKit
 				DidChangeValue ("visibleViewController");
 			}
 		}
+
+		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
 
 		public bool NavigationBarHidden { get; set; }
 
@@ -411,10 +415,20 @@ namespace UIKit
 		public bool HidesBackButton { get; set; }
 
 		public void SetHidesBackButton (bool hides, bool animated) => HidesBackButton = hides;
+
+		public UIView TitleView { get; set; }
+
+		public void SetLeftBarButtonItem (UIBarButtonItem item, bool animated) => LeftBarButtonItem = item;
+
+		public void SetRightBarButtonItem (UIBarButtonItem item, bool animated) => RightBarButtonItem = item;
 	}
 
 	public class UIBarButtonItem : NSObject
 	{
+		public UIBarButtonItem ()
+		{
+		}
+
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler)
 		{
 			Title = title;
@@ -439,6 +453,8 @@ namespace UIKit
 		public UIImage Image { get; set; }
 
 		public UIView CustomView { get; set; }
+
+		public UIBarButtonItemStyle Style { get; set; }
 
 		public bool Enabled { get; set; } = true;
 

@@ -4,5 +4,6 @@ namespace IXTADOR.IxneLio.Shared
 	{
 		public const string appsFlyerDevKey = "YOUR_APPSFLYER_DEV_KEY";
 		public const string appsFlyerAppleAppId = "YOUR_APPLE_APP_ID";
+		public const bool hasAndroidLegalText = true;
 	}
 }

@@ -5,5 +5,15 @@ namespace IXTADOR.IxneLio.Shared.Helpers
 	public static class UserDefaults
 	{
 		public static string GetString (string key) => NSUserDefaults.StandardUserDefaults.StringForKey (key);
+
+		public static bool GetBool (string key) => NSUserDefaults.StandardUserDefaults.BoolForKey (key);
+
+		public static int GetInt (string key) => (int)NSUserDefaults.StandardUserDefaults.IntForKey (key);
+
+		public static void SetBool (bool value, string key) => NSUserDefaults.StandardUserDefaults.SetBool (value, key);
+
+		public static void SetInt (int value, string key) => NSUserDefaults.StandardUserDefaults.SetInt (value, key);
+
+		public static void Set (int value, string key) => SetInt (value, key);
 	}
 }

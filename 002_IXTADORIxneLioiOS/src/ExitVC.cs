@@ -1,0 +1,8 @@
+using UIKit;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public class ExitVC : UIViewController
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UIKit;
+
+namespace IXTADOR.IxneLio.Shared.Business.ViewObjects
+{
+	public class UIWebLoaderControl : UIView
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace IXTADOR.IxneLio.iOS
+{
+	public static class IxnelioStoreService
+	{
+		public static void restorePurchase ()
+		{
+		}
+	}
+}

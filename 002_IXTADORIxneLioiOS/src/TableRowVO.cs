@@ -1,0 +1,8 @@
+namespace IXTADOR.IxneLio.iOS
+{
+	public class TableRowVO
+	{
+		public string Key;
+		public string Value;
+	}
+}

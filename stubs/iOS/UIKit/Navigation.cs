@@ -1,0 +1,155 @@
+// Stand-in for UIKit's navigation bar, web view, swipe recogniser, slider and attributed titles: they keep what the app gives them; a web view records the address it loads.
+using System;
+using CoreGraphics;
+using Foundation;
+
+namespace UIKit
+{
+	public class UINavigationBar : UIView
+	{
+		public UIStringAttributes TitleTextAttributes { get; set; }
+
+		public void SetBackgroundImage (UIImage backgroundImage, UIBarMetrics barMetrics) => BackgroundImage = backgroundImage;
+
+		public UIImage BackgroundImage { get; private set; }
+	}
+
+	public enum UIBarMetrics : long
+	{
+		Default,
+		Compact,
+	}
+
+	public class UIStringAttributes : NSObject
+	{
+		public UIFont Font { get; set; }
+
+		public UIColor ForegroundColor { get; set; }
+	}
+
+	public class UISwipeGestureRecognizer : UIGestureRecognizer
+	{
+		internal readonly Action Handler;
+
+		public UISwipeGestureRecognizer (Action action)
+		{
+			Handler = action;
+		}
+
+		public UISwipeGestureRecognizerDirection Direction { get; set; } = UISwipeGestureRecognizerDirection.Right;
+	}
+
+	[Flags]
+	public enum UISwipeGestureRecognizerDirection : ulong
+	{
+		Right = 1,
+		Left = 2,
+		Up = 4,
+		Down = 8,
+	}
+
+	public struct UIEdgeInsets
+	{
+		public nfloat Top, Left, Bottom, Right;
+
+		public UIEdgeInsets (nfloat top, nfloat left, nfloat bottom, nfloat right)
+		{
+			Top = top;
+			Left = left;
+			Bottom = bottom;
+			Right = right;
+		}
+	}
+
+	public partial class UIScrollView
+	{
+		public UIEdgeInsets ContentInset { get; set; }
+	}
+
+	public class UISlider : UIControl
+	{
+		public float Value { get; set; }
+	}
+
+	/// <summary>
+	/// Loads nothing; the page it was asked for is kept in Request, and its scroll view is its first subview, as on the phone.
+	/// </summary>
+	public class UIWebView : UIView
+	{
+		public UIWebView () : this (CGRect.Empty)
+		{
+		}
+
+		public UIWebView (CGRect frame) : base (frame)
+		{
+			AddSubview (ScrollView);
+		}
+
+		public UIScrollView ScrollView { get; } = new UIScrollView ();
+
+		public bool ScalesPageToFit { get; set; }
+
+		public UIWebViewDelegate Delegate { get; set; }
+
+		public NSUrlRequest Request { get; private set; }
+
+		public void LoadRequest (NSUrlRequest r) => Request = r;
+
+		public void LoadHtmlString (string htmlString, NSUrl baseUrl) => Request = new NSUrlRequest (baseUrl);
+	}
+
+	public class UIWebViewDelegate : NSObject
+	{
+	}
+
+	public partial class UIButton
+	{
+		public void SetAttributedTitle (NSAttributedString title, UIControlState state) => SetTitle (title?.Value, state);
+	}
+}
+
+namespace Foundation
+{
+	public class NSAttributedString : NSObject
+	{
+		public NSAttributedString (string str, UIKit.UIStringAttributes attributes = null)
+		{
+			Value = str;
+		}
+
+		public string Value { get; }
+	}
+
+	public class NSUrlRequest : NSObject
+	{
+		public NSUrlRequest (NSUrl url)
+		{
+			Url = url;
+		}
+
+		public NSUrl Url { get; }
+
+		public static NSUrlRequest FromUrl (NSUrl url) => new NSUrlRequest (url);
+	}
+}
+
+namespace OpenGLES
+{
+	public class EAGLContext : NSObject
+	{
+		public static EAGLContext CurrentContext { get; private set; }
+
+		public static bool SetCurrentContext (EAGLContext context)
+		{
+			CurrentContext = context;
+			return true;
+		}
+	}
+}
+
+namespace MediaPlayer
+{
+	public class MPMoviePlayerController : NSObject
+	{
+	}
+}
