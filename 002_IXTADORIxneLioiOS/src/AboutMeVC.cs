@@ -205,11 +205,13 @@ namespace IXTADOR.IxneLio.iOS
 		[Action("onClickNews:")]
 		private void onClickNews(NSObject sender)
 		{
+			NavigationController.PushViewController(Storyboard.InstantiateViewController("NewsVC"), true);
 		}
 
 		[Action("onClickTwitter:")]
 		private void onClickTwitter(NSObject sender)
 		{
+			NavigationController.PushViewController(Storyboard.InstantiateViewController("TwitterVC"), true);
 		}
 
 		[Action("onClickSponsor:")]

@@ -114,7 +114,7 @@ namespace IXTADOR.IxneLio.iOS
         {
             Utils.ConsoleLog("onClickSignup");
             EnableButtons(false);
-            var si = new SignupInfoVC(true);
+            var si = Storyboard.InstantiateViewController("RegisterVC");
             Utils.Push(NavigationController, si);
             EnableButtons(true);
         }
@@ -124,8 +124,8 @@ namespace IXTADOR.IxneLio.iOS
         {
             Utils.ConsoleLog("OnClickComplete");
             EnableButtons(false);
-            var si = new HeaderPayloadVC();
-            Utils.PresentModal(this, new BackBaseSubmitVC(si));
+            var si = Storyboard.InstantiateViewController("SignInVC");
+            Utils.PresentModal(this, new UINavigationController(si));
             EnableButtons(true);
         }
 
@@ -134,15 +134,13 @@ namespace IXTADOR.IxneLio.iOS
         {
             Utils.ConsoleLog("onClickUpgrade");
             EnableButtons(false);
-            var si = new UpgradeOptionsVC();
-            si.IsFromLogin = true;
+            var si = Storyboard.InstantiateViewController("UpgradeVC");
             // When the target matches the AppInsights instance, the test upgrade screen is shown
             // and mode 4 is logged. Otherwise the regular screen is shown and mode 3 is logged.
             if (PlayMWSClient.Instance.Target == PlayMWSClient.ParseInstance().AppInsights())
             {
                 LoggingHelperService.LogUserSimpleMode(4);
-                var si1 = new UpgradeOptionsTestVC();
-                si1.IsFromLogin = true;
+                var si1 = Storyboard.InstantiateViewController("UpgradeVC");
                 Utils.Push(NavigationController, si1);
             }
             else
@@ -157,8 +155,7 @@ namespace IXTADOR.IxneLio.iOS
         void onClickRules(NSObject sender)
         {
             Utils.ConsoleLog("onClickRules");
-            var si = new ViewController();
-            si.Mode = "Rules";
+            var si = Storyboard.InstantiateViewController("TrainVC");
             Utils.PresentModal(this, si);
         }
 

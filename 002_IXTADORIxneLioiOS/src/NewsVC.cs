@@ -29,7 +29,7 @@ namespace IXTADOR.IxneLio.iOS
         /// feed is not fetched again while the process lives.
         /// </summary>
         static List<NewsFeed> twitterFeed;
-        static Dictionary<string, UIImage> images;
+        static Dictionary<string, UIImage> images = new Dictionary<string, UIImage>();
         static UIImage profileImage;
 
         public NewsVC(IntPtr handle) : base(handle)
@@ -72,6 +72,10 @@ namespace IXTADOR.IxneLio.iOS
                     {
                         BeginInvokeOnMainThread(Finish);
                     });
+                }
+                else
+                {
+                    Finish();
                 }
                   
             }
@@ -151,6 +155,18 @@ namespace IXTADOR.IxneLio.iOS
 
         static Task DownloadTask { get; set; }
 
+        static byte[] GetImageFromTwitterSync(string media)
+        {
+            try
+            {
+                return new Shared.Net.HttpRequester().GetByteArrayFromUri(media).Result;
+            }
+            catch (AggregateException)
+            {
+                return null;
+            }
+        }
+
         /// <summary>
         /// Table source for the feed; a selected row opens the item's link outside the app.
         /// </summary>
@@ -174,6 +190,25 @@ namespace IXTADOR.IxneLio.iOS
             public DataSource(NewsVC controller)
             {
                 this.Controller = controller;
+            }
+
+            public override nint RowsInSection(UITableView tableview, nint section) => twitterFeed?.Count ?? 0;
+
+            public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+            {
+                var item = twitterFeed[(int)indexPath.Row];
+                var cell = new UITableViewCell(UITableViewCellStyle.Subtitle, "news");
+                cell.TextLabel.Text = item.Message;
+                cell.TextLabel.Font = UIFont.SystemFontOfSize(_messageFontSize);
+                cell.DetailTextLabel.Text = item.Date;
+                if (!string.IsNullOrEmpty(item.Media))
+                {
+                    if (images.TryGetValue(item.Media, out var photo))
+                        cell.ImageView.Image = photo;
+                    else
+                        BeginDownloadingImage(item.Media, indexPath);
+                }
+                return cell;
             }
 
             // Gets called when the user touches a row in the table

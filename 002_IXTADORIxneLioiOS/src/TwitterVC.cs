@@ -12,6 +12,7 @@ using IXTADOR.IxneLio.Shared.Business.GameCenter.Model;
 using IXTADOR.IxneLio.Shared.Net;
 using IXTADOR.IxneLio.Shared.Utilities;
 using UIKit;
+using TwitterFeed = IXTADOR.IxneLio.Shared.Business.NewsFeed;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -24,7 +25,7 @@ namespace IXTADOR.IxneLio.iOS
 		/// These caches are static, so feed, images and profile image outlive any single screen.
 		/// </summary>
 		static List<TwitterFeed> twitterFeed;
-		static Dictionary<string, UIImage> images;
+		static Dictionary<string, UIImage> images = new Dictionary<string, UIImage>();
 		static UIImage profileImage;
 		[SuppressMessage("Microsoft.Usage", "CA2213:DisposableFieldsShouldBeDisposed", MessageId = "downloadtask", Justification = "Disposing of object here would throw exceptions.")]
 		static Task DownloadTask { set; get; }
@@ -57,7 +58,7 @@ namespace IXTADOR.IxneLio.iOS
 
 			this.activityIndicator = Shared.Utilities.ViewStandardizationHelper.CreateActivityIndicatorView();
 
-			new TwitterVC.DataSource(this);
+			tableView.Source = new TwitterVC.DataSource(this);
 		}
 
 		public override void ViewDidAppear(bool animated)
@@ -199,6 +200,37 @@ namespace IXTADOR.IxneLio.iOS
 				this.Controller = controller;
 			}
 			TwitterVC Controller { set; get; }
+
+			public override nint NumberOfSections(UITableView tableView) => 2;
+
+			/// <summary>
+			/// Section 0 is the account of the feed, section 1 its tweets.
+			/// </summary>
+			public override nint RowsInSection(UITableView tableview, nint section) => GameCenter.Instance.TwitterFeed == null ? 0 : section == 0 ? 1 : GameCenter.Instance.TwitterFeed.Count;
+
+			public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+			{
+				var feed = GameCenter.Instance.TwitterFeed;
+				var cell = new UITableViewCell(UITableViewCellStyle.Subtitle, "tweet");
+				if (indexPath.Section == 0)
+				{
+					cell.TextLabel.Text = feed.Count > 0 ? feed[0].Name : null;
+					cell.DetailTextLabel.Text = feed.Count > 0 ? feed[0].Handle : null;
+					cell.ImageView.Image = profileImage;
+					return cell;
+				}
+				var tweet = feed[(int)indexPath.Row];
+				cell.TextLabel.Text = tweet.Message;
+				cell.DetailTextLabel.Text = tweet.Date;
+				if (!string.IsNullOrEmpty(tweet.Media))
+				{
+					if (images.TryGetValue(tweet.Media, out var photo))
+						cell.ImageView.Image = photo;
+					else
+						Controller.BeginDownloadingImage(tweet.Media, indexPath);
+				}
+				return cell;
+			}
 
 			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 			{

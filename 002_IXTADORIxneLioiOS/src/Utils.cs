@@ -14,6 +14,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using IXTADOR.Common;
 using IXTADOR.IxneLio.Shared.Business;
+using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business.ReturnResults;
 
 namespace IXTADOR.IxneLio.iOS

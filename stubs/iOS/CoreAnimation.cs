@@ -17,5 +17,9 @@ namespace CoreAnimation
 		public nfloat ZPosition { get; set; }
 
 		public CGPoint AnchorPoint { get; set; } = new CGPoint (0.5, 0.5);
+
+		public void RenderInContext (CGContext ctx)
+		{
+		}
 	}
 }

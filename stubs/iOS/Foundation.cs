@@ -215,9 +215,30 @@ namespace Foundation
 
 		public static NSData FromArray (byte[] bytes) => new NSData (bytes);
 
+		public static NSData FromFile (string path) => File.Exists (path) ? new NSData (File.ReadAllBytes (path)) : null;
+
+		public static NSData FromStream (Stream stream)
+		{
+			var copy = new MemoryStream ();
+			stream.CopyTo (copy);
+			return new NSData (copy.ToArray ());
+		}
+
+		public bool Save (string file, NSDataWritingOptions options, out NSError error)
+		{
+			File.WriteAllBytes (file, bytes);
+			error = null;
+			return true;
+		}
+
 		public byte[] ToArray () => (byte[])bytes.Clone ();
 
 		public nuint Length => (nuint)bytes.Length;
+	}
+
+	public enum NSDataWritingOptions : ulong
+	{
+		Atomic = 1,
 	}
 
 	public class NSError : NSObject
@@ -257,6 +278,8 @@ namespace Foundation
 		public string AbsoluteString { get; }
 
 		public string Path { get; private set; }
+
+		public static NSUrl FromString (string url) => url == null ? null : new NSUrl (url);
 
 		public static NSUrl FromFilename (string path) => new NSUrl ("file://" + path) { Path = path };
 

@@ -203,6 +203,17 @@ namespace UIKit
 
 		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
 
+		/// <summary>
+		/// An image made from downloaded bytes is named by their count.
+		/// </summary>
+		public UIImage (NSData data) : this (data.Length + " bytes")
+		{
+		}
+
+		public static UIImage FromData (NSData data) => data == null || data.Length == 0 ? null : new UIImage (data);
+
+		public static UIImage LoadFromData (NSData data) => FromData (data);
+
 		public void Draw (CGRect rect)
 		{
 		}
@@ -238,6 +249,7 @@ namespace UIKit
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
 		public static UIColor Blue => new UIColor (0, 0, 1, 1);
+		public static UIColor LightGray => new UIColor (2 / 3.0, 2 / 3.0, 2 / 3.0, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
 	}
 

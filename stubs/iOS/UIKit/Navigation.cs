@@ -1,4 +1,4 @@
-// Stand-in for UIKit's navigation bar, web view, swipe recogniser, slider and attributed titles: they keep what the app gives them; a web view records the address it loads.
+// Stand-in for UIKit's navigation bar, web view, swipe recogniser, slider and attributed titles, Foundation's URL requests and PerformSelector, and the OpenGLES and MediaPlayer types the app names: they keep what the app gives them; a web view records the address it loads.
 using System;
 using CoreGraphics;
 using Foundation;
@@ -105,6 +105,19 @@ namespace UIKit
 	public partial class UIButton
 	{
 		public void SetAttributedTitle (NSAttributedString title, UIControlState state) => SetTitle (title?.Value, state);
+
+		public UIFont Font {
+			get { return TitleLabel.Font; }
+			set { TitleLabel.Font = value; }
+		}
+
+		public UIImageView ImageView { get; } = new UIImageView ();
+
+		public UIEdgeInsets ImageEdgeInsets { get; set; }
+
+		public bool AdjustsImageWhenHighlighted { get; set; } = true;
+
+		public UIControlContentHorizontalAlignment ContentHorizontalAlignment { get; set; }
 	}
 }
 
@@ -120,6 +133,26 @@ namespace Foundation
 		public string Value { get; }
 	}
 
+	public class NSAutoreleasePool : NSObject
+	{
+	}
+
+	public static class NSObjectSelectors
+	{
+		/// <summary>
+		/// Runs the target's method exported as the selector on a later pass of the main loop.
+		/// </summary>
+		public static void PerformSelector (this NSObject target, ObjCRuntime.Selector selector, NSObject withObject, double afterDelay)
+		{
+			for (var t = target.GetType (); t != null; t = t.BaseType)
+				foreach (var m in t.GetMethods (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					if (System.Reflection.CustomAttributeExtensions.GetCustomAttribute<ExportAttribute> (m)?.Selector == selector.Name) {
+						IOSHost.MainLoop.Post (() => m.Invoke (target, m.GetParameters ().Length == 0 ? null : new object[] { withObject }));
+						return;
+					}
+		}
+	}
+
 	public class NSUrlRequest : NSObject
 	{
 		public NSUrlRequest (NSUrl url)
@@ -130,6 +163,19 @@ namespace Foundation
 		public NSUrl Url { get; }
 
 		public static NSUrlRequest FromUrl (NSUrl url) => new NSUrlRequest (url);
+	}
+}
+
+namespace ObjCRuntime
+{
+	public class Selector
+	{
+		public Selector (string name)
+		{
+			Name = name;
+		}
+
+		public string Name { get; }
 	}
 }
 

@@ -7,6 +7,16 @@ namespace UIKit
 	public static class UIGraphics
 	{
 		public static CGContext GetCurrentContext () => new CGContext ();
+
+		public static void BeginImageContext (CGSize size)
+		{
+		}
+
+		public static UIImage GetImageFromCurrentImageContext () => UIImage.FromBundle ("snapshot");
+
+		public static void EndImageContext ()
+		{
+		}
 	}
 
 	public static class UIStringDrawing

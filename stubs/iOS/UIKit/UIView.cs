@@ -166,6 +166,16 @@ namespace UIKit
 
 		public virtual bool EndEditing (bool force) => true;
 
+		public virtual UIViewContentMode ContentMode { get; set; }
+
+		public virtual CGSize SizeThatFits (CGSize size) => Frame.Size;
+
+		public void SizeToFit () => Frame = new CGRect (Frame.Location, SizeThatFits (CGSize.Empty));
+
+		public virtual void UpdateConstraints ()
+		{
+		}
+
 		public virtual void SetNeedsDisplay ()
 		{
 		}
@@ -309,6 +319,21 @@ namespace UIKit
 	}
 
 	[Flags]
+	public enum UIViewContentMode : long
+	{
+		ScaleToFill,
+		ScaleAspectFit,
+		ScaleAspectFill,
+	}
+
+	public enum UIControlContentHorizontalAlignment : long
+	{
+		Center,
+		Left,
+		Right,
+		Fill,
+	}
+
 	public enum UIRectEdge : ulong
 	{
 		None = 0,

@@ -40,5 +40,6 @@ namespace IXTADOR.IxneLio.Shared.GameText
 		public string Plugin_SignUp_No_Success_Title => Get ();
 		public string Plugin_SignUp_No_Success_Description => Get ();
 		public string Description_ResetPasswordNotAvailable_iOS => Get ();
+		public string Profile_Twitter_ScreenTitle => Get ();
 	}
 }

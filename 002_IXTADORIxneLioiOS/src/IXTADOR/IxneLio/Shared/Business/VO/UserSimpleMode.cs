@@ -1,0 +1,8 @@
+namespace IXTADOR.IxneLio.Shared.Business.VO
+{
+	public enum UserSimpleMode
+	{
+		unregistered,
+		registered,
+	}
+}

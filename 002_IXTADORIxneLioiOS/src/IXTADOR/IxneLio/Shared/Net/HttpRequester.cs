@@ -1,0 +1,18 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace IXTADOR.IxneLio.Shared.Net
+{
+	/// <summary>
+	/// Downloads from an address of the web or, for a relative one, of the game server.
+	/// </summary>
+	public class HttpRequester
+	{
+		static readonly HttpClient http = new HttpClient ();
+
+		public Task<byte[]> GetByteArrayFromUri (string uri) => http.GetByteArrayAsync (new Uri (ServerClient.Address, uri));
+
+		public async void GetByteArrayFromUri (string uri, Action<byte[]> onDone) => onDone (await GetByteArrayFromUri (uri));
+	}
+}
