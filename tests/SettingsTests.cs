@@ -11,6 +11,13 @@ namespace Tests
 	[Collection ("Server")]
 	public class SettingsTests
 	{
+		readonly ServerFixture server;
+
+		public SettingsTests (ServerFixture server)
+		{
+			this.server = server;
+		}
+
 		static readonly string[] LogIn = { "tap onClickSignIn:", "type txtUsername alice", "type txtPassword wonderland", "tap onClickLogin:" };
 
 		/// <summary>An app whose user defaults start with these values.</summary>
@@ -62,6 +69,15 @@ namespace Tests
 			var app = new AppDriver ();
 			Assert.Contains ("row tableView 0 2: Sound | Off", AppDriver.Last (app.Run ("tap onClickSettings:", "row 0 2")));
 			Assert.Contains ("row tableView 0 2: Sound | Off", AppDriver.Last (app.Run ("tap onClickSettings:")));
+		}
+
+		[Fact]
+		public void TutorialIsTrackedAndOpensNothing ()
+		{
+			var screen = AppDriver.Last (new AppDriver ().Run ("tap onClickSettings:", "row 0 5", "wait 2000"));
+
+			Assert.StartsWith ("== GlobalOptionsVC", screen);
+			Assert.Contains ("GlobaloptionTrainingSelected", server.Get ("insights/received"));
 		}
 
 		[Fact]
