@@ -107,20 +107,33 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		public void HandleRestoreCompletedTransactionsFailedWithErrorEvent (object sender, EventArgs e) {
-
+			ShowRestoreDialog ("STRINGS_RESTORE_FAILED");
 		}
 
 		public void HandleRestoreCompletedTransactionsEvent (object sender, EventArgs e) {
-
+			ShowRestoreDialog ("STRINGS_RESTORE_DONE");
 		}
 
 		private void TransactionSucceeded(Foundation.NSNotification notification) {
+			ShowRestoreDialog ("STRINGS_RESTORE_SUCCEEDED");
 		}
 
 		private void TransactionFailed(Foundation.NSNotification notification) {
+			ShowRestoreDialog ("STRINGS_RESTORE_FAILED");
 		}
 
 		private void RequestFailed(Foundation.NSNotification notification) {
+			ShowRestoreDialog ("STRINGS_RESTORE_FAILED");
+		}
+
+		/// <summary>
+		/// Tells the outcome of a restore this screen asked for, once.
+		/// </summary>
+		void ShowRestoreDialog (string key) {
+			if (!_showRestoreDialog)
+				return;
+			_showRestoreDialog = false;
+			Utility.ShowMessageBox (BusinessInformation.GetTranslationByLanguage ("STRINGS_RESTORE"), BusinessInformation.GetTranslationByLanguage (key), this);
 		}
 
 		public void LanguageChanged(NSNotification notification)
