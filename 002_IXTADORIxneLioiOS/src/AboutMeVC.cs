@@ -4,6 +4,7 @@ using Foundation;
 using UIKit;
 using IXTADOR.IxneLio.iOS.MobileServices;
 using AVFoundation;
+using Masonry;
 
 namespace IXTADOR.IxneLio.iOS
 {

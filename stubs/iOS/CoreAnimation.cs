@@ -21,5 +21,17 @@ namespace CoreAnimation
 		public void RenderInContext (CGContext ctx)
 		{
 		}
+
+		public float Opacity { get; set; } = 1;
+
+		public CGColor ShadowColor { get; set; }
+
+		public CGSize ShadowOffset { get; set; }
+
+		public float ShadowOpacity { get; set; }
+
+		public CGPath ShadowPath { get; set; }
+
+		public nfloat ShadowRadius { get; set; }
 	}
 }

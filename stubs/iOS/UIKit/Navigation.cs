@@ -1,4 +1,4 @@
-// Stand-in for UIKit's navigation bar, web view, swipe recogniser, slider and attributed titles, Foundation's URL requests and PerformSelector, and the OpenGLES and MediaPlayer types the app names: they keep what the app gives them; a web view records the address it loads.
+// Stand-in for UIKit's navigation bar (it keeps what the app gives it), web view, swipe recogniser, slider and attributed titles, Foundation's URL requests and PerformSelector, and the OpenGLES and MediaPlayer types the app names: they keep what the app gives them; a web view records the address it loads.
 using System;
 using CoreGraphics;
 using Foundation;
@@ -7,6 +7,10 @@ namespace UIKit
 {
 	public class UINavigationBar : UIView
 	{
+		public UIImage BackIndicatorImage { get; set; }
+
+		public UIImage BackIndicatorTransitionMaskImage { get; set; }
+
 		public UIStringAttributes TitleTextAttributes { get; set; }
 
 		public void SetBackgroundImage (UIImage backgroundImage, UIBarMetrics barMetrics) => BackgroundImage = backgroundImage;
@@ -106,11 +110,6 @@ namespace UIKit
 	{
 		public void SetAttributedTitle (NSAttributedString title, UIControlState state) => SetTitle (title?.Value, state);
 
-		public UIFont Font {
-			get { return TitleLabel.Font; }
-			set { TitleLabel.Font = value; }
-		}
-
 		public UIImageView ImageView { get; } = new UIImageView ();
 
 		public UIEdgeInsets ImageEdgeInsets { get; set; }
@@ -151,18 +150,6 @@ namespace Foundation
 						return;
 					}
 		}
-	}
-
-	public class NSUrlRequest : NSObject
-	{
-		public NSUrlRequest (NSUrl url)
-		{
-			Url = url;
-		}
-
-		public NSUrl Url { get; }
-
-		public static NSUrlRequest FromUrl (NSUrl url) => new NSUrlRequest (url);
 	}
 }
 

@@ -85,6 +85,8 @@ namespace UIKit
 
 		public UINavigationItem NavigationItem { get; } = new UINavigationItem ();
 
+		public UITabBarItem TabBarItem { get; } = new UITabBarItem ();
+
 		public UIViewController ParentViewController { get; internal set; }
 
 		public UIViewController PresentingViewController { get; private set; }
@@ -176,6 +178,8 @@ namespace UIKit
 		}
 
 		public virtual bool ShouldPerformSegue (string segueIdentifier, NSObject sender) => true;
+
+		public virtual UIInterfaceOrientationMask GetSupportedInterfaceOrientations () => UIInterfaceOrientationMask.AllButUpsideDown;
 
 		public virtual void PerformSegue (string identifier, NSObject sender)
 		{
@@ -382,6 +386,8 @@ namespace UIKit
 
 		internal override UIViewController VisibleChild => SelectedViewController;
 
+		public UITabBar TabBar { get; } = new UITabBar ();
+
 		public UIViewController[] ViewControllers {
 			get { return controllers; }
 			set {
@@ -393,15 +399,35 @@ namespace UIKit
 
 		nint selectedIndex;
 
+		/// <summary>
+		/// Choosing another tab takes the shown one away and shows the chosen one.
+		/// </summary>
 		public nint SelectedIndex {
 			get { return selectedIndex; }
 			set {
+				var old = SelectedViewController;
 				selectedIndex = value;
+				if (old != SelectedViewController && IsViewLoaded) {
+					old?.ViewWillDisappearAll ();
+					SelectedViewController?.ViewWillAppearAll ();
+					old?.ViewIfLoaded?.RemoveFromSuperview ();
+					old?.ViewDidDisappearAll ();
+					SelectedViewController?.ViewDidAppearAll ();
+				}
 				DidChangeValue ("selectedViewController");
 			}
 		}
 
 		public UIViewController SelectedViewController => SelectedIndex >= 0 && SelectedIndex < controllers.Length ? controllers[SelectedIndex] : null;
+	}
+
+	public class UITabBar : UIView
+	{
+	}
+
+	public class UITabBarItem : NSObject
+	{
+		public string Title { get; set; }
 	}
 
 	public class UINavigationItem : NSObject
@@ -418,9 +444,20 @@ namespace UIKit
 
 		public UIView TitleView { get; set; }
 
-		public void SetLeftBarButtonItem (UIBarButtonItem item, bool animated) => LeftBarButtonItem = item;
+		public UIBarButtonItem[] RightBarButtonItems { get; set; }
 
 		public void SetRightBarButtonItem (UIBarButtonItem item, bool animated) => RightBarButtonItem = item;
+
+		public void SetLeftBarButtonItem (UIBarButtonItem item, bool animated) => LeftBarButtonItem = item;
+
+		/// <summary>
+		/// The first item is the right-most one.
+		/// </summary>
+		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated)
+		{
+			RightBarButtonItems = items;
+			RightBarButtonItem = items?.Length > 0 ? items[0] : null;
+		}
 	}
 
 	public class UIBarButtonItem : NSObject
@@ -515,6 +552,7 @@ namespace UIKit
 			var controller = IOSHost.StoryboardFile.Create (scene);
 			controller.Storyboard = this;
 			controller.Scene = scene;
+			controller.TabBarItem.Title = scene.TabTitle;
 			if (controller is UINavigationController nav && scene.Root != null)
 				nav.SetRoot (Instantiate (scene.Root));
 			if (controller is UITabBarController tabs)
