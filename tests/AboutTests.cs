@@ -39,7 +39,7 @@ namespace Tests
 		public void HowToPlayShowsTheStepsAndTheBlockOfTheUsersStatus ()
 		{
 			var signedOut = AppDriver.Last (new AppDriver ().Run ("tap onClickAboutMe:"));
-			var signedIn = new AppDriver ().Run ("tap onClickSignIn:", "type txtUsername alice", "type txtPassword wonderland", "tap onClickLogin:", "tap onClickAboutMe:", "tap onClickRules:");
+			var signedIn = new AppDriver ().Run ("tap onClickSignIn:", "type txtUsername alice", "type txtPassword wonderland", "tap onClickLogin:", "tap onClickAboutMe:", "tap onClickRules:", "back", "tap onClickUpgrade:");
 
 			Assert.StartsWith ("== InfoVC: How to play", signedOut);
 			Assert.Contains ("6.  Climb the levels and the scores.", signedOut);
@@ -47,7 +47,9 @@ namespace Tests
 			Assert.DoesNotContain ("btnUpgrade", signedOut);
 			Assert.Contains ("label lblUpgradeTitle: Upgrade", signedIn);
 			Assert.DoesNotContain ("lblSignupTitle", signedIn);
-			Assert.StartsWith ("== TrainVC", AppDriver.Last (signedIn));
+			Assert.Contains ("> back\n== InfoVC", signedIn);
+			Assert.Contains ("== TrainVC", signedIn);
+			Assert.StartsWith ("== UpgradeVC", AppDriver.Last (signedIn));
 		}
 
 		[Fact]

@@ -81,6 +81,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void RestoreTellsWhatTheStoreGaveBackAndTheRowAsksToSignInFirst ()
+		{
+			var output = new AppDriver ().Run ("tap onClickSettings:", "tap Restore", "alert 0", "row 1 2");
+
+			Assert.Contains ("alert: Restore - Restoring is done", output);
+			Assert.Contains ("alert: Something went wrong - Sign in first.", AppDriver.Last (output));
+		}
+
+		[Fact]
 		public void LogoutLeavesTheFrontPageSignedOut ()
 		{
 			var screen = AppDriver.Last (new AppDriver ().Run (LogIn.Concat (new[] { "tap onClickSettings:", "row 1 3", "back" }).ToArray ()));

@@ -94,9 +94,11 @@ namespace IXTADOR.IxneLio.iOS
 			NavigationItem.LeftBarButtonItem = leftButton;
 
 			// Listen when the restore purchases is completed
-			transactionSucceededObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)"TransactionSucceeded", TransactionSucceeded);
-			transactionFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)"TransactionFailed", TransactionFailed);
-			requestFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)"RequestFailed", RequestFailed);
+			transactionSucceededObserver = NSNotificationCenter.DefaultCenter.AddObserver (InAppPurchaseManager.InAppPurchaseManagerTransactionSucceededNotification, TransactionSucceeded);
+			transactionFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver (InAppPurchaseManager.InAppPurchaseManagerTransactionFailedNotification, TransactionFailed);
+			requestFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver (InAppPurchaseManager.InAppPurchaseManagerRequestFailedNotification, RequestFailed);
+			Model.PurchaseManager.theObserver.RestoreCompletedTransactionsCompletedEvent += HandleRestoreCompletedTransactionsEvent;
+			Model.PurchaseManager.theObserver.RestoreCompletedTransactionsFailedWithErrorEvent += HandleRestoreCompletedTransactionsFailedWithErrorEvent;
 			
 			NSNotificationCenter.DefaultCenter.AddObserver ((NSString)BusinessInformation.LanguageChanged, LanguageChanged);
 		}

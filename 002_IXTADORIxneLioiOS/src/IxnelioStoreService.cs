@@ -2,8 +2,6 @@ namespace IXTADOR.IxneLio.iOS
 {
 	public static class IxnelioStoreService
 	{
-		public static void restorePurchase ()
-		{
-		}
+		public static void restorePurchase () => Model.PurchaseManager.Restore ();
 	}
 }

@@ -5,23 +5,13 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UINavigationBar : UIView
+	public partial class UINavigationBar : UIView
 	{
 		public UIImage BackIndicatorImage { get; set; }
 
 		public UIImage BackIndicatorTransitionMaskImage { get; set; }
 
 		public UIStringAttributes TitleTextAttributes { get; set; }
-
-		public void SetBackgroundImage (UIImage backgroundImage, UIBarMetrics barMetrics) => BackgroundImage = backgroundImage;
-
-		public UIImage BackgroundImage { get; private set; }
-	}
-
-	public enum UIBarMetrics : long
-	{
-		Default,
-		Compact,
 	}
 
 	public class UIStringAttributes : NSObject
@@ -109,8 +99,6 @@ namespace UIKit
 	public partial class UIButton
 	{
 		public void SetAttributedTitle (NSAttributedString title, UIControlState state) => SetTitle (title?.Value, state);
-
-		public UIImageView ImageView { get; } = new UIImageView ();
 
 		public UIEdgeInsets ImageEdgeInsets { get; set; }
 
