@@ -808,6 +808,7 @@ namespace IXTADOR.IxneLio.iOS
 		public void HandleWin()
 		{
 			game.TestGameResult = ChessGameResults.BlackMate;
+			LossesStorage.resetLosses();
 			GameOver();
 			UpdateBanner();
 			WinAnimation();
@@ -821,6 +822,7 @@ namespace IXTADOR.IxneLio.iOS
 		public void HandleLose()
 		{
 			game.TestGameResult = ChessGameResults.WhiteMate;
+			LossesStorage.addLoss(this);
             resignCounter--;
 
             dynamic[] array = new dynamic[] { resignCounter };
@@ -861,6 +863,7 @@ namespace IXTADOR.IxneLio.iOS
 		public void Resign()
 		{
 			game.TestGameResult = ChessGameResults.WhiteMate;
+			LossesStorage.addLoss(this);
 			--resignCounter;
 
             dynamic[] arguments = new dynamic[] {resignCounter};

@@ -13,15 +13,19 @@ namespace Masonry
 			block (maker);
 			var f = view.Frame;
 			var parent = view.Superview?.Bounds ?? f;
+			bool width = false, height = false;
 			foreach (var c in maker.Constraints)
 				foreach (var a in c.Attributes) {
 					var number = c.Target is UIView || c.Target is NSLayoutYAxisAnchor ? 0 : Convert.ToDouble (c.Target);
 					switch (a) {
 					case "top": f.Y = number; break;
 					case "left": f.X = number; break;
+					case "right" when width: f.X = (c.Target is UIView ? parent.Width : number) + c.Constant - f.Width; break;
 					case "right": f.Width = (c.Target is UIView ? parent.Width : number) - f.X; break;
+					case "bottom" when height: f.Y = (c.Target is UIView ? parent.Height : number) + c.Constant - f.Height; break;
 					case "bottom": f.Height = (c.Target is UIView ? parent.Height : number) - f.Y; break;
-					case "height": f.Height = number; break;
+					case "height": f.Height = number; height = true; break;
+					case "width": f.Width = number; width = true; break;
 					}
 				}
 			view.Frame = f;
@@ -46,6 +50,10 @@ namespace Masonry
 		public MASConstraint Bottom => Make ("bottom");
 
 		public MASConstraint Height => Make ("height");
+
+		public MASConstraint Width => Make ("width");
+
+		public MASConstraint Right => Make ("right");
 	}
 
 	/// <summary>
@@ -55,6 +63,7 @@ namespace Masonry
 	{
 		internal readonly List<string> Attributes = new List<string> ();
 		internal object Target;
+		internal nfloat Constant;
 
 		internal MASConstraint (string attribute)
 		{
@@ -66,6 +75,18 @@ namespace Masonry
 		public MASConstraint Right ()
 		{
 			Attributes.Add ("right");
+			return this;
+		}
+
+		public MASConstraint Height ()
+		{
+			Attributes.Add ("height");
+			return this;
+		}
+
+		public MASConstraint Offset (nfloat offset)
+		{
+			Constant = offset;
 			return this;
 		}
 

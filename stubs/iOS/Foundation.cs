@@ -526,6 +526,11 @@ namespace Foundation
 	{
 		public static NSBundle MainBundle { get; } = new NSBundle ();
 
+		/// <summary>
+		/// The app has no Localizable.strings: the value the code gives.
+		/// </summary>
+		public string LocalizedString (string key, string value) => value;
+
 		public string BundlePath => AppContext.BaseDirectory.TrimEnd ('/');
 
 		public string ResourcePath => BundlePath;

@@ -14,13 +14,6 @@ namespace UIKit
 		public UIStringAttributes TitleTextAttributes { get; set; }
 	}
 
-	public class UIStringAttributes : NSObject
-	{
-		public UIFont Font { get; set; }
-
-		public UIColor ForegroundColor { get; set; }
-	}
-
 	public class UISwipeGestureRecognizer : UIGestureRecognizer
 	{
 		internal readonly Action Handler;
@@ -53,11 +46,8 @@ namespace UIKit
 			Bottom = bottom;
 			Right = right;
 		}
-	}
 
-	public partial class UIScrollView
-	{
-		public UIEdgeInsets ContentInset { get; set; }
+		public CGRect InsetRect (CGRect rect) => new CGRect (rect.X + Left, rect.Y + Top, rect.Width - Left - Right, rect.Height - Top - Bottom);
 	}
 
 	public class UISlider : UIControl

@@ -132,6 +132,9 @@ namespace UIKit
 
 		public void Add (UIView view) => AddSubview (view);
 
+		public virtual void SizeToFit ()
+		{
+		}
 
 		public void InsertSubview (UIView view, nint atIndex)
 		{
@@ -184,8 +187,6 @@ namespace UIKit
 		public virtual bool EndEditing (bool force) => true;
 
 		public virtual CGSize SizeThatFits (CGSize size) => Frame.Size;
-
-		public void SizeToFit () => Frame = new CGRect (Frame.Location, SizeThatFits (CGSize.Empty));
 
 		public virtual void UpdateConstraints ()
 		{
