@@ -5,6 +5,7 @@ using CoreGraphics;
 using Foundation;
 using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
+using StoreKit;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
