@@ -48,6 +48,8 @@ namespace UIKit
 
 		public string CurrentTitle => Title (UIControlState.Normal);
 
+		public void SetAttributedTitle (NSAttributedString title, UIControlState forState) => SetTitle (title?.Value, forState);
+
 		public void SetTitleColor (UIColor color, UIControlState forState)
 		{
 		}
@@ -187,6 +189,14 @@ namespace UIKit
 	{
 		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
 
+		public static UIBezierPath FromRoundedRect (CGRect rect, nfloat cornerRadius) => new UIBezierPath ();
+
+		public void AppendPath (UIBezierPath path)
+		{
+		}
+
+		public bool UsesEvenOddFillRule { get; set; }
+
 		public CGPath CGPath { get; } = new CGPath ();
 	}
 
@@ -252,6 +262,8 @@ namespace UIKit
 		{
 			Name = name;
 		}
+
+		public NSData AsPNG () => NSData.FromArray (System.Text.Encoding.UTF8.GetBytes (Name));
 
 		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 

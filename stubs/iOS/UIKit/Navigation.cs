@@ -88,8 +88,6 @@ namespace UIKit
 
 	public partial class UIButton
 	{
-		public void SetAttributedTitle (NSAttributedString title, UIControlState state) => SetTitle (title?.Value, state);
-
 		public UIEdgeInsets ImageEdgeInsets { get; set; }
 
 		public bool AdjustsImageWhenHighlighted { get; set; } = true;
@@ -100,16 +98,6 @@ namespace UIKit
 
 namespace Foundation
 {
-	public class NSAttributedString : NSObject
-	{
-		public NSAttributedString (string str, UIKit.UIStringAttributes attributes = null)
-		{
-			Value = str;
-		}
-
-		public string Value { get; }
-	}
-
 	public class NSAutoreleasePool : NSObject
 	{
 	}
@@ -131,19 +119,6 @@ namespace Foundation
 	}
 }
 
-namespace ObjCRuntime
-{
-	public class Selector
-	{
-		public Selector (string name)
-		{
-			Name = name;
-		}
-
-		public string Name { get; }
-	}
-}
-
 namespace OpenGLES
 {
 	public class EAGLContext : NSObject
@@ -155,12 +130,5 @@ namespace OpenGLES
 			CurrentContext = context;
 			return true;
 		}
-	}
-}
-
-namespace MediaPlayer
-{
-	public class MPMoviePlayerController : NSObject
-	{
 	}
 }

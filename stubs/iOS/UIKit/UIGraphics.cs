@@ -12,7 +12,7 @@ namespace UIKit
 		{
 		}
 
-		public static UIImage GetImageFromCurrentImageContext () => UIImage.FromBundle ("snapshot");
+		public static UIImage GetImageFromCurrentImageContext () => new UIImage ("drawn");
 
 		public static void EndImageContext ()
 		{

@@ -4,6 +4,8 @@ namespace IXTADOR.IxneLio.Shared.Helpers
 {
 	public static class UserDefaults
 	{
+		public const string PROFILE_ID = "ProfileId";
+
 		public static string GetString (string key) => NSUserDefaults.StandardUserDefaults.StringForKey (key);
 
 		public static bool GetBool (string key) => NSUserDefaults.StandardUserDefaults.BoolForKey (key);
@@ -13,6 +15,12 @@ namespace IXTADOR.IxneLio.Shared.Helpers
 		public static void SetBool (bool value, string key) => NSUserDefaults.StandardUserDefaults.SetBool (value, key);
 
 		public static void SetInt (int value, string key) => NSUserDefaults.StandardUserDefaults.SetInt (value, key);
+
+		public static bool TryGetString (string key, out string value)
+		{
+			value = GetString (key);
+			return value != null;
+		}
 
 		public static void Set (string value, string key) => NSUserDefaults.StandardUserDefaults.SetString (value, key);
 

@@ -1,6 +1,6 @@
 using Foundation;
 
-namespace IXTADOR.IxneLio.Shared.Business
+namespace IXTADOR.IxneLio.iOS
 {
 	public enum SocialSetting
 	{
@@ -15,7 +15,7 @@ namespace IXTADOR.IxneLio.Shared.Business
 		public bool GetValue (SocialSetting setting) => NSUserDefaults.StandardUserDefaults.BoolForKey (setting.ToString ());
 	}
 
-	public static class Data
+	public static partial class Data
 	{
 		public static SocialSettings SocialSettings { get; } = new SocialSettings ();
 	}
