@@ -162,6 +162,7 @@ namespace IXTADOR.IxneLio.iOS
                     break;
                 case ActionType.ResetVideoDownloads:
                     SendFlurryEvent(rowResetVideoDownloads);
+                    TrainingVideo.DeleteVideos();
                     break;
 
                 case ActionType.Restore:

@@ -27,6 +27,12 @@ namespace IXTADOR.IxneLio.iOS
 			reachability.Schedule (CFRunLoop.Current, CFRunLoop.ModeDefault);
 		}
 
+		public static bool IsHostReachable (string host)
+		{
+			NetworkReachabilityFlags flags;
+			return new NetworkReachability (host).TryGetFlags (out flags) && flags.HasFlag (NetworkReachabilityFlags.Reachable);
+		}
+
 		public bool IsNetworkReachable ()
 		{
 			NetworkReachabilityFlags flags;

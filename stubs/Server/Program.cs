@@ -11,4 +11,5 @@ app.MapSocial ();
 app.MapShop ();
 app.MapScores ();
 app.MapSharing ();
+app.MapTraining ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

@@ -481,7 +481,7 @@ namespace Foundation
 		}
 	}
 
-	public class NSTimer : NSObject
+	public partial class NSTimer : NSObject
 	{
 		readonly Action<NSTimer> action;
 		readonly double interval;

@@ -29,6 +29,7 @@ namespace IOSHost
 		public string TabTitle;
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<string> HiddenOutlets = new List<string> ();
+		public Dictionary<string, int> OutletTags = new Dictionary<string, int> ();
 		public Dictionary<string, List<XElement>> Prototypes = new Dictionary<string, List<XElement>> ();
 	}
 
@@ -69,6 +70,8 @@ namespace IOSHost
 						var view = e.Descendants ().FirstOrDefault (d => (string)d.Attribute ("id") == (string)o.Attribute ("destination"));
 						if ((string)view?.Attribute ("hidden") == "YES")
 							scene.HiddenOutlets.Add ((string)o.Attribute ("property"));
+						if (view?.Attribute ("tag") != null)
+							scene.OutletTags[(string)o.Attribute ("property")] = (int)view.Attribute ("tag");
 						if (view?.Name.LocalName == "tableView")
 							scene.Prototypes[(string)o.Attribute ("property")] = view.Descendants ("tableViewCell").ToList ();
 					}
@@ -128,6 +131,8 @@ namespace IOSHost
 			FillOutlets (controller, root);
 			foreach (var name in scene.HiddenOutlets)
 				((UIView)type.GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Hidden = true;
+			foreach (var tag in scene.OutletTags)
+				((UIView)type.GetProperty (tag.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Tag = tag.Value;
 			Nest (controller, scene);
 			foreach (var p in scene.Prototypes) {
 				var table = (UITableView)type.GetProperty (p.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);

@@ -1,4 +1,4 @@
-// Stand-in for UIKit's navigation bar (it keeps what the app gives it), web view, swipe recogniser, slider and attributed titles, Foundation's URL requests and PerformSelector, and the OpenGLES and MediaPlayer types the app names: they keep what the app gives them; a web view records the address it loads.
+// Stand-in for UIKit's navigation bar (it keeps what the app gives it), web view, swipe recogniser and edge insets, Foundation's autorelease pool, and OpenGLES' context: a web view records the address it loads.
 using System;
 using CoreGraphics;
 using Foundation;
@@ -48,11 +48,6 @@ namespace UIKit
 		}
 
 		public CGRect InsetRect (CGRect rect) => new CGRect (rect.X + Left, rect.Y + Top, rect.Width - Left - Right, rect.Height - Top - Bottom);
-	}
-
-	public class UISlider : UIControl
-	{
-		public float Value { get; set; }
 	}
 
 	/// <summary>

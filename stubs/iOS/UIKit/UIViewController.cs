@@ -450,6 +450,8 @@ namespace UIKit
 
 		public UIBarButtonItem RightBarButtonItem { get; set; }
 
+		public UIBarButtonItem BackBarButtonItem { get; set; }
+
 		public bool HidesBackButton { get; set; }
 
 		public void SetHidesBackButton (bool hides, bool animated) => HidesBackButton = hides;

@@ -11,8 +11,13 @@ namespace IXTADOR.IxneLio.Shared.Net
 	{
 		static readonly HttpClient http = new HttpClient ();
 
-		public Task<byte[]> GetByteArrayFromUri (string uri) => http.GetByteArrayAsync (new Uri (ServerClient.Address, uri));
+		public Task<byte[]> GetByteArrayFromUri (string uri) => GetByteArrayAsync (new Uri (ServerClient.Address, uri).AbsoluteUri);
 
 		public async void GetByteArrayFromUri (string uri, Action<byte[]> onDone) => onDone (await GetByteArrayFromUri (uri));
+
+		/// <summary>
+		/// Needs no main loop to finish, so a caller on the main thread may wait for it.
+		/// </summary>
+		public Task<byte[]> GetByteArrayAsync (string url) => Task.Run (() => http.GetByteArrayAsync (url));
 	}
 }
