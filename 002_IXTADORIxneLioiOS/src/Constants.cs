@@ -62,6 +62,13 @@ namespace IXTADOR.IxneLio.iOS
 
 		public const string APPSTOREURL = "https://itunes.apple.com/app/idYOUR_APP_ID";
 		public const string REGISTRATION_LASTPURCHASE = "REGISTRATION_LASTPURCHASE";
+		public const string REGISTRATION_ROUNDSPLAYED = "REGISTRATION_ROUNDSPLAYED";
+		public const string REGISTRATION_DISPLAYEDRATEPOPUP = "REGISTRATION_DISPLAYEDRATEPOPUP";
+		public const string TERMS_URL = "https://www.website.example/terms";
+		public const string PRIVACY_URL = "https://www.website.example/privacy";
+		public static UIFont HelveticaNeueCondMedium (float size) => UIFont.FromName ("HelveticaNeue-CondensedMedium", size);
+		public static UIFont IxnelioSymbolsOther (float size) => UIFont.FromName ("IxnelioSymbolsOther", size);
+
 		public const string LAST_UPLOADED_IMAGE_QUALITY = "LAST_UPLOADED_IMAGE_QUALITY";
 
 		/// <summary>The 27 board patterns; pattern n is item n - 1.</summary>

@@ -341,9 +341,9 @@ namespace UIKit
 			}
 		}
 
-		public bool NavigationBarHidden { get; set; }
-
 		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
+
+		public bool NavigationBarHidden { get; set; }
 
 		public void SetNavigationBarHidden (bool hidden, bool animated) => NavigationBarHidden = hidden;
 
@@ -465,6 +465,8 @@ namespace UIKit
 
 		public void SetHidesBackButton (bool hides, bool animated) => HidesBackButton = hides;
 
+		public UIView TitleView { get; set; }
+
 		public UIBarButtonItem[] RightBarButtonItems { get; set; }
 
 		public void SetRightBarButtonItem (UIBarButtonItem item, bool animated) => RightBarButtonItem = item;
@@ -483,6 +485,10 @@ namespace UIKit
 
 	public class UIBarButtonItem : NSObject
 	{
+		public UIBarButtonItem ()
+		{
+		}
+
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler)
 		{
 			Title = title;
@@ -497,10 +503,6 @@ namespace UIKit
 				Clicked += handler;
 		}
 
-		public UIBarButtonItem ()
-		{
-		}
-
 		public UIBarButtonItem (UIView customView)
 		{
 			CustomView = customView;
@@ -511,6 +513,8 @@ namespace UIKit
 		public UIImage Image { get; set; }
 
 		public UIView CustomView { get; set; }
+
+		public UIBarButtonItemStyle Style { get; set; }
 
 		public bool Enabled { get; set; } = true;
 
