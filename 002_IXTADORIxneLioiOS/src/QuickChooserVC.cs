@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Foundation;
 using UIKit;
 using Masonry;
@@ -31,8 +33,8 @@ namespace IXTADOR.IxneLio.iOS
 
 			var googleAnalyticsScreenName = "Quick Chooser Screen";
 			var tracker = HelperClass.GetDefaultTracker();
-			tracker.Set(GoogleAnalytics.ScreenName, googleAnalyticsScreenName);
-			tracker.Send(DictionaryBuilder.CreateScreenView().Set());
+			tracker.Set(GaiConstants.ScreenName, googleAnalyticsScreenName);
+			tracker.Send(DictionaryBuilder.CreateScreenView().Build());
 
 		}
 
@@ -57,7 +59,21 @@ namespace IXTADOR.IxneLio.iOS
 
 		}
 
+		[Export ("NavigateBack")]
+		void NavigateBack ()
+		{
+			NavigationController.PopViewController (true);
+		}
+
 		#endregion
+
+		IEnumerable<T> GetViewAll<T> (UIView view = null) where T : UIView
+		{
+			view = view ?? View;
+			return view.Subviews.OfType<T> ().Concat (view.Subviews.SelectMany (v => GetViewAll<T> (v)));
+		}
+
+		UIView GetViewByTag (nint tag) => View.ViewWithTag (tag);
 
 		private void LoadResources ()
 		{

@@ -39,12 +39,20 @@ namespace IXTADOR.IxneLio.iOS
 			StartGame(level);
 		}
 
-		/// <summary>Saves level as the one to continue with and opens the game screen over the app.</summary>
+		/// <summary>Saves level as the one to continue with and opens the game screen over the app; level 0 opens the level chooser instead.</summary>
 		static void StartGame(int level)
 		{
-			NSUserDefaults.StandardUserDefaults.SetInt(level, "LEVEL");
-			var game = Constants.MainStoryboard.InstantiateViewController("PlayAndWinVC");
-			UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(game, true, null);
+			UIApplication.SharedApplication.InvokeOnMainThread(() =>
+			{
+				var root = UIApplication.SharedApplication.KeyWindow.RootViewController;
+				if (level == 0)
+				{
+					root.PresentViewController(Constants.MainStoryboard.InstantiateViewController("ChooseLevelTabBar"), true, null);
+					return;
+				}
+				NSUserDefaults.StandardUserDefaults.SetInt(level, "LEVEL");
+				root.PresentViewController(Constants.MainStoryboard.InstantiateViewController("PlayAndWinVC"), true, null);
+			});
 		}
 
 		public static void StartTimeIntervalLoggingScoreChange()

@@ -43,6 +43,7 @@ namespace Server
 			public int BirthMonth { get; set; }
 			public int BirthYear { get; set; }
 			public string WebUsername { get; set; }
+			public string BlurCheck { get; set; }
 			public Dictionary<string, string> Links { get; set; } = new Dictionary<string, string> ();
 		}
 
@@ -204,6 +205,14 @@ namespace Server
 			});
 
 			app.MapPost ("/accounts/emailcheck", (EmailCheckRequest r) => new { valid = r.Email != null && r.Email.Contains ('@') });
+
+			app.MapGet ("/blurcheck", (string sessionToken) => {
+				lock (gate) {
+					if (!sessions.TryGetValue (sessionToken ?? "", out var account))
+						return new { resultCode = "FAILURE" };
+					return new { resultCode = account.BlurCheck ?? "NOT_DESERVE_BLUR_CHECK" };
+				}
+			});
 
 			app.MapPost ("/devices", (DeviceRequest r) => {
 				lock (gate) {

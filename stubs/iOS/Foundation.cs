@@ -88,6 +88,8 @@ namespace Foundation
 
 		public void InvokeOnMainThread (Action action) => MainLoop.Send (action);
 
+		public void PerformSelector (ObjCRuntime.Selector selector, NSObject withObject, double afterDelay) => NSTimer.CreateScheduledTimer (afterDelay, false, _ => selector.Send (this, withObject));
+
 		readonly List<KeyValuePair<string, Action<NSObservedChange>>> keyValueObservers = new List<KeyValuePair<string, Action<NSObservedChange>>> ();
 
 		public IDisposable AddObserver (string key, NSKeyValueObservingOptions options, Action<NSObservedChange> observer)
@@ -459,6 +461,8 @@ namespace Foundation
 			MainLoop.AddTimer (t);
 			return t;
 		}
+
+		public static NSTimer CreateScheduledTimer (double seconds, NSObject target, ObjCRuntime.Selector selector, NSObject userInfo, bool repeats) => CreateScheduledTimer (seconds, repeats, t => selector.Send (target, t));
 
 		public static NSTimer CreateScheduledTimer (TimeSpan when, Action<NSTimer> block) => CreateScheduledTimer (when.TotalSeconds, false, block);
 

@@ -1,4 +1,4 @@
-// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues and hidden outlet views, read from the storyboard XML.
+// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues and outlet views (hidden, tag, image, actions), read from the storyboard XML.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,7 +26,7 @@ namespace IOSHost
 		public string Root;
 		public List<string> Tabs = new List<string> ();
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
-		public List<string> HiddenOutlets = new List<string> ();
+		public List<KeyValuePair<string, XElement>> OutletViews = new List<KeyValuePair<string, XElement>> ();
 	}
 
 	class StoryboardFile
@@ -60,11 +60,9 @@ namespace IOSHost
 						else
 							scene.Segues.Add (new SegueInfo { Identifier = (string)s.Attribute ("identifier"), Destination = destination, Kind = kind });
 					}
-					foreach (var o in e.Elements ("connections").Elements ("outlet")) {
-						var view = e.Descendants ().FirstOrDefault (d => (string)d.Attribute ("id") == (string)o.Attribute ("destination"));
-						if ((string)view?.Attribute ("hidden") == "YES")
-							scene.HiddenOutlets.Add ((string)o.Attribute ("property"));
-					}
+					var outlets = e.Elements ("connections").Elements ("outlet").ToDictionary (o => (string)o.Attribute ("destination"), o => (string)o.Attribute ("property"));
+					foreach (var view in e.Descendants ().Where (d => d.Attribute ("id") != null && outlets.ContainsKey ((string)d.Attribute ("id"))))
+						scene.OutletViews.Add (new KeyValuePair<string, XElement> (outlets[(string)view.Attribute ("id")], view));
 					file.Scenes.Add (scene);
 				}
 				loaded[name] = file;
@@ -119,8 +117,16 @@ namespace IOSHost
 			var root = new UIView (UIScreen.MainScreen.Bounds);
 			controller.SetViewBeforeLoad (root);
 			FillOutlets (controller, root);
-			foreach (var name in scene.HiddenOutlets)
-				((UIView)type.GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Hidden = true;
+			foreach (var outlet in scene.OutletViews) {
+				var view = (UIView)type.GetProperty (outlet.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);
+				view.Hidden = (string)outlet.Value.Attribute ("hidden") == "YES";
+				view.Tag = (int?)outlet.Value.Attribute ("tag") ?? 0;
+				if (view is UIImageView image && outlet.Value.Attribute ("image") != null)
+					image.Image = UIImage.FromBundle ((string)outlet.Value.Attribute ("image"));
+				foreach (var action in outlet.Value.Elements ("connections").Elements ("action").Where (a => (string)a.Attribute ("eventType") == "touchUpInside"))
+					((UIControl)view).TouchUpInside += (s, e) => new ObjCRuntime.Selector ((string)action.Attribute ("selector")).Send (controller, view);
+				root.AddSubview (view);
+			}
 			return controller;
 		}
 

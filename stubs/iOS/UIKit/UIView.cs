@@ -200,6 +200,23 @@ namespace UIKit
 
 		public static void Animate (double duration, Action animation) => animation ();
 
+		public static void PerformWithoutAnimation (Action actionsWithoutAnimation) => actionsWithoutAnimation ();
+
+		/// <summary>
+		/// The changes between BeginAnimations and CommitAnimations are made at once.
+		/// </summary>
+		public static void BeginAnimations (string animationID)
+		{
+		}
+
+		public static void CommitAnimations ()
+		{
+		}
+
+		public virtual void SizeToFit ()
+		{
+		}
+
 		/// <summary>
 		/// The change is made at once; as on the phone, the completion runs later on the main loop.
 		/// </summary>
@@ -287,6 +304,11 @@ namespace UIKit
 		Highlighted = 1 << 0,
 		Disabled = 1 << 1,
 		Selected = 1 << 2,
+	}
+
+	public enum UIViewAnimationCurve : long
+	{
+		EaseInOut,
 	}
 
 	[Flags]

@@ -364,6 +364,10 @@ namespace UIKit
 		}
 	}
 
+	public class UITabBar : UIView
+	{
+	}
+
 	public class UITabBarController : UIViewController
 	{
 		UIViewController[] controllers = new UIViewController[0];
@@ -377,6 +381,8 @@ namespace UIKit
 		}
 
 		internal override UIViewController VisibleChild => SelectedViewController;
+
+		public UITabBar TabBar { get; } = new UITabBar ();
 
 		public UIViewController[] ViewControllers {
 			get { return controllers; }
