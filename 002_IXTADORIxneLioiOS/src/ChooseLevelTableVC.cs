@@ -3,14 +3,9 @@ using System;
 using Foundation;
 using UIKit;
 using CoreGraphics;
-using Masonry;
-using IXTADOR.IxneLio.iOS.Shared;
 using Google.Analytics;
-using IXTADOR.IxneLio.Shared.Business.UserManagement;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.Shared.Business.Challenges;
 using IXTADOR.IxneLio.Shared.Business.CustomApi;
-using IXTADOR.IxneLio.Shared.Business.Statistics;
 
 namespace IXTADOR.IxneLio.iOS
 {

@@ -69,6 +69,13 @@ namespace IXTADOR.IxneLio.iOS
 			// LoadResources has an empty body, so returning to the foreground currently changes
 			// nothing on this screen.
 			Foundation.NSNotificationCenter.DefaultCenter.AddObserver(UIApplication.WillEnterForegroundNotification, s => LoadResources(), this);
+
+			Messenger.Default.Register<NativeMessage>(this, NativeMessage.SHOW_RALLARA_CHOOSER, a =>
+			{
+				var chooser = (QuickChooserVC)Storyboard.InstantiateViewController("QuickChooserVC");
+				chooser.CurrentLevelInMonths = currentLevelInMonths;
+				NavigationController.PushViewController(chooser, true);
+			});
 		}
 
 
