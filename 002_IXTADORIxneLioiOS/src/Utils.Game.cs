@@ -40,7 +40,7 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		/// <summary>Saves level as the one to continue with and opens the game screen over the app; level 0 opens the level chooser instead.</summary>
-		static void StartGame(int level)
+		public static void StartGame(int level)
 		{
 			UIApplication.SharedApplication.InvokeOnMainThread(() =>
 			{

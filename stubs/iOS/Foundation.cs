@@ -88,6 +88,7 @@ namespace Foundation
 
 		public void InvokeOnMainThread (Action action) => MainLoop.Send (action);
 
+		/// <summary>Calls the method exported under the selector's name after the delay, on the main loop.</summary>
 		public void PerformSelector (ObjCRuntime.Selector selector, NSObject withObject, double afterDelay) => NSTimer.CreateScheduledTimer (afterDelay, false, _ => selector.Send (this, withObject));
 
 		readonly List<KeyValuePair<string, Action<NSObservedChange>>> keyValueObservers = new List<KeyValuePair<string, Action<NSObservedChange>>> ();
@@ -220,6 +221,12 @@ namespace Foundation
 		public byte[] ToArray () => (byte[])bytes.Clone ();
 
 		public nuint Length => (nuint)bytes.Length;
+
+		public System.IO.Stream AsStream () => new System.IO.MemoryStream (bytes, false);
+	}
+
+	public class NSExtensionItem : NSObject
+	{
 	}
 
 	public class NSError : NSObject
@@ -322,6 +329,8 @@ namespace Foundation
 		}
 
 		public NSObject this[string key] => this[(NSObject)new NSString (key)];
+
+		public NSObject this[NSString key] => this[(NSObject)key];
 
 		public NSObject ObjectForKey (NSObject key) => this[key];
 
