@@ -271,7 +271,7 @@ namespace UIKit
 		}
 	}
 
-	public class UINavigationController : UIViewController
+	public partial class UINavigationController : UIViewController
 	{
 		readonly List<UIViewController> stack = new List<UIViewController> ();
 
@@ -325,8 +325,6 @@ namespace UIKit
 				DidChangeValue ("visibleViewController");
 			}
 		}
-
-		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
 
 		public bool NavigationBarHidden { get; set; }
 
@@ -418,19 +416,6 @@ namespace UIKit
 		}
 
 		public UIViewController SelectedViewController => SelectedIndex >= 0 && SelectedIndex < controllers.Length ? controllers[SelectedIndex] : null;
-	}
-
-	public class UINavigationBar : UIView
-	{
-		public void SetBackgroundImage (UIImage backgroundImage, UIBarMetrics barMetrics)
-		{
-		}
-	}
-
-	public enum UIBarMetrics : long
-	{
-		Default,
-		Compact,
 	}
 
 	public class UINavigationItem : NSObject
