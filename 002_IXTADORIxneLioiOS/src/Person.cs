@@ -12,6 +12,8 @@ namespace IXTADOR.IxneLio.iOS
 			var defaults = NSUserDefaults.StandardUserDefaults;
 			CurrentMemoryLevel = defaults.IntForKey ("CurrentMemoryLevel") > 0 ? (int)defaults.IntForKey ("CurrentMemoryLevel") : 1;
 			HistoryDifficultyLevel = (int)defaults.IntForKey ("HistoryDifficultyLevel");
+			AgeGroup = (int)defaults.IntForKey ("AgeGroup");
+			AgeGroupImages = defaults.BoolForKey ("AgeGroupImages");
 		}
 
 		public Profile CurrentProfile { get; set; } = new Profile ();
@@ -24,10 +26,19 @@ namespace IXTADOR.IxneLio.iOS
 
 		public int CurrentMemoryLevel { get; set; }
 
+		public int HistoryMemoryLevel => CurrentProfile.HistoryMemoryLevel;
+
+		/// <summary>The age group chosen in the quick chooser, and whether its pictures are shown.</summary>
+		public int AgeGroup { get; set; }
+
+		public bool AgeGroupImages { get; set; }
+
 		public void Save ()
 		{
 			NSUserDefaults.StandardUserDefaults.SetInt (CurrentMemoryLevel, "CurrentMemoryLevel");
 			NSUserDefaults.StandardUserDefaults.SetInt (HistoryDifficultyLevel, "HistoryDifficultyLevel");
+			NSUserDefaults.StandardUserDefaults.SetInt (AgeGroup, "AgeGroup");
+			NSUserDefaults.StandardUserDefaults.SetBool (AgeGroupImages, "AgeGroupImages");
 		}
 	}
 

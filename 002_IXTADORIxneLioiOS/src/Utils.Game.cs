@@ -24,7 +24,11 @@ namespace IXTADOR.IxneLio.iOS
 
 		public static bool IsPremium() => NSUserDefaults.StandardUserDefaults.BoolForKey(PremiumKey);
 
-		public static void Upgrade() => NSUserDefaults.StandardUserDefaults.SetBool(true, UpgradedKey);
+		public static void Upgrade()
+		{
+			NSUserDefaults.StandardUserDefaults.SetBool(true, UpgradedKey);
+			NSUserDefaults.StandardUserDefaults.SetBool(true, PremiumKey);
+		}
 
 		public static readonly NSString StoreKitTransactionSucceeded = InAppPurchaseManager.InAppPurchaseManagerTransactionSucceededNotification;
 		public static readonly NSString StoreKitTransactionFailed = InAppPurchaseManager.InAppPurchaseManagerTransactionFailedNotification;

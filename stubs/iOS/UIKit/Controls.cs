@@ -339,6 +339,8 @@ namespace UIKit
 
 		public bool AlwaysBounceVertical { get; set; }
 
+		public bool Bounces { get; set; } = true;
+
 		public event EventHandler DraggingStarted;
 		public event EventHandler DecelerationStarted;
 		public event EventHandler DecelerationEnded;

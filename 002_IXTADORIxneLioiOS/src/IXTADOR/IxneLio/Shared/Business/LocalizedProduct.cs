@@ -5,7 +5,9 @@ namespace IXTADOR.IxneLio.Shared.Business
 		Consumable,
 		Unlock,
 		Hint,
-		Endgame
+		Endgame,
+		UNLOCK_APP,
+		UNLOCK_APP_PC_BASED
 	}
 
 	public enum ProductCategory
@@ -28,6 +30,12 @@ namespace IXTADOR.IxneLio.Shared.Business
 		public string Pid { get; set; }
 
 		public string Name { get; set; }
+
+		/// <summary>UNLOCK_APP (or UNLOCK_APP_PC_BASED) for the product that unlocks every age of the level chooser.</summary>
+		public ProductTypes ProductTypeID { get; set; }
+
+		[System.Text.Json.Serialization.JsonIgnore]
+		public string PID => Pid;
 
 		public Inventory Inventory { get; set; }
 

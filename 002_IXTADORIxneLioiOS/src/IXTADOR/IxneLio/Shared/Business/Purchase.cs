@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using IXTADOR.IxneLio.iOS;
 
 namespace IXTADOR.IxneLio.Shared.Business
 {
@@ -31,6 +33,14 @@ namespace IXTADOR.IxneLio.Shared.Business
 		public string Receipt { get; set; }
 
 		public PurchaseResultType Result { get; set; }
+
+		/// <summary>Buys the app's unlock in the App Store; onComplete runs with its product id and type once it is paid.</summary>
+		public static async void PurchaseProduct(Action<string, ProductTypes> onComplete)
+		{
+			var unlock = (await iOS.Model.Instance.GetProducts()).First(p => p.ProductTypeID == ProductTypes.UNLOCK_APP || p.ProductTypeID == ProductTypes.UNLOCK_APP_PC_BASED);
+			if (await InAppPurchaseService.BuyProduct(unlock) == PurchaseProductRequestStatus.Success)
+				onComplete(unlock.PID, unlock.ProductTypeID);
+		}
 	}
 
 	public class PurchaseResult
