@@ -26,6 +26,7 @@ namespace IOSHost
 		public string Root;
 		public XElement Xml;
 		public List<string> Tabs = new List<string> ();
+		public string TabTitle;
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<KeyValuePair<string, XElement>> OutletViews = new List<KeyValuePair<string, XElement>> ();
 	}
@@ -51,6 +52,7 @@ namespace IOSHost
 						ClassName = (string)e.Attribute ("customClass"),
 						StoryboardId = (string)e.Attribute ("storyboardIdentifier"),
 						Xml = e,
+						TabTitle = (string)e.Elements ("tabBarItem").FirstOrDefault ()?.Attribute ("title"),
 					};
 					foreach (var s in e.Elements ("connections").Elements ("segue")) {
 						var kind = (string)s.Attribute ("kind");

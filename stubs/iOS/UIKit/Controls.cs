@@ -123,6 +123,8 @@ namespace UIKit
 		Right,
 	}
 
+	public delegate bool UITextFieldCondition (UITextField textField);
+
 	public class UITextField : UIControl
 	{
 		public UITextField ()
@@ -146,6 +148,50 @@ namespace UIKit
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
+
+		public UIKeyboardType KeyboardType { get; set; }
+
+		public UIReturnKeyType ReturnKeyType { get; set; }
+
+		public UITextBorderStyle BorderStyle { get; set; }
+
+		public UIImage Background { get; set; }
+	}
+
+	public enum UIKeyboardType : long
+	{
+		Default,
+		ASCIICapable,
+	}
+
+	public enum UIReturnKeyType : long
+	{
+		Default,
+		Go,
+		Search = 6,
+	}
+
+	public enum UITextBorderStyle : long
+	{
+		None,
+		Line,
+		Bezel,
+		RoundedRect,
+	}
+
+	public class UIBezierPath : NSObject
+	{
+		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
+
+		public static UIBezierPath FromRoundedRect (CGRect rect, nfloat cornerRadius) => new UIBezierPath ();
+
+		public void AppendPath (UIBezierPath path)
+		{
+		}
+
+		public bool UsesEvenOddFillRule { get; set; }
+
+		public CGPath CGPath { get; } = new CGPath ();
 	}
 
 	public class UISwitch : UIControl
@@ -214,6 +260,8 @@ namespace UIKit
 		public static UIImage LoadFromData (NSData data) => data == null ? null : new UIImage ("data");
 
 		public NSData AsPNG () => NSData.FromArray (System.Text.Encoding.UTF8.GetBytes (Name));
+
+		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 
 		internal string Name { get; }
 
@@ -284,6 +332,8 @@ namespace UIKit
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont ("System-Bold", size);
 
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
+
+		public nfloat LineHeight => PointSize * 1.2;
 	}
 
 	public class UIActivityIndicatorView : UIView
@@ -306,6 +356,8 @@ namespace UIKit
 		public bool IsAnimating { get; private set; }
 
 		public bool HidesWhenStopped { get; set; } = true;
+
+		public UIColor Color { get; set; }
 
 		public void StartAnimating () => IsAnimating = true;
 
@@ -336,6 +388,11 @@ namespace UIKit
 		public CGSize ContentSize { get; set; }
 
 		public CGPoint ContentOffset { get; set; }
+
+		public void ScrollRectToVisible (CGRect rect, bool animated)
+		{
+			ContentOffset = new CGPoint (0, Math.Max (0, (double)rect.Y));
+		}
 
 		public bool AlwaysBounceVertical { get; set; }
 

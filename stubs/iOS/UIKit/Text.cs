@@ -1,4 +1,4 @@
-// Stand-in for UIKit's attributed text and bezier paths: they keep what they are given.
+// Stand-in for UIKit's attributed text: it keeps what it is given.
 using System;
 using CoreGraphics;
 using Foundation;
@@ -20,18 +20,5 @@ namespace UIKit
 		public string Value { get; }
 
 		public override string ToString () => Value;
-	}
-
-	public class UIBezierPath : NSObject
-	{
-		public static UIBezierPath FromRoundedRect (CGRect rect, nfloat cornerRadius) => new UIBezierPath ();
-
-		public void AppendPath (UIBezierPath path)
-		{
-		}
-
-		public bool UsesEvenOddFillRule { get; set; }
-
-		public CGPath CGPath { get; } = new CGPath ();
 	}
 }

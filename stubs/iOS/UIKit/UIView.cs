@@ -45,33 +45,6 @@ namespace UIKit
 
 	public delegate void UICompletionHandler (bool finished);
 
-	/// <summary>The area of a view clear of bars; here the whole view.</summary>
-	public class UILayoutGuide : NSObject
-	{
-		internal UILayoutGuide (UIView view)
-		{
-			TopAnchor = new NSLayoutYAxisAnchor (view, true);
-			BottomAnchor = new NSLayoutYAxisAnchor (view, false);
-		}
-
-		public NSLayoutYAxisAnchor TopAnchor { get; }
-
-		public NSLayoutYAxisAnchor BottomAnchor { get; }
-	}
-
-	public class NSLayoutYAxisAnchor : NSObject
-	{
-		internal NSLayoutYAxisAnchor (UIView view, bool isTop)
-		{
-			View = view;
-			IsTop = isTop;
-		}
-
-		public UIView View { get; }
-
-		public bool IsTop { get; }
-	}
-
 	[Flags]
 	public enum UIViewKeyframeAnimationOptions : ulong
 	{
@@ -129,6 +102,8 @@ namespace UIKit
 
 		public virtual bool ClipsToBounds { get; set; }
 
+		public UIViewContentMode ContentMode { get; set; }
+
 		public CALayer Layer { get; } = new CALayer ();
 
 		public virtual UIViewAutoresizing AutoresizingMask { get; set; }
@@ -153,8 +128,14 @@ namespace UIKit
 		public virtual void AddSubview (UIView view)
 		{
 			view.RemoveFromSuperview ();
+			if (Window != null)
+				view.WillMoveToWindow (Window);
 			subviews.Add (view);
 			view.Superview = this;
+		}
+
+		public virtual void WillMoveToWindow (UIWindow window)
+		{
 		}
 
 		public void Add (UIView view) => AddSubview (view);
@@ -192,6 +173,8 @@ namespace UIKit
 				subviews.Insert (0, view);
 		}
 
+		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide { TopAnchor = new NSLayoutYAxisAnchor (this), BottomAnchor = new NSLayoutYAxisAnchor (this) };
+
 		public UIView ViewWithTag (nint tag)
 		{
 			if (Tag == tag)
@@ -221,9 +204,11 @@ namespace UIKit
 		{
 		}
 
-		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide (this);
-
 		public virtual void LayoutIfNeeded ()
+		{
+		}
+
+		public virtual void DrawRect (CGRect area, UIViewPrintFormatter formatter)
 		{
 		}
 
@@ -258,9 +243,6 @@ namespace UIKit
 		{
 		}
 
-		public virtual void SizeToFit ()
-		{
-		}
 
 		/// <summary>
 		/// The change is made at once; as on the phone, the completion runs later on the main loop.
@@ -348,6 +330,7 @@ namespace UIKit
 		EditingDidBegin = 1 << 16,
 		EditingChanged = 1 << 17,
 		EditingDidEnd = 1 << 18,
+		AllEvents = 0xFFFFFFFF,
 	}
 
 	[Flags]
@@ -446,5 +429,44 @@ namespace Foundation
 		public NSObject AnyObject => items.FirstOrDefault ();
 
 		public T[] ToArray<T> () where T : NSObject => items.OfType<T> ().ToArray ();
+	}
+}
+
+namespace UIKit
+{
+	public enum UIViewContentMode : long
+	{
+		ScaleToFill,
+		ScaleAspectFit,
+		ScaleAspectFill,
+	}
+
+	public class UIViewPrintFormatter : Foundation.NSObject
+	{
+	}
+
+	public enum NSLayoutAttribute : long
+	{
+		NoAttribute, Left, Right, Top, Bottom, Leading, Trailing, Width, Height, CenterX, CenterY,
+	}
+
+	public class UILayoutGuide : Foundation.NSObject
+	{
+		public NSLayoutYAxisAnchor TopAnchor { get; internal set; }
+
+		public NSLayoutYAxisAnchor BottomAnchor { get; internal set; }
+	}
+
+	/// <summary>
+	/// An edge of a view's safe area, here the view's own edge.
+	/// </summary>
+	public class NSLayoutYAxisAnchor : Foundation.NSObject
+	{
+		internal NSLayoutYAxisAnchor (UIView owner)
+		{
+			Owner = owner;
+		}
+
+		public UIView Owner { get; }
 	}
 }

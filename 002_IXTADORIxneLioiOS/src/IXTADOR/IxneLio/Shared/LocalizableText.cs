@@ -2,9 +2,9 @@ using IXTADOR.IxneLio.iOS;
 
 namespace IXTADOR.IxneLio.Shared
 {
-	/// <summary>Texts of the app in the user's language.</summary>
 	public static class LocalizableText
 	{
+		public const string OFFLINE_ERROR = "You are currently offline!";
 		public static string TUTORIAL_NEXT => BusinessInformation.GetTranslationByLanguage ("TUTORIAL_NEXT");
 		public static string GLOBALPOPUP_ACCEPT => BusinessInformation.GetTranslationByLanguage ("GLOBALPOPUP_ACCEPT");
 		public static string GLOBALPOPUP_DECLINE => BusinessInformation.GetTranslationByLanguage ("GLOBALPOPUP_DECLINE");

@@ -17,5 +17,7 @@ namespace IXTADOR.IxneLio.Shared.Helpers
 		public static void Set (string value, string key) => NSUserDefaults.StandardUserDefaults.SetString (value, key);
 
 		public static void Set (int value, string key) => NSUserDefaults.StandardUserDefaults.SetInt (value, key);
+
+		public static void Remove (string key) => NSUserDefaults.StandardUserDefaults.RemoveObject (key);
 	}
 }
