@@ -42,6 +42,8 @@ namespace UIKit
 
 		public string Title (UIControlState state) => titles.TryGetValue (state, out var t) ? t : null;
 
+		public UIFont Font { get; set; }
+
 		public string CurrentTitle => Title (UIControlState.Normal);
 
 		public void SetAttributedTitle (NSAttributedString title, UIControlState forState) => SetTitle (title?.Value, forState);
@@ -60,11 +62,6 @@ namespace UIKit
 
 		/// <summary>Shows the current image.</summary>
 		public UIImageView ImageView => new UIImageView { Image = CurrentImage };
-
-		public UIFont Font {
-			get => TitleLabel.Font;
-			set => TitleLabel.Font = value;
-		}
 	}
 
 	public enum UIButtonType : long
@@ -89,8 +86,6 @@ namespace UIKit
 
 		public virtual string Text { get; set; }
 
-		public void SizeToFit () => Bounds = new CGRect (0, 0, (Text?.Length ?? 0) * (Font?.PointSize ?? 17) * 0.6f, (Font?.PointSize ?? 17) * 1.2f);
-
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
@@ -104,6 +99,11 @@ namespace UIKit
 		public virtual nfloat MinimumFontSize { get; set; }
 
 		public virtual UILineBreakMode LineBreakMode { get; set; }
+
+		public void SizeToFit ()
+		{
+			Frame = new CGRect (Frame.X, Frame.Y, Frame.Width, Font?.LineHeight ?? 17);
+		}
 	}
 
 	public enum UILineBreakMode : long
@@ -294,8 +294,6 @@ namespace UIKit
 
 		public static UIColor FromRGB (nfloat red, nfloat green, nfloat blue) => new UIColor (red, green, blue, 1);
 
-		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
-
 		public static UIColor FromRGB (int red, int green, int blue) => new UIColor (red / 255.0, green / 255.0, blue / 255.0, 1);
 
 		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
@@ -306,6 +304,7 @@ namespace UIKit
 
 		public CGColor CGColor => new CGColor ();
 
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);

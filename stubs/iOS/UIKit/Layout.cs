@@ -1,4 +1,4 @@
-// Stand-in for UIKit's layout: transforms, auto layout anchors and constraints, the navigation bar; they keep what the app sets.
+// Stand-in for UIKit's layout: transforms, auto layout anchors and constraints, the navigation bar's background; they keep what the app sets.
 using System;
 using CoreGraphics;
 using Foundation;
