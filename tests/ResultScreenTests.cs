@@ -147,7 +147,7 @@ namespace Tests
 			Assert.Contains ("alert: \n", signedIn[12]);
 			Assert.DoesNotContain ("Uh oh", signedIn[12]);
 			Assert.Contains ("alert: Uh oh - This score has been saved already.", signedIn[15]);
-			Assert.Single (Regex.Matches (server.Get ("scores/uploaded"), "\"nickname\":\"Alice\""));
+			Assert.Single (Regex.Matches (server.Get ("scores/uploaded"), "\"username\":\"alice\""));
 		}
 	}
 }

@@ -91,7 +91,12 @@ namespace Server
 
 		static Account Named (string name) => seed.Accounts.FirstOrDefault (a => Same (a.Username, name) || Same (a.Email, name));
 
-		static object User (Account a) => new { a.Id, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername, a.Role };
+		static object User (Account a) => new { a.Id, Number = seed.Accounts.IndexOf (a) + 1, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername, a.Role };
+
+		/// <summary>
+		/// The accounts, numbered from 1 in the order they were made.
+		/// </summary>
+		public static List<Account> All => seed.Accounts;
 
 		public static Account ById (Guid id)
 		{

@@ -11,10 +11,6 @@ namespace ObjCRuntime
 		}
 	}
 
-	public struct BlockLiteral
-	{
-	}
-
 	public class Selector
 	{
 		public Selector (string name)
@@ -37,5 +33,9 @@ namespace ObjCRuntime
 					}
 			throw new InvalidOperationException ("unrecognized selector sent to instance: " + Name);
 		}
+	}
+
+	public struct BlockLiteral
+	{
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues and outlet views (hidden, tag, image, actions), read from the storyboard XML.
+// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues, outlet views (hidden, tag, image, actions) and the prototype cells of outlet tables, read from the storyboard XML.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +29,7 @@ namespace IOSHost
 		public string TabTitle;
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<KeyValuePair<string, XElement>> OutletViews = new List<KeyValuePair<string, XElement>> ();
+		public Dictionary<string, List<XElement>> Prototypes = new Dictionary<string, List<XElement>> ();
 	}
 
 	class StoryboardFile
@@ -67,6 +68,11 @@ namespace IOSHost
 					var outlets = e.Elements ("connections").Elements ("outlet").ToDictionary (o => (string)o.Attribute ("destination"), o => (string)o.Attribute ("property"));
 					foreach (var view in e.Descendants ().Where (d => d.Attribute ("id") != null && outlets.ContainsKey ((string)d.Attribute ("id"))))
 						scene.OutletViews.Add (new KeyValuePair<string, XElement> (outlets[(string)view.Attribute ("id")], view));
+					foreach (var o in e.Elements ("connections").Elements ("outlet")) {
+						var view = e.Descendants ().FirstOrDefault (d => (string)d.Attribute ("id") == (string)o.Attribute ("destination"));
+						if (view?.Name.LocalName == "tableView")
+							scene.Prototypes[(string)o.Attribute ("property")] = view.Descendants ("tableViewCell").ToList ();
+					}
 					file.Scenes.Add (scene);
 				}
 				loaded[name] = file;
@@ -132,6 +138,11 @@ namespace IOSHost
 				root.AddSubview (view);
 			}
 			Nest (controller, scene);
+			foreach (var p in scene.Prototypes) {
+				var table = (UITableView)type.GetProperty (p.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);
+				foreach (var cell in p.Value)
+					table.Prototypes[(string)cell.Attribute ("reuseIdentifier")] = () => NewCell (cell);
+			}
 			return controller;
 		}
 
@@ -149,6 +160,28 @@ namespace IOSHost
 				foreach (var e in subviews.Elements ())
 					parent.AddSubview (ViewOf (e) ?? (e.Name.LocalName == "imageView" ? new UIImageView () : e.Name.LocalName == "label" ? new UILabel () : new UIView ()));
 			}
+		}
+
+		static readonly Dictionary<string, Type> viewTypes = new Dictionary<string, Type> {
+			{ "label", typeof (UILabel) },
+			{ "imageView", typeof (UIImageView) },
+			{ "button", typeof (UIButton) },
+			{ "view", typeof (UIView) },
+		};
+
+		/// <summary>
+		/// A cell made from a prototype: its views with their tags, named by their ids.
+		/// </summary>
+		static UITableViewCell NewCell (XElement prototype)
+		{
+			var cell = new UITableViewCell (UITableViewCellStyle.Default, (string)prototype.Attribute ("reuseIdentifier"));
+			foreach (var e in prototype.Descendants ().Where (d => viewTypes.ContainsKey (d.Name.LocalName))) {
+				var view = (UIView)New (viewTypes[e.Name.LocalName]);
+				view.Tag = (int?)e.Attribute ("tag") ?? 0;
+				view.OutletName = (string)e.Attribute ("id");
+				cell.ContentView.AddSubview (view);
+			}
+			return cell;
 		}
 
 		public static void FillOutlets (object owner, UIView root)

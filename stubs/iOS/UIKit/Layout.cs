@@ -5,6 +5,11 @@ using Foundation;
 
 namespace UIKit
 {
+	public enum UIBarMetrics : long
+	{
+		Default,
+	}
+
 	public class NSLayoutAnchor : NSObject
 	{
 		public NSLayoutConstraint ConstraintEqualTo (NSLayoutAnchor anchor) => new NSLayoutConstraint ();

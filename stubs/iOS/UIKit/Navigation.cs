@@ -12,12 +12,6 @@ namespace UIKit
 		public UIImage BackIndicatorTransitionMaskImage { get; set; }
 	}
 
-	public enum UIBarMetrics : long
-	{
-		Default,
-		Compact,
-	}
-
 	public struct UIEdgeInsets
 	{
 		public nfloat Top, Left, Bottom, Right;
@@ -29,5 +23,7 @@ namespace UIKit
 			Bottom = bottom;
 			Right = right;
 		}
+
+		public CGRect InsetRect (CGRect rect) => new CGRect (rect.X + Left, rect.Y + Top, rect.Width - Left - Right, rect.Height - Top - Bottom);
 	}
 }

@@ -142,10 +142,8 @@ namespace UIKit
 
 		public void InsertSubviewBelow (UIView view, UIView siblingSubview) => InsertSubview (view, Math.Max (0, subviews.IndexOf (siblingSubview)));
 
-		public void AddSubviews (params UIView[] views)
+		public virtual void SizeToFit ()
 		{
-			foreach (var view in views)
-				AddSubview (view);
 		}
 
 		public void InsertSubview (UIView view, nint atIndex)
@@ -174,6 +172,12 @@ namespace UIKit
 		}
 
 		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide { TopAnchor = new NSLayoutYAxisAnchor (this), BottomAnchor = new NSLayoutYAxisAnchor (this) };
+
+		public void AddSubviews (params UIView[] views)
+		{
+			foreach (var v in views)
+				AddSubview (v);
+		}
 
 		public UIView ViewWithTag (nint tag)
 		{
@@ -242,7 +246,6 @@ namespace UIKit
 		public static void CommitAnimations ()
 		{
 		}
-
 
 		/// <summary>
 		/// The change is made at once; as on the phone, the completion runs later on the main loop.

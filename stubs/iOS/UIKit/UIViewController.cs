@@ -55,6 +55,10 @@ namespace UIKit
 		{
 		}
 
+		public virtual void ViewWillLayoutSubviews ()
+		{
+		}
+
 		public virtual void ViewWillAppear (bool animated)
 		{
 		}
