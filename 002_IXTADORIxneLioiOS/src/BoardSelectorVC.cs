@@ -53,7 +53,7 @@ namespace IXTADOR.IxneLio.iOS
 			model.BoardPrefix = pieceSelectionOptions[selectedPieceSet].PieceSetPrefix;
 			boardPreview.DarkSquareColor = boardSelectionOptions[selectedBoardColorScheme].DarkColor;
 			boardPreview.LightSquareColor = boardSelectionOptions[selectedBoardColorScheme].LightColor;
-			boardPreview.PiecePrefix = pieceSelectionOptions[selectedPieceSet].PieceSetPrefix;
+			boardPreview.PieceSetPrefix = pieceSelectionOptions[selectedPieceSet].PieceSetPrefix;
 			boardPreview.SetNeedsDisplay();
 			// The balance label is refreshed on every selection change as well as on appearance.
 			UpdateManaBalance();
@@ -106,7 +106,7 @@ namespace IXTADOR.IxneLio.iOS
 			Add(manaBalanceLabel);
 
 			//Create preview to show final board selection
-			boardPreview = new BoardPreviewView();
+			boardPreview = new BoardPreviewView(new CGRect(60, 86, View.Bounds.Width - 120, View.Bounds.Width - 120), true);
 			boardPreview.AutoresizingMask = UIViewAutoresizing.FlexibleLeftMargin | UIViewAutoresizing.FlexibleRightMargin;
 			boardPreview.ContentMode = UIViewContentMode.Center;
 			// The preview is square, as wide as the screen minus 60 on each side; for example, a
@@ -177,7 +177,7 @@ namespace IXTADOR.IxneLio.iOS
 			foreach (var bOption in boardSelectionOptions) {
 				var foundCProd = products.Where(x => x.INAppProductId == bOption.ProductId).FirstOrDefault();
 				if (foundCProd != null)
-					bOption.Price = (int)foundCProd.Price;
+					bOption.Price = int.Parse(foundCProd.Price);
 				// Affordability is recomputed from the current mana balance; equal balance and
 				// price counts as affordable.
 				bOption.Affordable = model.ManaBalance >= bOption.Price;
@@ -186,7 +186,7 @@ namespace IXTADOR.IxneLio.iOS
 			foreach (var pOption in pieceSelectionOptions) {
 				var foundCProd = products.Where(x => x.INAppProductId == pOption.ProductId).FirstOrDefault();
 				if (foundCProd != null)
-					pOption.Price = (int)foundCProd.Price;
+					pOption.Price = int.Parse(foundCProd.Price);
 				pOption.Affordable = model.ManaBalance >= pOption.Price;
 			}
 		   
@@ -196,7 +196,8 @@ namespace IXTADOR.IxneLio.iOS
 		}	 
 		void NavigateStoreDetails(string productId)
 		{
-			var vc = new StoreDetailsVC(productId);
+			var vc = (ShopDetailsVC)Constants.MainStoryboard.InstantiateViewController("ShopDetailsVC");
+			vc.product = Utils.GetLocalizedProducts().Find(p => p.Pid == productId);
 			NavigationController.PushViewController(vc, true);
 			return;
 		}

@@ -20,6 +20,12 @@ namespace IXTADOR.IxneLio.iOS
 
 		public static UIStoryboard MainStoryboard => UIStoryboard.FromName ("Main", null);
 
+		public const string DefaultOwnedBoard = "IXTADOR.IxneLio.iAP.BrilliantGreenBoard";
+		public const string DarkVigilantPurpleBoard = "IXTADOR.IxneLio.iAP.DarkVigilantPurpleBoard";
+		public const string DefaultOwnedPieces = "IXTADOR.IxneLio.iAP.SimpleBlackPieces";
+		public const string Trending = "IXTADOR.IxneLio.iAP.XArrowPieces";
+		public const float ManaIconScale = 0.5f;
+
 		public const string LoggedIn = "logged_in.png";
 		public const string LoggedOut = "logged_out.png";
 		public const string YellowAlert = "alert_yellow.png";

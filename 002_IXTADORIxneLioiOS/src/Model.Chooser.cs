@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using Foundation;
 using IXTADOR.IxneLio.Shared.Business;
 
 namespace IXTADOR.IxneLio.iOS
 {
-	/// <summary>The level chooser's Rallara years, and the quick chooser's active user, who is the person.</summary>
+	/// <summary>The level chooser's Rallara years, the quick chooser's active user, who is the person, and the board selector's skins.</summary>
 	public partial class Model
 	{
 		public List<RallaraYearVO> GameYears => RallaraYearsChart.Instance.GetCollection ();
@@ -26,5 +27,15 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		public void SaveActiveUser () => Person.Save ();
+
+		public int ManaBalance => ShopProducts.SharedInstance.ManaBalance;
+
+		/// <summary>The board colours and the piece set worn.</summary>
+		public BoardSelectorVC.SelectionOption[] BoardSkin { get; set; }
+
+		public string BoardColorSchemePid {
+			get { return NSUserDefaults.StandardUserDefaults.StringForKey ("BoardColorSchemePid"); }
+			set { NSUserDefaults.StandardUserDefaults.SetString (value, "BoardColorSchemePid"); }
+		}
 	}
 }

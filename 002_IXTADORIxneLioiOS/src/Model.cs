@@ -94,7 +94,7 @@ namespace IXTADOR.IxneLio.iOS
 		public string NickName => NSUserDefaults.StandardUserDefaults.StringForKey ("NickName");
 
 		/// <summary>The signed-in user, or null.</summary>
-		public UserInfo UserInfo => LocalDataManager.isLoggedIn () ? new UserInfo { Name = LocalDataManager.UserInMemory.Username, Email = Shared.ViewModels.UserIdentity.Instance.Profile?.Email } : null;
+		public UserInfo UserInfo => LocalDataManager.isLoggedIn () ? new UserInfo { Name = LocalDataManager.UserInMemory.Username, Email = Shared.ViewModels.UserIdentity.Instance.Profile?.Email, AccessToken = LocalDataManager.UserInMemory.SessionToken } : null;
 
 		public bool Sound { get; set; } = true;
 
@@ -152,5 +152,7 @@ namespace IXTADOR.IxneLio.iOS
 		public string Name;
 
 		public string Email;
+
+		public string AccessToken;
 	}
 }

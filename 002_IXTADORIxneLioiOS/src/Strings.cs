@@ -33,5 +33,13 @@ namespace IXTADOR.IxneLio.iOS
 		public const string BUPageContentAddHint = "Get hint savers for your next games.";
 		public const string BUPageTitleAddControl = "Play better";
 		public const string BUPageContentAddControl = "Unlock the Magnometer and see who is ahead.";
+
+		public const string ManaTitle = "Your mana";
+		public const string BrilliantGreenBoard = "Brilliant green";
+		public const string DarkVigilantPurpleBoard = "Dark vigilant purple";
+		public const string CmSimpleBlack = "Simple black";
+		public const string XArrow = "X arrow";
+		public const string Own = "Yours";
+		public const string Wear = "Wear";
 	}
 }

@@ -271,6 +271,8 @@ namespace UIKit
 
 		public CGSize Size { get; } = new CGSize (1, 1);
 
+		public UIImage Scale (CGSize newSize) => this;
+
 		public CGImage CGImage => new CGImage ((nint)Size.Width, (nint)Size.Height);
 
 		public static UIImage FromFile (string filename) => filename == null ? null : new UIImage (Path.GetFileName (filename));
@@ -288,7 +290,7 @@ namespace UIKit
 
 	public class UIColor : NSObject
 	{
-		UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha)
+		public UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha)
 		{
 			Red = red;
 			Green = green;

@@ -442,6 +442,7 @@ namespace UIKit
 		ScaleToFill,
 		ScaleAspectFit,
 		ScaleAspectFill,
+		Center,
 	}
 
 	public class UIViewPrintFormatter : Foundation.NSObject

@@ -37,6 +37,9 @@ namespace IXTADOR.IxneLio.Shared.Business
 		[System.Text.Json.Serialization.JsonIgnore]
 		public string PID => Pid;
 
+		[System.Text.Json.Serialization.JsonIgnore]
+		public string INAppProductId => Pid;
+
 		public Inventory Inventory { get; set; }
 
 		public string Id => Pid;
@@ -96,5 +99,16 @@ namespace IXTADOR.IxneLio.Shared.Business
 	public class Inventory
 	{
 		public ProductTypes InventoryType { get; set; }
+
+		/// <summary>For a board skin: Constants.BoardColorType with the "dark|light" colours as Pid, or Constants.PieceType with the pieces' prefix.</summary>
+		public string Type { get; set; }
+
+		public string Pid { get; set; }
+
+		public static class Constants
+		{
+			public const string BoardColorType = "BoardColor";
+			public const string PieceType = "Piece";
+		}
 	}
 }
