@@ -451,7 +451,7 @@ namespace Foundation
 		}
 	}
 
-	public class NSTimer : NSObject
+	public partial class NSTimer : NSObject
 	{
 		readonly Action<NSTimer> action;
 		readonly double interval;
@@ -476,8 +476,6 @@ namespace Foundation
 			MainLoop.AddTimer (t);
 			return t;
 		}
-
-		public static NSTimer CreateScheduledTimer (double seconds, NSObject target, ObjCRuntime.Selector selector, NSObject userInfo, bool repeats) => CreateScheduledTimer (seconds, repeats, t => selector.Send (target, t));
 
 		public static NSTimer CreateScheduledTimer (TimeSpan when, Action<NSTimer> block) => CreateScheduledTimer (when.TotalSeconds, false, block);
 

@@ -236,16 +236,6 @@ namespace UIKit
 
 		public static void PerformWithoutAnimation (Action actionsWithoutAnimation) => actionsWithoutAnimation ();
 
-		/// <summary>
-		/// The changes between BeginAnimations and CommitAnimations are made at once.
-		/// </summary>
-		public static void BeginAnimations (string animationID)
-		{
-		}
-
-		public static void CommitAnimations ()
-		{
-		}
 
 		/// <summary>
 		/// The change is made at once; as on the phone, the completion runs later on the main loop.
@@ -270,7 +260,7 @@ namespace UIKit
 		public static void Transition (UIView withView, double duration, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
 	}
 
-	public class UIControl : UIView
+	public partial class UIControl : UIView
 	{
 		public UIControl ()
 		{
@@ -405,7 +395,7 @@ namespace UIKit
 		public bool CancelsTouchesInView { get; set; } = true;
 	}
 
-	public class UITapGestureRecognizer : UIGestureRecognizer
+	public partial class UITapGestureRecognizer : UIGestureRecognizer
 	{
 		internal readonly Action Handler;
 
