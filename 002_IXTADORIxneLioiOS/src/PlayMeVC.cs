@@ -78,8 +78,8 @@ namespace IXTADOR.IxneLio.iOS
             // in.
             if (Utils.IsLogged() & Utils.IsPremium())
             {
-                // The blur check runs on a pool thread, so the level menu and games start from
-                // that thread, not the main thread.
+                // The blur check runs on a pool thread; the level menu and the games go to the
+                // main thread themselves.
                 Task.Factory.StartNew(async () =>
                 {
                     var service = ChessApp.GetInstance<BlurCheckService>();
