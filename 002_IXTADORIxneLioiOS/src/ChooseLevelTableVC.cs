@@ -3,6 +3,7 @@ using System;
 using Foundation;
 using UIKit;
 using CoreGraphics;
+using Masonry;
 using Google.Analytics;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business.CustomApi;
