@@ -1,4 +1,4 @@
-// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues, hidden outlet views and the prototype cells of outlet tables, read from the storyboard XML.
+// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues, outlet views (hidden, tag, image, actions) and the prototype cells of outlet tables, read from the storyboard XML.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,8 +28,7 @@ namespace IOSHost
 		public List<string> Tabs = new List<string> ();
 		public string TabTitle;
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
-		public List<string> HiddenOutlets = new List<string> ();
-		public Dictionary<string, int> OutletTags = new Dictionary<string, int> ();
+		public List<KeyValuePair<string, XElement>> OutletViews = new List<KeyValuePair<string, XElement>> ();
 		public Dictionary<string, List<XElement>> Prototypes = new Dictionary<string, List<XElement>> ();
 	}
 
@@ -53,8 +52,8 @@ namespace IOSHost
 						Element = e.Name.LocalName,
 						ClassName = (string)e.Attribute ("customClass"),
 						StoryboardId = (string)e.Attribute ("storyboardIdentifier"),
-						TabTitle = (string)e.Elements ("tabBarItem").FirstOrDefault ()?.Attribute ("title"),
 						Xml = e,
+						TabTitle = (string)e.Elements ("tabBarItem").FirstOrDefault ()?.Attribute ("title"),
 					};
 					foreach (var s in e.Elements ("connections").Elements ("segue")) {
 						var kind = (string)s.Attribute ("kind");
@@ -66,12 +65,11 @@ namespace IOSHost
 						else
 							scene.Segues.Add (new SegueInfo { Identifier = (string)s.Attribute ("identifier"), Destination = destination, Kind = kind });
 					}
+					var outlets = e.Elements ("connections").Elements ("outlet").ToDictionary (o => (string)o.Attribute ("destination"), o => (string)o.Attribute ("property"));
+					foreach (var view in e.Descendants ().Where (d => d.Attribute ("id") != null && outlets.ContainsKey ((string)d.Attribute ("id"))))
+						scene.OutletViews.Add (new KeyValuePair<string, XElement> (outlets[(string)view.Attribute ("id")], view));
 					foreach (var o in e.Elements ("connections").Elements ("outlet")) {
 						var view = e.Descendants ().FirstOrDefault (d => (string)d.Attribute ("id") == (string)o.Attribute ("destination"));
-						if ((string)view?.Attribute ("hidden") == "YES")
-							scene.HiddenOutlets.Add ((string)o.Attribute ("property"));
-						if (view?.Attribute ("tag") != null)
-							scene.OutletTags[(string)o.Attribute ("property")] = (int)view.Attribute ("tag");
 						if (view?.Name.LocalName == "tableView")
 							scene.Prototypes[(string)o.Attribute ("property")] = view.Descendants ("tableViewCell").ToList ();
 					}
@@ -129,10 +127,16 @@ namespace IOSHost
 			var root = new UIView (UIScreen.MainScreen.Bounds);
 			controller.SetViewBeforeLoad (root);
 			FillOutlets (controller, root);
-			foreach (var name in scene.HiddenOutlets)
-				((UIView)type.GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Hidden = true;
-			foreach (var tag in scene.OutletTags)
-				((UIView)type.GetProperty (tag.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Tag = tag.Value;
+			foreach (var outlet in scene.OutletViews) {
+				var view = (UIView)type.GetProperty (outlet.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);
+				view.Hidden = (string)outlet.Value.Attribute ("hidden") == "YES";
+				view.Tag = (int?)outlet.Value.Attribute ("tag") ?? 0;
+				if (view is UIImageView image && outlet.Value.Attribute ("image") != null)
+					image.Image = UIImage.FromBundle ((string)outlet.Value.Attribute ("image"));
+				foreach (var action in outlet.Value.Elements ("connections").Elements ("action").Where (a => (string)a.Attribute ("eventType") == "touchUpInside"))
+					((UIControl)view).TouchUpInside += (s, e) => new ObjCRuntime.Selector ((string)action.Attribute ("selector")).Send (controller, view);
+				root.AddSubview (view);
+			}
 			Nest (controller, scene);
 			foreach (var p in scene.Prototypes) {
 				var table = (UITableView)type.GetProperty (p.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);

@@ -14,17 +14,7 @@ namespace ObjCRuntime
 		/// <summary>
 		/// Calls the target's method exported under this selector.
 		/// </summary>
-		internal void Perform (object target)
-		{
-			for (var t = target.GetType (); t != null; t = t.BaseType) {
-				var m = t.GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault (x => x.GetCustomAttribute<ExportAttribute> ()?.Selector == Name);
-				if (m != null) {
-					m.Invoke (target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters ().Length == 0 ? new object[0] : new object[] { null }, null);
-					return;
-				}
-			}
-			throw new InvalidOperationException ("unrecognized selector " + Name + " sent to " + target.GetType ().Name);
-		}
+		internal void Perform (object target) => Send (target, null);
 	}
 }
 
