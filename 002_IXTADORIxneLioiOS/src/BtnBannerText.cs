@@ -1,3 +1,4 @@
+using System;
 using CoreGraphics;
 using UIKit;
 
@@ -14,6 +15,19 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			get { return CurrentTitle; }
 			set { SetTitle(value, UIControlState.Normal); }
+		}
+
+		public UILabel Label => TitleLabel;
+
+		public nfloat ButtonWidth { get; set; }
+
+		/// <summary>
+		/// The button at frame, its label width by height.
+		/// </summary>
+		public void SetButtonSize(int width, int height, CGRect frame)
+		{
+			Frame = frame;
+			TitleLabel.Frame = new CGRect(0, 0, width, height);
 		}
 	}
 }

@@ -5,6 +5,9 @@ namespace IXTADOR.IxneLio.iOS
 	public static class ColorHelper
 	{
 		public const int BlackAlt = 0x1C1C1E;
+		public const int ColorBgGray000 = 0xF2F2F7;
+
+		public static UIColor WithIxneLioGrayColour() => UIColorFromRGB(ColorBgGray000);
 
 		public static UIColor UIColorFromRGB(int rgb) => UIColor.FromRGB((rgb >> 16) & 0xFF, (rgb >> 8) & 0xFF, rgb & 0xFF);
 

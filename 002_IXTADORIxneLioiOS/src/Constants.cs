@@ -45,5 +45,22 @@ namespace IXTADOR.IxneLio.iOS
 
 		public const string APPSTOREURL = "https://itunes.apple.com/app/idYOUR_APP_ID";
 		public const string REGISTRATION_LASTPURCHASE = "REGISTRATION_LASTPURCHASE";
+
+		public const string navig8ToMain = "Menu";
+		public const string segTest = "segTest";
+		public const string segGame = "segGame";
+		public const string segControls = "segControls";
+		public const string segRulesUpcoming = "segRulesUpcoming";
+		public const string segPurchase = "segPurchase";
+		public const string segPurchaseCode = "segPurchaseCode";
+		public const string segLiveEvents = "segLiveEvents";
+		public const string EVENT_PRICE = "$1.99 an event,";
+		public const string EVENT_LENGTH = "one week";
+		public static readonly System.DateTime epoch = new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+
+		public static class Keys
+		{
+			public const string evDateFormatted = "evDateFormatted";
+		}
 	}
 }

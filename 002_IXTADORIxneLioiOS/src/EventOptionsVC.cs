@@ -4,12 +4,15 @@ using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
 {
+	/// <summary>
+	/// The front page's name for the event list.
+	/// </summary>
 	[Register ("EventOptionsVC")]
-	public class EventOptionsVC : UIViewController
+	public class EventOptionsVC : LiveEventsVC
 	{
 		public LocalStorageFile localStorageFileVO;
 
-		public EventOptionsVC ()
+		public EventOptionsVC () : base (IntPtr.Zero)
 		{
 		}
 

@@ -33,6 +33,8 @@ namespace IXTADOR.IxneLio.iOS
 			// Remembers the product chosen in the popover table, which is posted as the
 			// notification object.
 			NSNotificationCenter.DefaultCenter.AddObserver (new NSString ("productPicked"), ProductChosen);
+			NSNotificationCenter.DefaultCenter.AddObserver (new NSString ("Switch"), n => NavigationController?.PushViewController (Constants.MainStoryboard.InstantiateViewController ("SignInVC"), true));
+			NSNotificationCenter.DefaultCenter.AddObserver (new NSString ("Switch2"), n => NavigationController?.PushViewController (Constants.MainStoryboard.InstantiateViewController ("RegisterVC"), true));
 		}
 
 		public override void ViewDidAppear(bool animated)
@@ -192,7 +194,7 @@ namespace IXTADOR.IxneLio.iOS
 
 			if (member.CountryCode != (BTIExperiment.countryCode))		{				
 
-				HandleWrongCountry(loginvalue);
+				HandleWrongCountry(BTIExperiment.countryCode);
 				
 				return;
 			}
@@ -275,7 +277,6 @@ namespace IXTADOR.IxneLio.iOS
 			model.Remote.Track (new EventsActionEvent ("EventsAndChallenges", "EA_CountryRestrictionError"));
 
 			UIAlertView alert = new UIAlertView();
-			// The loggedin preference value is what gets passed in as countryCodes.
 			alert.Message = model.TranslationUtils.mapServerMsg(model.CurrentLanguage.Phrase["categoryTranslateError"], countryCodes);
 			alert.AddButton(model.CurrentLanguage.Phrase["Profile"]);
 			alert.AddButton(model.CurrentLanguage.Phrase["Cancel"]);
@@ -321,7 +322,7 @@ namespace IXTADOR.IxneLio.iOS
 
 		public void ProductChosen(Foundation.NSNotification notification)
 		{
-			chosenProduct = notification.Object as string;
+			chosenProduct = notification.Object?.ToString();
 		}
 	}
 }

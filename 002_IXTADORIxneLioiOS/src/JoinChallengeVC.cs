@@ -250,6 +250,22 @@ namespace IXTADOR.IxneLio.iOS
 
         void loadResources()
         {
+            _model = Model.Instance;
+            lblTitle.Text = BusinessInformation.GetTranslationByLanguage("JOIN_CHALLENGE_TITLE");
+            lblText.Text = BusinessInformation.GetTranslationByLanguage("JOIN_CHALLENGE_TEXT");
+            btnJoin.SetTitle("Join", UIControlState.Normal);
+            btnJoin.TouchUpInside += onJoinTouched;
+        }
+
+        void onClickButton1(object sender)
+        {
+            onClickJoin(sender as NSObject);
+        }
+
+        [Action("UnwindToMain:")]
+        void UnwindToMain(NSObject sender)
+        {
+            NavigationController.PopToRootViewController(true);
         }
 
         [Action("onClickJoin:")]

@@ -15,7 +15,6 @@ using System.Net.Http.Headers;
 using System.Net.Http;
 using Newtonsoft.Json;
 using static IXTADOR.IxneLio.iOS.UIButtonX;
-using static IXTADOR.IxneLio.iOS.Constants;
 using static IXTADOR.IxneLio.Shared.NamesOf;
 
 namespace IXTADOR.IxneLio.iOS
@@ -50,6 +49,7 @@ namespace IXTADOR.IxneLio.iOS
         static string challengeStatus;
 
         NSObject observer;
+        readonly Model _model = Model.Instance;
 
         public LiveEventsVC (IntPtr handle) : base (handle) { }
 
@@ -96,8 +96,9 @@ namespace IXTADOR.IxneLio.iOS
             };
             // Every pull starts a full reload of all three event lists.
             refresh.ValueChanged += (sender, e) => refreshData();
+            tableView.RefreshControl = refresh;
 
-            View.AddSubview(UIImageControl("layoutBg.png"));
+            View.InsertSubview(UIImageControl("layoutBg.png"), 0);
 
             base.ViewDidLoad ();
             loadResources();
@@ -155,10 +156,8 @@ namespace IXTADOR.IxneLio.iOS
 
         async void onClickRow(object sender, EventArgs e)
         {
-            // Row is used to index joinedEvents in every section, so a row in sections 1 or 2
-            // indexes the joined list too.
             var clickedIndexGroup = tableView.IndexPathForSelectedRow;
-            var clickedUserEvent = joinedEvents[clickedIndexGroup.Row];
+            var clickedUserEvent = new IReadOnlyList<Event>[] { joinedEvents, ongoingEvents, upcomingEvents }[clickedIndexGroup.Section][(int)clickedIndexGroup.Row];
 
             int EventId = clickedUserEvent.EventId;
             _model.challenge_id = clickedUserEvent.ChallengeId;
@@ -317,10 +316,13 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
 
             // All three fetches and the preference reads run in parallel; the awaits below only
             // continue after every one finishes.
+            var joined = _model.GetJoinedEvents();
+            var ongoing = _model.GetOngoingEvents();
+            var upcoming = _model.GetUpcomingEvents();
             await Task.WhenAll(
-                _model.GetJoinedEvents(),
-                _model.GetOngoingEvents(),
-                _model.GetUpcomingEvents(),
+                joined,
+                ongoing,
+                upcoming,
                 Task.Run(
                     () => {
                         allowPurchase = Convert.ToBoolean(GetContentOf(ALLOW_PURCHASE_ITEMS));
@@ -331,11 +333,9 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
                 )
             );
 
-            // Calls each getter a second time for its Result; if a getter starts a new request,
-            // this blocks on that request.
-            joinedEvents = _model.GetJoinedEvents().Result;
-            ongoingEvents = _model.GetOngoingEvents().Result;
-            upcomingEvents = _model.GetUpcomingEvents().Result;
+            joinedEvents = joined.Result;
+            ongoingEvents = ongoing.Result;
+            upcomingEvents = upcoming.Result;
             // A null list counts as zero rows, so the table can still reload.
             numberOfJoinedEvents = joinedEvents?.Count ?? 0;
             numberOfOngoingEvents = ongoingEvents?.Count ?? 0;
@@ -348,6 +348,20 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
 
         void loadResources()
         {
+            tableView.Source = new DataSource();
+            DataSource.RowClicked += onClickRow;
+            refreshData();
+        }
+
+        public override void PrepareForSegue(UIStoryboardSegue segue, NSObject sender)
+        {
+            base.PrepareForSegue(segue, sender);
+            if (segue.DestinationViewController is EventVC eventVC)
+            {
+                var path = tableView.IndexPathForSelectedRow;
+                eventVC.currentEvent = (path.Section == 1 ? ongoingEvents : upcomingEvents)[(int)path.Row];
+                eventVC.upcoming = path.Section == 2;
+            }
         }
 
         [Outlet]
@@ -375,7 +389,33 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
                    worldwide = "Worldwide; ",
                    repeats;
 
-            public DataSource() : base() { }
+            public DataSource() : base()
+            {
+                dateTemplate = "{0:d MMM} - {1:d MMM yyyy}";
+                ongoingTemplate = "until {1:d MMM yyyy}";
+            }
+
+            public override nint NumberOfSections(UITableView tableView) => 3;
+
+            public override nint RowsInSection(UITableView tableview, nint section)
+            {
+                return section == 0 ? numberOfJoinedEvents : section == 1 ? numberOfOngoingEvents : numberOfUpcomingEvents;
+            }
+
+            public override string TitleForHeader(UITableView tableView, nint section) => new[] { "Joined", "Ongoing", "Upcoming" }[section];
+
+            public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+            {
+                var e = new IReadOnlyList<Event>[] { joinedEvents, ongoingEvents, upcomingEvents }[indexPath.Section][(int)indexPath.Row];
+                country = string.IsNullOrEmpty(e.Country) ? worldwide : e.Country + "; ";
+                var cell = new UITableViewCell(UITableViewCellStyle.Default, "event");
+                cell.ContentView.AddSubviews(
+                    new UILabel { Tag = TAG_EVENT_TITLE, Text = e.Name },
+                    new UILabel { Tag = TAG_EVENT_COUNTRY, Text = country },
+                    new UILabel { Tag = TAG_EVENT_DATES, Text = string.Format(indexPath.Section == 1 ? ongoingTemplate : dateTemplate, e.StartDate, e.EndDate) },
+                    new UILabel { Tag = TAG_EVENT_STATUS, Text = (indexPath.Section == 0 ? joined : notJoined) + (e.ChallengeId != null ? challenge : "") });
+                return cell;
+            }
 
             /// <summary>
             /// Row taps are disabled until the screen reappears or the alert is cancelled, which

@@ -131,6 +131,28 @@ namespace IXTADOR.IxneLio.iOS
 			TotalNumOfActiveHintsWithUpgrade = count;
 			onUpdated ();
 		}
+
+		public Remote Remote { get; } = new Remote ();
+
+		public CurrentLanguageVO CurrentLanguage { get; } = new CurrentLanguageVO ();
+
+		/// <summary>
+		/// The message in an OK popup over the screen shown.
+		/// </summary>
+		public void ShowPopupAlert (string message)
+		{
+			DialogService.Instance.ShowPopupAlert (UIApplication.SharedApplication.KeyWindow.RootViewController, null, message);
+		}
+	}
+
+	/// <summary>
+	/// Phrase["key"]: the text of Translations.json in the app's language.
+	/// </summary>
+	public class CurrentLanguageVO
+	{
+		public CurrentLanguageVO Phrase => this;
+
+		public string this[string key] => BusinessInformation.GetTranslationByLanguage (key);
 	}
 
 	public class UserInfo

@@ -1,5 +1,7 @@
 using Foundation;
 using System;
+using System.Collections.Generic;
+using CoreGraphics;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -15,8 +17,33 @@ namespace IXTADOR.IxneLio.iOS
         public string CurrentSelectedKey;
         public bool cancelled = false;
 
+		readonly Func<string, NSIndexPath, UITableViewCell> cellFactory;
+		readonly Func<NSIndexPath, CGSize, nfloat> rowHeight;
+
 		public SimpleTableVC(IntPtr handle) : base(handle)
 		{
+		}
+
+		/// <summary>
+		/// The rows of one section, each cell from cellFactory (null for the default cell), with a cancel button.
+		/// </summary>
+		public SimpleTableVC(string cancelTitle, Func<string, NSIndexPath, UITableViewCell> cellFactory, Func<NSIndexPath, CGSize, nfloat> rowHeight, TableSectionVO section)
+		{
+			this.cellFactory = cellFactory;
+			this.rowHeight = rowHeight;
+			TableVO = new TableVO { StoredValueKey = "product", Sections = new List<TableSectionVO> { section } };
+			TableView = new UITableView();
+			View.AddSubview(TableView);
+			NavigationItem.LeftBarButtonItem = new UIBarButtonItem(cancelTitle, UIBarButtonItemStyle.Plain, (s, e) => {
+				cancelled = true;
+				DismissModalViewController(true);
+			});
+		}
+
+		public void ShowPopover(UIView anchor, bool animated, CGSize size)
+		{
+			ModalPresentationStyle = UIModalPresentationStyle.Popover;
+			UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(this, animated, null);
 		}
 
         public override void ViewDidLoad()
@@ -29,7 +56,7 @@ namespace IXTADOR.IxneLio.iOS
                 // The top inset keeps the first row clear of the top edge. The empty footer stops
                 // separators being drawn below the last row.
                 TableView.ContentInset = new UIEdgeInsets(iPhoneConstants.StandardVerticalInset, 0, 0, 0);
-				View.BackgroundColor = Shared.Utilities.ColourHelper.WithIxneLioGrayColour();
+				View.BackgroundColor = ColorHelper.WithIxneLioGrayColour();
                 TableView.Source = new DataSource(this);
                 TableView.ReloadData();
                 TableView.TableFooterView = new UIView(CoreGraphics.CGRect.Empty);
@@ -61,6 +88,25 @@ namespace IXTADOR.IxneLio.iOS
                 this._controller = controller;
             }
 
+            public override nint NumberOfSections(UITableView tableView) => _controller.TableVO.Groups.Length;
+
+            public override nint RowsInSection(UITableView tableview, nint section) => _controller.TableVO.Groups[section].Rows.Length;
+
+            public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+            {
+                var rowOption = _controller.TableVO.Groups[indexPath.Section].Rows[indexPath.Row];
+                var cell = _controller.cellFactory?.Invoke("option", indexPath) ?? new UITableViewCell(UITableViewCellStyle.Default, "option");
+                cell.TextLabel.Text = rowOption.Value;
+                cell.TextLabel.Font = UIFont.SystemFontOfSize(_normalFontsize);
+                cell.Accessory = rowOption.Key == (_controller.CurrentSelectedKey ?? _controller.CurrentStoredKey) ? UITableViewCellAccessory.Checkmark : UITableViewCellAccessory.None;
+                return cell;
+            }
+
+            public override nfloat GetHeightForRow(UITableView tableView, NSIndexPath indexPath)
+            {
+                return _controller.rowHeight?.Invoke(indexPath, tableView.Frame.Size) ?? tableView.RowHeight;
+            }
+
            
 			/// <summary>
 			/// The first selection is seeded from CurrentStoredKey so that choosing the already
@@ -78,8 +124,11 @@ namespace IXTADOR.IxneLio.iOS
                 if (_controller.CurrentSelectedKey != rowOption.Key)
                 {
                     _controller.CurrentSelectedKey = Convert.ToString(rowOption.Key);
+                    NSUserDefaults.StandardUserDefaults.SetString(_controller.CurrentSelectedKey, _controller.TableVO.StoredValueKey);
+                    NSNotificationCenter.DefaultCenter.PostNotificationName(_controller.TableVO.StoredValueKey + "Changed", null);
                     tableView.ReloadData();
                 }
+                NSNotificationCenter.DefaultCenter.PostNotificationName("productPicked", new NSString(rowOption.Key));
                 _controller.DismissModalViewController(true);
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -21,5 +22,9 @@ namespace IXTADOR.IxneLio.iOS
 			private get;
 			set;
 		}
+
+		public List<TableRowVO> TableRowVOs { get; set; }
+
+		public TableRowVO[] Rows => TableRowVOs.ToArray ();
 	}
 }

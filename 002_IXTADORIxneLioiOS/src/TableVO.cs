@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -9,5 +10,7 @@ namespace IXTADOR.IxneLio.iOS
 	{
 		public string StoredValueKey;
 		public List<TableSectionVO> Sections;
+
+		public TableSectionVO[] Groups => Sections.ToArray ();
 	}
 }

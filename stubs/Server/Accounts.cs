@@ -81,6 +81,12 @@ namespace Server
 
 		static object User (Account a) => new { a.Id, a.Username, a.Nickname, a.Email, a.CountryCode, a.Gender, a.WebUsername };
 
+		public static Account Member (Guid id)
+		{
+			lock (gate)
+				return seed.Accounts.FirstOrDefault (a => a.Id == id);
+		}
+
 		static string StartSession (Account account)
 		{
 			var token = Guid.NewGuid ().ToString ("N");
@@ -204,6 +210,11 @@ namespace Server
 			});
 
 			app.MapPost ("/accounts/emailcheck", (EmailCheckRequest r) => new { valid = r.Email != null && r.Email.Contains ('@') });
+
+			app.MapGet ("/members/{id}", (Guid id) => {
+				var account = Member (id);
+				return account == null ? Results.NotFound () : Results.Json (new { memberProfile = User (account) });
+			});
 
 			app.MapPost ("/devices", (DeviceRequest r) => {
 				lock (gate) {

@@ -6,4 +6,5 @@ var builder = WebApplication.CreateBuilder (args);
 var app = builder.Build ();
 app.MapAccounts ();
 app.MapTelemetry ();
+app.MapEvents ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

@@ -25,3 +25,31 @@ namespace AVFoundation
 		public bool Play () => Playing = true;
 	}
 }
+
+namespace AVFoundation
+{
+	/// <summary>
+	/// Speaks nothing aloud; an utterance takes a moment per word of the main loop's time.
+	/// </summary>
+	public class AVSpeechSynthesizer : NSObject
+	{
+		double until;
+
+		public bool Speaking => IOSHost.MainLoop.Now < until;
+
+		public void SpeakUtterance (AVSpeechUtterance utterance)
+		{
+			until = System.Math.Max (until, IOSHost.MainLoop.Now) + utterance.SpeechString.Split (' ').Length * 0.3;
+		}
+	}
+
+	public class AVSpeechUtterance : NSObject
+	{
+		public AVSpeechUtterance (string speechString)
+		{
+			SpeechString = speechString;
+		}
+
+		public string SpeechString { get; }
+	}
+}

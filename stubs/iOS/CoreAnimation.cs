@@ -17,5 +17,15 @@ namespace CoreAnimation
 		public nfloat ZPosition { get; set; }
 
 		public CGPoint AnchorPoint { get; set; } = new CGPoint (0.5, 0.5);
+
+		public CGColor ShadowColor { get; set; }
+
+		public CGSize ShadowOffset { get; set; }
+
+		public float ShadowOpacity { get; set; }
+
+		public CGPath ShadowPath { get; set; }
+
+		public nfloat ShadowRadius { get; set; }
 	}
 }

@@ -88,6 +88,16 @@ namespace CoreGraphics
 	{
 	}
 
+	public class CGPath
+	{
+		public CGPath (CGRect rect)
+		{
+			Bounds = rect;
+		}
+
+		public CGRect Bounds { get; }
+	}
+
 	/// <summary>
 	/// A drawing context; nothing is drawn here, the driver shows views instead.
 	/// </summary>

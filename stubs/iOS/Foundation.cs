@@ -464,6 +464,21 @@ namespace Foundation
 
 		public static NSTimer CreateRepeatingScheduledTimer (double seconds, Action<NSTimer> block) => CreateScheduledTimer (seconds, true, block);
 
+		/// <summary>
+		/// Runs the target's method exported under the selector's name.
+		/// </summary>
+		public static NSTimer CreateScheduledTimer (double seconds, NSObject target, ObjCRuntime.Selector selector, NSObject userInfo, bool repeats)
+		{
+			var method = target.GetType ().GetMethods (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+				.First (m => (m.GetCustomAttributes (typeof (ExportAttribute), true).FirstOrDefault () as ExportAttribute)?.Selector == selector.Name);
+			return CreateScheduledTimer (seconds, repeats, t => method.Invoke (target, method.GetParameters ().Length == 0 ? null : new object[] { t }));
+		}
+
+		public NSDate FireDate {
+			get { return new NSDate (FireAt); }
+			set { FireAt = value.Seconds; }
+		}
+
 		public static NSTimer CreateRepeatingScheduledTimer (TimeSpan when, Action<NSTimer> block) => CreateScheduledTimer (when.TotalSeconds, true, block);
 
 		internal void Fire ()
@@ -480,6 +495,21 @@ namespace Foundation
 			IsValid = false;
 			MainLoop.RemoveTimer (this);
 		}
+	}
+
+	/// <summary>
+	/// A moment on the main loop's clock.
+	/// </summary>
+	public class NSDate : NSObject
+	{
+		internal NSDate (double seconds)
+		{
+			Seconds = seconds;
+		}
+
+		internal double Seconds { get; }
+
+		public static NSDate FromTimeIntervalSinceNow (double seconds) => new NSDate (MainLoop.Now + seconds);
 	}
 
 	/// <summary>

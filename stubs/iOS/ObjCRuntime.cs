@@ -14,4 +14,14 @@ namespace ObjCRuntime
 	public struct BlockLiteral
 	{
 	}
+
+	public class Selector
+	{
+		public Selector (string name)
+		{
+			Name = name;
+		}
+
+		public string Name { get; }
+	}
 }

@@ -33,6 +33,11 @@ namespace UIKit
 
 		public UILabel TitleLabel { get; } = new UILabel ();
 
+		public UIFont Font {
+			get { return TitleLabel.Font; }
+			set { TitleLabel.Font = value; }
+		}
+
 		public void SetTitle (string title, UIControlState forState)
 		{
 			titles[forState] = title;
@@ -92,6 +97,15 @@ namespace UIKit
 		public virtual nfloat MinimumFontSize { get; set; }
 
 		public virtual UILineBreakMode LineBreakMode { get; set; }
+
+		/// <summary>
+		/// Wide enough for the text at half the font's size a letter, one line high.
+		/// </summary>
+		public override void SizeToFit ()
+		{
+			var size = Font?.PointSize ?? 17;
+			Frame = new CGRect (Frame.X, Frame.Y, (Text?.Length ?? 0) * size / 2, size * 1.2f);
+		}
 	}
 
 	public enum UILineBreakMode : long
@@ -199,6 +213,10 @@ namespace UIKit
 
 		public CGSize Size { get; } = new CGSize (1, 1);
 
+		public UIImage (NSData data) : this (data.ToArray ().Length + " bytes")
+		{
+		}
+
 		public static UIImage FromFile (string filename) => filename == null ? null : new UIImage (Path.GetFileName (filename));
 
 		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
@@ -258,7 +276,16 @@ namespace UIKit
 
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont ("System-Bold", size);
 
+		public static UIFont SystemFontOfSize (nfloat size, UIFontWeight weight) => new UIFont ("System-" + weight, size);
+
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
+	}
+
+	public enum UIFontWeight
+	{
+		Regular,
+		Medium,
+		Bold,
 	}
 
 	public class UIActivityIndicatorView : UIView
@@ -312,6 +339,29 @@ namespace UIKit
 
 		public CGPoint ContentOffset { get; set; }
 
+		public UIEdgeInsets ContentInset { get; set; }
+
+		nfloat pullStart;
+
+		public UIRefreshControl RefreshControl { get; set; }
+
+		public override void TouchesBegan (NSSet touches, UIEvent evt)
+		{
+			base.TouchesBegan (touches, evt);
+			pullStart = ((UITouch)touches.AnyObject).LocationInView (this).Y;
+		}
+
+		/// <summary>
+		/// Pulled down 60 points or more at the top: the refresh control reports it.
+		/// </summary>
+		public override void TouchesEnded (NSSet touches, UIEvent evt)
+		{
+			base.TouchesEnded (touches, evt);
+			if (RefreshControl != null && ContentOffset.Y <= 0 && ((UITouch)touches.AnyObject).LocationInView (this).Y - pullStart >= 60) {
+				RefreshControl.SendActionForControlEvents (UIControlEvent.ValueChanged);
+			}
+		}
+
 		public bool AlwaysBounceVertical { get; set; }
 
 		public event EventHandler DraggingStarted;
@@ -332,7 +382,7 @@ namespace UIKit
 		}
 	}
 
-	public class NSLayoutConstraint : NSObject
+	public partial class NSLayoutConstraint : NSObject
 	{
 		public NSLayoutConstraint ()
 		{
@@ -345,5 +395,34 @@ namespace UIKit
 		public nfloat Constant { get; set; }
 
 		public bool Active { get; set; } = true;
+	}
+}
+
+namespace UIKit
+{
+	public struct UIEdgeInsets
+	{
+		public nfloat Top, Left, Bottom, Right;
+
+		public UIEdgeInsets (nfloat top, nfloat left, nfloat bottom, nfloat right)
+		{
+			Top = top;
+			Left = left;
+			Bottom = bottom;
+			Right = right;
+		}
+	}
+
+	public class UISlider : UIControl
+	{
+		public float Value { get; set; }
+	}
+}
+
+namespace UIKit
+{
+	public class UIRefreshControl : UIControl
+	{
+		public Foundation.NSAttributedString AttributedTitle { get; set; }
 	}
 }

@@ -155,6 +155,8 @@ namespace UIKit
 
 		public NSIndexPath IndexPathForSelectedRow { get; private set; }
 
+		public bool AllowsSelection { get; set; } = true;
+
 		/// <summary>
 		/// The titles of the section headers the source gave at the last load, shown by the driver.
 		/// </summary>
@@ -232,6 +234,8 @@ namespace UIKit
 		/// </summary>
 		internal void Choose (NSIndexPath indexPath)
 		{
+			if (!AllowsSelection)
+				return;
 			IndexPathForSelectedRow = indexPath;
 			if (Delegate is UITableViewSource s)
 				s.RowSelected (this, indexPath);
@@ -373,6 +377,8 @@ namespace UIKit
 		public UIView AccessoryView { get; set; }
 
 		public UITableViewCellSelectionStyle SelectionStyle { get; set; }
+
+		public bool Selected { get; set; }
 
 		public virtual void SetSelected (bool selected, bool animated)
 		{

@@ -22,6 +22,8 @@ namespace UIKit
 
 		public UIStatusBarStyle StatusBarStyle { get; set; }
 
+		public UIInterfaceOrientation StatusBarOrientation => UIInterfaceOrientation.Portrait;
+
 		public bool OpenUrl (NSUrl url)
 		{
 			OpenedUrls.Add (url.AbsoluteString);
@@ -222,6 +224,17 @@ namespace UIKit
 		PortraitUpsideDown,
 		LandscapeLeft,
 		LandscapeRight,
+		FaceUp,
+		FaceDown,
+	}
+
+	public enum UIInterfaceOrientation : long
+	{
+		Unknown,
+		Portrait,
+		PortraitUpsideDown,
+		LandscapeRight,
+		LandscapeLeft,
 	}
 
 	public enum UIDeviceBatteryState : long

@@ -43,7 +43,7 @@ namespace UIKit
 		}
 	}
 
-	public class UIView : UIResponder
+	public partial class UIView : UIResponder
 	{
 		readonly List<UIView> subviews = new List<UIView> ();
 		readonly List<UIGestureRecognizer> recognizers = new List<UIGestureRecognizer> ();
@@ -123,6 +123,12 @@ namespace UIKit
 		}
 
 		public void Add (UIView view) => AddSubview (view);
+
+		public void AddSubviews (params UIView[] views)
+		{
+			foreach (var v in views)
+				AddSubview (v);
+		}
 
 		public void InsertSubview (UIView view, nint atIndex)
 		{
@@ -293,6 +299,7 @@ namespace UIKit
 	public enum UIViewAnimationOptions : ulong
 	{
 		CurveEaseInOut = 0,
+		AllowUserInteraction = 1 << 1,
 		CurveEaseIn = 1 << 16,
 		CurveEaseOut = 2 << 16,
 		TransitionCurlUp = 3 << 20,
@@ -305,6 +312,9 @@ namespace UIKit
 		FlexibleLeftMargin = 1,
 		FlexibleWidth = 2,
 		FlexibleRightMargin = 4,
+		FlexibleTopMargin = 8,
+		FlexibleHeight = 16,
+		FlexibleBottomMargin = 32,
 	}
 
 	[Flags]

@@ -7,7 +7,7 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UIViewController : UIResponder
+	public partial class UIViewController : UIResponder
 	{
 		UIView view;
 		bool viewLoaded;
@@ -232,6 +232,10 @@ namespace UIKit
 			completionHandler?.Invoke ();
 		}
 
+		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
+
+		public UIModalPresentationStyle ModalPresentationStyle { get; set; }
+
 		public virtual void DismissViewController (bool animated, Action completionHandler)
 		{
 			var presented = TopPresenter.PresentedViewController;
@@ -408,6 +412,8 @@ namespace UIKit
 
 		public UIBarButtonItem RightBarButtonItem { get; set; }
 
+		public UIBarButtonItem BackBarButtonItem { get; set; }
+
 		public bool HidesBackButton { get; set; }
 
 		public void SetHidesBackButton (bool hides, bool animated) => HidesBackButton = hides;
@@ -508,5 +514,14 @@ namespace UIKit
 		}
 
 		internal UIViewController Instantiate (string sceneId) => Instantiate (file.Scenes.First (s => s.Id == sceneId));
+	}
+}
+
+namespace UIKit
+{
+	public enum UIModalPresentationStyle : long
+	{
+		FullScreen,
+		Popover = 7,
 	}
 }

@@ -20,7 +20,7 @@ namespace IXTADOR.IxneLio
 			db.DeleteAll<LocalUser> ();
 			db.Insert (new LocalUser { Id = identity.Profile.Id, Username = identity.GetUsername, SessionToken = identity.SessionToken });
 			Utility.RefreshMemoryDb ();
-			Constants.loggedIn = true;
+			iOS.Constants.loggedIn = true;
 		}
 
 		/// <summary>

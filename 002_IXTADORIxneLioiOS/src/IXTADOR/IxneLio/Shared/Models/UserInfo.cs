@@ -20,5 +20,7 @@ namespace IXTADOR.IxneLio.Shared.Models
 		public string Gender { get; set; }
 
 		public string WebUsername { get; set; }
+
+		public Guid MemberId => Id;
 	}
 }
