@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using IXTADOR.IxneLio.iOS;
+using Xunit;
+
+namespace Tests
+{
+	[Collection ("Server")]
+	public class EventTests
+	{
+		/// <summary>
+		/// The screens after the event button and after each command, with an active local event (nothing stores the
+		/// server's events locally), signed in first as the user if one is named.
+		/// </summary>
+		static string[] Run (string user, string password, params string[] commands) => RunIn (new AppDriver (), user, password, commands);
+
+		static string[] RunIn (AppDriver app, string user, string password, params string[] commands)
+		{
+			using (var db = app.LocalData ())
+				db.Insert (new LocalEvent { Name = "open", Start = DateTime.UtcNow.AddDays (-1), End = DateTime.UtcNow.AddDays (1) });
+			var signIn = user == null ? new string[0] : new[] { "tap onClickSignIn:", "type txtUsername " + user, "type txtPassword " + password, "tap onClickLogin:" };
+			return app.Run (signIn.Concat (commands.Prepend ("tap onClickEvent:")).ToArray ()).Split ("\n> ").Skip (signIn.Length + 1).ToArray ();
+		}
+
+		[Fact]
+		public void TheListSplitsJoinedOngoingAndUpcomingEvents ()
+		{
+			var screen = Run ("alice", "wonderland")[0];
+
+			Assert.Contains ("== EventOptionsVC", screen);
+			var at = 0;
+			foreach (var text in new[] { "section tableView 0: Joined", "Spring open", "Club week", "section tableView 1: Ongoing", "Club week", "Weekend event", "section tableView 2: Upcoming", "Summer cup", "Autumn rapid" })
+				Assert.True ((at = screen.IndexOf (text, at, StringComparison.Ordinal) + 1) > 0, text + " missing or out of place in\n" + screen);
+		}
+
+		[Fact]
+		public void ARunningJoinedEventOpensTheBoard ()
+		{
+			Assert.Contains ("== BoardVC", Run ("alice", "wonderland", "row 0 1")[1]);
+		}
+
+		[Fact]
+		public void SignedOutRowsAskToLogInOrRegisterAndCancelKeepsTheList ()
+		{
+			var screens = Run (null, null, "row 2 0", "alert 0", "row 1 0", "alert 1", "back", "row 2 0", "alert 2");
+
+			Assert.Contains ("alert: You are not logged in", screens[1]);
+			Assert.Contains ("alert: You are not logged in", screens[3]);
+			Assert.Contains ("== SignInVC", screens[4]);
+			Assert.Contains ("== RegisterVC", screens[7]);
+		}
+
+		[Fact]
+		public void OngoingRowsOpenTheJoinPageUpcomingOnesTheEventPageAndTheWeekendEventANotice ()
+		{
+			var screens = Run ("alice", "wonderland", "row 1 0", "back", "row 2 1", "back", "row 1 1", "back", "tap onClickEvent:", "row 1 0", "tap UnwindToMain:");
+
+			Assert.Contains ("== JoinChallengeVC", screens[1]);
+			Assert.Contains ("button btnJoin: Join", screens[1]);
+			Assert.Contains ("label lblTitle: Join the challenge", screens[1]);
+			Assert.Contains ("label lblTitle: Autumn rapid", screens[3]);
+			Assert.Contains ("label Notice:", screens[5]);
+			Assert.Contains ("== FrontPageVC", screens[9]);
+		}
+
+		[Fact]
+		public void TheEventPageShowsTheEventAndItsProductsButNotTheWorldwideSubscription ()
+		{
+			var screens = Run ("alice", "wonderland", "row 2 0", "tap onClickJoin:", "alert 0", "tap onClickChooseProduct:", "back", "tap onClickWebsiteLink:");
+
+			foreach (var line in new[] { "== EventVC: Events", "label lblTitle: Summer cup", "label lblTopText: The summer cup.", "image image: 70 bytes", "button btnChooseProduct: Choose product", "button btnJoin: Join" })
+				Assert.Contains (line, screens[1]);
+			Assert.Contains ("alert:  - Choose a product to join this event with.", screens[2]);
+			Assert.Contains ("row TableView 0 0: Entry, $1.99", screens[4]);
+			Assert.DoesNotContain ("worldwide", screens[4]);
+			Assert.Contains ("url: http://www.website.example", screens[6]);
+		}
+
+		[Fact]
+		public void JoiningShowsTheServersReplyAndAfterAPullTheEventIsListedAsJoined ()
+		{
+			var screens = Run ("bob", "builder", "row 2 0", "tap onClickChooseProduct:", "row 0 0", "tap onClickJoin:", "alert 0", "tap onClickJoin:", "alert 0", "back", "drag tableView 100 10 100 200");
+
+			Assert.Contains ("alert:  - Event Successfully Joined", screens[4]);
+			Assert.Contains ("alert:  - You have already joined this event.", screens[6]);
+			Assert.DoesNotContain ("section tableView 0", screens[8]);
+			Assert.True (screens[9].IndexOf ("Summer cup", StringComparison.Ordinal) < screens[9].IndexOf ("section tableView 1", StringComparison.Ordinal), screens[9]);
+		}
+
+		[Fact]
+		public void JoiningIsRefusedFromAnotherCountryAndWithoutTheAccount ()
+		{
+			var abroad = Run ("carol", "christmas", "row 2 0", "tap onClickJoin:")[2];
+			var app = new AppDriver ();
+			using (var db = app.LocalData ())
+				db.Insert (new LocalUser { Id = Guid.NewGuid (), Username = "alice", SessionToken = "from-an-earlier-start" });
+			var screens = RunIn (app, null, null, "row 2 0", "tap onClickJoin:", "alert 1");
+
+			Assert.Contains ("alert:  - Events are open to members from NL only.", abroad);
+			Assert.Contains ("  0: Profile", abroad);
+			Assert.Contains ("alert:  - You are not logged in.", screens[2]);
+			Assert.Contains ("== SignInVC", screens[3]);
+		}
+	}
+}
