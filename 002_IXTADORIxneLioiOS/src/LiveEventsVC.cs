@@ -157,7 +157,7 @@ namespace IXTADOR.IxneLio.iOS
         async void onClickRow(object sender, EventArgs e)
         {
             var clickedIndexGroup = tableView.IndexPathForSelectedRow;
-            var clickedUserEvent = new IReadOnlyList<Event>[] { joinedEvents, ongoingEvents, upcomingEvents }[clickedIndexGroup.Section][(int)clickedIndexGroup.Row];
+            var clickedUserEvent = EventAt(clickedIndexGroup);
 
             int EventId = clickedUserEvent.EventId;
             _model.challenge_id = clickedUserEvent.ChallengeId;
@@ -358,10 +358,17 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
             base.PrepareForSegue(segue, sender);
             if (segue.DestinationViewController is EventVC eventVC)
             {
-                var path = tableView.IndexPathForSelectedRow;
-                eventVC.currentEvent = (path.Section == 1 ? ongoingEvents : upcomingEvents)[(int)path.Row];
-                eventVC.upcoming = path.Section == 2;
+                eventVC.currentEvent = EventAt(tableView.IndexPathForSelectedRow);
+                eventVC.upcoming = tableView.IndexPathForSelectedRow.Section == 2;
             }
+        }
+
+        /// <summary>
+        /// The event of a row: sections 0, 1 and 2 list the joined, ongoing and upcoming events.
+        /// </summary>
+        static Event EventAt(NSIndexPath path)
+        {
+            return new IReadOnlyList<Event>[] { joinedEvents, ongoingEvents, upcomingEvents }[path.Section][(int)path.Row];
         }
 
         [Outlet]
@@ -406,7 +413,7 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
 
             public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
             {
-                var e = new IReadOnlyList<Event>[] { joinedEvents, ongoingEvents, upcomingEvents }[indexPath.Section][(int)indexPath.Row];
+                var e = EventAt(indexPath);
                 country = string.IsNullOrEmpty(e.Country) ? worldwide : e.Country + "; ";
                 var cell = new UITableViewCell(UITableViewCellStyle.Default, "event");
                 cell.ContentView.AddSubviews(
