@@ -7,6 +7,6 @@ namespace IXTADOR.IxneLio.Shared
 		/// </summary>
 		public const string debugDevice = "iPhone Simulator";
 
-		public const string FCPurchaseUs = "https://itunes.apple.com/app/idYOUR_APP_ID";
+		public const string FCPurchaseUs = iOS.Constants.APPSTOREURL;
 	}
 }

@@ -54,7 +54,7 @@ namespace IXTADOR.IxneLio.Shared
 		}
 
 		/// <summary>
-		/// A link part: a view showing the text runs onTap when the part is tapped.
+		/// A link part; onTap is for a view that shows the text, and none does, so it is not kept.
 		/// </summary>
 		public static NSMutableAttributedString Append (this NSMutableAttributedString text, string part, UIStringAttributes attributes, Func<Task> onTap)
 		{
