@@ -79,7 +79,7 @@ namespace Tests
 		[Fact]
 		public void JoiningShowsTheServersReplyAndAfterAPullTheEventIsListedAsJoined ()
 		{
-			var screens = Run ("bob", "builder", "row 2 0", "tap onClickChooseProduct:", "row 0 0", "tap onClickJoin:", "alert 0", "tap onClickJoin:", "alert 0", "back", "drag tableView 100 10 100 200");
+			var screens = Run ("olga", "orchard", "row 2 0", "tap onClickChooseProduct:", "row 0 0", "tap onClickJoin:", "alert 0", "tap onClickJoin:", "alert 0", "back", "drag tableView 100 10 100 200");
 
 			Assert.Contains ("alert:  - Event Successfully Joined", screens[4]);
 			Assert.Contains ("alert:  - You have already joined this event.", screens[6]);
@@ -90,7 +90,7 @@ namespace Tests
 		[Fact]
 		public void JoiningIsRefusedFromAnotherCountryAndWithoutTheAccount ()
 		{
-			var abroad = Run ("carol", "christmas", "row 2 0", "tap onClickJoin:")[2];
+			var abroad = Run ("pierre", "pebble", "row 2 0", "tap onClickJoin:")[2];
 			var app = new AppDriver ();
 			using (var db = app.LocalData ())
 				db.Insert (new LocalUser { Id = Guid.NewGuid (), Username = "alice", SessionToken = "from-an-earlier-start" });

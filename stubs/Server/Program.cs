@@ -7,4 +7,5 @@ var app = builder.Build ();
 app.MapAccounts ();
 app.MapTelemetry ();
 app.MapEvents ();
+app.MapSocial ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

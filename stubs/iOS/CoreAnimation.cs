@@ -18,6 +18,8 @@ namespace CoreAnimation
 
 		public CGPoint AnchorPoint { get; set; } = new CGPoint (0.5, 0.5);
 
+		public float Opacity { get; set; } = 1;
+
 		public CGColor ShadowColor { get; set; }
 
 		public CGSize ShadowOffset { get; set; }

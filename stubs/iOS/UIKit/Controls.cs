@@ -33,11 +33,6 @@ namespace UIKit
 
 		public UILabel TitleLabel { get; } = new UILabel ();
 
-		public UIFont Font {
-			get { return TitleLabel.Font; }
-			set { TitleLabel.Font = value; }
-		}
-
 		public void SetTitle (string title, UIControlState forState)
 		{
 			titles[forState] = title;
@@ -46,6 +41,8 @@ namespace UIKit
 		}
 
 		public string Title (UIControlState state) => titles.TryGetValue (state, out var t) ? t : null;
+
+		public UIFont Font { get; set; }
 
 		public string CurrentTitle => Title (UIControlState.Normal);
 
@@ -98,13 +95,9 @@ namespace UIKit
 
 		public virtual UILineBreakMode LineBreakMode { get; set; }
 
-		/// <summary>
-		/// Wide enough for the text at half the font's size a letter, one line high.
-		/// </summary>
-		public override void SizeToFit ()
+		public void SizeToFit ()
 		{
-			var size = Font?.PointSize ?? 17;
-			Frame = new CGRect (Frame.X, Frame.Y, (Text?.Length ?? 0) * size / 2, size * 1.2f);
+			Frame = new CGRect (Frame.X, Frame.Y, Frame.Width, Font?.LineHeight ?? 17);
 		}
 	}
 
@@ -124,6 +117,8 @@ namespace UIKit
 		Center,
 		Right,
 	}
+
+	public delegate bool UITextFieldCondition (UITextField textField);
 
 	public class UITextField : UIControl
 	{
@@ -148,6 +143,42 @@ namespace UIKit
 		public virtual UIColor TextColor { get; set; }
 
 		public virtual UIFont Font { get; set; }
+
+		public UIKeyboardType KeyboardType { get; set; }
+
+		public UIReturnKeyType ReturnKeyType { get; set; }
+
+		public UITextBorderStyle BorderStyle { get; set; }
+
+		public UIImage Background { get; set; }
+	}
+
+	public enum UIKeyboardType : long
+	{
+		Default,
+		ASCIICapable,
+	}
+
+	public enum UIReturnKeyType : long
+	{
+		Default,
+		Go,
+		Search = 6,
+	}
+
+	public enum UITextBorderStyle : long
+	{
+		None,
+		Line,
+		Bezel,
+		RoundedRect,
+	}
+
+	public class UIBezierPath : NSObject
+	{
+		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
+
+		public CGPath CGPath { get; } = new CGPath ();
 	}
 
 	public class UISwitch : UIControl
@@ -204,10 +235,16 @@ namespace UIKit
 	/// </summary>
 	public class UIImage : NSObject
 	{
-		UIImage (string name)
+		public UIImage ()
+		{
+		}
+
+		public UIImage (string name)
 		{
 			Name = name;
 		}
+
+		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 
 		internal string Name { get; }
 
@@ -252,6 +289,8 @@ namespace UIKit
 
 		public CGColor CGColor => new CGColor ();
 
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
+
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
@@ -279,6 +318,8 @@ namespace UIKit
 		public static UIFont SystemFontOfSize (nfloat size, UIFontWeight weight) => new UIFont ("System-" + weight, size);
 
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
+
+		public nfloat LineHeight => PointSize * 1.2;
 	}
 
 	public enum UIFontWeight
@@ -308,6 +349,8 @@ namespace UIKit
 		public bool IsAnimating { get; private set; }
 
 		public bool HidesWhenStopped { get; set; } = true;
+
+		public UIColor Color { get; set; }
 
 		public void StartAnimating () => IsAnimating = true;
 
@@ -362,6 +405,11 @@ namespace UIKit
 			}
 		}
 
+		public void ScrollRectToVisible (CGRect rect, bool animated)
+		{
+			ContentOffset = new CGPoint (0, Math.Max (0, (double)rect.Y));
+		}
+
 		public bool AlwaysBounceVertical { get; set; }
 
 		public event EventHandler DraggingStarted;
@@ -400,19 +448,6 @@ namespace UIKit
 
 namespace UIKit
 {
-	public struct UIEdgeInsets
-	{
-		public nfloat Top, Left, Bottom, Right;
-
-		public UIEdgeInsets (nfloat top, nfloat left, nfloat bottom, nfloat right)
-		{
-			Top = top;
-			Left = left;
-			Bottom = bottom;
-			Right = right;
-		}
-	}
-
 	public class UISlider : UIControl
 	{
 		public float Value { get; set; }

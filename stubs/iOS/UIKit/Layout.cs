@@ -1,6 +1,5 @@
-// Stand-in for UIKit's layout anchors, layout guides and paths: constraints are kept, not solved (frames stay as set).
+// Stand-in for UIKit's layout anchors and layout guides: constraints are kept, not solved (frames stay as set).
 using System;
-using CoreGraphics;
 using Foundation;
 
 namespace UIKit
@@ -53,23 +52,12 @@ namespace UIKit
 		public void SetContentHuggingPriority (float priority, UILayoutConstraintAxis axis)
 		{
 		}
-
-		public virtual void SizeToFit ()
-		{
-		}
 	}
 
 	public enum UILayoutConstraintAxis : long
 	{
 		Horizontal,
 		Vertical,
-	}
-
-	public class UIBezierPath : NSObject
-	{
-		public CGPath CGPath { get; private set; }
-
-		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath { CGPath = new CGPath (rect) };
 	}
 
 	public partial class UIViewController
