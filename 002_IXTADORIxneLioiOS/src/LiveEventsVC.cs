@@ -368,7 +368,7 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
         /// </summary>
         static Event EventAt(NSIndexPath path)
         {
-            return new IReadOnlyList<Event>[] { joinedEvents, ongoingEvents, upcomingEvents }[path.Section][(int)path.Row];
+            return new IReadOnlyList<Event>[] { joinedEvents, ongoingEvents, upcomingEvents }[path.Section][path.Row];
         }
 
         [Outlet]
