@@ -53,14 +53,16 @@ namespace Tests
 		[Fact]
 		public void OngoingRowsOpenTheJoinPageUpcomingOnesTheEventPageAndTheWeekendEventANotice ()
 		{
-			var screens = Run ("alice", "wonderland", "row 1 0", "back", "row 2 1", "back", "row 1 1", "back", "tap onClickEvent:", "row 1 0", "tap UnwindToMain:");
+			var screens = Run ("alice", "wonderland", "row 1 0", "tap btnJoin", "back", "tap UnwindToMain:", "tap onClickEvent:", "row 2 1", "back", "row 1 1");
 
 			Assert.Contains ("== JoinChallengeVC", screens[1]);
 			Assert.Contains ("button btnJoin: Join", screens[1]);
 			Assert.Contains ("label lblTitle: Join the challenge", screens[1]);
-			Assert.Contains ("label lblTitle: Autumn rapid", screens[3]);
-			Assert.Contains ("label Notice:", screens[5]);
-			Assert.Contains ("== FrontPageVC", screens[9]);
+			Assert.Contains ("== ShopVC", screens[2]);
+			Assert.Contains ("== FrontPageVC", screens[4]);
+			Assert.Contains ("label lblTitle: Autumn rapid", screens[6]);
+			Assert.DoesNotContain ("If Robin can see this", screens[6]);
+			Assert.Contains ("label Notice:", screens[8]);
 		}
 
 		[Fact]

@@ -156,6 +156,9 @@ namespace IXTADOR.IxneLio.iOS
 
         async void onClickRow(object sender, EventArgs e)
         {
+            // RowClicked reaches the lists opened before too; each handles its own table's rows.
+            if (sender != tableView.Source)
+                return;
             var clickedIndexGroup = tableView.IndexPathForSelectedRow;
             var clickedUserEvent = EventAt(clickedIndexGroup);
 

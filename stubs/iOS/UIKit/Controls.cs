@@ -57,6 +57,9 @@ namespace UIKit
 		public UIImage CurrentImage => images.TryGetValue (UIControlState.Normal, out var i) ? i : null;
 
 		public UIImage CurrentBackgroundImage => backgrounds.TryGetValue (UIControlState.Normal, out var i) ? i : null;
+
+		/// <summary>Shows the current image.</summary>
+		public UIImageView ImageView => new UIImageView { Image = CurrentImage };
 	}
 
 	public enum UIButtonType : long
@@ -253,6 +256,8 @@ namespace UIKit
 		public UIImage (NSData data) : this (data.ToArray ().Length + " bytes")
 		{
 		}
+
+		public CGImage CGImage => new CGImage ((nint)Size.Width, (nint)Size.Height);
 
 		public static UIImage FromFile (string filename) => filename == null ? null : new UIImage (Path.GetFileName (filename));
 

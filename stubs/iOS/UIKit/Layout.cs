@@ -1,12 +1,20 @@
-// Stand-in for UIKit's layout anchors and layout guides: constraints are kept, not solved (frames stay as set).
+// Stand-in for UIKit's layout: transforms, auto layout anchors, layout guides and constraints, the navigation bar's background; they keep what the app sets (constraints are not solved).
 using System;
+using CoreGraphics;
 using Foundation;
 
 namespace UIKit
 {
+	public enum UIBarMetrics : long
+	{
+		Default,
+	}
+
 	public class NSLayoutAnchor : NSObject
 	{
 		public NSLayoutConstraint ConstraintEqualTo (NSLayoutAnchor anchor) => new NSLayoutConstraint ();
+
+		public NSLayoutConstraint ConstraintEqualTo (NSLayoutAnchor anchor, nfloat constant) => new NSLayoutConstraint { Constant = constant };
 
 		public NSLayoutConstraint ConstraintEqualTo (nfloat constant) => new NSLayoutConstraint { Constant = constant };
 	}
@@ -29,25 +37,29 @@ namespace UIKit
 
 	public partial class UIView
 	{
-		NSLayoutAnchor topAnchor, bottomAnchor, leftAnchor, rightAnchor, widthAnchor, heightAnchor, centerXAnchor, centerYAnchor;
+		public CGAffineTransform Transform { get; set; }
 
 		public bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
 
-		public NSLayoutAnchor TopAnchor => topAnchor ?? (topAnchor = new NSLayoutAnchor ());
+		public NSLayoutAnchor TopAnchor { get; } = new NSLayoutAnchor ();
 
-		public NSLayoutAnchor BottomAnchor => bottomAnchor ?? (bottomAnchor = new NSLayoutAnchor ());
+		public NSLayoutAnchor BottomAnchor { get; } = new NSLayoutAnchor ();
 
-		public NSLayoutAnchor LeftAnchor => leftAnchor ?? (leftAnchor = new NSLayoutAnchor ());
+		public NSLayoutAnchor LeftAnchor { get; } = new NSLayoutAnchor ();
 
-		public NSLayoutAnchor RightAnchor => rightAnchor ?? (rightAnchor = new NSLayoutAnchor ());
+		public NSLayoutAnchor RightAnchor { get; } = new NSLayoutAnchor ();
 
-		public NSLayoutAnchor WidthAnchor => widthAnchor ?? (widthAnchor = new NSLayoutAnchor ());
+		public NSLayoutAnchor CenterXAnchor { get; } = new NSLayoutAnchor ();
 
-		public NSLayoutAnchor HeightAnchor => heightAnchor ?? (heightAnchor = new NSLayoutAnchor ());
+		public NSLayoutAnchor CenterYAnchor { get; } = new NSLayoutAnchor ();
 
-		public NSLayoutAnchor CenterXAnchor => centerXAnchor ?? (centerXAnchor = new NSLayoutAnchor ());
+		public NSLayoutAnchor WidthAnchor { get; } = new NSLayoutAnchor ();
 
-		public NSLayoutAnchor CenterYAnchor => centerYAnchor ?? (centerYAnchor = new NSLayoutAnchor ());
+		public NSLayoutAnchor HeightAnchor { get; } = new NSLayoutAnchor ();
+
+		public void AddConstraints (NSLayoutConstraint[] constraints)
+		{
+		}
 
 		public void SetContentHuggingPriority (float priority, UILayoutConstraintAxis axis)
 		{
@@ -76,5 +88,12 @@ namespace UIKit
 			foreach (var c in constraints)
 				c.Active = true;
 		}
+	}
+
+	public partial class UINavigationBar
+	{
+		public UIImage BackgroundImage { get; private set; }
+
+		public void SetBackgroundImage (UIImage backgroundImage, UIBarMetrics barMetrics) => BackgroundImage = backgroundImage;
 	}
 }

@@ -132,6 +132,7 @@ namespace UIKit
 
 		public void Add (UIView view) => AddSubview (view);
 
+
 		public void InsertSubview (UIView view, nint atIndex)
 		{
 			view.RemoveFromSuperview ();
