@@ -34,9 +34,12 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ARunningJoinedEventOpensTheBoard ()
+		public void AFinishedJoinedEventOpensTheScoresAndARunningOneTheBoard ()
 		{
-			Assert.Contains ("== BoardVC", Run ("alice", "wonderland", "row 0 1")[1]);
+			var screens = Run ("alice", "wonderland", "row 0 0", "back", "row 0 1");
+
+			Assert.Contains ("== HighScoreListVC", screens[1]);
+			Assert.Contains ("== BoardVC", screens[3]);
 		}
 
 		[Fact]
@@ -94,8 +97,7 @@ namespace Tests
 		{
 			var abroad = Run ("pierre", "pebble", "row 2 0", "tap onClickJoin:")[2];
 			var app = new AppDriver ();
-			using (var db = app.LocalData ())
-				db.Insert (new LocalUser { Id = Guid.NewGuid (), Username = "alice", SessionToken = "from-an-earlier-start" });
+			RunIn (app, "alice", "wonderland");
 			var screens = RunIn (app, null, null, "row 2 0", "tap onClickJoin:", "alert 1");
 
 			Assert.Contains ("alert:  - Events are open to members from NL only.", abroad);

@@ -80,8 +80,6 @@ namespace IXTADOR.IxneLio.iOS
 
 		public string GetUsernameFromPreferences () => Remote.Preferences.ReadValue ("username");
 
-		public string GetPasswordFromPreferences () => Remote.Preferences.ReadValue ("password");
-
 		public string GetChallengeIdFromPreferences () => NSUserDefaults.StandardUserDefaults.StringForKey ("challenge_id");
 
 		public string GetLastPageName () => NSUserDefaults.StandardUserDefaults.StringForKey ("LastPageName");

@@ -21,7 +21,7 @@ namespace IXTADOR.IxneLio.iOS
 		public class PreferenceStore
 		{
 			/// <summary>
-			/// "loggedin", "username" and "password" follow the log-in kept on this device.
+			/// "loggedin" and "username" follow the log-in kept on this device.
 			/// </summary>
 			public string ReadValue (string key)
 			{
@@ -30,8 +30,6 @@ namespace IXTADOR.IxneLio.iOS
 					return LocalDataManager.isLoggedIn () ? "true" : "false";
 				case "username":
 					return LocalDataManager.UserInMemory.Username;
-				case "password":
-					return LocalDataManager.UserInMemory.SessionToken;
 				}
 				return Foundation.NSUserDefaults.StandardUserDefaults.StringForKey (key);
 			}

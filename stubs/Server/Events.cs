@@ -36,7 +36,7 @@ namespace Server
 
 		public class Seed
 		{
-			public List<Event> Events { get; set; }
+			public List<Event> LiveEvents { get; set; }
 			public List<Join> EventJoins { get; set; }
 			public Dictionary<string, JsonElement> Matches { get; set; }
 		}
@@ -50,14 +50,14 @@ namespace Server
 		{
 			seed = JsonSerializer.Deserialize<Seed> (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json")), new JsonSerializerOptions (JsonSerializerDefaults.Web));
 
-			app.MapGet ("/events/ongoing", () => seed.Events.Where (e => e.StartDate <= DateTime.Now && DateTime.Now <= e.EndDate));
+			app.MapGet ("/events/ongoing", () => seed.LiveEvents.Where (e => e.StartDate <= DateTime.Now && DateTime.Now <= e.EndDate));
 
-			app.MapGet ("/events/upcoming", () => seed.Events.Where (e => e.StartDate > DateTime.Now));
+			app.MapGet ("/events/upcoming", () => seed.LiveEvents.Where (e => e.StartDate > DateTime.Now));
 
 			app.MapGet ("/events/joined", (Guid memberId) => {
 				lock (gate) {
 					var username = Accounts.Member (memberId)?.Username;
-					return seed.Events.Where (e => seed.EventJoins.Contains (new Join (username, e.Code))).ToList ();
+					return seed.LiveEvents.Where (e => seed.EventJoins.Contains (new Join (username, e.Code))).ToList ();
 				}
 			});
 
@@ -66,7 +66,7 @@ namespace Server
 					var username = Accounts.Member (r.MemberId)?.Username;
 					if (username == null)
 						return new { message = "You are not a member." };
-					if (!seed.Events.Any (e => e.Code == r.EventCode))
+					if (!seed.LiveEvents.Any (e => e.Code == r.EventCode))
 						return new { message = "This event does not exist." };
 					if (seed.EventJoins.Contains (new Join (username, r.EventCode)))
 						return new { message = "You have already joined this event." };
@@ -75,7 +75,7 @@ namespace Server
 				}
 			});
 
-			app.MapGet ("/events/images/{file}", (string file) => seed.Events.Any (e => Path.GetFileNameWithoutExtension (e.UrlEventImage) + "_adult.png" == file) ? Results.Bytes (picture, "image/png") : Results.NotFound ());
+			app.MapGet ("/events/images/{file}", (string file) => seed.LiveEvents.Any (e => Path.GetFileNameWithoutExtension (e.UrlEventImage) + "_adult.png" == file) ? Results.Bytes (picture, "image/png") : Results.NotFound ());
 
 			app.MapGet ("/challenges/{id}/matches", (string id) => seed.Matches.TryGetValue (id, out var matches) ? Results.Json (matches) : Results.NotFound ());
 

@@ -1,4 +1,4 @@
-// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues and hidden outlet views, read from the storyboard XML.
+// Stand-in for the iOS storyboard loader: scenes, their classes, storyboard ids, segues, hidden outlet views and the prototype cells of outlet tables, read from the storyboard XML.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +29,7 @@ namespace IOSHost
 		public string TabTitle;
 		public List<SegueInfo> Segues = new List<SegueInfo> ();
 		public List<string> HiddenOutlets = new List<string> ();
+		public Dictionary<string, List<XElement>> Prototypes = new Dictionary<string, List<XElement>> ();
 	}
 
 	class StoryboardFile
@@ -68,6 +69,8 @@ namespace IOSHost
 						var view = e.Descendants ().FirstOrDefault (d => (string)d.Attribute ("id") == (string)o.Attribute ("destination"));
 						if ((string)view?.Attribute ("hidden") == "YES")
 							scene.HiddenOutlets.Add ((string)o.Attribute ("property"));
+						if (view?.Name.LocalName == "tableView")
+							scene.Prototypes[(string)o.Attribute ("property")] = view.Descendants ("tableViewCell").ToList ();
 					}
 					file.Scenes.Add (scene);
 				}
@@ -126,6 +129,11 @@ namespace IOSHost
 			foreach (var name in scene.HiddenOutlets)
 				((UIView)type.GetProperty (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller)).Hidden = true;
 			Nest (controller, scene);
+			foreach (var p in scene.Prototypes) {
+				var table = (UITableView)type.GetProperty (p.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue (controller);
+				foreach (var cell in p.Value)
+					table.Prototypes[(string)cell.Attribute ("reuseIdentifier")] = () => NewCell (cell);
+			}
 			return controller;
 		}
 
@@ -143,6 +151,28 @@ namespace IOSHost
 				foreach (var e in subviews.Elements ())
 					parent.AddSubview (ViewOf (e) ?? (e.Name.LocalName == "imageView" ? new UIImageView () : e.Name.LocalName == "label" ? new UILabel () : new UIView ()));
 			}
+		}
+
+		static readonly Dictionary<string, Type> viewTypes = new Dictionary<string, Type> {
+			{ "label", typeof (UILabel) },
+			{ "imageView", typeof (UIImageView) },
+			{ "button", typeof (UIButton) },
+			{ "view", typeof (UIView) },
+		};
+
+		/// <summary>
+		/// A cell made from a prototype: its views with their tags, named by their ids.
+		/// </summary>
+		static UITableViewCell NewCell (XElement prototype)
+		{
+			var cell = new UITableViewCell (UITableViewCellStyle.Default, (string)prototype.Attribute ("reuseIdentifier"));
+			foreach (var e in prototype.Descendants ().Where (d => viewTypes.ContainsKey (d.Name.LocalName))) {
+				var view = (UIView)New (viewTypes[e.Name.LocalName]);
+				view.Tag = (int?)e.Attribute ("tag") ?? 0;
+				view.OutletName = (string)e.Attribute ("id");
+				cell.ContentView.AddSubview (view);
+			}
+			return cell;
 		}
 
 		public static void FillOutlets (object owner, UIView root)

@@ -42,15 +42,4 @@ namespace UIKit
 		None,
 		Single,
 	}
-
-	public class UIStringAttributes
-	{
-		public UIColor ForegroundColor { get; set; }
-
-		public UIColor BackgroundColor { get; set; }
-
-		public UIFont Font { get; set; }
-
-		public NSUnderlineStyle UnderlineStyle { get; set; }
-	}
 }

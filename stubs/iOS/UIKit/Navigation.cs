@@ -23,5 +23,7 @@ namespace UIKit
 			Bottom = bottom;
 			Right = right;
 		}
+
+		public CGRect InsetRect (CGRect rect) => new CGRect (rect.X + Left, rect.Y + Top, rect.Width - Left - Right, rect.Height - Top - Bottom);
 	}
 }
