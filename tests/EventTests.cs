@@ -86,8 +86,8 @@ namespace Tests
 		{
 			var screens = Run ("olga", "orchard", "row 2 0", "tap onClickChooseProduct:", "row 0 0", "tap onClickJoin:", "alert 0", "tap onClickJoin:", "alert 0", "back", "drag tableView 100 10 100 200");
 
-			Assert.Contains ("alert:  - Event Successfully Joined", screens[4]);
-			Assert.Contains ("alert:  - You have already joined this event.", screens[6]);
+			Assert.Contains ("alert: Event Successfully Joined", screens[4]);
+			Assert.Contains ("alert: You have already joined this event.", screens[6]);
 			Assert.DoesNotContain ("section tableView 0", screens[8]);
 			Assert.True (screens[9].IndexOf ("Summer cup", StringComparison.Ordinal) < screens[9].IndexOf ("section tableView 1", StringComparison.Ordinal), screens[9]);
 		}

@@ -11,6 +11,10 @@ namespace IXTADOR.IxneLio.iOS
 		{
 		}
 
+		public BtnBannerText()
+		{
+		}
+
 		public string Text
 		{
 			get { return CurrentTitle; }

@@ -1,5 +1,6 @@
 using CoreGraphics;
 using Foundation;
+using IXTADOR.IxneLio.Shared.Business.CustomApi;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -35,6 +36,12 @@ namespace IXTADOR.IxneLio.iOS
 
 		class Notice : UILabel
 		{
+		}
+
+		/// <summary>The share sheet with the text about the game.</summary>
+		public static void ShareGame (UIViewController controller, UIView view, NSObject sender, ShareGameInfo shareGameInfo)
+		{
+			ShareAction.PopOver (controller, shareGameInfo.Result, null);
 		}
 	}
 }

@@ -20,18 +20,10 @@ namespace IXTADOR.IxneLio.iOS
 	{
 		static readonly Dictionary<string, Event> knownEvents = new Dictionary<string, Event> ();
 
-		public string HOST_URL => ServerClient.Address.ToString ().TrimEnd ('/');
-
-		public string BaseUrl () => HOST_URL;
+		public string HOST_URL => BaseUrl ();
 
 		/// <summary>The signed-in member, or null.</summary>
 		public Shared.Models.UserInfo LoggedinArray => UserIdentity.Instance.Profile;
-
-		public Shared.Models.UserInfo MemberProfile { get; set; }
-
-		public CustomApiClient CustomApi { get; } = new CustomApiClient ();
-
-		public TranslationUtils TranslationUtils { get; } = new TranslationUtils ();
 
 		public MonthlySchedule MonthlySchedule { get; } = new MonthlySchedule ();
 
@@ -73,18 +65,11 @@ namespace IXTADOR.IxneLio.iOS
 				ChallengeMatchList = await ServerClient.GetAsync<List<ChallengeMatch>> ("challenges/" + challenge_id + "/matches");
 		}
 
-		public void WriteStringToPreference (string key, string value)
-		{
-			NSUserDefaults.StandardUserDefaults.SetString (value, key);
-		}
-
 		public string GetUsernameFromPreferences () => Remote.Preferences.ReadValue ("username");
 
 		public string GetChallengeIdFromPreferences () => NSUserDefaults.StandardUserDefaults.StringForKey ("challenge_id");
 
 		public string GetLastPageName () => NSUserDefaults.StandardUserDefaults.StringForKey ("LastPageName");
-
-		public string GetDevice () => UIDevice.CurrentDevice.Model;
 
 		public bool very_first_entry;
 		public bool events_popup_shown;
@@ -97,19 +82,11 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		/// <summary>
-		/// Opens the lesson video at the address.
-		/// </summary>
-		public void LoadSingleVideo (string url, UIViewController controller)
-		{
-			UIApplication.SharedApplication.OpenUrl (new NSUrl (url));
-		}
-
-		/// <summary>
 		/// Redeems submitCode on the server; its answer is shown as a notice.
 		/// </summary>
 		public async void ProcessPurchaseCode_Phone (UIViewController controller)
 		{
-			var result = await ServerClient.PostAsync<MessageResult> ("purchasecodes", new { code = submitCode, memberId = LoggedinArray?.MemberId });
+			var result = await ServerClient.PostAsync<JoinEventResult> ("purchasecodes", new { code = submitCode, memberId = LoggedinArray?.MemberId });
 			CommonEffectsHandler.DisplayNotification (controller.View, result.message);
 		}
 

@@ -16,6 +16,17 @@ namespace IXTADOR.IxneLio.iOS
 
 		public static string ExtractFilename(this string url) => url.Substring(url.LastIndexOf('/') + 1);
 
+		/// <summary>Numbers of a thousand and more as "1.2K" or "3.4M" with the decimals; smaller ones as they are.</summary>
+		public static string FormatOnlyLargeNumber(double number, int decimals)
+		{
+			var format = "F" + decimals;
+			if (number >= 1000000)
+				return (number / 1000000).ToString(format, System.Globalization.CultureInfo.InvariantCulture) + "M";
+			if (number >= 1000)
+				return (number / 1000).ToString(format, System.Globalization.CultureInfo.InvariantCulture) + "K";
+			return number.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		/// <summary>Buys a product not owned yet; for one owned already, shows what it brings.</summary>
 		public static void PurchaseOrViewAchievements(this string productId, UINavigationController navigation, Action purchase, Action viewAchievements, object sender, object context)
 		{

@@ -1,99 +1,130 @@
-// Stand-in for the Masonry auto layout binding: the constraints a view is given set its frame in its superview at once.
+// Stand-in for the Masonry layout SDK: the constraints a view is made with set its frame in its superview at once.
 using System;
 using System.Collections.Generic;
+using CoreGraphics;
 using UIKit;
 
 namespace Masonry
 {
+	public enum MASEdge
+	{
+		Left,
+		Right,
+		Top,
+		Bottom,
+		Width,
+		Height,
+	}
+
 	public static class MasonryViewExtensions
 	{
-		public static void MakeConstraints (this UIView view, Action<MASConstraintMaker> block)
+		public static void MakeConstraints (this UIView view, Action<MASConstraintMaker> make)
 		{
 			var maker = new MASConstraintMaker ();
-			block (maker);
-			var f = view.Frame;
-			var parent = view.Superview?.Bounds ?? f;
-			bool width = false, height = false;
-			foreach (var c in maker.Constraints)
-				foreach (var a in c.Attributes) {
-					var number = c.Target is UIView || c.Target is NSLayoutYAxisAnchor ? 0 : Convert.ToDouble (c.Target);
-					switch (a) {
-					case "top": f.Y = number; break;
-					case "left": f.X = number; break;
-					case "right" when width: f.X = (c.Target is UIView ? parent.Width : number) + c.Constant - f.Width; break;
-					case "right": f.Width = (c.Target is UIView ? parent.Width : number) - f.X; break;
-					case "bottom" when height: f.Y = (c.Target is UIView ? parent.Height : number) + c.Constant - f.Height; break;
-					case "bottom": f.Height = (c.Target is UIView ? parent.Height : number) - f.Y; break;
-					case "height": f.Height = number; height = true; break;
-					case "width": f.Width = number; width = true; break;
-					}
-				}
-			view.Frame = f;
+			make (maker);
+			maker.Install (view);
 		}
 	}
 
 	public class MASConstraintMaker
 	{
-		internal readonly List<MASConstraint> Constraints = new List<MASConstraint> ();
+		readonly List<MASConstraint> constraints = new List<MASConstraint> ();
 
-		MASConstraint Make (string attribute)
+		MASConstraint Add (MASEdge edge)
 		{
-			var c = new MASConstraint (attribute);
-			Constraints.Add (c);
-			return c;
+			var constraint = new MASConstraint (edge);
+			constraints.Add (constraint);
+			return constraint;
 		}
 
-		public MASConstraint Top => Make ("top");
+		public MASConstraint Left => Add (MASEdge.Left);
+		public MASConstraint Right => Add (MASEdge.Right);
+		public MASConstraint Top => Add (MASEdge.Top);
+		public MASConstraint Bottom => Add (MASEdge.Bottom);
+		public MASConstraint Width => Add (MASEdge.Width);
+		public MASConstraint Height => Add (MASEdge.Height);
 
-		public MASConstraint Left => Make ("left");
-
-		public MASConstraint Bottom => Make ("bottom");
-
-		public MASConstraint Height => Make ("height");
-
-		public MASConstraint Width => Make ("width");
-
-		public MASConstraint Right => Make ("right");
+		internal void Install (UIView view)
+		{
+			var values = new Dictionary<MASEdge, nfloat> ();
+			foreach (var c in constraints)
+				foreach (var edge in c.Edges)
+					values[edge] = c.Resolve (view, edge);
+			var f = view.Frame;
+			nfloat width = values.TryGetValue (MASEdge.Width, out var w) ? w : f.Width, height = values.TryGetValue (MASEdge.Height, out var h) ? h : f.Height;
+			nfloat x = f.X, y = f.Y;
+			if (values.TryGetValue (MASEdge.Left, out var left)) {
+				x = left;
+				if (values.TryGetValue (MASEdge.Right, out var r))
+					width = r - left;
+			} else if (values.TryGetValue (MASEdge.Right, out var right))
+				x = right - width;
+			if (values.TryGetValue (MASEdge.Top, out var top)) {
+				y = top;
+				if (values.TryGetValue (MASEdge.Bottom, out var b))
+					height = b - top;
+			} else if (values.TryGetValue (MASEdge.Bottom, out var bottom))
+				y = bottom - height;
+			view.Frame = new CGRect (x, y, width, height);
+		}
 	}
 
-	/// <summary>
-	/// Edges of the view, equal to a number or to the same edges of its superview (a view or one of its anchors).
-	/// </summary>
 	public class MASConstraint
 	{
-		internal readonly List<string> Attributes = new List<string> ();
-		internal object Target;
-		internal nfloat Constant;
+		object target;
+		nfloat offset;
 
-		internal MASConstraint (string attribute)
+		internal MASConstraint (MASEdge edge)
 		{
-			Attributes.Add (attribute);
+			Edges.Add (edge);
 		}
 
-		public MASConstraint And () => this;
+		internal List<MASEdge> Edges { get; } = new List<MASEdge> ();
 
-		public MASConstraint Right ()
+		MASConstraint With (MASEdge edge)
 		{
-			Attributes.Add ("right");
+			Edges.Add (edge);
 			return this;
 		}
 
-		public MASConstraint Height ()
+		public MASConstraint And () => this;
+		public MASConstraint Right () => With (MASEdge.Right);
+		public MASConstraint Height () => With (MASEdge.Height);
+
+		/// <summary>A number, or the same edge of a view or of the view of a layout anchor.</summary>
+		public MASConstraint EqualTo (object target)
 		{
-			Attributes.Add ("height");
+			this.target = target;
 			return this;
 		}
 
 		public MASConstraint Offset (nfloat offset)
 		{
-			Constant = offset;
+			this.offset = offset;
 			return this;
 		}
 
-		public MASConstraint EqualTo (object target)
+		internal nfloat Resolve (UIView view, MASEdge edge)
 		{
-			Target = target;
-			return this;
+			if (target is NSLayoutYAxisAnchor anchor)
+				return Edge (view, anchor.Owner, edge) + offset;
+			if (target is UIView other)
+				return Edge (view, other, edge) + offset;
+			return (nfloat)Convert.ToDouble (target) + offset;
+		}
+
+		// The edge of other in the coordinates of view's superview.
+		static nfloat Edge (UIView view, UIView other, MASEdge edge)
+		{
+			var f = other == view.Superview ? other.Bounds : other.Frame;
+			switch (edge) {
+			case MASEdge.Left: return f.X;
+			case MASEdge.Right: return f.X + f.Width;
+			case MASEdge.Top: return f.Y;
+			case MASEdge.Bottom: return f.Y + f.Height;
+			case MASEdge.Width: return f.Width;
+			default: return f.Height;
+			}
 		}
 	}
 }

@@ -56,22 +56,22 @@ namespace Server
 
 			app.MapGet ("/events/joined", (Guid memberId) => {
 				lock (gate) {
-					var username = Accounts.Member (memberId)?.Username;
+					var username = Accounts.ById (memberId)?.Username;
 					return seed.LiveEvents.Where (e => seed.EventJoins.Contains (new Join (username, e.Code))).ToList ();
 				}
 			});
 
 			app.MapPost ("/events/join", (JoinRequest r) => {
 				lock (gate) {
-					var username = Accounts.Member (r.MemberId)?.Username;
+					var username = Accounts.ById (r.MemberId)?.Username;
 					if (username == null)
-						return new { message = "You are not a member." };
+						return new { message = "NOT_A_MEMBER" };
 					if (!seed.LiveEvents.Any (e => e.Code == r.EventCode))
-						return new { message = "This event does not exist." };
+						return new { message = "EVENT_UNKNOWN" };
 					if (seed.EventJoins.Contains (new Join (username, r.EventCode)))
-						return new { message = "You have already joined this event." };
+						return new { message = "EVENT_ALREADY_JOINED" };
 					seed.EventJoins.Add (new Join (username, r.EventCode));
-					return new { message = "Event Successfully Joined" };
+					return new { message = "EVENT_JOINED" };
 				}
 			});
 

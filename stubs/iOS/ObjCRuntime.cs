@@ -11,10 +11,6 @@ namespace ObjCRuntime
 		}
 	}
 
-	public struct BlockLiteral
-	{
-	}
-
 	public class Selector
 	{
 		public Selector (string name)
@@ -23,5 +19,9 @@ namespace ObjCRuntime
 		}
 
 		public string Name { get; }
+	}
+
+	public struct BlockLiteral
+	{
 	}
 }

@@ -1,7 +1,17 @@
+using IXTADOR.IxneLio.iOS;
+
 namespace IXTADOR.IxneLio.Shared
 {
 	public static class LocalizableText
 	{
 		public const string OFFLINE_ERROR = "You are currently offline!";
+		public static string TUTORIAL_NEXT => BusinessInformation.GetTranslationByLanguage ("TUTORIAL_NEXT");
+		public static string GLOBALPOPUP_ACCEPT => BusinessInformation.GetTranslationByLanguage ("GLOBALPOPUP_ACCEPT");
+		public static string GLOBALPOPUP_DECLINE => BusinessInformation.GetTranslationByLanguage ("GLOBALPOPUP_DECLINE");
+		public static string MEDIAPICKER_NOACCESS_TITLE => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOACCESS_TITLE");
+		public static string MEDIAPICKER_NOACCESS => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOACCESS");
+		public static string MEDIAPICKER_NOCAMERA_TITLE => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOCAMERA_TITLE");
+		public static string MEDIAPICKER_NOCAMERA => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOCAMERA");
+		public static string GENERIC_CLOSE => BusinessInformation.GetTranslationByLanguage ("GENERIC_CLOSE");
 	}
 }

@@ -1,28 +1,18 @@
+using IXTADOR.IxneLio.Shared.Business.Offline;
+
 namespace IXTADOR.IxneLio.Shared.Business
 {
-	public class EventsActionEvent
+	public class EventsActionEvent : TrackEvent
 	{
-		public EventsActionEvent (string category, string action)
+		public EventsActionEvent (string category, string action) : base (category, "action", action)
 		{
-			Category = category;
-			Action = action;
 		}
-
-		public string Category { get; }
-
-		public string Action { get; }
 	}
 
-	public class EventsJoinActionEvent
+	public class EventsJoinActionEvent : TrackEvent
 	{
-		public EventsJoinActionEvent (string category, string eventName)
+		public EventsJoinActionEvent (string category, string eventName) : base (category, "event", eventName)
 		{
-			Category = category;
-			EventName = eventName;
 		}
-
-		public string Category { get; }
-
-		public string EventName { get; }
 	}
 }
