@@ -73,7 +73,7 @@ namespace Tests
 		{
 			var screens = Run ("alice", "wonderland", "row 2 0", "tap onClickJoin:", "alert 0", "tap onClickChooseProduct:", "back", "tap onClickWebsiteLink:");
 
-			foreach (var line in new[] { "== EventVC: Events", "label lblTitle: Summer cup", "label lblTopText: The summer cup.", "image image: 70 bytes", "button btnChooseProduct: Choose product", "button btnJoin: Join" })
+			foreach (var line in new[] { "== EventVC: Events", "label lblTitle: Summer cup", "label lblTopText: The summer cup.", "image image: downloaded", "button btnChooseProduct: Choose product", "button btnJoin: Join" })
 				Assert.Contains (line, screens[1]);
 			Assert.Contains ("alert:  - Choose a product to join this event with.", screens[2]);
 			Assert.Contains ("row TableView 0 0: Entry, $1.99", screens[4]);

@@ -90,5 +90,7 @@ namespace IXTADOR.IxneLio.iOS
 				backgrounds.Add (new ChessBackground { ImageName = "Backgrounds/pattern" + i });
 			return backgrounds;
 		}
+
+		public const string navig8ToMonthSel = "Months";
 	}
 }

@@ -45,13 +45,7 @@ namespace UIKit
 
 		public NSLayoutAnchor BottomAnchor { get; } = new NSLayoutAnchor ();
 
-		public NSLayoutAnchor LeftAnchor { get; } = new NSLayoutAnchor ();
-
-		public NSLayoutAnchor RightAnchor { get; } = new NSLayoutAnchor ();
-
 		public NSLayoutAnchor CenterXAnchor { get; } = new NSLayoutAnchor ();
-
-		public NSLayoutAnchor CenterYAnchor { get; } = new NSLayoutAnchor ();
 
 		public NSLayoutAnchor WidthAnchor { get; } = new NSLayoutAnchor ();
 

@@ -8,15 +8,12 @@ namespace IXTADOR.IxneLio.Shared
 {
 	public static class HelperMethods
 	{
+		public const string weHeading = "Avenir-Heavy";
+
 		/// <summary>
-		/// A background image filling its superview.
+		/// A full-screen view of the image.
 		/// </summary>
-		public static UIView UIImageControl (string imageName)
-		{
-			return new UIImageView (UIImage.FromBundle (imageName)) {
-				AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight
-			};
-		}
+		public static UIView UIImageControl (string imageName) => new UIImageView (UIImage.FromBundle (imageName)) { Frame = UIScreen.MainScreen.Bounds };
 
 		public static void EnableDataSource (UITableView tableView, bool enabled)
 		{
