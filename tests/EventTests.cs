@@ -84,7 +84,7 @@ namespace Tests
 		[Fact]
 		public void JoiningShowsTheServersReplyAndAfterAPullTheEventIsListedAsJoined ()
 		{
-			var screens = Run ("olga", "orchard", "row 2 0", "tap onClickChooseProduct:", "row 0 0", "tap onClickJoin:", "alert 0", "tap onClickJoin:", "alert 0", "back", "drag tableView 100 10 100 200");
+			var screens = Run ("ruth", "rowing", "row 2 0", "tap onClickChooseProduct:", "row 0 0", "tap onClickJoin:", "alert 0", "tap onClickJoin:", "alert 0", "back", "drag tableView 100 10 100 200");
 
 			Assert.Contains ("alert: Event Successfully Joined", screens[4]);
 			Assert.Contains ("alert: You have already joined this event.", screens[6]);

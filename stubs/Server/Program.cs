@@ -12,4 +12,5 @@ app.MapShop ();
 app.MapScores ();
 app.MapSharing ();
 app.MapTraining ();
+app.MapProfiles ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

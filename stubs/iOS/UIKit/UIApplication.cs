@@ -16,6 +16,8 @@ namespace UIKit
 
 		public UIWindow KeyWindow { get; internal set; }
 
+		public UIInterfaceOrientation StatusBarOrientation => UIInterfaceOrientation.Portrait;
+
 		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
 
 		public nint ApplicationIconBadgeNumber { get; set; }
@@ -23,8 +25,6 @@ namespace UIKit
 		public bool NetworkActivityIndicatorVisible { get; set; }
 
 		public UIStatusBarStyle StatusBarStyle { get; set; }
-
-		public UIInterfaceOrientation StatusBarOrientation => UIInterfaceOrientation.Portrait;
 
 		public bool OpenUrl (NSUrl url)
 		{
@@ -240,15 +240,6 @@ namespace UIKit
 		FaceDown,
 	}
 
-	public enum UIInterfaceOrientation : long
-	{
-		Unknown,
-		Portrait,
-		PortraitUpsideDown,
-		LandscapeRight,
-		LandscapeLeft,
-	}
-
 	public enum UIDeviceBatteryState : long
 	{
 		Unknown,
@@ -273,5 +264,14 @@ namespace UIKit
 		public CGRect ApplicationFrame => Bounds;
 
 		public nfloat Scale => 2;
+	}
+
+	public enum UIInterfaceOrientation : long
+	{
+		Unknown,
+		Portrait,
+		PortraitUpsideDown,
+		LandscapeRight,
+		LandscapeLeft,
 	}
 }

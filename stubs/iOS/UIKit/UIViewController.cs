@@ -59,6 +59,10 @@ namespace UIKit
 		{
 		}
 
+		public virtual void ViewDidLayoutSubviews ()
+		{
+		}
+
 		public virtual void ViewWillAppear (bool animated)
 		{
 		}
@@ -155,6 +159,7 @@ namespace UIKit
 
 		internal void ViewDidAppearAll ()
 		{
+			ViewDidLayoutSubviews ();
 			ViewDidAppear (false);
 			VisibleChild?.ViewDidAppearAll ();
 		}
@@ -180,6 +185,10 @@ namespace UIKit
 		public void PresentModalViewController (UIViewController modalViewController, bool animated) => PresentViewController (modalViewController, animated, null);
 
 		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
+
+		public UIModalPresentationStyle ModalPresentationStyle { get; set; }
+
+		public UIModalTransitionStyle ModalTransitionStyle { get; set; }
 
 		public System.Threading.Tasks.Task DismissViewControllerAsync (bool animated)
 		{
@@ -249,8 +258,6 @@ namespace UIKit
 			viewControllerToPresent.ViewDidAppearAll ();
 			completionHandler?.Invoke ();
 		}
-
-		public UIModalPresentationStyle ModalPresentationStyle { get; set; }
 
 		public virtual void DismissViewController (bool animated, Action completionHandler)
 		{
@@ -575,13 +582,19 @@ namespace UIKit
 
 		internal UIViewController Instantiate (string sceneId) => Instantiate (file.Scenes.First (s => s.Id == sceneId));
 	}
-}
 
-namespace UIKit
-{
 	public enum UIModalPresentationStyle : long
 	{
 		FullScreen,
+		FormSheet = 2,
+		OverCurrentContext = 6,
 		Popover = 7,
+	}
+
+	public enum UIModalTransitionStyle : long
+	{
+		CoverVertical,
+		FlipHorizontal,
+		CrossDissolve,
 	}
 }
