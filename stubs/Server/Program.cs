@@ -7,6 +7,7 @@ var app = builder.Build ();
 app.MapAccounts ();
 app.MapTelemetry ();
 app.MapEvents ();
+app.MapNews ();
 app.MapSocial ();
 app.MapShop ();
 app.MapScores ();

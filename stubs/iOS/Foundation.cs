@@ -227,6 +227,22 @@ namespace Foundation
 
 		public static NSData FromArray (byte[] bytes) => new NSData (bytes);
 
+		public static NSData FromFile (string path) => File.Exists (path) ? new NSData (File.ReadAllBytes (path)) : null;
+
+		public static NSData FromStream (Stream stream)
+		{
+			var copy = new MemoryStream ();
+			stream.CopyTo (copy);
+			return new NSData (copy.ToArray ());
+		}
+
+		public bool Save (string file, NSDataWritingOptions options, out NSError error)
+		{
+			File.WriteAllBytes (file, bytes);
+			error = null;
+			return true;
+		}
+
 		public static NSData FromString (string s) => new NSData (System.Text.Encoding.UTF8.GetBytes (s));
 
 		public static NSData FromUrl (NSUrl url) => url.Path != null && File.Exists (url.Path) ? new NSData (File.ReadAllBytes (url.Path)) : null;
@@ -236,6 +252,11 @@ namespace Foundation
 		public nuint Length => (nuint)bytes.Length;
 
 		public System.IO.Stream AsStream () => new System.IO.MemoryStream (bytes, false);
+	}
+
+	public enum NSDataWritingOptions : ulong
+	{
+		Atomic = 1,
 	}
 
 	public class NSError : NSObject
@@ -278,9 +299,13 @@ namespace Foundation
 
 		public string Path { get; private set; }
 
+		public static NSUrl FromString (string url) => url == null ? null : new NSUrl (url);
+
 		public static NSUrl FromFilename (string path) => new NSUrl ("file://" + path) { Path = path };
 
 		public override string ToString () => AbsoluteString;
+
+		public static implicit operator NSUrl (Uri uri) => new NSUrl (uri.OriginalString);
 	}
 
 	public class NSDictionary : NSObject
@@ -532,6 +557,10 @@ namespace Foundation
 			var path = Path.Combine (BundlePath, string.IsNullOrEmpty (ofType) ? name : name + "." + ofType);
 			return File.Exists (path) ? path : null;
 		}
+
+		public string PathForResource (string name, string ofType, string inDirectory) => PathForResource (Path.Combine (Path.GetRelativePath (BundlePath, inDirectory), name), ofType);
+
+		public NSUrl BundleUrl => NSUrl.FromFilename (BundlePath);
 
 		public NSObject ObjectForInfoDictionary (string key) => InfoDictionary[key];
 

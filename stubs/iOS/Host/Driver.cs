@@ -155,7 +155,11 @@ namespace IOSHost
 					}
 				}
 			}
-			var bar = Bars (top).FirstOrDefault (b => b.Title == target);
+			var bar = Bars (top).FirstOrDefault (b => BarTitle (b) == target);
+			if (bar?.CustomView is UIControl custom) {
+				custom.SendActionForControlEvents (UIControlEvent.TouchUpInside);
+				return;
+			}
 			if (bar != null) {
 				bar.Click ();
 				return;
@@ -178,6 +182,8 @@ namespace IOSHost
 			else
 				Console.WriteLine ("nothing to tap: " + target);
 		}
+
+		static string BarTitle (UIBarButtonItem bar) => (bar.CustomView as UIButton)?.CurrentTitle ?? bar.Title;
 
 		static UIView Find (UIViewController top, string name)
 		{
@@ -253,7 +259,7 @@ namespace IOSHost
 		{
 			var top = Top (app);
 			var s = new StringBuilder ();
-			s.Append ("== ").Append (top?.GetType ().Name).Append (": ").AppendLine (top?.Title ?? top?.NavigationItem.Title);
+			s.Append ("== ").Append (top?.GetType ().Name).Append (": ").AppendLine (top?.Title ?? top?.NavigationItem.Title ?? (top?.NavigationItem.TitleView as UILabel)?.Text);
 			if (top != null) {
 				var names = Names (top);
 				foreach (var v in Shown (top)) {
@@ -274,6 +280,9 @@ namespace IOSHost
 							s.Append (" [").Append (image).Append (']');
 						s.AppendLine (b.Enabled ? "" : " (disabled)");
 						break;
+					case UIWebView w:
+						s.Append ("web ").Append (name).Append (": ").AppendLine (w.Request?.Url?.AbsoluteString);
+						break;
 					case UILabel l:
 						s.Append ("label ").Append (name).Append (": ").AppendLine (l.Text);
 						break;
@@ -290,8 +299,8 @@ namespace IOSHost
 					}
 				}
 				foreach (var bar in Bars (top))
-					if (bar.Title != null)
-						s.Append ("bar button: ").AppendLine (bar.Title);
+					if (BarTitle (bar) != null)
+						s.Append ("bar button: ").AppendLine (BarTitle (bar));
 				var tabs = TabBar ();
 				for (int i = 0; tabs != null && !tabs.TabBar.Hidden && i < tabs.ViewControllers.Length; i++)
 					s.Append ("tab: ").Append (tabs.ViewControllers[i].TabBarItem.Title).AppendLine (i == tabs.SelectedIndex ? " (selected)" : "");

@@ -13,5 +13,10 @@ namespace IXTADOR.IxneLio.Shared
 		public static string MEDIAPICKER_NOCAMERA_TITLE => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOCAMERA_TITLE");
 		public static string MEDIAPICKER_NOCAMERA => BusinessInformation.GetTranslationByLanguage ("MEDIAPICKER_NOCAMERA");
 		public static string GENERIC_CLOSE => BusinessInformation.GetTranslationByLanguage ("GENERIC_CLOSE");
+
+		public static string GLOBALOPTIONS_POPUP_FEEDBACK => BusinessInformation.GetTranslationByLanguage (nameof (GLOBALOPTIONS_POPUP_FEEDBACK));
+		public static string GLOBALOPTIONS_POPUP_REPORTBUG => BusinessInformation.GetTranslationByLanguage (nameof (GLOBALOPTIONS_POPUP_REPORTBUG));
+		public static string ABOUTPAGE_NAVIGATIONBAR_TITLE => BusinessInformation.GetTranslationByLanguage (nameof (ABOUTPAGE_NAVIGATIONBAR_TITLE));
+		public static string LEGAL_NAVIGATIONBAR_TITLE => BusinessInformation.GetTranslationByLanguage (nameof (LEGAL_NAVIGATIONBAR_TITLE));
 	}
 }

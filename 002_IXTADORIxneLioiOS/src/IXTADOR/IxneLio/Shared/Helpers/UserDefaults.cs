@@ -8,6 +8,14 @@ namespace IXTADOR.IxneLio.Shared.Helpers
 
 		public static string GetString (string key) => NSUserDefaults.StandardUserDefaults.StringForKey (key);
 
+		public static bool GetBool (string key) => NSUserDefaults.StandardUserDefaults.BoolForKey (key);
+
+		public static int GetInt (string key) => (int)NSUserDefaults.StandardUserDefaults.IntForKey (key);
+
+		public static void SetBool (bool value, string key) => NSUserDefaults.StandardUserDefaults.SetBool (value, key);
+
+		public static void SetInt (int value, string key) => NSUserDefaults.StandardUserDefaults.SetInt (value, key);
+
 		public static bool TryGetString (string key, out string value)
 		{
 			value = GetString (key);
