@@ -75,6 +75,23 @@ namespace IXTADOR.IxneLio.iOS
 		public static UIFont HelveticaNeueCondMedium (float size) => UIFont.FromName ("HelveticaNeue-CondensedMedium", size);
 		public static UIFont IxnelioSymbolsOther (float size) => UIFont.FromName ("IxnelioSymbolsOther", size);
 
+		public const string navig8ToMain = "Menu";
+		public const string segTest = "segTest";
+		public const string segGame = "segGame";
+		public const string segControls = "segControls";
+		public const string segRulesUpcoming = "segRulesUpcoming";
+		public const string segPurchase = "segPurchase";
+		public const string segPurchaseCode = "segPurchaseCode";
+		public const string segLiveEvents = "segLiveEvents";
+		public const string EVENT_PRICE = "$1.99 an event,";
+		public const string EVENT_LENGTH = "one week";
+		public static readonly System.DateTime epoch = new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+
+		public static class Keys
+		{
+			public const string evDateFormatted = "evDateFormatted";
+		}
+
 		public const string LAST_UPLOADED_IMAGE_QUALITY = "LAST_UPLOADED_IMAGE_QUALITY";
 
 		/// <summary>The 27 board patterns; pattern n is item n - 1.</summary>
@@ -87,6 +104,5 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		public const string navig8ToMonthSel = "Months";
-		public const string segControls = "segControls";
 	}
 }

@@ -1,5 +1,7 @@
 using Foundation;
 using System;
+using System.Collections.Generic;
+using CoreGraphics;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -15,8 +17,33 @@ namespace IXTADOR.IxneLio.iOS
         public string CurrentSelectedKey;
         public bool cancelled = false;
 
+		readonly Func<string, NSIndexPath, UITableViewCell> cellFactory;
+		readonly Func<NSIndexPath, CGSize, nfloat> rowHeight;
+
 		public SimpleTableVC(IntPtr handle) : base(handle)
 		{
+		}
+
+		/// <summary>
+		/// The rows of one section, each cell from cellFactory (null for the default cell), with a cancel button.
+		/// </summary>
+		public SimpleTableVC(string cancelTitle, Func<string, NSIndexPath, UITableViewCell> cellFactory, Func<NSIndexPath, CGSize, nfloat> rowHeight, TableSectionVO section)
+		{
+			this.cellFactory = cellFactory;
+			this.rowHeight = rowHeight;
+			TableVO = new TableVO { StoredValueKey = "product", Sections = new List<TableSectionVO> { section } };
+			TableView = new UITableView();
+			View.AddSubview(TableView);
+			NavigationItem.LeftBarButtonItem = new UIBarButtonItem(cancelTitle, UIBarButtonItemStyle.Plain, (s, e) => {
+				cancelled = true;
+				DismissModalViewController(true);
+			});
+		}
+
+		public void ShowPopover(UIView anchor, bool animated, CGSize size)
+		{
+			ModalPresentationStyle = UIModalPresentationStyle.Popover;
+			UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(this, animated, null);
 		}
 
         public override void ViewDidLoad()
@@ -68,11 +95,16 @@ namespace IXTADOR.IxneLio.iOS
             public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
             {
                 var rowOption = _controller.TableVO.Groups[indexPath.Section].Rows[indexPath.Row];
-                var cell = new UITableViewCell(UITableViewCellStyle.Default, "option");
+                var cell = _controller.cellFactory?.Invoke("option", indexPath) ?? new UITableViewCell(UITableViewCellStyle.Default, "option");
                 cell.TextLabel.Text = rowOption.Value;
                 cell.TextLabel.Font = UIFont.SystemFontOfSize(_normalFontsize);
                 cell.Accessory = rowOption.Key == (_controller.CurrentSelectedKey ?? _controller.CurrentStoredKey) ? UITableViewCellAccessory.Checkmark : UITableViewCellAccessory.None;
                 return cell;
+            }
+
+            public override nfloat GetHeightForRow(UITableView tableView, NSIndexPath indexPath)
+            {
+                return _controller.rowHeight?.Invoke(indexPath, tableView.Frame.Size) ?? tableView.RowHeight;
             }
 
            
@@ -96,6 +128,7 @@ namespace IXTADOR.IxneLio.iOS
                     NSNotificationCenter.DefaultCenter.PostNotificationName(_controller.TableVO.StoredValueKey + "Changed", null);
                     tableView.ReloadData();
                 }
+                NSNotificationCenter.DefaultCenter.PostNotificationName("productPicked", new NSString(rowOption.Key));
                 _controller.DismissModalViewController(true);
             }
         }

@@ -2,7 +2,8 @@ namespace IXTADOR.IxneLio.iOS
 {
 	public class TableRowVO
 	{
-		public string Key;
-		public string Value;
+		public string Key { get; set; }
+
+		public string Value { get; set; }
 	}
 }

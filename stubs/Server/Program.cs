@@ -6,6 +6,7 @@ var builder = WebApplication.CreateBuilder (args);
 var app = builder.Build ();
 app.MapAccounts ();
 app.MapTelemetry ();
+app.MapEvents ();
 app.MapNews ();
 app.MapSocial ();
 app.MapShop ();

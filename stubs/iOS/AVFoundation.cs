@@ -72,3 +72,31 @@ namespace AVFoundation
 		Speaker = 0x73706b72,
 	}
 }
+
+namespace AVFoundation
+{
+	/// <summary>
+	/// Speaks nothing aloud; an utterance takes a moment per word of the main loop's time.
+	/// </summary>
+	public class AVSpeechSynthesizer : NSObject
+	{
+		double until;
+
+		public bool Speaking => IOSHost.MainLoop.Now < until;
+
+		public void SpeakUtterance (AVSpeechUtterance utterance)
+		{
+			until = System.Math.Max (until, IOSHost.MainLoop.Now) + utterance.SpeechString.Split (' ').Length * 0.3;
+		}
+	}
+
+	public class AVSpeechUtterance : NSObject
+	{
+		public AVSpeechUtterance (string speechString)
+		{
+			SpeechString = speechString;
+		}
+
+		public string SpeechString { get; }
+	}
+}

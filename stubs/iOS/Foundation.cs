@@ -506,6 +506,13 @@ namespace Foundation
 
 		public static NSTimer CreateRepeatingScheduledTimer (double seconds, Action<NSTimer> block) => CreateScheduledTimer (seconds, true, block);
 
+		/// <summary>
+		/// The next firing moves to the date.
+		/// </summary>
+		public NSDate FireDate {
+			set { FireAt = MainLoop.Now + value.SecondsSinceReferenceDate - NSDate.Now.SecondsSinceReferenceDate; }
+		}
+
 		public static NSTimer CreateRepeatingScheduledTimer (TimeSpan when, Action<NSTimer> block) => CreateScheduledTimer (when.TotalSeconds, true, block);
 
 		internal void Fire ()

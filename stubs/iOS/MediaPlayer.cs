@@ -38,6 +38,7 @@ namespace MediaPlayer
 		public static readonly NSString WillEnterFullscreenNotification = new NSString ("MPMoviePlayerWillEnterFullscreenNotification");
 		public static readonly NSString WillExitFullscreenNotification = new NSString ("MPMoviePlayerWillExitFullscreenNotification");
 		public static readonly NSString PlaybackStateDidChangeNotification = new NSString ("MPMoviePlayerPlaybackStateDidChangeNotification");
+		public static readonly NSString PlaybackDidFinishReasonUserInfoKey = new NSString ("MPMoviePlayerPlaybackDidFinishReasonUserInfoKey");
 
 		public MPMoviePlayerController ()
 		{

@@ -342,6 +342,7 @@ namespace UIKit
 
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont ("System-Bold", size);
 
+
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
 
 		public nfloat LineHeight => PointSize * 1.2;
@@ -411,6 +412,27 @@ namespace UIKit
 
 		public UIEdgeInsets ContentInset { get; set; }
 
+		nfloat pullStart;
+
+		public UIRefreshControl RefreshControl { get; set; }
+
+		public override void TouchesBegan (NSSet touches, UIEvent evt)
+		{
+			base.TouchesBegan (touches, evt);
+			pullStart = ((UITouch)touches.AnyObject).LocationInView (this).Y;
+		}
+
+		/// <summary>
+		/// Pulled down 60 points or more at the top: the refresh control reports it.
+		/// </summary>
+		public override void TouchesEnded (NSSet touches, UIEvent evt)
+		{
+			base.TouchesEnded (touches, evt);
+			if (RefreshControl != null && ContentOffset.Y <= 0 && ((UITouch)touches.AnyObject).LocationInView (this).Y - pullStart >= 60) {
+				RefreshControl.SendActionForControlEvents (UIControlEvent.ValueChanged);
+			}
+		}
+
 		public UIScrollViewContentInsetAdjustmentBehavior ContentInsetAdjustmentBehavior { get; set; }
 
 		public void ScrollRectToVisible (CGRect rect, bool animated)
@@ -460,7 +482,7 @@ namespace UIKit
 		public UICollectionView CollectionView { get; } = new UICollectionView ();
 	}
 
-	public class NSLayoutConstraint : NSObject
+	public partial class NSLayoutConstraint : NSObject
 	{
 		public NSLayoutConstraint ()
 		{
@@ -473,5 +495,17 @@ namespace UIKit
 		public nfloat Constant { get; set; }
 
 		public bool Active { get; set; } = true;
+	}
+}
+
+namespace UIKit
+{
+}
+
+namespace UIKit
+{
+	public class UIRefreshControl : UIControl
+	{
+		public Foundation.NSAttributedString AttributedTitle { get; set; }
 	}
 }

@@ -24,6 +24,8 @@ namespace Foundation
 	{
 		public static NSDate Now => new NSDate { SecondsSinceReferenceDate = (DateTime.UtcNow - new DateTime (2001, 1, 1)).TotalSeconds };
 
+		public static NSDate FromTimeIntervalSinceNow (double seconds) => new NSDate { SecondsSinceReferenceDate = Now.SecondsSinceReferenceDate + seconds };
+
 		public double SecondsSinceReferenceDate { get; private set; }
 	}
 

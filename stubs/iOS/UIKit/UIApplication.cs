@@ -236,6 +236,8 @@ namespace UIKit
 		PortraitUpsideDown,
 		LandscapeLeft,
 		LandscapeRight,
+		FaceUp,
+		FaceDown,
 	}
 
 	public enum UIDeviceBatteryState : long

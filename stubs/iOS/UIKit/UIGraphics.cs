@@ -33,5 +33,9 @@ namespace UIKit
 		public UIFont Font { get; set; }
 
 		public UIColor ForegroundColor { get; set; }
+
+		public UIColor BackgroundColor { get; set; }
+
+		public NSUnderlineStyle UnderlineStyle { get; set; }
 	}
 }

@@ -350,6 +350,7 @@ namespace UIKit
 	public enum UIViewAnimationOptions : ulong
 	{
 		CurveEaseInOut = 0,
+		AllowUserInteraction = 1 << 1,
 		CurveEaseIn = 1 << 16,
 		CurveEaseOut = 2 << 16,
 		TransitionCurlUp = 3 << 20,
@@ -363,6 +364,9 @@ namespace UIKit
 		FlexibleLeftMargin = 1,
 		FlexibleWidth = 2,
 		FlexibleRightMargin = 4,
+		FlexibleTopMargin = 8,
+		FlexibleHeight = 16,
+		FlexibleBottomMargin = 32,
 	}
 
 	[Flags]

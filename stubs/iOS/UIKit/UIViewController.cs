@@ -7,7 +7,7 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UIViewController : UIResponder
+	public partial class UIViewController : UIResponder
 	{
 		UIView view;
 		bool viewLoaded;

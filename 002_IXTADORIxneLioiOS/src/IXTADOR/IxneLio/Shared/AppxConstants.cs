@@ -5,6 +5,7 @@ namespace IXTADOR.IxneLio.Shared
 	{
 		public const string hashTag = " #IxneLio";
 		public const string debugDevice = "iPhone Simulator";
+		public const string FCPurchaseUs = iOS.Constants.APPSTOREURL;
 		public const int AD_TRAINING_REPLAY = 100;
 		public static readonly string[] training_algorythm_string = { "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12" };
 		public const string BC = "BC";
@@ -33,6 +34,7 @@ namespace IXTADOR.IxneLio.Shared
 		public static class AppStore
 		{
 			public const string service = "game";
+			public const string PurchaseWCP = "PurchaseWCP";
 		}
 	}
 }

@@ -23,6 +23,8 @@ namespace IXTADOR.IxneLio.Shared.Models
 
 		public string WebUsername { get; set; }
 
+		public string MemberId => Id.ToString ();
+
 		public string Role { get; set; }
 	}
 }

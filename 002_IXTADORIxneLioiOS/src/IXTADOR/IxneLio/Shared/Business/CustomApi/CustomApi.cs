@@ -20,6 +20,13 @@ namespace IXTADOR.IxneLio.Shared.Business.CustomApi
 		}
 
 		public Task<ProfileResult> GetProfile (string memberId) => ServerClient.GetAsync<ProfileResult> ("accounts/profile/" + memberId);
+
+		public Task<JoinEventResult> JoinEvent (string eventCode, string memberId) => ServerClient.PostAsync<JoinEventResult> ("events/join", new { eventCode, memberId });
+	}
+
+	public class JoinEventResult
+	{
+		public string message { get; set; }
 	}
 
 	public class UploadScoreResult

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Foundation;
+using IXTADOR.IxneLio.iOS;
 using Xamarin;
 
 namespace IXTADOR.IxneLio.Shared.Business.Offline
@@ -7,6 +9,25 @@ namespace IXTADOR.IxneLio.Shared.Business.Offline
 	public class Remote
 	{
 		public void Track (TrackEvent trackEvent) => Insights.Track (trackEvent.Name, trackEvent.Data);
+
+		public PreferenceStore Preferences { get; } = new PreferenceStore ();
+	}
+
+	public class PreferenceStore
+	{
+		/// <summary>
+		/// "loggedin" and "username" follow the log-in kept on this device.
+		/// </summary>
+		public string ReadValue (string key)
+		{
+			switch (key) {
+			case "loggedin":
+				return LocalDataManager.isLoggedIn () ? "true" : "false";
+			case "username":
+				return LocalDataManager.UserInMemory.Username;
+			}
+			return NSUserDefaults.StandardUserDefaults.StringForKey (key);
+		}
 	}
 
 	public class TrackEvent
