@@ -76,7 +76,7 @@ namespace Tests
 			var statistics = screens[^3];
 
 			Assert.Contains ("row tableViewStats 0 0: Alice", statistics);
-			Assert.Equal (new[] { "150", "5", "1232" }, Labels (statistics, "countingLabel"));
+			Assert.Equal (new[] { "150", "5", "1232", "1" }, Labels (statistics, "countingLabel"));
 			Assert.Contains ("row tableViewStats 0 1: 3 won - 1 drawn - 1 lost", statistics);
 			Assert.Contains ("row tableViewStats 0 3: January Challenge | Place 2 - 30 points", statistics);
 			Assert.DoesNotContain ("Winter Cup", statistics);

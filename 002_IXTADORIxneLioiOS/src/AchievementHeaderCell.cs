@@ -10,7 +10,7 @@ namespace IXTADOR.IxneLio.iOS
         private readonly bool iPad;
         public AchievementHeaderCell (NSString cellId):base(UITableViewCellStyle.Value1, cellId)
         {
-            
+            ContentView.AddSubview(new UILabel { Tag = 1, TextAlignment = UITextAlignment.Center });
         }
 
         public void UpdateCell(string text)

@@ -21,6 +21,7 @@ namespace IXTADOR.IxneLio.iOS
         private UILabel titleLabel;
         private UILabel descriptionLabel;
         private UIButton shareButton;
+        private UIImageView imageView;
         private UIActivityIndicatorView activityIndicator;
         private nfloat statusBarHeight;
         private string bannerTitle;
@@ -29,6 +30,8 @@ namespace IXTADOR.IxneLio.iOS
         private BtnBannerText bannerButtonText;
         private UIView separatorView;
         private readonly SystemSound rewardSound = SystemSound.FromFile("Sounds/coin1.mp3");
+        private BannerAnnouncementView announcementView;
+        private readonly nfloat scrollDistance = 60;
 
         /// <summary>
         /// viewAsCompleted hides the title, the image, the progress bar, the share button and the
@@ -62,8 +65,10 @@ namespace IXTADOR.IxneLio.iOS
             base.ViewDidAppear(animated);
             titleLabel.Text = currentAchievement.Title;
             descriptionLabel.Text = currentAchievement.Description;
-            // This handler is added on every appearance, so returning to the screen adds one more
-            // handler to the share button.
+        }
+
+        void Share()
+        {
             shareButton.TouchUpInside += (s, e) =>
             {
                 if (AppDelegate.Reachable != null && !AppDelegate.Reachable.IsNetworkReachable())
@@ -119,11 +124,12 @@ namespace IXTADOR.IxneLio.iOS
             View.AddSubview(titleLabel);
 
             var achievementImage = AppDelegate.Cache.RetrieveImage(currentAchievement.ImageUrl);
-            UIImageView imageView = new UIImageView(new CGRect(View.Frame.Width / 4, View.Frame.Height * 0.075, View.Frame.Width / 2, View.Frame.Height * 0.125))
+            imageView = new UIImageView(new CGRect(View.Frame.Width / 4, View.Frame.Height * 0.075, View.Frame.Width / 2, View.Frame.Height * 0.125))
             {
                 ContentMode = UIViewContentMode.ScaleAspectFit,
                 Hidden = viewAsCompleted
             };
+            View.AddSubview(imageView);
             Action imageAnimation = () =>
             {
                 
@@ -217,6 +223,7 @@ namespace IXTADOR.IxneLio.iOS
             // viewAsCompleted is set.
             shareButton.Hidden = viewAsCompleted || !currentAchievement.Completed || (AppDelegate.Reachable != null && !AppDelegate.Reachable.IsNetworkReachable());
             View.AddSubview(shareButton);
+            Share();
             activityIndicator = new UIActivityIndicatorView(shareButton.Frame);
             activityIndicator.ContentMode = UIViewContentMode.ScaleAspectFit;
             activityIndicator.HidesWhenStopped = true;
@@ -263,6 +270,15 @@ namespace IXTADOR.IxneLio.iOS
             if (currentAchievement.Completed)
                 imageAnimation();
             announcementView.DoTransitionAnimationWithDelay(0, 0.65, 2, UIViewAnimationOptions.BeginFromCurrentState, true, () => { }, action);          
+        }
+
+        void UpdateImage(UIImage image)
+        {
+            InvokeOnMainThread(() =>
+            {
+                if (image != null)
+                    imageView.Image = image;
+            });
         }
 
         /// <summary>

@@ -20,6 +20,7 @@ namespace IXTADOR.IxneLio.iOS
         AchievementsTableDataSource dataSource;
 
         AchievementsResult achievementsResult;
+        string name;
         /// <summary>
         /// A null result makes SetDataSource fetch the completed achievements for UserId.
         /// </summary>

@@ -66,6 +66,63 @@ namespace IXTADOR.IxneLio.iOS
             headerRows = (hideMostRecent ? 0 : 1) + (hideNavigation ? 0 : 1);
         }
 
+        /// <summary>
+        /// One section of the items as they are, for the completed list (table type 1).
+        /// </summary>
+        public AchievementsTableDataSource(IEnumerable<Achievement> items, int achievementsTableType)
+        {
+            this.tableType = (AchievementsTableType)achievementsTableType;
+            this.achievements = AchievementsResult.GetAchievementsFromList(items);
+            this.allAchievementsCount = achievements.Count;
+            hideMostRecent = true;
+            hideNavigation = true;
+        }
+
+        public Achievement AchievementAt(NSIndexPath indexPath) => achievements[indexPath.Row];
+
+        public override nint NumberOfSections(UITableView tableView) => tableType == AchievementsTableType.CompletedAchievements ? 1 : 4;
+
+        public override nint RowsInSection(UITableView tableview, nint section)
+        {
+            return tableType == AchievementsTableType.CompletedAchievements || section == 3 ? achievements.Count : 1;
+        }
+
+        public override nfloat GetHeightForRow(UITableView tableView, NSIndexPath indexPath)
+        {
+            if (tableType == AchievementsTableType.CompletedAchievements || indexPath.Section == 3)
+                return iPad ? 120 : 80;
+            if ((indexPath.Section == (int)headerType.mostRecent && hideMostRecent) || (indexPath.Section == (int)headerType.navigation && hideNavigation))
+                return 0;
+            return indexPath.Section == (int)headerType.mostRecent ? (iPad ? 150 : 100) : (iPad ? 80 : 50);
+        }
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            if (tableType == AchievementsTableType.CompletedAchievements || indexPath.Section == 3)
+            {
+                var achievementCell = tableView.DequeueReusableCell(achievementCellIdentifier) as AchievementCell ?? new AchievementCell(new NSString(achievementCellIdentifier));
+                achievementCell.UpdateCell(AchievementAt(indexPath));
+                return achievementCell;
+            }
+            switch ((headerType)indexPath.Section)
+            {
+                case headerType.mostRecent when !hideMostRecent:
+                    var mostRecentCell = tableView.DequeueReusableCell(mostRecentAchievementCellIdentifier) as MostRecentAchievementCell ?? new MostRecentAchievementCell(new NSString(mostRecentAchievementCellIdentifier));
+                    mostRecentCell.UpdateCell(mostRecentAchievement);
+                    return mostRecentCell;
+                case headerType.navigation when !hideNavigation:
+                    var navigationCell = tableView.DequeueReusableCell(achievementNavigationCellIdentifier) as AchievementNavigationCell ?? new AchievementNavigationCell(new NSString(achievementNavigationCellIdentifier));
+                    navigationCell.UpdateCell(NSBundle.MainBundle.LocalizedString("Completed_Achievements_My", "My Completed Achievements"), false);
+                    return navigationCell;
+                case headerType.sectionTitle:
+                    var headerCell = tableView.DequeueReusableCell(achievementHeaderCellIdentifier) as AchievementHeaderCell ?? new AchievementHeaderCell(new NSString(achievementHeaderCellIdentifier));
+                    headerCell.UpdateCell("Remaining Achievements");
+                    return headerCell;
+                default:
+                    return tableView.DequeueReusableCell(achievementHiddenCellIdentifier) ?? new AchievementHiddenCell(new NSString(achievementHiddenCellIdentifier));
+            }
+        }
+
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
         {
             if (indexPath == null || tableView == null)
@@ -79,9 +136,8 @@ namespace IXTADOR.IxneLio.iOS
                     navigationController.NavigateTo (typeof(AchievementVC), true, null, mostRecentAchievement);
                     break;
                 case headerType.navigation:
-                    // Opens the opposite list: remaining opens completed, and completed opens
-                    // remaining.
-                    navigationController.NavigateTo (typeof(AchievementsVC), true, null, new Achievement[]{ mostRecentAchievement }, tableType == AchievementsTableType.RemainingAchievements ? AchievementsTableType.CompletedAchievements : AchievementsTableType.RemainingAchievements);
+                    // Opens the completed list of the same user.
+                    navigationController.NavigateTo (typeof(AchievementsCompletedVC), true, completed => ((AchievementsCompletedVC)completed).UserId = userId);
                     break;
                 case headerType.sectionTitle:
                     break;

@@ -54,6 +54,22 @@ namespace IXTADOR.IxneLio.iOS
         /// </summary>
         public static UITabBarController MainTabBarController => (UIApplication.SharedApplication.Delegate as AppDelegate)?.RootViewController as UITabBarController;
 
+        public static UIWindow MainWindow => UIApplication.SharedApplication.Delegate?.Window;
+
+        public static ImageCache Cache { get; } = new ImageCache();
+
+        public static RunTime RunTime { get; } = new RunTime();
+
+        /// <summary>
+        /// Set only where the app runs in a split view; the tab bar is then its second child.
+        /// </summary>
+        public static UISplitViewController SplitViewController { get; set; }
+
+        public static void TrackShareEvent(string shareAction)
+        {
+            Insights.Track("Share", new System.Collections.Generic.Dictionary<string, string> { { "ShareAction", shareAction } });
+        }
+
         public static void TrackEvent(string category, string action, string label, int value)
         {
             GATracker.RegisterEvent(category, action, label, value);
@@ -68,6 +84,7 @@ namespace IXTADOR.IxneLio.iOS
 
         public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)
         {
+            model = Model.Instance;
             SharedService.SetupSharedLibrary();
             FirstTimeSetup();
             GameStorage.RestoreFromKeyChain();
@@ -220,6 +237,7 @@ namespace IXTADOR.IxneLio.iOS
             int result = await ProgressHandler.GetTrophysAndUpdate(model.CacheHandler);
 
             InsightsLogHandler.WriteErrorToInsights($"Processed Trohys:{result}");
+            TrophyHandler.SaveModelToKeyChain();
         }
 
 

@@ -1,3 +1,4 @@
+using System;
 using CoreGraphics;
 using UIKit;
 
@@ -10,10 +11,20 @@ namespace IXTADOR.IxneLio.iOS
 		{
 		}
 
+		public BtnBannerText()
+		{
+		}
+
 		public string Text
 		{
 			get { return CurrentTitle; }
 			set { SetTitle(value, UIControlState.Normal); }
+		}
+
+		/// <summary>Run when the banner's button is touched.</summary>
+		public Action Action
+		{
+			set { TouchUpInside += (s, e) => value?.Invoke(); }
 		}
 	}
 }

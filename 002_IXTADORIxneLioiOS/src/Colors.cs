@@ -8,6 +8,8 @@ namespace IXTADOR.IxneLio.iOS
 		public static readonly UIColor BAR_TOP = UIColor.FromRGB(44, 62, 80);
 		public static readonly UIColor BAR_BORDER = UIColor.FromRGB(149, 165, 166);
 		public static readonly UIColor IXNELIO_PURPLE = UIColor.FromRGB(102, 51, 153);
+		public static readonly UIColor IXNELIO_TEAL = UIColor.FromRGB(0, 150, 136);
+		public static readonly UIColor IXNELIO_DARKER_WHITE = UIColor.FromRGB(245, 245, 245);
 
 		public static class Background
 		{

@@ -33,6 +33,10 @@ namespace IXTADOR.IxneLio.iOS
             ContentView.AddSubview(mostRecentText);
             ContentView.AddSubview(title);        
             ContentView.AddSubview(description);
+            cellImageView = new UIImageView { Hidden = true };
+            maskImageView = new UIImageView { Hidden = true };
+            ContentView.AddSubview(cellImageView);
+            ContentView.AddSubview(maskImageView);
 			ContentView.BackgroundColor = UIColor.White;
         }
 
@@ -45,7 +49,6 @@ namespace IXTADOR.IxneLio.iOS
 
             if (image != null)
             {                
-                // cellImageView and maskImageView are not created anywhere in this class.
                 cellImageView.Image = image;
                 maskImageView.Image = UIImage.FromBundle(String.Format("Images/Buttons{0}achievement-{1}-mask@2x", iPad ? "/iPad/" : "/", iPad ? "ipad" : "phone"));
                 

@@ -35,5 +35,8 @@ namespace IXTADOR.IxneLio.iOS
 
 	public class SearchUsersVC : SocialConnectionSearchVC
 	{
+		public string AchievementShareMessage { get; set; }
+
+		public string AchievementShareImage { get; set; }
 	}
 }

@@ -61,7 +61,18 @@ namespace IXTADOR.IxneLio.iOS
 			buttons[1].Initialize ("Played", content.Played.ToString (), null);
 			buttons[2].Initialize ("Rating", content.Rating.ToString (), (s, e) => controller.NavigationController.PushViewController (new RatingVC (userId, content.Rating, name), true));
 			cell.ContentView.AddSubviews (buttons);
+			var achievements = new StatsNavigationButton (new CGRect (0, 120, 3 * width, 60));
+			achievements.Initialize ("Achievements", "", (s, e) => controller.NavigationController.PushViewController (new AchievementsVC { UserId = userId }, true));
+			cell.ContentView.AddSubview (achievements);
+			UpdateAchievementsCount (achievements);
 			return cell;
+		}
+
+		async void UpdateAchievementsCount (StatsNavigationButton button)
+		{
+			var result = await IXTADOR.IxneLio.Shared.Business.ClientServices.RetrieveAchievements (userId);
+			if (result.Achievements != null)
+				button.UpdateCountingLabel (result.Achievements.Count (a => a.Completed));
 		}
 	}
 }

@@ -1,11 +1,7 @@
-using IXTADOR.IxneLio.Shared.Data;
-using Xamarin.Insights;
-using IXTADOR.IxneLio.Shared.Extensions;
-using IXTADOR.IxneLio.Shared.Chess.GameLogic.Model;
-using IXTADOR.IxneLio.Shared.Chess.GameLogic;
+using System.Text.Json;
+using Xamarin;
 using IXTADOR.IxneLio.Shared.ViewModels;
 using IXTADOR.IxneLio.Shared.Business;
-using IXTADOR.IxneLio.Shared.Business.GameCenter.Model;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -23,6 +19,10 @@ public class TrophyHandler
 
 	public static void SaveModelToKeyChain()
 	{
+		lock (lockThis)
+		{
+			KeychainAccess.SetString(trophiesKeyChainString, JsonSerializer.Serialize(Model.Instance.CacheHandler.Trophies, new JsonSerializerOptions { IncludeFields = true }));
+		}
 	}
 
 	/// <summary>

@@ -20,7 +20,19 @@ namespace IXTADOR.IxneLio.iOS
 
 		public static void NavigateTo (this UIViewController controller, Type vcType)
 		{
-			controller.NavigationController.PushViewController ((UIViewController)Activator.CreateInstance (vcType), true);
+			controller.NavigateTo (vcType, true, null);
+		}
+
+		/// <summary>
+		/// Pushes a new controller of the type made with the arguments, its later parameters at their defaults; prepare sees it first.
+		/// </summary>
+		public static void NavigateTo (this UIViewController controller, Type vcType, bool animated, Action<UIViewController> prepare, params object[] arguments)
+		{
+			var constructor = vcType.GetConstructors ().OrderBy (c => c.GetParameters ().Length).First (c => c.GetParameters ().Length >= arguments.Length && c.GetParameters ().Skip (arguments.Length).All (p => p.HasDefaultValue || p.ParameterType.IsValueType));
+			var values = constructor.GetParameters ().Select ((p, i) => i < arguments.Length ? arguments[i] : p.HasDefaultValue ? p.DefaultValue : Activator.CreateInstance (p.ParameterType)).ToArray ();
+			var next = (UIViewController)constructor.Invoke (values);
+			prepare?.Invoke (next);
+			((controller as UINavigationController) ?? controller.NavigationController).PushViewController (next, animated);
 		}
 	}
 

@@ -30,6 +30,8 @@ namespace CoreAnimation
 
 		public nfloat ShadowRadius { get; set; }
 
+		public CGRect FrameWithoutAnchors { get; internal set; }
+
 		public CACornerMask MaskedCorners { get; set; } = CACornerMask.MinXMinYCorner | CACornerMask.MaxXMinYCorner | CACornerMask.MinXMaxYCorner | CACornerMask.MaxXMaxYCorner;
 	}
 

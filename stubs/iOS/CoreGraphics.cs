@@ -161,6 +161,25 @@ namespace CoreGraphics
 		public void StrokeRect (CGRect rect)
 		{
 		}
+
+		public void SaveState ()
+		{
+		}
+
+		public void RestoreState ()
+		{
+		}
+
+		public void SetLineCap (CGLineCap cap)
+		{
+		}
+	}
+
+	public enum CGLineCap
+	{
+		Butt,
+		Round,
+		Square,
 	}
 
 	public class CGImage
@@ -181,5 +200,25 @@ namespace CoreGraphics
 		public nfloat xx, yy;
 
 		public static CGAffineTransform MakeScale (nfloat sx, nfloat sy) => new CGAffineTransform { xx = sx, yy = sy };
+
+		public nfloat xy, yx, x0, y0;
+
+		public static CGAffineTransform MakeRotation (nfloat angle) => new CGAffineTransform { xx = Math.Cos (angle), yx = Math.Sin (angle), xy = -Math.Sin (angle), yy = Math.Cos (angle) };
+
+		public static CGAffineTransform MakeTranslation (nfloat tx, nfloat ty) => new CGAffineTransform { xx = 1, yy = 1, x0 = tx, y0 = ty };
+
+		public void Scale (nfloat sx, nfloat sy)
+		{
+			xx *= sx;
+			yx *= sx;
+			xy *= sy;
+			yy *= sy;
+		}
+
+		public void Translate (nfloat tx, nfloat ty)
+		{
+			x0 += xx * tx + xy * ty;
+			y0 += yx * tx + yy * ty;
+		}
 	}
 }

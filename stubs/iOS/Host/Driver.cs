@@ -138,6 +138,18 @@ namespace IOSHost
 			case "pay":
 				StoreKit.SKPaymentQueue.Pay (rest);
 				break;
+			case "background":
+				app.Delegate.OnResignActivation (app);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.WillResignActiveNotification, null);
+				app.Delegate.DidEnterBackground (app);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.DidEnterBackgroundNotification, null);
+				break;
+			case "foreground":
+				app.Delegate.WillEnterForeground (app);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.WillEnterForegroundNotification, null);
+				app.Delegate.OnActivated (app);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.DidBecomeActiveNotification, null);
+				break;
 			default:
 				Console.WriteLine ("unknown command " + words[0]);
 				break;

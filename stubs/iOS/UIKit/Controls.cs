@@ -296,6 +296,8 @@ namespace UIKit
 
 		public static UIColor FromWhiteAlpha (nfloat white, nfloat alpha) => new UIColor (white, white, white, alpha);
 
+		public static UIColor FromPatternImage (UIImage image) => new UIColor (1, 1, 1, 1);
+
 		public CGColor CGColor => new CGColor ();
 
 		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);

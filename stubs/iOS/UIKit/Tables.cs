@@ -149,6 +149,8 @@ namespace UIKit
 
 		public nfloat RowHeight { get; set; } = 44;
 
+		public UITableViewCellSeparatorStyle SeparatorStyle { get; set; }
+
 		public UIView TableHeaderView { get; set; }
 
 		public UIView TableFooterView { get; set; }

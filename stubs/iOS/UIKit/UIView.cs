@@ -69,7 +69,7 @@ namespace UIKit
 
 		public virtual CGRect Frame {
 			get { return frame; }
-			set { frame = value; }
+			set { frame = value; Layer.FrameWithoutAnchors = value; }
 		}
 
 		public virtual CGRect Bounds {
@@ -161,7 +161,7 @@ namespace UIKit
 				subviews.Insert (0, view);
 		}
 
-		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide { TopAnchor = new NSLayoutYAxisAnchor (this), BottomAnchor = new NSLayoutYAxisAnchor (this) };
+		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide { TopAnchor = new NSLayoutYAxisAnchor (this), BottomAnchor = new NSLayoutYAxisAnchor (this), LayoutFrame = Bounds };
 
 		public void AddSubviews (params UIView[] views)
 		{
@@ -321,6 +321,7 @@ namespace UIKit
 		CurveEaseIn = 1 << 16,
 		CurveEaseOut = 2 << 16,
 		TransitionCurlUp = 3 << 20,
+		BeginFromCurrentState = 1 << 2,
 	}
 
 	[Flags]
@@ -406,6 +407,7 @@ namespace UIKit
 		ScaleToFill,
 		ScaleAspectFit,
 		ScaleAspectFill,
+		Left = 7,
 	}
 
 	public class UIViewPrintFormatter : Foundation.NSObject
@@ -422,6 +424,8 @@ namespace UIKit
 		public NSLayoutYAxisAnchor TopAnchor { get; internal set; }
 
 		public NSLayoutYAxisAnchor BottomAnchor { get; internal set; }
+
+		public CGRect LayoutFrame { get; internal set; }
 	}
 
 	/// <summary>

@@ -438,6 +438,8 @@ namespace UIKit
 
 		public UIBarButtonItem LeftBarButtonItem { get; set; }
 
+		public UIBarButtonItem BackBarButtonItem { get; set; }
+
 		public UIBarButtonItem RightBarButtonItem { get; set; }
 
 		public bool HidesBackButton { get; set; }

@@ -20,6 +20,22 @@ namespace IXTADOR.IxneLio.Shared.Business
 			}
 		}
 
+		public static Task<AchievementsResult> RetrieveAchievements (string userId)
+		{
+			return new Business2.AchievementsService (Settings.Instance.AccessToken).GetUserAchievments (null, userId);
+		}
+
+		/// <summary>
+		/// Runs stop maxSpinTime milliseconds after start said it spins.
+		/// </summary>
+		public static async Task SpinWhileWaiting (Func<bool> start, Action stop, int maxSpinTime)
+		{
+			if (!start ())
+				return;
+			await Task.Delay (maxSpinTime);
+			stop ();
+		}
+
 		public static async Task<UserConnectionsResult> SearchUsers (string text)
 		{
 			return await ServerClient.GetAsync<UserConnectionsResult> ("users/search?token=" + Uri.EscapeDataString (Settings.Instance.AccessToken ?? "") + "&text=" + Uri.EscapeDataString (text));

@@ -27,6 +27,11 @@ namespace IXTADOR.IxneLio.Shared.Business
 
 		public static UserConnectionsResult UserSearchResults { get; set; } = new UserConnectionsResult { Users = new List<UserConnectionResult> () };
 
+		/// <summary>
+		/// Set when a call failed while the app still thought it had a network.
+		/// </summary>
+		public static bool IsWaitingConnection { get; set; }
+
 		public static NotificationCounts NotificationCounts { get; } = new NotificationCounts ();
 
 		public static LoggedInUser LoggedInUser => LocalDataManager.isLoggedIn () ? new LoggedInUser { UserId = Settings.Instance.UserId, UserConnections = UserConnections.Followers != null ? UserConnections : null } : null;

@@ -14,7 +14,7 @@ namespace IXTADOR.IxneLio.Shared.Net
 	public static class ServerClient
 	{
 		static readonly HttpClient http = new HttpClient ();
-		static readonly JsonSerializerOptions json = new JsonSerializerOptions (JsonSerializerDefaults.Web) { Converters = { new JsonStringEnumConverter () } };
+		static readonly JsonSerializerOptions json = new JsonSerializerOptions (JsonSerializerDefaults.Web) { Converters = { new JsonStringEnumConverter () }, IncludeFields = true };
 
 		public static Uri Address => new Uri (NSBundle.MainBundle.ObjectForInfoDictionary ("ServerAddress").ToString ());
 

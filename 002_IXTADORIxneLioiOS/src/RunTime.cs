@@ -1,0 +1,9 @@
+using System;
+
+namespace IXTADOR.IxneLio.iOS
+{
+	public class RunTime
+	{
+		public bool IsSplitViewMode (nfloat statusBarHeight) => AppDelegate.SplitViewController != null;
+	}
+}

@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Achievements from the statistics header; alice's seeded results complete First Victory and leave Expert at 5/6.
+	/// </summary>
+	[Collection ("Server")]
+	public class AchievementsTests
+	{
+		static string Run (AppDriver app, string user, string password, params string[] commands) =>
+			app.Run (new[] { "tap onClickSignIn:", "type txtUsername " + user, "type txtPassword " + password, "tap onClickLogin:", "tap onClickScores:", "tap onClickStatistics:", "tap Achievements" }.Concat (commands).ToArray ());
+
+		static string After (string output, string command) => output.Substring (output.LastIndexOf ("> " + command, StringComparison.Ordinal));
+
+		static string Received () => new HttpClient ().GetStringAsync (ServerFixture.Address.TrimEnd ('/') + "/insights/received").Result;
+
+		static int Count (string text, string part) => Regex.Matches (text, Regex.Escape (part)).Count;
+
+		[Fact]
+		public void TheHeadersAchievementsShowTheBadgeTheRowAndTheRest ()
+		{
+			var output = Run (new AppDriver (), "alice", "wonderland");
+
+			Assert.Contains ("button StatsNavigationButton: Achievements\nlabel countingLabel: 1", After (output, "tap onClickStatistics:"));
+			var list = After (output, "tap Achievements");
+			Assert.Contains ("row achievementsTableView 0 0: \nlabel mostRecentText: LATEST BADGE\nlabel title: First Victory", list);
+			Assert.Contains ("row achievementsTableView 1 0: My Completed Achievements", list);
+			Assert.Contains ("row achievementsTableView 3 0: \nlabel title: Expert", list);
+			Assert.Contains ("label messageLabel: 5/6", list);
+		}
+
+		[Fact]
+		public void TheBadgeOpensItsPageWhoseShareShowsTheSheetOnceATap ()
+		{
+			var before = Count (Received (), "\"ShareAction\":\"Achievement\"");
+			var output = Run (new AppDriver (), "alice", "wonderland", "row 0 0", "tap Share", "back", "back", "row 0 0", "tap Share", "wait 1500");
+
+			Assert.Contains ("== AchievementVC: \nlabel titleLabel: First Victory", After (output, "row 0 0"));
+			Assert.Contains ("button shareButton: Share", After (output, "row 0 0"));
+			Assert.StartsWith ("tap Share\n== UIActivityViewController: Share: I won my first game of IxneLio!, http://127.0.0.1:", After (output, "tap Share").Substring (2));
+			for (var clock = 0; clock < 100 && Count (Received (), "\"ShareAction\":\"Achievement\"") < before + 2; clock++)
+				Thread.Sleep (100);
+			Assert.Equal (before + 2, Count (Received (), "\"ShareAction\":\"Achievement\""));
+		}
+
+		[Fact]
+		public void TheRowOpensTheCompletedListWhoseRowOpensThePage ()
+		{
+			var output = Run (new AppDriver (), "alice", "wonderland", "row 1 0", "row 0 0");
+
+			var completed = After (output, "row 1 0");
+			Assert.Contains ("== AchievementsCompletedVC: My Completed Achievements\nrow achievementsTableView 0 0: \nlabel title: First Victory", completed);
+			Assert.DoesNotContain ("Expert", completed.Substring (0, completed.IndexOf ("> row 0 0", StringComparison.Ordinal)));
+			Assert.StartsWith ("== AchievementVC: \nlabel titleLabel: First Victory", AppDriver.Last (output));
+		}
+
+		[Fact]
+		public void ReturningToTheAppReportsTheTrophiesAndKeepsThemInTheKeychain ()
+		{
+			var app = new AppDriver ();
+			Run (app, "alice", "wonderland", "background", "foreground", "wait 1000");
+
+			var keychain = File.ReadAllText (Path.Combine (app.Home, "Library", "keychain.json"));
+			Assert.Contains ("KeychainTrophies", keychain);
+			Assert.Equal (3, Count (Regex.Unescape (keychain), "\"Trophy\":3"));
+			for (var clock = 0; clock < 100 && !Received ().Contains ("Processed Trohys:5"); clock++)
+				Thread.Sleep (100);
+			Assert.Contains ("Processed Trohys:5", Received ());
+		}
+
+		[Fact]
+		public void TheBadgeHidesWithNothingCompletedAndTheRowWithNothingLeft ()
+		{
+			var heidi = AppDriver.Last (Run (new AppDriver (), "heidi", "heidi-pw"));
+			var bob = AppDriver.Last (Run (new AppDriver (), "bob", "builder"));
+
+			Assert.DoesNotContain ("LATEST BADGE", heidi);
+			Assert.Contains ("row achievementsTableView 1 0: My Completed Achievements", heidi);
+			Assert.Contains ("label messageLabel: 0/1", heidi);
+			Assert.Contains ("label title: Expert", bob);
+			Assert.Contains ("LATEST BADGE", bob);
+			Assert.DoesNotContain ("My Completed Achievements", bob);
+			Assert.DoesNotContain ("row achievementsTableView 3 0", bob);
+		}
+	}
+}
