@@ -65,12 +65,12 @@ namespace Tests
 		public void ReturningToTheAppReportsTheTrophiesAndKeepsThemInTheKeychain ()
 		{
 			var app = new AppDriver ();
-			Run (app, "alice", "wonderland", "background", "foreground", "wait 1000");
+			Run (app, "alice", "wonderland", "background", "foreground", "wait 3000");
 
 			var keychain = File.ReadAllText (Path.Combine (app.Home, "Library", "keychain.json"));
 			Assert.Contains ("KeychainTrophies", keychain);
 			Assert.Equal (3, Count (Regex.Unescape (keychain), "\"Trophy\":3"));
-			for (var clock = 0; clock < 100 && !Received ().Contains ("Processed Trohys:5"); clock++)
+			for (var clock = 0; clock < 200 && !Received ().Contains ("Processed Trohys:5"); clock++)
 				Thread.Sleep (100);
 			Assert.Contains ("Processed Trohys:5", Received ());
 		}

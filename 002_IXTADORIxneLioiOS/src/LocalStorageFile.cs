@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Foundation;
 using IXTADOR.IxneLio.Shared.ViewModels;
 
 namespace IXTADOR.IxneLio.iOS
@@ -8,6 +9,22 @@ namespace IXTADOR.IxneLio.iOS
 	public class LocalStorageFile
 	{
 		public List<LocalEvent> Events = new List<LocalEvent> ();
+
+		/// <summary>The pattern behind the board, 1 to 27; 0 for none.</summary>
+		public int BoardPattern {
+			get { return (int)NSUserDefaults.StandardUserDefaults.IntForKey ("BoardPattern"); }
+			set { NSUserDefaults.StandardUserDefaults.SetInt (value, "BoardPattern"); }
+		}
+
+		public int Mana => (int)NSUserDefaults.StandardUserDefaults.IntForKey ("Mana");
+
+		public int points => Model.Instance.ProgressPoints;
+
+		public int numberOfCrowns;
+
+		public int years;
+
+		public bool Muted;
 
 		/// <summary>
 		/// The account's number and session, as the highscore lists are asked for.
