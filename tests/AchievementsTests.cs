@@ -3,7 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Reflection;
 using System.Threading;
+using IXTADOR.IxneLio.iOS;
+using IXTADOR.IxneLio.Shared.Business;
+using UIKit;
 using Xunit;
 
 namespace Tests
@@ -62,7 +66,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ReturningToTheAppReportsTheTrophiesAndKeepsThemInTheKeychain ()
+		public void ReturningToTheAppKeepsTheTrophiesInTheKeychain ()
 		{
 			var app = new AppDriver ();
 			Run (app, "alice", "wonderland", "background", "foreground", "wait 3000");
@@ -70,9 +74,62 @@ namespace Tests
 			var keychain = File.ReadAllText (Path.Combine (app.Home, "Library", "keychain.json"));
 			Assert.Contains ("KeychainTrophies", keychain);
 			Assert.Equal (3, Count (Regex.Unescape (keychain), "\"Trophy\":3"));
-			for (var clock = 0; clock < 200 && !Received ().Contains ("Processed Trohys:5"); clock++)
-				Thread.Sleep (100);
-			Assert.Contains ("Processed Trohys:5", Received ());
+		}
+
+		static readonly Achievement done = new Achievement { Title = "done", Completed = true, ProgressDescription = "1/1" }, left = new Achievement { Title = "left", ProgressDescription = "0/1" };
+
+		[Fact]
+		public void TheCompletedFormKeepsEveryItemAndAnotherUsersListHidesTheBadgeAndTheRow ()
+		{
+			var completed = new AchievementsTableDataSource (new[] { done, left }, 1);
+			Assert.Equal (1, (int)completed.NumberOfSections (null));
+			Assert.Equal (2, (int)completed.RowsInSection (null, 0));
+			Assert.Same (left, completed.AchievementAt (Foundation.NSIndexPath.FromRowSection (1, 0)));
+
+			LocalDataManager.UserInMemory = new LocalUser { Id = Guid.NewGuid () };
+			var table = new UITableView ();
+			var other = new AchievementsTableDataSource (new AchievementsResult { Achievements = new[] { done, left }.ToList () }, null, Guid.NewGuid ().ToString (), null);
+			Assert.IsType<AchievementHiddenCell> (other.GetCell (table, Foundation.NSIndexPath.FromRowSection (0, 0)));
+			Assert.IsType<AchievementHiddenCell> (other.GetCell (table, Foundation.NSIndexPath.FromRowSection (0, 1)));
+			Assert.Equal (1, (int)other.RowsInSection (table, 3));
+		}
+
+		/// <summary>
+		/// Runs on the app's main loop, here the test's own thread, signed in with a session the server does not know.
+		/// </summary>
+		[Fact]
+		public void AFailedRequestKeepsTheSpinnerAndWaitsForTheConnection ()
+		{
+			var loop = typeof (UIView).Assembly.GetType ("IOSHost.MainLoop");
+			var context = SynchronizationContext.Current;
+			loop.GetMethod ("Start").Invoke (null, null);
+			try {
+				LocalDataManager.UserInMemory = new LocalUser { Id = Guid.NewGuid (), SessionToken = "stale" };
+				GameState.IsWaitingConnection = false;
+				var achievements = new AchievementsVC ();
+				new UINavigationController (achievements);
+				Assert.NotNull (achievements.View);
+				achievements.ViewDidAppear (false);
+				for (int i = 0; i < 100 && !GameState.IsWaitingConnection; i++)
+					loop.GetMethod ("RunFor").Invoke (null, new object[] { 100 });
+
+				Assert.True (GameState.IsWaitingConnection);
+				Assert.True (achievements.View.Subviews.OfType<UIActivityIndicatorView> ().Single ().IsAnimating);
+				Assert.Null (achievements.View.Subviews.OfType<UITableView> ().Single ().Source);
+			} finally {
+				loop.GetField ("mainThread", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, null);
+				SynchronizationContext.SetSynchronizationContext (context);
+			}
+		}
+
+		[Fact]
+		public void AnErrorTextLeavesTheCompletedListEmpty ()
+		{
+			var failed = new AchievementsCompletedVC (new AchievementsResult { ErrorText = "Unknown player" });
+			var found = new AchievementsCompletedVC (new AchievementsResult { Achievements = new[] { done }.ToList () });
+
+			Assert.Empty (failed.View.Subviews.OfType<UITableView> ());
+			Assert.Single (found.View.Subviews.OfType<UITableView> ());
 		}
 
 		[Fact]

@@ -27,10 +27,10 @@ namespace IXTADOR.IxneLio.Shared.Business
 
 		public static UserConnectionsResult UserSearchResults { get; set; } = new UserConnectionsResult { Users = new List<UserConnectionResult> () };
 
-		/// <summary>
-		/// Set when a call failed while the app still thought it had a network.
-		/// </summary>
-		public static bool IsWaitingConnection { get; set; }
+		public static bool IsWaitingConnection {
+			get { return IxneLioController.IsWaitingConnection; }
+			set { IxneLioController.IsWaitingConnection = value; }
+		}
 
 		public static NotificationCounts NotificationCounts { get; } = new NotificationCounts ();
 
