@@ -27,6 +27,14 @@ namespace IXTADOR.IxneLio.iOS
 			reachability.Schedule (CFRunLoop.Current, CFRunLoop.ModeDefault);
 		}
 
+		public static bool IsHostReachable (string host)
+		{
+			NetworkReachabilityFlags flags;
+			return new NetworkReachability (host).TryGetFlags (out flags) && flags.HasFlag (NetworkReachabilityFlags.Reachable);
+		}
+
+		public static bool isInternetAvailable () => !Context.IsOffline;
+
 		public bool IsNetworkReachable ()
 		{
 			NetworkReachabilityFlags flags;

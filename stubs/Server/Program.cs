@@ -11,4 +11,6 @@ app.MapShop ();
 app.MapScores ();
 app.MapAchievements ();
 app.MapSharing ();
+app.MapTraining ();
+app.MapProfiles ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

@@ -16,6 +16,8 @@ namespace UIKit
 
 		public UIWindow KeyWindow { get; internal set; }
 
+		public UIInterfaceOrientation StatusBarOrientation => UIInterfaceOrientation.Portrait;
+
 		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
 
 		public nint ApplicationIconBadgeNumber { get; set; }
@@ -60,6 +62,7 @@ namespace UIKit
 		{
 			IOSHost.MainLoop.Start ();
 			IOSHost.NativeLibraries.Register ();
+			Environment.CurrentDirectory = AppContext.BaseDirectory;
 			var app = new UIApplication ();
 			SharedApplication = app;
 			var type = IOSHost.StoryboardFile.FindRegistered (delegateClassName);
@@ -211,6 +214,8 @@ namespace UIKit
 
 		public UIDeviceOrientation Orientation => UIDeviceOrientation.Portrait;
 
+		public static readonly NSString OrientationDidChangeNotification = new NSString ("UIDeviceOrientationDidChangeNotification");
+
 		public bool BatteryMonitoringEnabled { get; set; }
 
 		public float BatteryLevel => BatteryMonitoringEnabled ? 1f : -1f;
@@ -254,6 +259,17 @@ namespace UIKit
 
 		public CGRect Bounds => new CGRect (0, 0, 375, 667);
 
+		public CGRect ApplicationFrame => Bounds;
+
 		public nfloat Scale => 2;
+	}
+
+	public enum UIInterfaceOrientation : long
+	{
+		Unknown,
+		Portrait,
+		PortraitUpsideDown,
+		LandscapeRight,
+		LandscapeLeft,
 	}
 }
