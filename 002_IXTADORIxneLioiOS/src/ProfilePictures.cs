@@ -7,7 +7,7 @@ using UIKit;
 namespace IXTADOR.IxneLio.iOS
 {
 	/// <summary>The profile pictures uploaded from this phone.</summary>
-	public static class Data
+	public static partial class Data
 	{
 		public static ProfileImageList ProfileImages { get; } = new ProfileImageList ();
 	}

@@ -18,6 +18,10 @@ namespace CoreAnimation
 
 		public CGPoint AnchorPoint { get; set; } = new CGPoint (0.5, 0.5);
 
+		public void RenderInContext (CGContext ctx)
+		{
+		}
+
 		public float Opacity { get; set; } = 1;
 
 		public CGColor ShadowColor { get; set; }

@@ -277,7 +277,9 @@ namespace UIKit
 
 		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
 
-		public static UIImage LoadFromData (NSData data) => data == null ? null : new UIImage ("data");
+		public static UIImage FromData (NSData data) => data == null || data.Length == 0 ? null : new UIImage (data);
+
+		public static UIImage LoadFromData (NSData data) => FromData (data);
 
 		public void Draw (CGRect rect)
 		{
@@ -292,11 +294,11 @@ namespace UIKit
 		{
 			Red = red;
 			Green = green;
-			Blue = blue;
+			BlueValue = blue;
 			Alpha = alpha;
 		}
 
-		internal nfloat Red, Green, Blue, Alpha;
+		internal nfloat Red, Green, BlueValue, Alpha;
 
 		public static UIColor FromRGB (nfloat red, nfloat green, nfloat blue) => new UIColor (red, green, blue, 1);
 
@@ -312,13 +314,15 @@ namespace UIKit
 
 		public CGColor CGColor => new CGColor ();
 
-		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, BlueValue, alpha);
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 
 		public static UIColor DarkGray => new UIColor (1f / 3, 1f / 3, 1f / 3, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
+		public static UIColor Blue => new UIColor (0, 0, 1, 1);
+		public static UIColor LightGray => new UIColor (2 / 3.0, 2 / 3.0, 2 / 3.0, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
 	}
 

@@ -196,6 +196,12 @@ namespace UIKit
 
 		public virtual bool EndEditing (bool force) => true;
 
+		public virtual CGSize SizeThatFits (CGSize size) => Frame.Size;
+
+		public virtual void UpdateConstraints ()
+		{
+		}
+
 		public virtual void SetNeedsDisplay ()
 		{
 		}
@@ -340,6 +346,7 @@ namespace UIKit
 		CurveEaseOut = 2 << 16,
 		TransitionCurlUp = 3 << 20,
 		BeginFromCurrentState = 1 << 2,
+		TransitionCurlDown = 4 << 20,
 	}
 
 	[Flags]
@@ -352,6 +359,14 @@ namespace UIKit
 	}
 
 	[Flags]
+	public enum UIControlContentHorizontalAlignment : long
+	{
+		Center,
+		Left,
+		Right,
+		Fill,
+	}
+
 	public enum UIRectEdge : ulong
 	{
 		None = 0,
