@@ -240,6 +240,9 @@ namespace UIKit
 
 		public static void Animate (double duration, Action animation) => animation ();
 
+		public static void PerformWithoutAnimation (Action actionsWithoutAnimation) => actionsWithoutAnimation ();
+
+
 		/// <summary>
 		/// The change is made at once; as on the phone, the completion runs later on the main loop.
 		/// </summary>
@@ -336,6 +339,11 @@ namespace UIKit
 		Highlighted = 1 << 0,
 		Disabled = 1 << 1,
 		Selected = 1 << 2,
+	}
+
+	public enum UIViewAnimationCurve : long
+	{
+		EaseInOut,
 	}
 
 	[Flags]
@@ -440,6 +448,7 @@ namespace UIKit
 		ScaleToFill,
 		ScaleAspectFit,
 		ScaleAspectFill,
+		Center,
 		Left = 7,
 	}
 
