@@ -33,5 +33,11 @@ namespace IXTADOR.IxneLio.iOS
 			Frame = frame;
 			TitleLabel.Frame = new CGRect(0, 0, width, height);
 		}
+
+		/// <summary>Run when the banner's button is touched.</summary>
+		public Action Action
+		{
+			set { TouchUpInside += (s, e) => value?.Invoke(); }
+		}
 	}
 }

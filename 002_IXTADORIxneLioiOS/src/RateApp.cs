@@ -1,6 +1,6 @@
 using System;
 using IXTADOR.IxneLio.Shared;
-using IXTADOR.IxneLio.Shared.Helpers;
+using static IXTADOR.IxneLio.Shared.Helpers;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS

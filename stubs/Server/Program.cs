@@ -11,6 +11,7 @@ app.MapNews ();
 app.MapSocial ();
 app.MapShop ();
 app.MapScores ();
+app.MapAchievements ();
 app.MapSharing ();
 app.MapTraining ();
 app.MapProfiles ();

@@ -77,7 +77,7 @@ namespace UIKit
 
 		public virtual CGRect Frame {
 			get { return frame; }
-			set { frame = value; }
+			set { frame = value; Layer.FrameWithoutAnchors = value; }
 		}
 
 		public virtual CGRect Bounds {
@@ -171,7 +171,7 @@ namespace UIKit
 				subviews.Insert (0, view);
 		}
 
-		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide { TopAnchor = new NSLayoutYAxisAnchor (this), BottomAnchor = new NSLayoutYAxisAnchor (this) };
+		public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide { TopAnchor = new NSLayoutYAxisAnchor (this), BottomAnchor = new NSLayoutYAxisAnchor (this), LayoutFrame = Bounds };
 
 		public void AddSubviews (params UIView[] views)
 		{
@@ -354,6 +354,7 @@ namespace UIKit
 		CurveEaseIn = 1 << 16,
 		CurveEaseOut = 2 << 16,
 		TransitionCurlUp = 3 << 20,
+		BeginFromCurrentState = 1 << 2,
 		TransitionCurlDown = 4 << 20,
 	}
 
@@ -452,6 +453,7 @@ namespace UIKit
 		ScaleAspectFit,
 		ScaleAspectFill,
 		Center,
+		Left = 7,
 	}
 
 	public class UIViewPrintFormatter : Foundation.NSObject
@@ -468,6 +470,8 @@ namespace UIKit
 		public NSLayoutYAxisAnchor TopAnchor { get; internal set; }
 
 		public NSLayoutYAxisAnchor BottomAnchor { get; internal set; }
+
+		public CGRect LayoutFrame { get; internal set; }
 	}
 
 	/// <summary>

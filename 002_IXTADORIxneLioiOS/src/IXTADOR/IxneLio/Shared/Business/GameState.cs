@@ -27,6 +27,11 @@ namespace IXTADOR.IxneLio.Shared.Business
 
 		public static UserConnectionsResult UserSearchResults { get; set; } = new UserConnectionsResult { Users = new List<UserConnectionResult> () };
 
+		public static bool IsWaitingConnection {
+			get { return IxneLioController.IsWaitingConnection; }
+			set { IxneLioController.IsWaitingConnection = value; }
+		}
+
 		public static NotificationCounts NotificationCounts { get; } = new NotificationCounts ();
 
 		public static LoggedInUser LoggedInUser => LocalDataManager.isLoggedIn () ? new LoggedInUser { UserId = Settings.Instance.UserId, UserConnections = UserConnections.Followers != null ? UserConnections : null } : null;

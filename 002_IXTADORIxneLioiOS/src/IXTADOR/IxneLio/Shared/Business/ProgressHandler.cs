@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 using IXTADOR.IxneLio.iOS;
 using IXTADOR.IxneLio.Shared.Net;
@@ -12,7 +14,8 @@ namespace IXTADOR.IxneLio.Shared.Business
 		/// </summary>
 		public static async Task<int> GetTrophysAndUpdate (CacheHandler cache)
 		{
-			cache.Trophies = await ServerClient.GetAsync<List<TrophyVO>> ("trophies?userId=" + LocalDataManager.UserInMemory.Id);
+			var trophies = await ServerClient.GetAsync<JsonElement> ("trophies?userId=" + LocalDataManager.UserInMemory.Id);
+			cache.Trophies = trophies.Deserialize<List<TrophyVO>> (new JsonSerializerOptions (JsonSerializerDefaults.Web) { IncludeFields = true, Converters = { new JsonStringEnumConverter () } });
 			return cache.Trophies.Count;
 		}
 	}
