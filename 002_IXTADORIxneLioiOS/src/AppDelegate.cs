@@ -68,6 +68,7 @@ namespace IXTADOR.IxneLio.iOS
 
         public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)
         {
+            model = Model.Instance;
             SharedService.SetupSharedLibrary();
             FirstTimeSetup();
             GameStorage.RestoreFromKeyChain();
@@ -77,10 +78,17 @@ namespace IXTADOR.IxneLio.iOS
             AppsFlyerTracking.FinishedLaunching();
             GAdWordsTracker.FinishedLaunching();
             FacebookHandler.FinishedLaunching();
+            uiContext = TaskScheduler.FromCurrentSynchronizationContext();
+            networkAvailability = new NetworkAvailabilty();
+            application.RegisterForRemoteNotifications();
 
             Window = new UIWindow(UIScreen.MainScreen.Bounds);
             Window.RootViewController = UIStoryboard.FromName("Main", null).InstantiateInitialViewController();
             Window.MakeKeyAndVisible();
+            if (launchOptions?[UIApplication.LaunchOptionsRemoteNotificationKey] is NSDictionary notification)
+            {
+                ProcessNotification(notification, true);
+            }
             return true;
         }
 
@@ -122,6 +130,7 @@ namespace IXTADOR.IxneLio.iOS
 
         public override async void OnActivated(UIApplication application)
         {
+            NetworkAvailabilty.OnNetworkAvailableChanged += UpdateNetworkAvailability;
             AppsFlyerTracking.OnActive();
             if (isStartup)
             {
@@ -183,7 +192,7 @@ namespace IXTADOR.IxneLio.iOS
         {
             if (string.IsNullOrEmpty(ActionValueHelper.NotificationLanguage))
             {
-                ActionValueHelper.NotificationLanguage = NSUserDefaults.StandardUserDefaults.StringForKey("AppleLanguages");
+                ActionValueHelper.NotificationLanguage = NSUserDefaults.StandardUserDefaults.StringArrayForKey("AppleLanguages").FirstOrDefault();
             }
 
             if (ActionValueHelper.ReferrerUserId == Guid.Empty)

@@ -12,13 +12,12 @@ namespace IXTADOR.IxneLio.iOS
 
 		public DispatchAdapter ( NSObject owner )
 		{
+			this.owner = owner;
 		}
 
-		/// <summary>
-		/// The body is empty, so the given action is never run.
-		/// </summary>
 		public void Invoke ( Action action )
 		{
+			owner.InvokeOnMainThread (action);
 		}
 	}
 }

@@ -64,6 +64,7 @@ namespace IXTADOR.IxneLio.iOS
 					ConfigService.Instance.ReloadConfigFiles();
 					await DialogService.Instance.ShowPopupAlert(this, "", "oke");
 					ConfigService.Instance.NeedExit = true;
+					InvokeOnMainThread(() => UIApplication.SharedApplication.KeyWindow.RootViewController = Storyboard.InstantiateViewController("DisabledVC"));
 					return;
 				}
 

@@ -2,8 +2,10 @@ using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business2;
 using IXTADOR.IxneLio.Shared.Services;
+using IXTADOR.IxneLio.Shared.Services.Network;
 using IXTADOR.IxneLio.Shared.Storage;
 using IXTADOR.IxneLio.Shared.ViewModels;
+using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -21,6 +23,8 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			Storage = new AppStorage(new iOSUserDefaultsKeyValueStore());
 			Services.Register<IWebService>(new WebService());
+			Services.Register<INetworkConnectionStatusProvider>(new iOSNetworkConnectionStatusProvider());
+			Services.Register<IDispatchOnUIThread>(new DispatchAdapter(UIApplication.SharedApplication));
 		}
 	}
 }

@@ -1,6 +1,6 @@
+using System;
 using IXTADOR.IxneLio.Shared.Services.Network;
 using SystemConfiguration;
-using IXTADOR.IxneLio.Shared.Extensions;
 
 namespace IXTADOR.IxneLio.iOS
 {
@@ -11,6 +11,11 @@ namespace IXTADOR.IxneLio.iOS
 	{
 		public iOSNetworkConnectionStatusProvider ()
 		{
+		}
+
+		public event Action<bool> NetworkStatusChanged {
+			add { (AppDelegate.Reachable ?? (AppDelegate.Reachable = new Reachability ())).ReachabilityChanged += value; }
+			remove { AppDelegate.Reachable.ReachabilityChanged -= value; }
 		}
 	}
 }

@@ -9,4 +9,5 @@ app.MapTelemetry ();
 app.MapSocial ();
 app.MapShop ();
 app.MapScores ();
+app.MapReports ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");

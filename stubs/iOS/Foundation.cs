@@ -571,6 +571,18 @@ namespace Foundation
 			return v?.ValueKind == JsonValueKind.String ? v.Value.GetString () : null;
 		}
 
+		/// <summary>
+		/// AppleLanguages, the preferred languages, is the machine's UI language (else "en") until the app sets it.
+		/// </summary>
+		public string[] StringArrayForKey (string key)
+		{
+			var v = Get (key);
+			if (v?.ValueKind == JsonValueKind.Array)
+				return v.Value.EnumerateArray ().Select (e => e.GetString ()).ToArray ();
+			var language = System.Globalization.CultureInfo.CurrentUICulture.Name;
+			return key == "AppleLanguages" ? new[] { language.Length > 0 ? language : "en" } : null;
+		}
+
 		public bool BoolForKey (string key)
 		{
 			var v = Get (key);

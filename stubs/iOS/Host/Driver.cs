@@ -15,7 +15,8 @@ namespace IOSHost
 		public static void Run (UIApplication app)
 		{
 			try {
-				app.Delegate.FinishedLaunching (app, null);
+				var launchPush = Environment.GetEnvironmentVariable ("LAUNCH_PUSH");
+				app.Delegate.FinishedLaunching (app, launchPush == null ? null : new NSDictionary (UIApplication.LaunchOptionsRemoteNotificationKey, Notification (launchPush.Split (' ', StringSplitOptions.RemoveEmptyEntries))));
 				app.Delegate.OnActivated (app);
 				Settle (app);
 				Print (app);
@@ -138,10 +139,41 @@ namespace IOSHost
 			case "pay":
 				StoreKit.SKPaymentQueue.Pay (rest);
 				break;
+			case "background":
+				app.Delegate.OnResignActivation (app);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.WillResignActiveNotification, null);
+				app.Delegate.DidEnterBackground (app);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.DidEnterBackgroundNotification, null);
+				break;
+			case "foreground":
+				app.Delegate.WillEnterForeground (app);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.WillEnterForegroundNotification, null);
+				app.Delegate.OnActivated (app);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.DidBecomeActiveNotification, null);
+				break;
+			case "push":
+				if (!app.IsRegisteredForRemoteNotifications) {
+					Console.WriteLine ("not registered for push");
+					break;
+				}
+				var badge = words.FirstOrDefault (w => w.StartsWith ("badge="));
+				if (badge != null)
+					app.ApplicationIconBadgeNumber = int.Parse (badge.Substring (6));
+				app.Delegate.ReceivedRemoteNotification (app, Notification (words.Skip (1)));
+				break;
 			default:
 				Console.WriteLine ("unknown command " + words[0]);
 				break;
 			}
+		}
+
+		/// <summary>
+		/// A push's user info from K=V pairs.
+		/// </summary>
+		static NSDictionary Notification (IEnumerable<string> pairs)
+		{
+			var kv = pairs.Select (p => p.Split ('=', 2)).ToList ();
+			return NSDictionary.FromObjectsAndKeys (kv.Select (p => (object)p[p.Length - 1]).ToArray (), kv.Select (p => (object)p[0]).ToArray ());
 		}
 
 		static void Tap (UIViewController top, string target)
@@ -305,6 +337,8 @@ namespace IOSHost
 				for (int i = 0; i < buttons.Length; i++)
 					s.Append ("  ").Append (i).Append (": ").AppendLine (buttons[i]);
 			}
+			if (app.ApplicationIconBadgeNumber != 0)
+				s.Append ("badge: ").AppendLine (app.ApplicationIconBadgeNumber.ToString ());
 			foreach (var url in app.OpenedUrls)
 				s.Append ("url: ").AppendLine (url);
 			app.OpenedUrls.Clear ();

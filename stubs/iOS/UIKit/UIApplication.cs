@@ -54,7 +54,15 @@ namespace UIKit
 		/// <summary>
 		/// Hands the delegate a device token for push notifications, as Apple's push service would.
 		/// </summary>
-		public void RegisterForRemoteNotifications () => IOSHost.MainLoop.Post (() => Delegate.RegisteredForRemoteNotifications (this, NSData.FromArray (new byte[32])));
+		public void RegisterForRemoteNotifications ()
+		{
+			IsRegisteredForRemoteNotifications = true;
+			IOSHost.MainLoop.Post (() => Delegate.RegisteredForRemoteNotifications (this, NSData.FromArray (new byte[32])));
+		}
+
+		public bool IsRegisteredForRemoteNotifications { get; private set; }
+
+		public static readonly NSString LaunchOptionsRemoteNotificationKey = new NSString ("UIApplicationLaunchOptionsRemoteNotificationKey");
 
 		public static void Main (string[] args, string principalClassName, string delegateClassName)
 		{
