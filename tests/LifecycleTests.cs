@@ -39,6 +39,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EachActivationListensForTheNetworkOnce ()
+		{
+			var before = AliceOpens ();
+			new AppDriver ().Run (SignIn.Concat (new[] { "background", "foreground", "background", "foreground", "network off", "network on", "wait 1000" }).ToArray ());
+
+			Assert.Equal (before + 1, AliceOpens ());
+		}
+
+		[Fact]
 		public void ALicencePushShowsTheLicenceAlertAndIsReported ()
 		{
 			Func<JsonElement, bool> received = e => e.GetProperty ("attributes").GetProperty ("Event_type").GetString () == "Recieve_Notification";
@@ -64,6 +73,15 @@ namespace Tests
 			Assert.Contains ("alert: License", After (output, "push gcm.notification.clickAction=LICENSE_EXPIRED"));
 			Assert.DoesNotContain ("alert:", After (output, "push gcm.notification.clickAction=open_license"));
 			Assert.DoesNotContain ("alert:", After (output, "push aps.alert=hello"));
+		}
+
+		[Fact]
+		public void BackInTheAppTheBadgeIsCleared ()
+		{
+			var output = new AppDriver ().Run (SignIn.Concat (new[] { "push badge=2", "background", "foreground" }).ToArray ());
+
+			Assert.Contains ("badge: 2", After (output, "background"));
+			Assert.DoesNotContain ("badge:", After (output, "foreground"));
 		}
 
 		[Fact]
