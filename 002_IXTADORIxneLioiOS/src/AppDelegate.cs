@@ -94,6 +94,7 @@ namespace IXTADOR.IxneLio.iOS
             AppsFlyerTracking.FinishedLaunching();
             GAdWordsTracker.FinishedLaunching();
             FacebookHandler.FinishedLaunching();
+            NativeMessageHandlers.Register();
             uiContext = TaskScheduler.FromCurrentSynchronizationContext();
             networkAvailability = new NetworkAvailabilty();
             application.RegisterForRemoteNotifications();

@@ -11,10 +11,25 @@ namespace IXTADOR.IxneLio.iOS
 		public const string ShowTrainModeToUser = "ShowTrainModeToUser";
 		public const string HideTrainModeToUser = "HideTrainModeToUser";
 
-		const string LanguageKey = "Language";
+		public const string colorButtonOfferDraw = "colorButtonOfferDraw";
+		public const string colorButtonChangeBackground = "colorButtonChangeBackground";
+		public const string colorButtonResign = "colorButtonResign";
+		public const string colorButtonExport = "colorButtonExport";
+		public const string colorButtonWin = "colorButtonWin";
+		public const string colorButtonDraw = "colorButtonDraw";
+		public const string colorButtonLose = "colorButtonLose";
+		public const string BoardPattern = "ASK_BOARD_PATTERN";
+		public const string HighBannerKey = "HighBanner";
+		public const string BannerKey = "Banner";
+		public const string Crowns = "Crowns";
+
+		public const string LanguageKey = "Language";
+		public const string LanguageChanged = LanguageKey + "Changed";
 		const string DefaultLanguage = "en";
 
 		static Dictionary<string, Dictionary<string, string>> translations;
+
+		public static bool IPAD => Utils.IPad;
 
 		public static string Language {
 			get { return NSUserDefaults.StandardUserDefaults.StringForKey (LanguageKey) ?? DefaultLanguage; }

@@ -37,7 +37,7 @@ namespace IXTADOR.IxneLio.iOS
 			base.ViewWillAppear (animated);
 			EdgesForExtendedLayout = UIRectEdge.None;
 
-			tableView.Source = new DataSource (this);
+			tableView.Source = new GlobalOptionsTableDataSource (NavigationController, RestorePurchases, indexPath => _currentIndexPath = indexPath);
 		}
 
 		public override void ViewDidAppear (bool animated)
@@ -94,9 +94,11 @@ namespace IXTADOR.IxneLio.iOS
 			NavigationItem.LeftBarButtonItem = leftButton;
 
 			// Listen when the restore purchases is completed
-			transactionSucceededObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)"TransactionSucceeded", TransactionSucceeded);
-			transactionFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)"TransactionFailed", TransactionFailed);
-			requestFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)"RequestFailed", RequestFailed);
+			transactionSucceededObserver = NSNotificationCenter.DefaultCenter.AddObserver (InAppPurchaseManager.InAppPurchaseManagerTransactionSucceededNotification, TransactionSucceeded);
+			transactionFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver (InAppPurchaseManager.InAppPurchaseManagerTransactionFailedNotification, TransactionFailed);
+			requestFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver (InAppPurchaseManager.InAppPurchaseManagerRequestFailedNotification, RequestFailed);
+			Model.PurchaseManager.theObserver.RestoreCompletedTransactionsCompletedEvent += HandleRestoreCompletedTransactionsEvent;
+			Model.PurchaseManager.theObserver.RestoreCompletedTransactionsFailedWithErrorEvent += HandleRestoreCompletedTransactionsFailedWithErrorEvent;
 			
 			NSNotificationCenter.DefaultCenter.AddObserver ((NSString)BusinessInformation.LanguageChanged, LanguageChanged);
 		}
@@ -107,20 +109,33 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		public void HandleRestoreCompletedTransactionsFailedWithErrorEvent (object sender, EventArgs e) {
-
+			ShowRestoreDialog ("STRINGS_RESTORE_FAILED");
 		}
 
 		public void HandleRestoreCompletedTransactionsEvent (object sender, EventArgs e) {
-
+			ShowRestoreDialog ("STRINGS_RESTORE_DONE");
 		}
 
 		private void TransactionSucceeded(Foundation.NSNotification notification) {
+			ShowRestoreDialog ("STRINGS_RESTORE_SUCCEEDED");
 		}
 
 		private void TransactionFailed(Foundation.NSNotification notification) {
+			ShowRestoreDialog ("STRINGS_RESTORE_FAILED");
 		}
 
 		private void RequestFailed(Foundation.NSNotification notification) {
+			ShowRestoreDialog ("STRINGS_RESTORE_FAILED");
+		}
+
+		/// <summary>
+		/// Tells the outcome of a restore this screen asked for, once.
+		/// </summary>
+		void ShowRestoreDialog (string key) {
+			if (!_showRestoreDialog)
+				return;
+			_showRestoreDialog = false;
+			Utility.ShowMessageBox (BusinessInformation.GetTranslationByLanguage ("STRINGS_RESTORE"), BusinessInformation.GetTranslationByLanguage (key), this);
 		}
 
 		public void LanguageChanged(NSNotification notification)

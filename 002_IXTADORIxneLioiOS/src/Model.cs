@@ -96,8 +96,6 @@ namespace IXTADOR.IxneLio.iOS
 		/// <summary>The signed-in user, or null.</summary>
 		public UserInfo UserInfo => LocalDataManager.isLoggedIn () ? new UserInfo { Name = LocalDataManager.UserInMemory.Username, Email = Shared.ViewModels.UserIdentity.Instance.Profile?.Email } : null;
 
-		public bool Sound { get; set; } = true;
-
 		public bool CorrectAngleBrackets { get; set; }
 
 		public int Visits { get; set; }

@@ -4,7 +4,7 @@ using CoreGraphics;
 
 namespace CoreAnimation
 {
-	public class CALayer
+	public partial class CALayer
 	{
 		public nfloat CornerRadius { get; set; }
 
@@ -17,6 +17,10 @@ namespace CoreAnimation
 		public nfloat ZPosition { get; set; }
 
 		public CGPoint AnchorPoint { get; set; } = new CGPoint (0.5, 0.5);
+
+		public void RenderInContext (CGContext ctx)
+		{
+		}
 
 		public float Opacity { get; set; } = 1;
 

@@ -162,6 +162,34 @@ namespace CoreGraphics
 		{
 		}
 
+		public void SetLineCap (CGLineCap cap)
+		{
+		}
+
+		public void BeginPath ()
+		{
+		}
+
+		public void MoveTo (nfloat x, nfloat y)
+		{
+		}
+
+		public void AddLineToPoint (nfloat x, nfloat y)
+		{
+		}
+
+		public void ClosePath ()
+		{
+		}
+
+		public void FillPath ()
+		{
+		}
+
+		public void Clip ()
+		{
+		}
+
 		public void SaveState ()
 		{
 		}
@@ -170,9 +198,6 @@ namespace CoreGraphics
 		{
 		}
 
-		public void SetLineCap (CGLineCap cap)
-		{
-		}
 	}
 
 	public enum CGLineCap

@@ -124,6 +124,14 @@ namespace Foundation
 
 		public void BeginInvokeOnMainThread (Action action) => MainLoop.Post (action);
 
+		/// <summary>Calls the method exported under the selector's name after the delay, on the main loop.</summary>
+		public void PerformSelector (ObjCRuntime.Selector selector, NSObject withObject, double afterDelay)
+		{
+			var method = GetType ().GetMethods (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+				.First (m => (m.GetCustomAttributes (typeof (ExportAttribute), true).FirstOrDefault () as ExportAttribute)?.Selector == selector.Name);
+			NSTimer.CreateScheduledTimer (afterDelay, false, t => method.Invoke (this, method.GetParameters ().Length == 0 ? null : new object[] { withObject }));
+		}
+
 		public void InvokeInBackground (Action action) => System.Threading.Tasks.Task.Run (action);
 
 		public void Dispose ()
@@ -219,6 +227,22 @@ namespace Foundation
 
 		public static NSData FromArray (byte[] bytes) => new NSData (bytes);
 
+		public static NSData FromFile (string path) => File.Exists (path) ? new NSData (File.ReadAllBytes (path)) : null;
+
+		public static NSData FromStream (Stream stream)
+		{
+			var copy = new MemoryStream ();
+			stream.CopyTo (copy);
+			return new NSData (copy.ToArray ());
+		}
+
+		public bool Save (string file, NSDataWritingOptions options, out NSError error)
+		{
+			File.WriteAllBytes (file, bytes);
+			error = null;
+			return true;
+		}
+
 		public static NSData FromString (string s) => new NSData (System.Text.Encoding.UTF8.GetBytes (s));
 
 		public static NSData FromUrl (NSUrl url) => url.Path != null && File.Exists (url.Path) ? new NSData (File.ReadAllBytes (url.Path)) : null;
@@ -226,6 +250,13 @@ namespace Foundation
 		public byte[] ToArray () => (byte[])bytes.Clone ();
 
 		public nuint Length => (nuint)bytes.Length;
+
+		public System.IO.Stream AsStream () => new System.IO.MemoryStream (bytes, false);
+	}
+
+	public enum NSDataWritingOptions : ulong
+	{
+		Atomic = 1,
 	}
 
 	public class NSError : NSObject
@@ -268,9 +299,13 @@ namespace Foundation
 
 		public string Path { get; private set; }
 
+		public static NSUrl FromString (string url) => url == null ? null : new NSUrl (url);
+
 		public static NSUrl FromFilename (string path) => new NSUrl ("file://" + path) { Path = path };
 
 		public override string ToString () => AbsoluteString;
+
+		public static implicit operator NSUrl (Uri uri) => new NSUrl (uri.OriginalString);
 	}
 
 	public class NSDictionary : NSObject
@@ -446,7 +481,7 @@ namespace Foundation
 		}
 	}
 
-	public class NSTimer : NSObject
+	public partial class NSTimer : NSObject
 	{
 		readonly Action<NSTimer> action;
 		readonly double interval;
@@ -515,6 +550,10 @@ namespace Foundation
 			var path = Path.Combine (BundlePath, string.IsNullOrEmpty (ofType) ? name : name + "." + ofType);
 			return File.Exists (path) ? path : null;
 		}
+
+		public string PathForResource (string name, string ofType, string inDirectory) => PathForResource (Path.Combine (Path.GetRelativePath (BundlePath, inDirectory), name), ofType);
+
+		public NSUrl BundleUrl => NSUrl.FromFilename (BundlePath);
 
 		public NSObject ObjectForInfoDictionary (string key) => InfoDictionary[key];
 

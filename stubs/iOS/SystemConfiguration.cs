@@ -37,6 +37,10 @@ namespace SystemConfiguration
 		{
 		}
 
+		public NetworkReachability (string host)
+		{
+		}
+
 		public bool TryGetFlags (out NetworkReachabilityFlags flags)
 		{
 			flags = (available ?? NetworkInterface.GetIsNetworkAvailable ()) ? NetworkReachabilityFlags.Reachable : 0;

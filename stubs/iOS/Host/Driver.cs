@@ -113,7 +113,7 @@ namespace IOSHost
 				if (rowTable.CellAt (indexPath) == null)
 					Console.WriteLine ("no row " + string.Join (" ", path));
 				else
-					rowTable.Choose (indexPath);
+					rowTable.Touch (indexPath);
 				break;
 			case "alert":
 				var alert = ShownAlerts.All.LastOrDefault ();
@@ -187,7 +187,11 @@ namespace IOSHost
 					}
 				}
 			}
-			var bar = Bars (top).FirstOrDefault (b => b.Title == target);
+			var bar = Bars (top).FirstOrDefault (b => BarTitle (b) == target);
+			if (bar?.CustomView is UIControl custom) {
+				custom.SendActionForControlEvents (UIControlEvent.TouchUpInside);
+				return;
+			}
 			if (bar != null) {
 				bar.Click ();
 				return;
@@ -210,6 +214,8 @@ namespace IOSHost
 			else
 				Console.WriteLine ("nothing to tap: " + target);
 		}
+
+		static string BarTitle (UIBarButtonItem bar) => (bar.CustomView as UIButton)?.CurrentTitle ?? bar.Title;
 
 		static UIView Find (UIViewController top, string name)
 		{
@@ -285,7 +291,7 @@ namespace IOSHost
 		{
 			var top = Top (app);
 			var s = new StringBuilder ();
-			s.Append ("== ").Append (top?.GetType ().Name).Append (": ").AppendLine (top?.Title ?? top?.NavigationItem.Title);
+			s.Append ("== ").Append (top?.GetType ().Name).Append (": ").AppendLine (top?.Title ?? top?.NavigationItem.Title ?? (top?.NavigationItem.TitleView as UILabel)?.Text);
 			if (top != null) {
 				var names = Names (top);
 				foreach (var v in Shown (top)) {
@@ -306,6 +312,9 @@ namespace IOSHost
 							s.Append (" [").Append (image).Append (']');
 						s.AppendLine (b.Enabled ? "" : " (disabled)");
 						break;
+					case UIWebView w:
+						s.Append ("web ").Append (name).Append (": ").AppendLine (w.Request?.Url?.AbsoluteString);
+						break;
 					case UILabel l:
 						s.Append ("label ").Append (name).Append (": ").AppendLine (l.Text);
 						break;
@@ -322,8 +331,8 @@ namespace IOSHost
 					}
 				}
 				foreach (var bar in Bars (top))
-					if (bar.Title != null)
-						s.Append ("bar button: ").AppendLine (bar.Title);
+					if (BarTitle (bar) != null)
+						s.Append ("bar button: ").AppendLine (BarTitle (bar));
 				var tabs = TabBar ();
 				for (int i = 0; tabs != null && !tabs.TabBar.Hidden && i < tabs.ViewControllers.Length; i++)
 					s.Append ("tab: ").Append (tabs.ViewControllers[i].TabBarItem.Title).AppendLine (i == tabs.SelectedIndex ? " (selected)" : "");
@@ -339,6 +348,11 @@ namespace IOSHost
 			}
 			if (app.ApplicationIconBadgeNumber != 0)
 				s.Append ("badge: ").AppendLine (app.ApplicationIconBadgeNumber.ToString ());
+			if (top is MediaPlayer.MPMoviePlayerViewController movie)
+				s.Append ("video: ").Append (movie.MoviePlayer.ContentUrl.AbsoluteString).AppendLine (movie.MoviePlayer.Playing ? " (playing)" : "");
+			if (UIPasteboard.General.Changed)
+				s.Append ("pasteboard: ").AppendLine (UIPasteboard.General.String);
+			UIPasteboard.General.Changed = false;
 			foreach (var url in app.OpenedUrls)
 				s.Append ("url: ").AppendLine (url);
 			app.OpenedUrls.Clear ();

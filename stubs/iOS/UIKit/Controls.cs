@@ -7,7 +7,7 @@ using Foundation;
 
 namespace UIKit
 {
-	public class UIButton : UIControl
+	public partial class UIButton : UIControl
 	{
 		readonly Dictionary<UIControlState, string> titles = new Dictionary<UIControlState, string> ();
 		readonly Dictionary<UIControlState, UIImage> images = new Dictionary<UIControlState, UIImage> ();
@@ -48,6 +48,8 @@ namespace UIKit
 
 		public string CurrentTitle => Title (UIControlState.Normal);
 
+		public void SetAttributedTitle (NSAttributedString title, UIControlState forState) => SetTitle (title?.Value, forState);
+
 		public void SetTitleColor (UIColor color, UIControlState forState)
 		{
 		}
@@ -56,7 +58,7 @@ namespace UIKit
 
 		public void SetBackgroundImage (UIImage image, UIControlState forState) => backgrounds[forState] = image;
 
-		public UIImage CurrentImage => images.TryGetValue (UIControlState.Normal, out var i) ? i : null;
+		public UIImage CurrentImage => images.TryGetValue (Selected ? UIControlState.Normal | UIControlState.Selected : UIControlState.Normal, out var i) || images.TryGetValue (UIControlState.Normal, out i) ? i : null;
 
 		public UIImage CurrentBackgroundImage => backgrounds.TryGetValue (UIControlState.Normal, out var i) ? i : null;
 
@@ -183,9 +185,17 @@ namespace UIKit
 		RoundedRect,
 	}
 
-	public class UIBezierPath : NSObject
+	public partial class UIBezierPath : NSObject
 	{
 		public static UIBezierPath FromRect (CGRect rect) => new UIBezierPath ();
+
+		public static UIBezierPath FromRoundedRect (CGRect rect, nfloat cornerRadius) => new UIBezierPath ();
+
+		public void AppendPath (UIBezierPath path)
+		{
+		}
+
+		public bool UsesEvenOddFillRule { get; set; }
 
 		public CGPath CGPath { get; } = new CGPath ();
 	}
@@ -242,7 +252,7 @@ namespace UIKit
 	/// <summary>
 	/// Every image is a blank placeholder that remembers the name it was asked for.
 	/// </summary>
-	public class UIImage : NSObject
+	public partial class UIImage : NSObject
 	{
 		public UIImage ()
 		{
@@ -253,11 +263,13 @@ namespace UIKit
 			Name = name;
 		}
 
+		public NSData AsPNG () => NSData.FromArray (System.Text.Encoding.UTF8.GetBytes (Name));
+
 		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 
 		internal string Name { get; }
 
-		public CGSize Size { get; } = new CGSize (1, 1);
+		public CGSize Size { get; private set; } = new CGSize (1, 1);
 
 		public CGImage CGImage => new CGImage ((nint)Size.Width, (nint)Size.Height);
 
@@ -265,7 +277,9 @@ namespace UIKit
 
 		public static UIImage FromBundle (string name) => name == null ? null : new UIImage (name);
 
-		public static UIImage LoadFromData (NSData data) => data == null ? null : new UIImage ("data");
+		public static UIImage FromData (NSData data) => data == null || data.Length == 0 ? null : new UIImage (data);
+
+		public static UIImage LoadFromData (NSData data) => FromData (data);
 
 		public void Draw (CGRect rect)
 		{
@@ -276,15 +290,15 @@ namespace UIKit
 
 	public class UIColor : NSObject
 	{
-		UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha)
+		public UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha)
 		{
 			Red = red;
 			Green = green;
-			Blue = blue;
+			BlueValue = blue;
 			Alpha = alpha;
 		}
 
-		internal nfloat Red, Green, Blue, Alpha;
+		internal nfloat Red, Green, BlueValue, Alpha;
 
 		public static UIColor FromRGB (nfloat red, nfloat green, nfloat blue) => new UIColor (red, green, blue, 1);
 
@@ -300,13 +314,15 @@ namespace UIKit
 
 		public CGColor CGColor => new CGColor ();
 
-		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, Blue, alpha);
+		public UIColor ColorWithAlpha (nfloat alpha) => new UIColor (Red, Green, BlueValue, alpha);
 
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 
 		public static UIColor DarkGray => new UIColor (1f / 3, 1f / 3, 1f / 3, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Gray => new UIColor (0.5, 0.5, 0.5, 1);
+		public static UIColor Blue => new UIColor (0, 0, 1, 1);
+		public static UIColor LightGray => new UIColor (2 / 3.0, 2 / 3.0, 2 / 3.0, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
 	}
 

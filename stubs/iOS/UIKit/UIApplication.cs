@@ -16,6 +16,8 @@ namespace UIKit
 
 		public UIWindow KeyWindow { get; internal set; }
 
+		public UIInterfaceOrientation StatusBarOrientation => UIInterfaceOrientation.Portrait;
+
 		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
 
 		public nint ApplicationIconBadgeNumber { get; set; }
@@ -68,6 +70,7 @@ namespace UIKit
 		{
 			IOSHost.MainLoop.Start ();
 			IOSHost.NativeLibraries.Register ();
+			Environment.CurrentDirectory = AppContext.BaseDirectory;
 			var app = new UIApplication ();
 			SharedApplication = app;
 			var type = IOSHost.StoryboardFile.FindRegistered (delegateClassName);
@@ -96,7 +99,14 @@ namespace UIKit
 	{
 		public static UIPasteboard General { get; } = new UIPasteboard ();
 
-		public string String { get; set; }
+		string text;
+
+		internal bool Changed;
+
+		public string String {
+			get { return text; }
+			set { text = value; Changed = true; }
+		}
 	}
 
 	public class UIApplicationDelegate : UIResponder
@@ -212,6 +222,8 @@ namespace UIKit
 
 		public UIDeviceOrientation Orientation => UIDeviceOrientation.Portrait;
 
+		public static readonly NSString OrientationDidChangeNotification = new NSString ("UIDeviceOrientationDidChangeNotification");
+
 		public bool BatteryMonitoringEnabled { get; set; }
 
 		public float BatteryLevel => BatteryMonitoringEnabled ? 1f : -1f;
@@ -255,6 +267,17 @@ namespace UIKit
 
 		public CGRect Bounds => new CGRect (0, 0, 375, 667);
 
+		public CGRect ApplicationFrame => Bounds;
+
 		public nfloat Scale => 2;
+	}
+
+	public enum UIInterfaceOrientation : long
+	{
+		Unknown,
+		Portrait,
+		PortraitUpsideDown,
+		LandscapeRight,
+		LandscapeLeft,
 	}
 }

@@ -43,6 +43,14 @@ namespace UIKit
 		}
 	}
 
+	public delegate void UICompletionHandler (bool finished);
+
+	[Flags]
+	public enum UIViewKeyframeAnimationOptions : ulong
+	{
+		LayoutSubviews = 1,
+	}
+
 	public partial class UIView : UIResponder
 	{
 		readonly List<UIView> subviews = new List<UIView> ();
@@ -132,6 +140,8 @@ namespace UIKit
 
 		public void Add (UIView view) => AddSubview (view);
 
+		public void InsertSubviewBelow (UIView view, UIView siblingSubview) => InsertSubview (view, Math.Max (0, subviews.IndexOf (siblingSubview)));
+
 		public virtual void SizeToFit ()
 		{
 		}
@@ -186,6 +196,12 @@ namespace UIKit
 
 		public virtual bool EndEditing (bool force) => true;
 
+		public virtual CGSize SizeThatFits (CGSize size) => Frame.Size;
+
+		public virtual void UpdateConstraints ()
+		{
+		}
+
 		public virtual void SetNeedsDisplay ()
 		{
 		}
@@ -236,10 +252,18 @@ namespace UIKit
 
 		public static void Animate (double duration, double delay, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
 
+		public static void AnimateNotify (double duration, double delay, UIViewAnimationOptions options, Action animation, UICompletionHandler completion)
+		{
+			animation ();
+			completion?.Invoke (true);
+		}
+
+		public static void AnimateKeyframes (double duration, double delay, UIViewKeyframeAnimationOptions options, Action animations, UICompletionHandler completion) => AnimateNotify (duration, delay, 0, animations, completion);
+
 		public static void Transition (UIView withView, double duration, UIViewAnimationOptions options, Action animation, Action completion) => Animate (duration, animation, completion);
 	}
 
-	public class UIControl : UIView
+	public partial class UIControl : UIView
 	{
 		public UIControl ()
 		{
@@ -322,6 +346,7 @@ namespace UIKit
 		CurveEaseOut = 2 << 16,
 		TransitionCurlUp = 3 << 20,
 		BeginFromCurrentState = 1 << 2,
+		TransitionCurlDown = 4 << 20,
 	}
 
 	[Flags]
@@ -334,6 +359,14 @@ namespace UIKit
 	}
 
 	[Flags]
+	public enum UIControlContentHorizontalAlignment : long
+	{
+		Center,
+		Left,
+		Right,
+		Fill,
+	}
+
 	public enum UIRectEdge : ulong
 	{
 		None = 0,
@@ -370,7 +403,7 @@ namespace UIKit
 		public bool CancelsTouchesInView { get; set; } = true;
 	}
 
-	public class UITapGestureRecognizer : UIGestureRecognizer
+	public partial class UITapGestureRecognizer : UIGestureRecognizer
 	{
 		internal readonly Action Handler;
 

@@ -59,6 +59,10 @@ namespace UIKit
 		{
 		}
 
+		public virtual void ViewDidLayoutSubviews ()
+		{
+		}
+
 		public virtual void ViewWillAppear (bool animated)
 		{
 		}
@@ -155,6 +159,7 @@ namespace UIKit
 
 		internal void ViewDidAppearAll ()
 		{
+			ViewDidLayoutSubviews ();
 			ViewDidAppear (false);
 			VisibleChild?.ViewDidAppearAll ();
 		}
@@ -175,6 +180,20 @@ namespace UIKit
 				view?.RemoveFromSuperview ();
 			ViewDidDisappear (false);
 			VisibleChild?.ViewDidDisappearAll ();
+		}
+
+		public void PresentModalViewController (UIViewController modalViewController, bool animated) => PresentViewController (modalViewController, animated, null);
+
+		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
+
+		public UIModalPresentationStyle ModalPresentationStyle { get; set; }
+
+		public UIModalTransitionStyle ModalTransitionStyle { get; set; }
+
+		public System.Threading.Tasks.Task DismissViewControllerAsync (bool animated)
+		{
+			DismissViewController (animated, null);
+			return System.Threading.Tasks.Task.CompletedTask;
 		}
 
 		public virtual void PrepareForSegue (UIStoryboardSegue segue, NSObject sender)
@@ -322,9 +341,9 @@ namespace UIKit
 			}
 		}
 
-		public bool NavigationBarHidden { get; set; }
-
 		public UINavigationBar NavigationBar { get; } = new UINavigationBar ();
+
+		public bool NavigationBarHidden { get; set; }
 
 		public void SetNavigationBarHidden (bool hidden, bool animated) => NavigationBarHidden = hidden;
 
@@ -438,13 +457,15 @@ namespace UIKit
 
 		public UIBarButtonItem LeftBarButtonItem { get; set; }
 
-		public UIBarButtonItem BackBarButtonItem { get; set; }
-
 		public UIBarButtonItem RightBarButtonItem { get; set; }
+
+		public UIBarButtonItem BackBarButtonItem { get; set; }
 
 		public bool HidesBackButton { get; set; }
 
 		public void SetHidesBackButton (bool hides, bool animated) => HidesBackButton = hides;
+
+		public UIView TitleView { get; set; }
 
 		public UIBarButtonItem[] RightBarButtonItems { get; set; }
 
@@ -464,6 +485,10 @@ namespace UIKit
 
 	public class UIBarButtonItem : NSObject
 	{
+		public UIBarButtonItem ()
+		{
+		}
+
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler)
 		{
 			Title = title;
@@ -478,10 +503,6 @@ namespace UIKit
 				Clicked += handler;
 		}
 
-		public UIBarButtonItem ()
-		{
-		}
-
 		public UIBarButtonItem (UIView customView)
 		{
 			CustomView = customView;
@@ -492,6 +513,8 @@ namespace UIKit
 		public UIImage Image { get; set; }
 
 		public UIView CustomView { get; set; }
+
+		public UIBarButtonItemStyle Style { get; set; }
 
 		public bool Enabled { get; set; } = true;
 
@@ -562,5 +585,20 @@ namespace UIKit
 		}
 
 		internal UIViewController Instantiate (string sceneId) => Instantiate (file.Scenes.First (s => s.Id == sceneId));
+	}
+
+	public enum UIModalPresentationStyle : long
+	{
+		FullScreen,
+		FormSheet = 2,
+		OverCurrentContext = 6,
+		Popover = 7,
+	}
+
+	public enum UIModalTransitionStyle : long
+	{
+		CoverVertical,
+		FlipHorizontal,
+		CrossDissolve,
 	}
 }
