@@ -24,7 +24,11 @@ namespace IXTADOR.IxneLio.iOS
 
 		public static bool IsPremium() => NSUserDefaults.StandardUserDefaults.BoolForKey(PremiumKey);
 
-		public static void Upgrade() => NSUserDefaults.StandardUserDefaults.SetBool(true, UpgradedKey);
+		public static void Upgrade()
+		{
+			NSUserDefaults.StandardUserDefaults.SetBool(true, UpgradedKey);
+			NSUserDefaults.StandardUserDefaults.SetBool(true, PremiumKey);
+		}
 
 		public static readonly NSString StoreKitTransactionSucceeded = InAppPurchaseManager.InAppPurchaseManagerTransactionSucceededNotification;
 		public static readonly NSString StoreKitTransactionFailed = InAppPurchaseManager.InAppPurchaseManagerTransactionFailedNotification;
@@ -42,12 +46,20 @@ namespace IXTADOR.IxneLio.iOS
 			StartGame(level);
 		}
 
-		/// <summary>Saves level as the one to continue with and opens the game screen over the app.</summary>
+		/// <summary>Saves level as the one to continue with and opens the game screen over the app; level 0 opens the level chooser instead.</summary>
 		public static void StartGame(int level)
 		{
-			NSUserDefaults.StandardUserDefaults.SetInt(level, "LEVEL");
-			var game = Constants.MainStoryboard.InstantiateViewController("PlayAndWinVC");
-			UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(game, true, null);
+			UIApplication.SharedApplication.InvokeOnMainThread(() =>
+			{
+				var root = UIApplication.SharedApplication.KeyWindow.RootViewController;
+				if (level == 0)
+				{
+					root.PresentViewController(Constants.MainStoryboard.InstantiateViewController("ChooseLevelTabBar"), true, null);
+					return;
+				}
+				NSUserDefaults.StandardUserDefaults.SetInt(level, "LEVEL");
+				root.PresentViewController(Constants.MainStoryboard.InstantiateViewController("PlayAndWinVC"), true, null);
+			});
 		}
 
 		public static void StartTimeIntervalLoggingScoreChange()

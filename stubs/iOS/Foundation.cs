@@ -88,6 +88,9 @@ namespace Foundation
 
 		public void InvokeOnMainThread (Action action) => MainLoop.Send (action);
 
+		/// <summary>Calls the method exported under the selector's name after the delay, on the main loop.</summary>
+		public void PerformSelector (ObjCRuntime.Selector selector, NSObject withObject, double afterDelay) => NSTimer.CreateScheduledTimer (afterDelay, false, _ => selector.Send (this, withObject));
+
 		readonly List<KeyValuePair<string, Action<NSObservedChange>>> keyValueObservers = new List<KeyValuePair<string, Action<NSObservedChange>>> ();
 
 		public IDisposable AddObserver (string key, NSKeyValueObservingOptions options, Action<NSObservedChange> observer)
@@ -123,14 +126,6 @@ namespace Foundation
 		}
 
 		public void BeginInvokeOnMainThread (Action action) => MainLoop.Post (action);
-
-		/// <summary>Calls the method exported under the selector's name after the delay, on the main loop.</summary>
-		public void PerformSelector (ObjCRuntime.Selector selector, NSObject withObject, double afterDelay)
-		{
-			var method = GetType ().GetMethods (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-				.First (m => (m.GetCustomAttributes (typeof (ExportAttribute), true).FirstOrDefault () as ExportAttribute)?.Selector == selector.Name);
-			NSTimer.CreateScheduledTimer (afterDelay, false, t => method.Invoke (this, method.GetParameters ().Length == 0 ? null : new object[] { withObject }));
-		}
 
 		public void InvokeInBackground (Action action) => System.Threading.Tasks.Task.Run (action);
 

@@ -5,7 +5,9 @@ namespace IXTADOR.IxneLio.Shared.Business
 		Consumable,
 		Unlock,
 		Hint,
-		Endgame
+		Endgame,
+		UNLOCK_APP,
+		UNLOCK_APP_PC_BASED
 	}
 
 	public enum ProductCategory
@@ -40,6 +42,15 @@ namespace IXTADOR.IxneLio.Shared.Business
 		public string Pid { get; set; }
 
 		public string Name { get; set; }
+
+		/// <summary>UNLOCK_APP (or UNLOCK_APP_PC_BASED) for the product that unlocks every age of the level chooser.</summary>
+		public ProductTypes ProductTypeID { get; set; }
+
+		[System.Text.Json.Serialization.JsonIgnore]
+		public string PID => Pid;
+
+		[System.Text.Json.Serialization.JsonIgnore]
+		public string INAppProductId => Pid;
 
 		public Inventory Inventory { get; set; }
 
@@ -100,5 +111,16 @@ namespace IXTADOR.IxneLio.Shared.Business
 	public class Inventory
 	{
 		public ProductTypes InventoryType { get; set; }
+
+		/// <summary>For a board skin: Constants.BoardColorType with the "dark|light" colours as Pid, or Constants.PieceType with the pieces' prefix.</summary>
+		public string Type { get; set; }
+
+		public string Pid { get; set; }
+
+		public static class Constants
+		{
+			public const string BoardColorType = "BoardColor";
+			public const string PieceType = "Piece";
+		}
 	}
 }
