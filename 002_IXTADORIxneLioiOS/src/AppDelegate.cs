@@ -95,10 +95,17 @@ namespace IXTADOR.IxneLio.iOS
             GAdWordsTracker.FinishedLaunching();
             FacebookHandler.FinishedLaunching();
             NativeMessageHandlers.Register();
+            uiContext = TaskScheduler.FromCurrentSynchronizationContext();
+            networkAvailability = new NetworkAvailabilty();
+            application.RegisterForRemoteNotifications();
 
             Window = new UIWindow(UIScreen.MainScreen.Bounds);
             Window.RootViewController = UIStoryboard.FromName("Main", null).InstantiateInitialViewController();
             Window.MakeKeyAndVisible();
+            if (launchOptions?[UIApplication.LaunchOptionsRemoteNotificationKey] is NSDictionary notification)
+            {
+                ProcessNotification(notification, true);
+            }
             return true;
         }
 
@@ -140,6 +147,7 @@ namespace IXTADOR.IxneLio.iOS
 
         public override async void OnActivated(UIApplication application)
         {
+            NetworkAvailabilty.OnNetworkAvailableChanged += UpdateNetworkAvailability;
             AppsFlyerTracking.OnActive();
             if (isStartup)
             {
@@ -201,7 +209,7 @@ namespace IXTADOR.IxneLio.iOS
         {
             if (string.IsNullOrEmpty(ActionValueHelper.NotificationLanguage))
             {
-                ActionValueHelper.NotificationLanguage = NSUserDefaults.StandardUserDefaults.StringForKey("AppleLanguages");
+                ActionValueHelper.NotificationLanguage = NSUserDefaults.StandardUserDefaults.StringArrayForKey("AppleLanguages").FirstOrDefault();
             }
 
             if (ActionValueHelper.ReferrerUserId == Guid.Empty)
