@@ -18,5 +18,12 @@ namespace IXTADOR.IxneLio.iOS
 			button.BackgroundColor = UIColorFromRGB(0x3A3A3C);
 			button.Layer.CornerRadius = 8;
 		}
+
+		/// <summary>The app's look for a round photo: a thin white ring.</summary>
+		public static void PersonalizeRoundControl(this UIImageView image)
+		{
+			image.Layer.BorderColor = UIColor.White.CGColor;
+			image.Layer.BorderWidth = 2;
+		}
 	}
 }

@@ -27,6 +27,31 @@ namespace IXTADOR.IxneLio.iOS
             this.controller = controller;
         }
 
+        public MediaPicker(UIViewController controller, UIImageView imageView) : this(controller)
+        {
+            this.imageView = imageView;
+        }
+
+        UIImageView imageView;
+        UIViewController handedOver;
+        bool handOver;
+
+        /// <summary>
+        /// The camera picker TakePhoto would show, uploading into the image view, for the caller to present; null without a camera.
+        /// </summary>
+        public UIViewController GetTakePhotoUI() => HandOver(() => TakePhoto(imageView, controller, new UIBarButtonItem(), true));
+
+        public UIViewController GetPhotoLibraryUI() => HandOver(() => PickPhoto(imageView, controller, new UIBarButtonItem(), true));
+
+        UIViewController HandOver(Action show)
+        {
+            handedOver = null;
+            handOver = true;
+            show();
+            handOver = false;
+            return handedOver;
+        }
+
         public event EventHandler ImagePickingFinished;
 
         public bool IsCameraAvailable => UIImagePickerController.IsSourceTypeAvailable(UIImagePickerControllerSourceType.Camera);
@@ -56,6 +81,12 @@ namespace IXTADOR.IxneLio.iOS
                     StopActivityIndicator(button, controller);
                 };
 
+                if (handOver)
+                    handedOver = imagePicker;
+                else
+                    if (handOver)
+                handedOver = imagePicker;
+            else
                 controller.InvokeOnMainThread(() => controller.PresentModalViewController(imagePicker, true));
             }
             else

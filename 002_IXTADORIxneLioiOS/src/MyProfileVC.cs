@@ -6,7 +6,7 @@ using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business.ReturnResults;
 using IXTADOR.IxneLio.Shared.Business2;
-using IXTADOR.IxneLio.Shared.Chess.GameLogic;
+using IXTADOR.IxneLio.iOS.Views;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -139,6 +139,7 @@ namespace IXTADOR.IxneLio.iOS
             try
             {
                 ShowActivityIndicator();
+                _gettingCountry = _gettingGender = _gettingMonth = _gettingPrivacy = true;
 
                 var service = ChessApp.GetInstance<UserService>();
                 var result = await service.GetProfile();

@@ -171,7 +171,7 @@ namespace IXTADOR.IxneLio.iOS
 
             else
             {
-                var alert = new AlertView("failmessage", "onlinechecktitle", this);
+                PresentViewController(new AlertView("failmessage", "onlinechecktitle", this), true, null);
             }
         }
 

@@ -170,6 +170,14 @@ namespace Server
 				}
 			});
 
+			app.MapGet ("/accounts/me", (string sessionToken) => {
+				lock (gate) {
+					if (!sessions.TryGetValue (sessionToken ?? "", out var a))
+						return Results.Json (new { resultCode = "FAILURE" });
+					return Results.Json (new { resultCode = "SUCCESS", a.Nickname, a.BirthYear, a.Email, hasProfilePic = false, a.CountryCode, a.BirthMonth, genderId = a.Gender, a.ShowProfile });
+				}
+			});
+
 			app.MapPost ("/accounts/login", (LoginRequest r) => {
 				lock (gate) {
 					var account = Named (r.Username);

@@ -532,9 +532,9 @@ namespace Foundation
 		public static NSBundle MainBundle { get; } = new NSBundle ();
 
 		/// <summary>
-		/// The app has no Localizable.strings: the value the code gives.
+		/// The app has no Localizable.strings: the value the code gives, or the key when that is empty.
 		/// </summary>
-		public string LocalizedString (string key, string value) => value;
+		public string LocalizedString (string key, string value) => string.IsNullOrEmpty (value) ? key : value;
 
 		public string BundlePath => AppContext.BaseDirectory.TrimEnd ('/');
 

@@ -120,6 +120,8 @@ namespace UIKit
 
 		public nint CancelButtonIndex { get; set; } = -1;
 
+		public nint DestructiveButtonIndex { get; set; } = -1;
+
 		public nint AddButton (string title)
 		{
 			buttons.Add (title);

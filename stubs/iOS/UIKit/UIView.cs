@@ -418,6 +418,8 @@ namespace UIKit
 		{
 			Handler = action;
 		}
+
+		public nuint NumberOfTapsRequired { get; set; } = 1;
 	}
 }
 

@@ -22,6 +22,11 @@ namespace IXTADOR.IxneLio.Shared.Business2
 		{
 		}
 
+		public Task<Shared.Business.ReturnResults.ProfileResult> GetProfile ()
+		{
+			return ServerClient.GetAsync<Shared.Business.ReturnResults.ProfileResult> ("accounts/me?sessionToken=" + System.Uri.EscapeDataString (UserIdentity.Instance.SessionToken ?? ""));
+		}
+
 		/// <summary>
 		/// Sends the picture as the signed-in user's profile picture.
 		/// </summary>
