@@ -70,6 +70,7 @@ namespace IXTADOR.IxneLio.iOS
             photo.Layer.CornerRadius = photo.Frame.Width / 2;
             photo.PersonalizeRoundControl();
             _model = new Model();
+            mediaPicker = new MediaPicker(this, photo);
 
             // Runs once before any profile data arrives so the error images match the empty fields
             // from the start.
@@ -298,6 +299,13 @@ namespace IXTADOR.IxneLio.iOS
             UIActionSheet picker = new UIActionSheet("Options", null, "Cancel", null, "Camera", "Album");
             picker.Style = UIActionSheetStyle.BlackOpaque;
             picker.DestructiveButtonIndex = -1;
+            picker.Clicked += (s, e) =>
+            {
+                if (picker.ButtonTitle(e.ButtonIndex) == "Camera")
+                    TakePicture();
+                else if (picker.ButtonTitle(e.ButtonIndex) == "Album")
+                    PickFromAlbum();
+            };
             picker.ShowInView(this.View);
         }
 
@@ -396,12 +404,16 @@ namespace IXTADOR.IxneLio.iOS
 
         void TakePicture()
         {
-            PresentModalViewController(mediaPicker.GetTakePhotoUI(), true);
+            var picker = mediaPicker.GetTakePhotoUI();
+            if (picker != null)
+                PresentModalViewController(picker, true);
         }
 
         void PickFromAlbum()
         {
-            PresentModalViewController(mediaPicker.GetPhotoLibraryUI(), true);
+            var picker = mediaPicker.GetPhotoLibraryUI();
+            if (picker != null)
+                PresentModalViewController(picker, true);
         }
 
         /// <summary>

@@ -19,6 +19,8 @@ namespace Server
 
 	public record SessionRequest (string SessionToken, string Nickname);
 
+	public record PictureRequest (string SessionToken, string Picture);
+
 	public record ResetRequest (string UsernameOrEmail, string Culture);
 
 	public record EmailCheckRequest (string Email, string Language, bool Send);
@@ -174,7 +176,16 @@ namespace Server
 				lock (gate) {
 					if (!sessions.TryGetValue (sessionToken ?? "", out var a))
 						return Results.Json (new { resultCode = "FAILURE" });
-					return Results.Json (new { resultCode = "SUCCESS", a.Nickname, a.BirthYear, a.Email, hasProfilePic = false, a.CountryCode, a.BirthMonth, genderId = a.Gender, a.ShowProfile });
+					return Results.Json (new { resultCode = "SUCCESS", a.Nickname, a.BirthYear, a.Email, hasProfilePic = Profiles.Pictures.ContainsKey (a.Id.ToString ()), a.CountryCode, a.BirthMonth, genderId = a.Gender, a.ShowProfile });
+				}
+			});
+
+			app.MapPost ("/accounts/picture", (PictureRequest r) => {
+				lock (gate) {
+					if (!sessions.TryGetValue (r.SessionToken ?? "", out var a))
+						return new { status = "Refused", imageQuality = 0 };
+					Profiles.SetPicture (a.Id.ToString (), Convert.FromBase64String (r.Picture ?? ""));
+					return new { status = "Saved", imageQuality = 100 };
 				}
 			});
 

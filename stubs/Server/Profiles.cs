@@ -49,6 +49,12 @@ namespace Server
 				return Results.Json (answer (me, other));
 		}
 
+		public static void SetPicture (string id, byte[] bytes)
+		{
+			lock (gate)
+				Pictures[id] = bytes;
+		}
+
 		public static void MapProfiles (this WebApplication app)
 		{
 			app.MapGet ("/profile/{id}", (string id) => {

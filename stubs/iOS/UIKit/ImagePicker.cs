@@ -1,4 +1,4 @@
-// Stand-in for UIKit's image picker: this phone has no camera and no photo library.
+// Stand-in for UIKit's image picker: this phone has no camera, and a photo library of one blank picture, which `tap photo` picks.
 using System;
 using Foundation;
 
@@ -30,7 +30,7 @@ namespace UIKit
 
 	public class UIImagePickerController : UINavigationController
 	{
-		public static bool IsSourceTypeAvailable (UIImagePickerControllerSourceType sourceType) => false;
+		public static bool IsSourceTypeAvailable (UIImagePickerControllerSourceType sourceType) => sourceType == UIImagePickerControllerSourceType.PhotoLibrary;
 
 		public static bool IsCameraDeviceAvailable (UIImagePickerControllerCameraDevice cameraDevice) => false;
 
@@ -43,5 +43,8 @@ namespace UIKit
 		public event EventHandler<UIImagePickerMediaPickedEventArgs> MediaPicked;
 
 		public event EventHandler Canceled;
+
+		[Export ("photo")]
+		void Pick () => MediaPicked?.Invoke (this, new UIImagePickerMediaPickedEventArgs { OriginalImage = new UIImage ("blank.png") });
 	}
 }
