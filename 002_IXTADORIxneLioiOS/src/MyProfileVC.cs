@@ -6,7 +6,7 @@ using IXTADOR.IxneLio.Shared;
 using IXTADOR.IxneLio.Shared.Business;
 using IXTADOR.IxneLio.Shared.Business.ReturnResults;
 using IXTADOR.IxneLio.Shared.Business2;
-using IXTADOR.IxneLio.Shared.Chess.GameLogic;
+using IXTADOR.IxneLio.iOS.Views;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -70,6 +70,7 @@ namespace IXTADOR.IxneLio.iOS
             photo.Layer.CornerRadius = photo.Frame.Width / 2;
             photo.PersonalizeRoundControl();
             _model = new Model();
+            mediaPicker = new MediaPicker(this, photo);
 
             // Runs once before any profile data arrives so the error images match the empty fields
             // from the start.
@@ -139,6 +140,7 @@ namespace IXTADOR.IxneLio.iOS
             try
             {
                 ShowActivityIndicator();
+                _gettingCountry = _gettingGender = _gettingMonth = _gettingPrivacy = true;
 
                 var service = ChessApp.GetInstance<UserService>();
                 var result = await service.GetProfile();
@@ -297,6 +299,13 @@ namespace IXTADOR.IxneLio.iOS
             UIActionSheet picker = new UIActionSheet("Options", null, "Cancel", null, "Camera", "Album");
             picker.Style = UIActionSheetStyle.BlackOpaque;
             picker.DestructiveButtonIndex = -1;
+            picker.Clicked += (s, e) =>
+            {
+                if (picker.ButtonTitle(e.ButtonIndex) == "Camera")
+                    TakePicture();
+                else if (picker.ButtonTitle(e.ButtonIndex) == "Album")
+                    PickFromAlbum();
+            };
             picker.ShowInView(this.View);
         }
 
@@ -395,12 +404,16 @@ namespace IXTADOR.IxneLio.iOS
 
         void TakePicture()
         {
-            PresentModalViewController(mediaPicker.GetTakePhotoUI(), true);
+            var picker = mediaPicker.GetTakePhotoUI();
+            if (picker != null)
+                PresentModalViewController(picker, true);
         }
 
         void PickFromAlbum()
         {
-            PresentModalViewController(mediaPicker.GetPhotoLibraryUI(), true);
+            var picker = mediaPicker.GetPhotoLibraryUI();
+            if (picker != null)
+                PresentModalViewController(picker, true);
         }
 
         /// <summary>

@@ -423,6 +423,8 @@ namespace UIKit
 		{
 			Handler = action;
 		}
+
+		public nuint NumberOfTapsRequired { get; set; } = 1;
 	}
 }
 
