@@ -370,7 +370,6 @@ namespace UIKit
 		FlexibleBottomMargin = 32,
 	}
 
-	[Flags]
 	public enum UIControlContentHorizontalAlignment : long
 	{
 		Center,
@@ -379,6 +378,7 @@ namespace UIKit
 		Fill,
 	}
 
+	[Flags]
 	public enum UIRectEdge : ulong
 	{
 		None = 0,
