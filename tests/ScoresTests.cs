@@ -53,7 +53,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheNoConnectionBoxShowsOnlyWhenNoListWasLoadedBefore ()
+		public void TheFullListComesFromTheCacheBeforeTheServerAndTheNoConnectionBoxOnlyWithoutOne ()
 		{
 			string[] signedOutFullList = { "back", "tap onClickSignIn:", "alert 0", "tap onClickScores:", "tap onClickHighscores:", "alert 0", "row tableViewHighscores 0 1" };
 			var none = Run (new AppDriver (), new[] { "tap onClickHighscores:" }.Concat (signedOutFullList).ToArray ());
@@ -71,9 +71,9 @@ namespace Tests
 		public void StatisticsShowAlicesGamesAndAHeaderRowOffersTheEventScores ()
 		{
 			var app = new AppDriver ();
-			var output = app.Run (AliceOnScores.Concat (new[] { "tap onClickStatistics:", "row tableViewStats 0 1", "tap onClickJoin:" }).ToArray ());
+			var output = app.Run (AliceOnScores.Concat (new[] { "tap onClickStatistics:", "row tableViewStats 0 1", "tap onClickJoin:", "back", "tap onClickScores:", "tap onClickStatistics:" }).ToArray ());
 			var screens = output.Split ("\n> ");
-			var statistics = screens[^3];
+			var statistics = screens[^6];
 
 			Assert.Contains ("row tableViewStats 0 0: Alice", statistics);
 			Assert.Equal (new[] { "150", "5", "1232", "1" }, Labels (statistics, "countingLabel"));
@@ -81,7 +81,9 @@ namespace Tests
 			Assert.Contains ("row tableViewStats 0 3: January Challenge | Place 2 - 30 points", statistics);
 			Assert.DoesNotContain ("Winter Cup", statistics);
 			Assert.DoesNotContain ("lblJoinTitle", statistics);
-			Assert.Contains ("label lblJoinTitle: Event scores", screens[^2]);
+			Assert.Contains ("label lblJoinTitle: Event scores", screens[^5]);
+			Assert.Contains ("row tableViewStats 0 5: Winter Cup | Place 3 - 50 points", screens[^4]);
+			// Once joined, the event scores stay shown on the next visit.
 			Assert.Contains ("row tableViewStats 0 5: Winter Cup | Place 3 - 50 points", screens[^1]);
 		}
 
@@ -96,6 +98,17 @@ namespace Tests
 				Assert.Contains ("label " + line + "\n", rating);
 			Assert.Matches ("label ratedHigherThan: ([7-9]|\\d\\d+) Players\n", rating);
 			Assert.StartsWith ("== UIActivityViewController: Share: Look at my live rating in IxneLio!\n", AppDriver.Last (output));
+		}
+
+		[Fact]
+		public void AResignedGameIsCountedAsLost ()
+		{
+			var app = new AppDriver ();
+			var output = app.Run ("tap onClickPlayMe:", "alert 1", "tap onClickPlay:", "wait 500", "tap Options", "tap onClickResign:", "alert 0");
+			var defaults = System.IO.File.ReadAllText (System.IO.Path.Combine (app.Home, "Library", "Preferences", "defaults.json"));
+
+			Assert.StartsWith ("== LoseVC", AppDriver.Last (output));
+			Assert.Contains ("\"LossesCount\":1", defaults);
 		}
 
 		[Fact]
