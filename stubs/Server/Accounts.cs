@@ -123,7 +123,7 @@ namespace Server
 
 		public static void MapAccounts (this WebApplication app)
 		{
-			seed = JsonSerializer.Deserialize<Seed> (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json")), new JsonSerializerOptions (JsonSerializerDefaults.Web));
+			seed = SeedFile.Read<Seed> ();
 
 			app.MapGet ("/rules", () => seed.Rules);
 

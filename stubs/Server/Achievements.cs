@@ -53,7 +53,7 @@ namespace Server
 
 		public static void MapAchievements (this WebApplication app)
 		{
-			var achievements = JsonSerializer.Deserialize<Seed> (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json")), new JsonSerializerOptions (JsonSerializerDefaults.Web)).Achievements;
+			var achievements = SeedFile.Read<Seed> ().Achievements;
 
 			app.MapGet ("/achievements", (HttpRequest request, string token, string userId, string category) => {
 				if (Accounts.BySession (token) == null)

@@ -48,7 +48,7 @@ namespace Server
 
 		public static void MapEvents (this WebApplication app)
 		{
-			seed = JsonSerializer.Deserialize<Seed> (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json")), new JsonSerializerOptions (JsonSerializerDefaults.Web));
+			seed = SeedFile.Read<Seed> ();
 
 			app.MapGet ("/events/ongoing", () => seed.LiveEvents.Where (e => e.StartDate <= DateTime.Now && DateTime.Now <= e.EndDate));
 

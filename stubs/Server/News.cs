@@ -18,7 +18,7 @@ namespace Server
 
 		public static void MapNews (this WebApplication app)
 		{
-			var seed = JsonSerializer.Deserialize<Seed> (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json")), new JsonSerializerOptions (JsonSerializerDefaults.Web));
+			var seed = SeedFile.Read<Seed> ();
 			app.MapGet ("/news/{source}", (string source) => seed.News.TryGetValue (source, out var items) ? Results.Json (items) : Results.NotFound ());
 			app.MapGet ("/news/pictures/{name}", (string name) => seed.Pictures.TryGetValue (name, out var picture) ? Results.Bytes (Convert.FromBase64String (picture), "image/png") : Results.NotFound ());
 		}

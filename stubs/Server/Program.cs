@@ -1,4 +1,7 @@
 // Stand-in for the game server and the telemetry service: listens where --urls says (default http://127.0.0.1:5080), state in memory, seeded from seed.json.
+using System;
+using System.IO;
+using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Server;
 
@@ -17,3 +20,16 @@ app.MapSharing ();
 app.MapTraining ();
 app.MapProfiles ();
 app.Run (builder.Configuration["urls"] ?? "http://127.0.0.1:5080");
+
+namespace Server
+{
+	/// <summary>
+	/// seed.json beside the server, that each area starts from.
+	/// </summary>
+	static class SeedFile
+	{
+		public static string Text => File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json"));
+
+		public static T Read<T> () => JsonSerializer.Deserialize<T> (Text, new JsonSerializerOptions (JsonSerializerDefaults.Web));
+	}
+}

@@ -123,7 +123,7 @@ namespace Server
 
 		public static void MapScores (this WebApplication app)
 		{
-			seed = JsonSerializer.Deserialize<Seed> (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json")), new JsonSerializerOptions (JsonSerializerDefaults.Web));
+			seed = SeedFile.Read<Seed> ();
 			var listSize = seed.Rules.GetProperty ("highscoreListSize").GetInt32 ();
 
 			app.MapPost ("/highscores/level", (LevelTopScoreRequest r) => {

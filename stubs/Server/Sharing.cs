@@ -20,7 +20,7 @@ namespace Server
 
 		public static void MapSharing (this WebApplication app)
 		{
-			var content = JsonDocument.Parse (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json"))).RootElement.GetProperty ("content");
+			var content = JsonDocument.Parse (SeedFile.Text).RootElement.GetProperty ("content");
 
 			app.MapGet ("/accounts/profile/{id}", (string id) => {
 				var account = Guid.TryParse (id, out var guid) ? Accounts.ById (guid) : null;

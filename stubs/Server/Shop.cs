@@ -33,7 +33,7 @@ namespace Server
 
 		public static void MapShop (this WebApplication app)
 		{
-			products = JsonNode.Parse (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json")))["products"].AsArray ();
+			products = JsonNode.Parse (SeedFile.Text)["products"].AsArray ();
 
 			app.MapGet ("/products", (HttpRequest request) => products.Select (p => {
 				var product = p.DeepClone ();

@@ -12,7 +12,7 @@ namespace Server
 	{
 		public static void MapTraining (this WebApplication app)
 		{
-			var seed = JsonDocument.Parse (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "seed.json"))).RootElement.GetProperty ("training");
+			var seed = JsonDocument.Parse (SeedFile.Text).RootElement.GetProperty ("training");
 			app.MapGet ("/collectionvideos", (HttpRequest request) => Results.Text (seed.GetRawText ().Replace ("{server}", request.Scheme + "://" + request.Host), "application/json"));
 			app.MapGet ("/media/{id}/thumb", (string id) => Results.Bytes (BlankPng (160, 90), "image/png"));
 			app.MapGet ("/trainers/{name}", (string name) => Results.Bytes (BlankPng (240, 240), "image/png"));
