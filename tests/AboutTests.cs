@@ -12,7 +12,7 @@ namespace Tests
 		static string Centre (string square) => ((square[0] - 'a' + 0.5) * 365 / 8.0).ToString (CultureInfo.InvariantCulture) + " " + ((7.5 - (square[1] - '1')) * 365 / 8.0).ToString (CultureInfo.InvariantCulture);
 
 		/// <summary>A game on the board that black mates in two.</summary>
-		static readonly string[] FoolsMate = new[] { "tap onClickPlayMe:", "alert 1", "tap onClickPlay:", "wait 500" }
+		internal static readonly string[] FoolsMate = new[] { "tap onClickPlayMe:", "alert 1", "tap onClickPlay:", "wait 500" }
 			.Concat (new[] { "f2f3", "c2c3", "g2g4" }.SelectMany (m => new[] { "drag boardView " + Centre (m.Substring (0, 2)) + " " + Centre (m.Substring (2, 2)), "wait 1500" })).ToArray ();
 
 		[Fact]

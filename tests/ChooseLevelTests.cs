@@ -36,11 +36,11 @@ namespace Tests
 		public void PlayLiveOffersTheLevelsWhenTheBlurCheckSucceedsAndStartsTheOneChosen ()
 		{
 			var app = new AppDriver ();
-			var screens = Screens (app, Premium ("alice", "wonderland").Concat (new[] { "tap onClickPlayLive:", "wait 500", "alert 1" }));
+			var screens = Screens (app, Premium ("alice", "wonderland").Concat (new[] { "tap onClickPlayLive:", "wait 500", "alert 1", "tap Options", "tap onClickResign:", "alert 0", "tap onClickShare:" }));
 
-			Assert.Contains ("alert: \n  0: Level 1\n  1: Level 2\n  2: Level 3\n  3: Choose Level", screens[screens.Length - 2]);
-			Assert.StartsWith ("alert 1\n== BoardVC", screens.Last ());
-			Assert.Equal (2, Stored (app).GetProperty ("LEVEL").GetInt32 ());
+			Assert.Contains ("alert: \n  0: Level 1\n  1: Level 2\n  2: Level 3\n  3: Choose Level", screens[screens.Length - 6]);
+			Assert.StartsWith ("alert 1\n== BoardVC", screens[screens.Length - 5]);
+			Assert.EndsWith ("because I played against Level 2.", screens.Last ().Split ('\n')[1]);
 		}
 
 		[Fact]
@@ -51,7 +51,6 @@ namespace Tests
 
 			Assert.Contains ("== BoardVC", screen);
 			Assert.DoesNotContain ("Choose Level", screen);
-			Assert.Equal (1, Stored (app).GetProperty ("LEVEL").GetInt32 ());
 		}
 
 		[Fact]
@@ -75,7 +74,6 @@ namespace Tests
 
 			Assert.Contains ("== BoardVC", screen);
 			Assert.Equal (1, Stored (app).GetProperty ("CurrentMemoryLevel").GetInt32 ());
-			Assert.Equal (1, Stored (app).GetProperty ("LEVEL").GetInt32 ());
 		}
 
 		[Fact]
@@ -102,6 +100,8 @@ namespace Tests
 			Assert.DoesNotContain ("trophy12", chooser);
 			Assert.DoesNotContain ("trophy15", chooser);
 			Assert.Contains ("== ChooseLevelVC", screens.Last ());
+			Assert.Contains ("label UILabel: Age 5\nimage UIImageView: trophy-ready", screens.Last ());
+			Assert.DoesNotContain ("Age 6", screens.Last ());
 			Assert.Equal (7, Stored (app).GetProperty ("AgeGroup").GetInt32 ());
 		}
 
@@ -112,9 +112,10 @@ namespace Tests
 		[InlineData (72, false, 3, 1)]
 		[InlineData (84, false, 3, 0)]
 		[InlineData (0, true, 3, 0)]
-		public void PagesAboveTheHighestGameYearAreLockedUnlessWizardUnlocked (int gameYear, bool wizardUnlocked, int pages, int locked)
+		public void PagesAboveTheHighestGameYearAreLockedUnlessWizardUnlocked (int highestGameYear, bool wizardUnlocked, int pages, int locked)
 		{
-			Model.Instance.Person.CurrentProfile = new Profile { GameYear = gameYear, IsWizardUnlocked = wizardUnlocked };
+			Model.Instance.Person.HighestGameYear = highestGameYear;
+			Model.Instance.Person.CurrentProfile = new Profile { IsWizardUnlocked = wizardUnlocked };
 			var chooser = UIStoryboard.FromName ("Main", null).InstantiateViewController ("ChooseLevelVC");
 			var trophies = All (chooser.View).OfType<UIImageView> ().Where (i => i.Superview != chooser.View).Select (i => i.Image.ToString ()).ToList ();
 

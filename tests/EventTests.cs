@@ -93,17 +93,12 @@ namespace Tests
 		}
 
 		[Fact]
-		public void JoiningIsRefusedFromAnotherCountryAndWithoutTheAccount ()
+		public void JoiningIsRefusedFromAnotherCountry ()
 		{
 			var abroad = Run ("pierre", "pebble", "row 2 0", "tap onClickJoin:")[2];
-			var app = new AppDriver ();
-			RunIn (app, "alice", "wonderland");
-			var screens = RunIn (app, null, null, "row 2 0", "tap onClickJoin:", "alert 1");
 
 			Assert.Contains ("alert:  - Events are open to members from NL only.", abroad);
 			Assert.Contains ("  0: Profile", abroad);
-			Assert.Contains ("alert:  - You are not logged in.", screens[2]);
-			Assert.Contains ("== SignInVC", screens[3]);
 		}
 	}
 }

@@ -27,12 +27,15 @@ namespace Tests
 		static string Top (string screen) => Regex.Match (screen, "== (\\w+)").Groups[1].Value;
 
 		[Fact]
-		public void TheMenuButtonLeavesTheBoard ()
+		public void TheMenuButtonLeavesTheBoardForThePlayMenuAlsoAfterARestart ()
 		{
-			var screens = Screens ("tap Menu");
+			var app = new AppDriver ();
+			var screens = Screens (app, SignedInToTheBoard.Select (c => string.Format (c, "alice", "wonderland")).ToArray (), "tap Menu");
+			var restarted = app.Run ("tap onClickPlayMe:");
 
-			Assert.Contains ("bar button: Menu", screens[4]);
-			Assert.Equal ("PlayMeVC", Top (screens[5]));
+			Assert.Contains ("bar button: Menu", screens[7]);
+			Assert.Equal ("PlayMeVC", Top (screens[8]));
+			Assert.Equal ("PlayMeVC", Top (AppDriver.Last (restarted)));
 		}
 
 		[Fact]
@@ -138,15 +141,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheScoreUploadAsksToSignInThenRecordsItOnceAndTellsADuplicate ()
+		public void TheScoreUploadAsksToSignInThenRecordsItOnceAfterARestartAndTellsADuplicate ()
 		{
 			var signedOut = Screens ("tap Options", "tap onClickOfferDraw:", "alert 0", "tap onClickButton3:");
-			var signedIn = SignedIn ("alice", "wonderland", "tap Options", "tap onClickOfferDraw:", "alert 0", "tap onClickButton3:", "wait 500", "alert 0", "tap onClickButton3:", "wait 500");
+			var app = new AppDriver ();
+			app.Run (SignedInToTheBoard.Take (4).Select (c => string.Format (c, "alice", "wonderland")).ToArray ());
+			var signedIn = Screens (app, SignedInToTheBoard.Skip (4).ToArray (), "tap Options", "tap onClickOfferDraw:", "alert 0", "tap onClickButton3:", "wait 500", "alert 0", "tap onClickButton3:", "wait 500");
 
 			Assert.Equal ("SignInVC", Top (signedOut[8]));
-			Assert.Contains ("alert: \n", signedIn[12]);
-			Assert.DoesNotContain ("Uh oh", signedIn[12]);
-			Assert.Contains ("alert: Uh oh - This score has been saved already.", signedIn[15]);
+			Assert.Contains ("alert: \n", signedIn[8]);
+			Assert.DoesNotContain ("Uh oh", signedIn[8]);
+			Assert.Contains ("alert: Uh oh - This score has been saved already.", signedIn[11]);
 			Assert.Single (Regex.Matches (server.Get ("scores/uploaded"), "\"username\":\"alice\""));
 		}
 	}

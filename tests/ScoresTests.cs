@@ -101,14 +101,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AResignedGameIsCountedAsLost ()
+		public void AMateLostIsCountedAndAWinResetsTheCount ()
 		{
 			var app = new AppDriver ();
-			var output = app.Run ("tap onClickPlayMe:", "alert 1", "tap onClickPlay:", "wait 500", "tap Options", "tap onClickResign:", "alert 0");
-			var defaults = System.IO.File.ReadAllText (System.IO.Path.Combine (app.Home, "Library", "Preferences", "defaults.json"));
+			var path = System.IO.Path.Combine (app.Home, "Library", "Preferences", "defaults.json");
+			var output = app.Run (AboutTests.FoolsMate);
+			var lost = System.IO.File.ReadAllText (path);
+			app.Run ("tap onClickPlayMe:", "alert 1", "tap onClickPlay:", "wait 500", "tap Options", "tap onClickWin:");
 
 			Assert.StartsWith ("== LoseVC", AppDriver.Last (output));
-			Assert.Contains ("\"LossesCount\":1", defaults);
+			Assert.Contains ("\"LossesCount\":1", lost);
+			Assert.Contains ("\"LossesCount\":0", System.IO.File.ReadAllText (path));
 		}
 
 		[Fact]

@@ -144,6 +144,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheSignedInAccountIsKeptAcrossARestart ()
+		{
+			var app = new AppDriver ();
+			app.Run ("tap onClickSignIn:", "type txtUsername trainer", "type txtPassword coaching", "tap onClickLogin:");
+			var screens = app.Run ("tap onClickScores:", "tap onClickHighscores:", "wait 500", "back", "tap onClickPlayMe:", "tap onClickPlay:", "wait 500",
+				"tap Options", "tap onClickChangeBP:", "alert 0", "alert 0").Split ("\n> ");
+
+			Assert.Matches ("label name: Alice\n(.*\n)*label name: Bob\n", screens[3]);
+			Assert.DoesNotContain ("alert:", screens[3]);
+			Assert.Contains ("image backgroundView: Backgrounds/pattern1 ", screens[11]);
+		}
+
+		[Fact]
 		public void SigningOutFromTheFrontPage ()
 		{
 			var app = new AppDriver ();

@@ -814,7 +814,6 @@ namespace IXTADOR.IxneLio.iOS
 		public void HandleWin()
 		{
 			game.TestGameResult = ChessGameResults.BlackMate;
-			LossesStorage.resetLosses();
 			GameOver();
 			UpdateBanner();
 			WinAnimation();
@@ -828,7 +827,6 @@ namespace IXTADOR.IxneLio.iOS
 		public void HandleLose()
 		{
 			game.TestGameResult = ChessGameResults.WhiteMate;
-			LossesStorage.addLoss(this);
             resignCounter--;
 
             dynamic[] array = new dynamic[] { resignCounter };
@@ -866,7 +864,6 @@ namespace IXTADOR.IxneLio.iOS
 		public void Resign()
 		{
 			game.TestGameResult = ChessGameResults.WhiteMate;
-			LossesStorage.addLoss(this);
 			--resignCounter;
 
             dynamic[] arguments = new dynamic[] {resignCounter};
@@ -1175,8 +1172,12 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			var won = game.TestGameResult == ChessGameResults.BlackMate;
 			var lost = game.TestGameResult == ChessGameResults.WhiteMate;
+			if (won)
+				LossesStorage.resetLosses();
+			else if (lost)
+				LossesStorage.addLoss(this);
 			model.ShareGameInfo = new ShareGameInfo {
-				ShareData = new ShareData { Code = model.CurrentActivity.DescriptionCode, GameLevel = (int)NSUserDefaults.StandardUserDefaults.IntForKey("LEVEL"), Description = model.CurrentActivity.Description, GameYear = model.Person.CurrentProfile.GameYear, PercentCorrect = won ? 100 : lost ? 0 : 50 },
+				ShareData = new ShareData { Code = model.CurrentActivity.DescriptionCode, GameLevel = model.CurrentAlgo, Description = model.CurrentActivity.Description, GameYear = model.Person.CurrentProfile.GameYear, PercentCorrect = won ? 100 : lost ? 0 : 50 },
 				Result = game.NotationText
 			};
 			NavigationController.PushViewController(Storyboard.InstantiateViewController("GameOverVC"), false);

@@ -11,5 +11,10 @@ namespace IXTADOR.IxneLio.iOS
 		public string Username { get; set; }
 
 		public string SessionToken { get; set; }
+
+		/// <summary>
+		/// The account's profile as the server gave it at sign-in, in JSON.
+		/// </summary>
+		public string Profile { get; set; }
 	}
 }

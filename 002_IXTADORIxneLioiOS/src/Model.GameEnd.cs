@@ -109,7 +109,10 @@ namespace IXTADOR.IxneLio.iOS
 
 		public string CurrentGamePgn => ShareGameInfo?.Result;
 
-		public int CurrentAlgo => (int)NSUserDefaults.StandardUserDefaults.IntForKey ("LEVEL");
+		static int currentAlgo;
+
+		/// <summary>The level of the game started last.</summary>
+		public int CurrentAlgo { get => currentAlgo; set => currentAlgo = value; }
 
 		public string GetDevice () => UIDevice.CurrentDevice.Model;
 

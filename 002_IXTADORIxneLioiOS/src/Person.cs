@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Foundation;
 
 namespace IXTADOR.IxneLio.iOS
@@ -13,6 +12,7 @@ namespace IXTADOR.IxneLio.iOS
 			CurrentMemoryLevel = defaults.IntForKey ("CurrentMemoryLevel") > 0 ? (int)defaults.IntForKey ("CurrentMemoryLevel") : 1;
 			HistoryDifficultyLevel = (int)defaults.IntForKey ("HistoryDifficultyLevel");
 			AgeGroup = (int)defaults.IntForKey ("AgeGroup");
+			HighestGameYear = (int)defaults.IntForKey ("HighestGameYear");
 			AgeGroupImages = defaults.BoolForKey ("AgeGroupImages");
 		}
 
@@ -22,7 +22,7 @@ namespace IXTADOR.IxneLio.iOS
 
 		public int HistoryDifficultyLevel { get; set; }
 
-		public int HighestGameYear => Profiles.Max (p => p.GameYear);
+		public int HighestGameYear { get; set; }
 
 		public int CurrentMemoryLevel { get; set; }
 
@@ -38,6 +38,7 @@ namespace IXTADOR.IxneLio.iOS
 			NSUserDefaults.StandardUserDefaults.SetInt (CurrentMemoryLevel, "CurrentMemoryLevel");
 			NSUserDefaults.StandardUserDefaults.SetInt (HistoryDifficultyLevel, "HistoryDifficultyLevel");
 			NSUserDefaults.StandardUserDefaults.SetInt (AgeGroup, "AgeGroup");
+			NSUserDefaults.StandardUserDefaults.SetInt (HighestGameYear, "HighestGameYear");
 			NSUserDefaults.StandardUserDefaults.SetBool (AgeGroupImages, "AgeGroupImages");
 		}
 	}

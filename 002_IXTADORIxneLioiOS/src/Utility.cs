@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Threading.Tasks;
+using IXTADOR.IxneLio.Shared.ViewModels;
 using UIKit;
 
 namespace IXTADOR.IxneLio.iOS
@@ -33,12 +35,17 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		/// <summary>
-		/// Loads the logged-in user and the local data from the local storage file into memory.
+		/// Loads the logged-in user and the local data from the local storage file into memory; a user
+		/// kept from an earlier start is the app's identity again.
 		/// </summary>
 		public static void RefreshMemoryDb ()
 		{
 			var db = LocalDataManager.DBconn;
-			LocalDataManager.UserInMemory = db.Table<LocalUser> ().FirstOrDefault () ?? new LocalUser ();
+			var user = LocalDataManager.UserInMemory = db.Table<LocalUser> ().FirstOrDefault () ?? new LocalUser ();
+			if (user.Profile != null && UserIdentity.Instance.Profile == null) {
+				var profile = JsonSerializer.Deserialize<Shared.Models.UserInfo> (user.Profile);
+				UserIdentity.Instance.SetLoginValues (profile, user.SessionToken, profile.WebUsername);
+			}
 			LocalDataManager.LocalDataWrapper = new LocalStorageFile { Events = db.Table<LocalEvent> ().ToList () };
 		}
 

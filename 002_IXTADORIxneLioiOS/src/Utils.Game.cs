@@ -46,18 +46,18 @@ namespace IXTADOR.IxneLio.iOS
 			StartGame(level);
 		}
 
-		/// <summary>Saves level as the one to continue with and opens the game screen over the app; level 0 opens the level chooser instead.</summary>
+		/// <summary>Opens the game screen at level over the screen shown; level 0 opens the level chooser instead.</summary>
 		public static void StartGame(int level)
 		{
 			UIApplication.SharedApplication.InvokeOnMainThread(() =>
 			{
-				var root = UIApplication.SharedApplication.KeyWindow.RootViewController;
+				var root = UIApplication.SharedApplication.TopViewController();
 				if (level == 0)
 				{
 					root.PresentViewController(Constants.MainStoryboard.InstantiateViewController("ChooseLevelTabBar"), true, null);
 					return;
 				}
-				NSUserDefaults.StandardUserDefaults.SetInt(level, "LEVEL");
+				Model.Instance.CurrentAlgo = level;
 				root.PresentViewController(Constants.MainStoryboard.InstantiateViewController("PlayAndWinVC"), true, null);
 			});
 		}

@@ -245,8 +245,10 @@ namespace UIKit
 		public virtual void PresentViewController (UIViewController viewControllerToPresent, bool animated, Action completionHandler)
 		{
 			var presenter = TopPresenter;
-			while (presenter.PresentedViewController != null)
-				presenter = presenter.PresentedViewController;
+			if (presenter.PresentedViewController != null) {
+				Console.WriteLine ("Attempt to present " + viewControllerToPresent.GetType ().Name + " on " + presenter.GetType ().Name + " which is already presenting " + presenter.PresentedViewController.GetType ().Name);
+				return;
+			}
 			presenter.PresentedViewController = viewControllerToPresent;
 			viewControllerToPresent.PresentingViewController = presenter;
 			bool covers = !(viewControllerToPresent is UIAlertController);

@@ -35,7 +35,7 @@ namespace IXTADOR.IxneLio
 			var identity = UserIdentity.Instance;
 			var db = LocalDataManager.DBconn;
 			db.DeleteAll<LocalUser> ();
-			db.Insert (new LocalUser { Id = identity.Profile.Id, Username = identity.GetUsername, SessionToken = identity.SessionToken });
+			db.Insert (new LocalUser { Id = identity.Profile.Id, Username = identity.GetUsername, SessionToken = identity.SessionToken, Profile = System.Text.Json.JsonSerializer.Serialize (identity.Profile) });
 			Utility.RefreshMemoryDb ();
 			iOS.Constants.loggedIn = true;
 		}
