@@ -36,6 +36,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void StoryShowsTheTutorialStories ()
+		{
+			var screen = AppDriver.Last (new AppDriver ().Run (ToAbout.Append ("tap onClickStory:").ToArray ()));
+
+			Assert.StartsWith ("== VideoVC: TUTORIAL\nrow tableView 0 0: Overview", screen);
+		}
+
+		[Fact]
 		public void HowToPlayShowsTheStepsAndTheBlockOfTheUsersStatus ()
 		{
 			var signedOut = AppDriver.Last (new AppDriver ().Run ("tap onClickAboutMe:"));

@@ -76,6 +76,26 @@ namespace Tests
 			Assert.Equal (3, Count (Regex.Unescape (keychain), "\"Trophy\":3"));
 		}
 
+		[Fact]
+		public async System.Threading.Tasks.Task ATrophyRequestThatFailsLeavesTheCachedTrophies ()
+		{
+			var info = typeof (Foundation.NSBundle).GetField ("info", BindingFlags.Instance | BindingFlags.NonPublic);
+			var kept = Foundation.NSBundle.MainBundle.InfoDictionary;
+			var listener = new System.Net.Sockets.TcpListener (System.Net.IPAddress.Loopback, 0);
+			listener.Start ();
+			var closed = new Foundation.NSString ("http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/");
+			listener.Stop ();
+			var cache = new CacheHandler { Trophies = { new TrophyVO () } };
+			LocalDataManager.UserInMemory = new LocalUser ();
+			info.SetValue (Foundation.NSBundle.MainBundle, Foundation.NSDictionary.FromObjectsAndKeys (kept.Keys.Select (k => k.ToString () == "ServerAddress" ? closed : kept[k]).ToArray (), kept.Keys));
+			try {
+				Assert.Equal (1, await ProgressHandler.GetTrophysAndUpdate (cache));
+			} finally {
+				info.SetValue (Foundation.NSBundle.MainBundle, kept);
+			}
+			Assert.Single (cache.Trophies);
+		}
+
 		static readonly Achievement done = new Achievement { Title = "done", Completed = true, ProgressDescription = "1/1" }, left = new Achievement { Title = "left", ProgressDescription = "0/1" };
 
 		[Fact]

@@ -39,13 +39,15 @@ namespace Tests
 		[Fact]
 		public void AHighscoreRowOpensTheFullListRankedOrTheActiveEventsList ()
 		{
-			var overall = Run (new AppDriver (), "tap onClickHighscores:", "row tableViewHighscores 0 2");
+			var output = new AppDriver ().Run (AliceOnScores.Concat (new[] { "tap onClickHighscores:", "row tableViewHighscores 0 2", "row tableView 0 1" }).ToArray ());
+			var overall = AppDriver.Last (output);
 			var app = new AppDriver ();
 			using (var db = app.LocalData ())
 				db.Insert (new LocalEvent { Name = "Winter Cup", Start = DateTime.UtcNow.AddDays (-1), End = DateTime.UtcNow.AddDays (1) });
 			var winterCup = Run (app, "tap onClickHighscores:", "row tableViewHighscores 0 0");
 
 			Assert.StartsWith ("== HighScoreListVC", overall);
+			Assert.DoesNotContain ("not taking touches", output);
 			Assert.Equal (Enumerable.Range (1, 9).Select (i => i.ToString ()), Labels (overall, "position"));
 			Assert.Equal ("Ivan", Labels (overall, "name")[8]);
 			Assert.Equal (new[] { "1", "2", "3" }, Labels (winterCup, "position"));

@@ -44,19 +44,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AChosenLanguageIsStoredAndShownAndTheLanguageInUseChangesNothing ()
+		public void ANewUserHasTheAppsLanguagesAndOneChosenOnASecondVisitIsStoredAndShown ()
 		{
 			var app = new AppDriver ();
-			using (var db = app.LocalData ()) {
-				db.CreateTable<Language> ();
-				db.InsertAll (new[] { new Language { Short_Name = "en" }, new Language { Short_Name = "nl" } });
-			}
-
-			var same = AppDriver.Last (app.Run ("tap onClickSettings:", "row 0 1", "row 0 0"));
-			Assert.Contains ("row tableView 0 1: Language | en", same);
+			var same = app.Run ("tap onClickSettings:", "row 0 1", "row 0 0");
+			Assert.Contains ("row TableView 0 0: en\n", same);
+			Assert.DoesNotContain ("row TableView 0 1", same);
+			Assert.Contains ("row tableView 0 1: Language | en", AppDriver.Last (same));
 			Assert.False (Defaults (app).ContainsKey ("Language"));
 
-			var output = app.Run ("tap onClickSettings:", "row 0 1", "row 0 1");
+			using (var db = app.LocalData ())
+				db.Insert (new Language { Short_Name = "nl" });
+			var output = app.Run ("tap onClickSettings:", "back", "tap onClickSettings:", "row 0 1", "row 0 1");
 			Assert.Contains ("== SimpleTableVC", output);
 			Assert.Contains ("row TableView 0 1: nl", output);
 			Assert.Contains ("row tableView 0 1: Language | nl", AppDriver.Last (output));
@@ -87,6 +86,23 @@ namespace Tests
 
 			Assert.Contains ("alert: Restore - Restoring is done", output);
 			Assert.Contains ("alert: Something went wrong - Sign in first.", AppDriver.Last (output));
+		}
+
+		[Fact]
+		public void RestoreBringsBackWhatTheServerRecordedForTheAccount ()
+		{
+			var app = new AppDriver ();
+			app.Run (LogIn);
+			string user;
+			using (var db = app.LocalData ())
+				user = db.Table<LocalUser> ().Single ().Id.ToString ();
+			var transaction = System.Guid.NewGuid ().ToString ("N");
+			new HttpClient ().PostAsync (ServerFixture.Address + "purchases/finish", System.Net.Http.Json.JsonContent.Create (new { userId = user, productId = "IXTADOR.IxneLio.iAP.Upgrade", transactionId = transaction, receipt = "IXTADOR.IxneLio.iAP.Upgrade " + transaction + "\n" })).Result.EnsureSuccessStatusCode ();
+
+			var output = app.Run ("tap onClickSettings:", "tap Restore", "wait 500");
+
+			Assert.Contains ("alert: Restore - Restoring is done", output);
+			Assert.True (Defaults (app)["Upgraded"].GetBoolean ());
 		}
 
 		[Fact]

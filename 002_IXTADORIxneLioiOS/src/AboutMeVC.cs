@@ -201,6 +201,7 @@ namespace IXTADOR.IxneLio.iOS
 		[Action("onClickStory:")]
 		private void onClickStory(NSObject sender)
 		{
+			NavigationController.PushViewController(Storyboard.InstantiateViewController("VideoVC"), true);
 		}
 
 		[Action("onClickNews:")]

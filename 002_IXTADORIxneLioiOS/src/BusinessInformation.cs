@@ -29,6 +29,13 @@ namespace IXTADOR.IxneLio.iOS
 
 		static Dictionary<string, Dictionary<string, string>> translations;
 
+		static Dictionary<string, Dictionary<string, string>> Translations => translations ?? (translations = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>> (File.ReadAllText (NSBundle.MainBundle.PathForResource ("Translations", "json"))));
+
+		/// <summary>
+		/// The short names of the languages the app has texts in.
+		/// </summary>
+		public static IEnumerable<string> Languages => Translations.Keys;
+
 		public static bool IPAD => Utils.IPad;
 
 		public static string Language {
@@ -41,10 +48,8 @@ namespace IXTADOR.IxneLio.iOS
 		/// </summary>
 		public static string GetTranslationByLanguage (string key)
 		{
-			if (translations == null)
-				translations = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>> (File.ReadAllText (NSBundle.MainBundle.PathForResource ("Translations", "json")));
 			foreach (var language in new[] { Language, DefaultLanguage }) {
-				if (translations.TryGetValue (language, out var texts) && texts.TryGetValue (key, out var text))
+				if (Translations.TryGetValue (language, out var texts) && texts.TryGetValue (key, out var text))
 					return text;
 			}
 			return key;

@@ -100,7 +100,16 @@ namespace IXTADOR.IxneLio.iOS
 			Model.PurchaseManager.theObserver.RestoreCompletedTransactionsCompletedEvent += HandleRestoreCompletedTransactionsEvent;
 			Model.PurchaseManager.theObserver.RestoreCompletedTransactionsFailedWithErrorEvent += HandleRestoreCompletedTransactionsFailedWithErrorEvent;
 			
-			NSNotificationCenter.DefaultCenter.AddObserver ((NSString)BusinessInformation.LanguageChanged, LanguageChanged);
+			if (_observer == null)
+				_observer = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)BusinessInformation.LanguageChanged, LanguageChanged);
+		}
+
+		public override void ViewDidDisappear (bool animated)
+		{
+			base.ViewDidDisappear (animated);
+			// Gone from the navigation stack: a language chosen later is no longer this screen's.
+			if (NavigationController == null)
+				NSNotificationCenter.DefaultCenter.RemoveObserver (_observer);
 		}
 
 		private void RestorePurchases() {

@@ -84,6 +84,7 @@ namespace IXTADOR.IxneLio.iOS
         private void LoadResources() {
 			Action LoadItems = () => {
 				activityIndicator.StopAnimating();
+				Utility.SetLoading (false, this, activityIndicator);
 				tableView.Source = new DataSource (this);
 				tableView.ReloadData();
 			};

@@ -156,7 +156,6 @@ namespace IXTADOR.IxneLio.iOS
                                 if (validateResult.IsSuccess)
                                 {
                                     itemsRestoredCount += validateResult.ValidatedPurchases.Count;
-                                    return itemsRestoredCount;
                                 }
                             }
                             catch (Exception ex)

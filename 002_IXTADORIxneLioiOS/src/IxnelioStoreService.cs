@@ -2,6 +2,6 @@ namespace IXTADOR.IxneLio.iOS
 {
 	public static class IxnelioStoreService
 	{
-		public static void restorePurchase () => Model.PurchaseManager.Restore ();
+		public static void restorePurchase () => InAppPurchaseService.RestorePurchases ();
 	}
 }

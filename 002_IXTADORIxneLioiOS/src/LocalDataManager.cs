@@ -21,7 +21,8 @@ namespace IXTADOR.IxneLio.iOS
 				if (connection == null) {
 					var db = new SQLiteConnection (DatabasePath);
 					db.CreateTable<Patch> ();
-					db.CreateTable<Language> ();
+					if (db.CreateTable<Language> () == CreateTableResult.Created)
+						db.InsertAll (BusinessInformation.Languages.Select (l => new Language { Short_Name = l }));
 					db.CreateTable<LocalUser> ();
 					db.CreateTable<LocalEvent> ();
 					db.CreateTable<Identity> ();

@@ -112,6 +112,8 @@ namespace IOSHost
 				var indexPath = NSIndexPath.FromRowSection (int.Parse (path.ElementAt (1)), int.Parse (path.ElementAt (0)));
 				if (rowTable.CellAt (indexPath) == null)
 					Console.WriteLine ("no row " + string.Join (" ", path));
+				else if (!TakesTouches (rowTable))
+					Console.WriteLine ("not taking touches: " + line);
 				else
 					rowTable.Touch (indexPath);
 				break;
@@ -206,13 +208,26 @@ namespace IOSHost
 			var view = words.Length == 3 && int.TryParse (words[0], out var section) && int.TryParse (words[1], out var row)
 				? InRow (top, section, row, words[2])
 				: Find (top, target);
-			if (view is UIControl control)
+			if (view != null && !TakesTouches (view))
+				Console.WriteLine ("not taking touches: " + target);
+			else if (view is UIControl control)
 				control.SendActionForControlEvents (UIControlEvent.TouchUpInside);
 			else if (view != null && view.GestureRecognizers.OfType<UITapGestureRecognizer> ().Any ())
 				foreach (var g in view.GestureRecognizers.OfType<UITapGestureRecognizer> ())
 					g.Handler ();
 			else
 				Console.WriteLine ("nothing to tap: " + target);
+		}
+
+		/// <summary>
+		/// As on iOS, a view takes no touches while it or a view around it has user interaction off.
+		/// </summary>
+		static bool TakesTouches (UIView view)
+		{
+			for (var v = view; v != null; v = v.Superview)
+				if (!v.UserInteractionEnabled)
+					return false;
+			return true;
 		}
 
 		static string BarTitle (UIBarButtonItem bar) => (bar.CustomView as UIButton)?.CurrentTitle ?? bar.Title;

@@ -10,11 +10,17 @@ namespace IXTADOR.IxneLio.Shared.Business
 	public static class ProgressHandler
 	{
 		/// <summary>
-		/// Fetches the user's trophies from the server into the cache and returns how many there are.
+		/// Fetches the user's trophies from the server into the cache and returns how many there are; a failed
+		/// request leaves the cache as it is.
 		/// </summary>
 		public static async Task<int> GetTrophysAndUpdate (CacheHandler cache)
 		{
-			var trophies = await ServerClient.GetAsync<JsonElement> ("trophies?userId=" + LocalDataManager.UserInMemory.Id);
+			JsonElement trophies;
+			try {
+				trophies = await ServerClient.GetAsync<JsonElement> ("trophies?userId=" + LocalDataManager.UserInMemory.Id);
+			} catch (System.Net.Http.HttpRequestException) {
+				return cache.Trophies.Count;
+			}
 			cache.Trophies = trophies.Deserialize<List<TrophyVO>> (new JsonSerializerOptions (JsonSerializerDefaults.Web) { IncludeFields = true, Converters = { new JsonStringEnumConverter () } });
 			return cache.Trophies.Count;
 		}
