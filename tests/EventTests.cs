@@ -82,14 +82,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void JoiningShowsTheServersReplyAndAfterAPullTheEventIsListedAsJoined ()
+		public void JoiningShowsTheServersReplyAndAfterAPullTheEventIsListedAsJoinedAndOpensItsGame ()
 		{
-			var screens = Run ("ruth", "rowing", "row 2 0", "tap onClickChooseProduct:", "row 0 0", "tap onClickJoin:", "alert 0", "tap onClickJoin:", "alert 0", "back", "drag tableView 100 10 100 200");
+			var screens = Run ("ruth", "rowing", "row 2 0", "tap onClickChooseProduct:", "row 0 0", "tap onClickJoin:", "alert 0", "tap onClickJoin:", "alert 0", "back", "drag tableView 100 10 100 200", "row 0 0");
 
 			Assert.Contains ("alert: Event Successfully Joined", screens[4]);
 			Assert.Contains ("alert: You have already joined this event.", screens[6]);
 			Assert.DoesNotContain ("section tableView 0", screens[8]);
 			Assert.True (screens[9].IndexOf ("Summer cup", StringComparison.Ordinal) < screens[9].IndexOf ("section tableView 1", StringComparison.Ordinal), screens[9]);
+			Assert.Matches ("row tableView 2 0: \nlabel UILabel: Summer cup\n(label .*\n){2}label UILabel: \\*Joined\\*", screens[9]);
+			Assert.Contains ("== BoardVC", screens[10]);
 		}
 
 		[Fact]

@@ -55,7 +55,7 @@ namespace Tests
 
 			Assert.Contains ("== InspectSocialConnectionsVC", After (output, "tap 1 0 Followers"));
 			Assert.StartsWith ("== InspectUserFollowersVC: Ivan", AppDriver.Last (output));
-			Assert.Contains ("row UserConnectionsTable 0 1: Quinn", AppDriver.Last (output));
+			Assert.Matches ("row UserConnectionsTable 0 0: Followers \\d+\nrow UserConnectionsTable 0 1: Quinn", AppDriver.Last (output));
 		}
 
 		[Fact]

@@ -26,8 +26,8 @@ namespace IXTADOR.IxneLio.iOS
 		public override void ViewDidLoad ()
 		{
 			base.ViewDidLoad ();
-			var result = isFollowers ? new UserConnectionsResult { Followers = items } : new UserConnectionsResult { Following = items };
-			var page = new UserConnectionsTabView (View.Bounds, NavigationController, result, null, isFollowers ? UserConnectionsTableType.Followers : UserConnectionsTableType.Following, true, Title, this);
+			var result = isFollowers ? new UserConnectionsResult { Following = items } : new UserConnectionsResult { Followers = items };
+			var page = new UserConnectionsTabView (View.Bounds, NavigationController, result, null, isFollowers ? UserConnectionsTableType.Following : UserConnectionsTableType.Followers, true, Title, this);
 			View.AddSubview (page);
 			page.RefreshTable ();
 		}

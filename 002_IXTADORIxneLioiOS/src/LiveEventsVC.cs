@@ -423,7 +423,7 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
                     new UILabel { Tag = TAG_EVENT_TITLE, Text = e.Name },
                     new UILabel { Tag = TAG_EVENT_COUNTRY, Text = country },
                     new UILabel { Tag = TAG_EVENT_DATES, Text = string.Format(indexPath.Section == 1 ? ongoingTemplate : dateTemplate, e.StartDate, e.EndDate) },
-                    new UILabel { Tag = TAG_EVENT_STATUS, Text = (indexPath.Section == 0 ? joined : notJoined) + (e.ChallengeId != null ? challenge : "") });
+                    new UILabel { Tag = TAG_EVENT_STATUS, Text = (joinedEvents?.Any(j => j.Code == e.Code) == true ? joined : notJoined) + (e.ChallengeId != null ? challenge : "") });
                 return cell;
             }
 
