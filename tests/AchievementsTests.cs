@@ -79,20 +79,9 @@ namespace Tests
 		[Fact]
 		public async System.Threading.Tasks.Task ATrophyRequestThatFailsLeavesTheCachedTrophies ()
 		{
-			var info = typeof (Foundation.NSBundle).GetField ("info", BindingFlags.Instance | BindingFlags.NonPublic);
-			var kept = Foundation.NSBundle.MainBundle.InfoDictionary;
-			var listener = new System.Net.Sockets.TcpListener (System.Net.IPAddress.Loopback, 0);
-			listener.Start ();
-			var closed = new Foundation.NSString ("http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/");
-			listener.Stop ();
 			var cache = new CacheHandler { Trophies = { new TrophyVO () } };
 			LocalDataManager.UserInMemory = new LocalUser ();
-			info.SetValue (Foundation.NSBundle.MainBundle, Foundation.NSDictionary.FromObjectsAndKeys (kept.Keys.Select (k => k.ToString () == "ServerAddress" ? closed : kept[k]).ToArray (), kept.Keys));
-			try {
-				Assert.Equal (1, await ProgressHandler.GetTrophysAndUpdate (cache));
-			} finally {
-				info.SetValue (Foundation.NSBundle.MainBundle, kept);
-			}
+			await ServerFixture.Unreachable (async () => Assert.Equal (1, await ProgressHandler.GetTrophysAndUpdate (cache)));
 			Assert.Single (cache.Trophies);
 		}
 

@@ -18,6 +18,14 @@ namespace Tests
 		/// </summary>
 		public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string> ();
 
+		readonly string program;
+
+		/// <param name="app">The folder of the app to start, the build's if none.</param>
+		public AppDriver (string app = null)
+		{
+			program = Path.Combine (app ?? Output ("002_IXTADORIxneLioiOS"), "IXTADORIxneLioiOS.dll");
+		}
+
 		public static string Root {
 			get {
 				var dir = AppContext.BaseDirectory;
@@ -35,7 +43,7 @@ namespace Tests
 
 		public string Run (params string[] commands)
 		{
-			var start = new ProcessStartInfo ("dotnet", Path.Combine (Output ("002_IXTADORIxneLioiOS"), "IXTADORIxneLioiOS.dll")) {
+			var start = new ProcessStartInfo ("dotnet", program) {
 				RedirectStandardInput = true,
 				RedirectStandardOutput = true,
 				RedirectStandardError = true,

@@ -9,15 +9,12 @@ namespace Tests
 	public class EventTests
 	{
 		/// <summary>
-		/// The screens after the event button and after each command, with an active local event (nothing stores the
-		/// server's events locally), signed in first as the user if one is named.
+		/// The screens after the event button and after each command, signed in first as the user if one is named.
 		/// </summary>
 		static string[] Run (string user, string password, params string[] commands) => RunIn (new AppDriver (), user, password, commands);
 
 		static string[] RunIn (AppDriver app, string user, string password, params string[] commands)
 		{
-			using (var db = app.LocalData ())
-				db.Insert (new LocalEvent { Name = "open", Start = DateTime.UtcNow.AddDays (-1), End = DateTime.UtcNow.AddDays (1) });
 			var signIn = user == null ? new string[0] : new[] { "tap onClickSignIn:", "type txtUsername " + user, "type txtPassword " + password, "tap onClickLogin:" };
 			return app.Run (signIn.Concat (commands.Prepend ("tap onClickEvent:")).ToArray ()).Split ("\n> ").Skip (signIn.Length + 1).ToArray ();
 		}

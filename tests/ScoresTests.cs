@@ -7,8 +7,18 @@ using Xunit;
 namespace Tests
 {
 	[Collection ("Server")]
-	public class ScoresTests
+	public class ScoresTests : IClassFixture<NoEventServer>
 	{
+		/// <summary>
+		/// The app whose server has no event going on, where the highscore rows open the full list.
+		/// </summary>
+		readonly string noEvent;
+
+		public ScoresTests (NoEventServer server)
+		{
+			noEvent = server.App;
+		}
+
 		static readonly string[] AliceOnScores = { "tap onClickSignIn:", "type txtUsername alice", "type txtPassword wonderland", "tap onClickLogin:", "tap onClickScores:" };
 
 		static string Run (AppDriver app, params string[] commands) => AppDriver.Last (app.Run (AliceOnScores.Concat (commands).ToArray ()));
@@ -39,12 +49,9 @@ namespace Tests
 		[Fact]
 		public void AHighscoreRowOpensTheFullListRankedOrTheActiveEventsList ()
 		{
-			var output = new AppDriver ().Run (AliceOnScores.Concat (new[] { "tap onClickHighscores:", "row tableViewHighscores 0 2", "row tableView 0 1" }).ToArray ());
+			var output = new AppDriver (noEvent).Run (AliceOnScores.Concat (new[] { "tap onClickHighscores:", "row tableViewHighscores 0 2", "row tableView 0 1" }).ToArray ());
 			var overall = AppDriver.Last (output);
-			var app = new AppDriver ();
-			using (var db = app.LocalData ())
-				db.Insert (new LocalEvent { Name = "Winter Cup", Start = DateTime.UtcNow.AddDays (-1), End = DateTime.UtcNow.AddDays (1) });
-			var winterCup = Run (app, "tap onClickHighscores:", "row tableViewHighscores 0 0");
+			var winterCup = Run (new AppDriver (), "tap onClickHighscores:", "row tableViewHighscores 0 0");
 
 			Assert.StartsWith ("== HighScoreListVC", overall);
 			Assert.DoesNotContain ("not taking touches", output);
@@ -58,8 +65,8 @@ namespace Tests
 		public void TheFullListComesFromTheCacheBeforeTheServerAndTheNoConnectionBoxOnlyWithoutOne ()
 		{
 			string[] signedOutFullList = { "back", "tap onClickSignIn:", "alert 0", "tap onClickScores:", "tap onClickHighscores:", "alert 0", "row tableViewHighscores 0 1" };
-			var none = Run (new AppDriver (), new[] { "tap onClickHighscores:" }.Concat (signedOutFullList).ToArray ());
-			var earlier = Run (new AppDriver (), new[] { "tap onClickHighscores:", "row tableViewHighscores 0 1", "back" }.Concat (signedOutFullList).ToArray ());
+			var none = Run (new AppDriver (noEvent), new[] { "tap onClickHighscores:" }.Concat (signedOutFullList).ToArray ());
+			var earlier = Run (new AppDriver (noEvent), new[] { "tap onClickHighscores:", "row tableViewHighscores 0 1", "back" }.Concat (signedOutFullList).ToArray ());
 
 			Assert.StartsWith ("== HighScoreListVC", none);
 			Assert.Contains ("alert: No connection - The highscores could not be loaded. Check your internet connection.", none);

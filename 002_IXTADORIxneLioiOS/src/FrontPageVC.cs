@@ -241,7 +241,7 @@ namespace IXTADOR.IxneLio.iOS
 				// always passes; the empty catch keeps load failures from stopping the button
 				// setup below.
 				if (model.workingDocsDir + Constants.LocalStorageFilePath != null) {
-					RefreshEventDisplay ();
+					model.KeepOngoingEvents (RefreshEventDisplay);
 				}
             } catch {
             }

@@ -34,9 +34,9 @@ namespace IXTADOR.IxneLio.iOS
 		public string SessionValue => LocalDataManager.UserInMemory.SessionToken;
 
 		/// <summary>
-		/// The event going on now, 0 if none.
+		/// The event going on now, 0 if none; the weekend event (0) has no list of its own.
 		/// </summary>
-		public int EventId => Events.FirstOrDefault (e => e.Start <= DateTime.UtcNow && DateTime.UtcNow <= e.End)?.Id ?? 0;
+		public int EventId => Events.FirstOrDefault (e => e.Id != 0 && e.Start <= DateTime.UtcNow && DateTime.UtcNow <= e.End)?.Id ?? 0;
 
 		public string VerificationToken => SessionValue;
 	}

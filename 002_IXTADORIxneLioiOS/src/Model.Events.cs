@@ -36,6 +36,24 @@ namespace IXTADOR.IxneLio.iOS
 
 		public async Task<List<Event>> GetOngoingEvents () => Known (await ServerClient.GetAsync<List<Event>> ("events/ongoing"));
 
+		/// <summary>
+		/// Keeps the server's events going on as the local events, in place of the earlier ones, and reloads the in-memory
+		/// copy; without an answer the earlier ones stand.
+		/// </summary>
+		public async void KeepOngoingEvents (Action onKept)
+		{
+			try {
+				var events = await GetOngoingEvents ();
+				LocalDataManager.DBconn.RunInTransaction (() => {
+					LocalDataManager.DBconn.DeleteAll<LocalEvent> ();
+					LocalDataManager.DBconn.InsertAll (events.Select (e => new LocalEvent { Id = e.EventId, Name = e.Name, Start = e.StartDate, End = e.EndDate }), "OR REPLACE", false);
+				});
+			} catch (System.Net.Http.HttpRequestException) {
+			}
+			Utility.RefreshMemoryDb ();
+			onKept ();
+		}
+
 		public async Task<List<Event>> GetUpcomingEvents () => Known (await ServerClient.GetAsync<List<Event>> ("events/upcoming"));
 
 		static List<T> Known<T> (List<T> events) where T : Event
