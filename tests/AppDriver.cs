@@ -75,7 +75,6 @@ namespace Tests
 			Directory.CreateDirectory (Path.Combine (Home, "Documents"));
 			var db = new SQLiteConnection (Path.Combine (Home, "Documents", "IxneLio.db3"));
 			db.CreateTable<IXTADOR.IxneLio.iOS.LocalUser> ();
-			db.CreateTable<IXTADOR.IxneLio.iOS.LocalEvent> ();
 			return db;
 		}
 	}

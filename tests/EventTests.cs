@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using IXTADOR.IxneLio.iOS;
 using Xunit;
 
 namespace Tests
@@ -11,12 +10,10 @@ namespace Tests
 		/// <summary>
 		/// The screens after the event button and after each command, signed in first as the user if one is named.
 		/// </summary>
-		static string[] Run (string user, string password, params string[] commands) => RunIn (new AppDriver (), user, password, commands);
-
-		static string[] RunIn (AppDriver app, string user, string password, params string[] commands)
+		static string[] Run (string user, string password, params string[] commands)
 		{
 			var signIn = user == null ? new string[0] : new[] { "tap onClickSignIn:", "type txtUsername " + user, "type txtPassword " + password, "tap onClickLogin:" };
-			return app.Run (signIn.Concat (commands.Prepend ("tap onClickEvent:")).ToArray ()).Split ("\n> ").Skip (signIn.Length + 1).ToArray ();
+			return new AppDriver ().Run (signIn.Concat (commands.Prepend ("tap onClickEvent:")).ToArray ()).Split ("\n> ").Skip (signIn.Length + 1).ToArray ();
 		}
 
 		[Fact]
