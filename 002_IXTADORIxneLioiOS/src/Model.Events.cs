@@ -48,9 +48,9 @@ namespace IXTADOR.IxneLio.iOS
 					LocalDataManager.DBconn.DeleteAll<LocalEvent> ();
 					LocalDataManager.DBconn.InsertAll (events.Select (e => new LocalEvent { Id = e.EventId, Name = e.Name, Start = e.StartDate, End = e.EndDate }), "OR REPLACE", false);
 				});
+				Utility.RefreshMemoryDb ();
 			} catch (System.Net.Http.HttpRequestException) {
 			}
-			Utility.RefreshMemoryDb ();
 			onKept ();
 		}
 
