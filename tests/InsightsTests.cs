@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using System.Threading;
 using System.Xml.Linq;
@@ -33,10 +31,7 @@ namespace Tests
 		{
 			Environment.SetEnvironmentVariable ("IOS_HOME", Path.Combine (Path.GetTempPath (), "insights-tests-" + Guid.NewGuid ().ToString ("N")));
 			typeof (UIKit.UIApplication).Assembly.GetType ("IOSHost.NativeLibraries").GetMethod ("Register").Invoke (null, null);
-			var listener = new TcpListener (IPAddress.Loopback, 0);
-			listener.Start ();
-			url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop ();
+			url = ServerFixture.FreeAddress ().TrimEnd ('/');
 			SetApiHost (url + "/insights/");
 			StartServer ();
 			Insights.Initialize (ApiKey);
@@ -57,24 +52,7 @@ namespace Tests
 			plist.Save (file);
 		}
 
-		public void StartServer ()
-		{
-			var dll = Path.Combine (AppDriver.Output ("stubs/Server"), "Server.dll");
-			var start = new ProcessStartInfo ("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-			start.ArgumentList.Add (dll);
-			start.ArgumentList.Add ("--urls");
-			start.ArgumentList.Add (url);
-			server = Process.Start (start);
-			server.OutputDataReceived += (s, e) => { };
-			server.BeginOutputReadLine ();
-			for (var clock = Stopwatch.StartNew (); ; Thread.Sleep (100)) {
-				try {
-					if (http.GetAsync (url + "/insights/ping").Result.Headers.Contains ("X-Pong"))
-						return;
-				} catch (AggregateException) when (clock.Elapsed < TimeSpan.FromSeconds (30)) {
-				}
-			}
-		}
+		public void StartServer () => server = ServerFixture.Start (AppDriver.Output ("stubs/Server"), url);
 
 		public void StopServer ()
 		{
