@@ -34,12 +34,14 @@ namespace Tests
 		[Fact]
 		public void ATabShowsOnlyItsTilesAndHowManyThereAre ()
 		{
-			var tab = Screens (new AppDriver (), "tap Valuables")[2];
+			var tabs = Screens (new AppDriver (), "tap Valuables", "tap Freebies");
+			var tab = tabs[2];
 
 			Assert.Contains ("== ShopVC: Valuables", tab);
 			Assert.Contains ("label titleLabel: Golden Knight", tab);
 			Assert.DoesNotContain ("Starter Pack", tab);
 			Assert.Contains ("label UILabel: Products available: 2", tab);
+			Assert.Contains ("image UIImageView: banner-2-1-scaled.jpg", tabs[3]);
 		}
 
 		[Fact]
@@ -70,6 +72,29 @@ namespace Tests
 
 			Assert.Contains ("(disabled)", Screens (app, "tap Get").Last ());
 		}
+
+		/// <summary>
+		/// A thumbnail the server does not have still gives the details screen an image, on the app's main loop.
+		/// </summary>
+		[Fact]
+		public void AThumbnailThatCannotBeLoadedGivesAnEmptyImage ()
+		{
+			var loop = typeof (UIKit.UIView).Assembly.GetType ("IOSHost.MainLoop");
+			var context = System.Threading.SynchronizationContext.Current;
+			loop.GetMethod ("Start").Invoke (null, null);
+			try {
+				var image = NaturalSizeImage.LoadImageAsync (ServerFixture.Address + "nothing.png");
+				for (int i = 0; i < 50 && !image.IsCompleted; i++)
+					loop.GetMethod ("RunFor").Invoke (null, new object[] { 100 });
+				Assert.True (image.IsCompletedSuccessfully);
+			} finally {
+				loop.GetField ("mainThread", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, null);
+				System.Threading.SynchronizationContext.SetSynchronizationContext (context);
+			}
+		}
+
+		[Fact]
+		public void ASpinnerWithoutAnImageCanBeLaidOut () => new SpinnerView ().LayoutSubviews ();
 
 		/// <summary>
 		/// Restoring runs on the app's main loop, here the test's own thread: the store gives nothing back, so only what the

@@ -29,7 +29,7 @@ namespace IXTADOR.IxneLio.iOS
                 priceTag = "PriceTag1M";
             }
             var priceImageView = new UIImageView();
-            priceImageView.Image = new UIImage(priceTag);
+            priceImageView.Image = UIImage.FromBundle(priceTag);
             AddSubview(priceImageView);
             
 

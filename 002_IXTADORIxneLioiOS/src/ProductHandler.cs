@@ -28,13 +28,13 @@ namespace IXTADOR.IxneLio.iOS
 
             List<LocalizedProduct> coachingProducts = products.Where(x => x.Product.Category == ProductCategory.Coaching).ToList();
             List<LocalizedProduct> merchandiseProducts = products.Where(x => x.Product.Category == ProductCategory.Merchandise).ToList();
-            List<LocalizedProduct> bannerVideoProducts = products.Where(x => x.IsVideoProduct && x.IsPromoted && x.Product.Name == "Beginner Pack III").ToList();
+            List<LocalizedProduct> bannerVideoProducts = products.Where(x => x.IsVideoProduct && x.IsPromoted && x.Product.Name == PromotedVideo).ToList();
             List<LocalizedProduct> upgradeProducts = products.Where(x => x.IsUpgradeProduct).ToList();
            
 
             // merch and video
-            var bannerVideoProduct = bannerVideoProducts.First();
-            if (bannerVideoProduct.Product.Name == PromotedVideo)
+            var bannerVideoProduct = bannerVideoProducts.FirstOrDefault();
+            if (bannerVideoProduct?.Product.Name == PromotedVideo)
                 PromotedVideoForProduct = bannerVideoProduct;
 
             List<LocalizedProduct> beginnerPacks = bannerVideoProducts.Skip(1).ToList();

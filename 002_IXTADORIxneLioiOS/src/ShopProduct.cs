@@ -141,14 +141,21 @@ namespace IXTADOR.IxneLio.iOS
 
 		/// <summary>
 		/// Every call downloads the image again and overwrites the cached file before reading it
-		/// back. A file that cannot be decoded yields an empty UIImage rather than null.
+		/// back; when the download fails, the file cached before is read. A file that is missing or
+		/// cannot be decoded yields an empty UIImage rather than null.
 		/// </summary>
 		public static async void LoadImageAsync(string imageUrl, string filename, Action<UIImage> setImage)
 		{
-			var client = new HttpClient();
-			var imageBytes = await client.GetByteArrayAsync(imageUrl);
+			try
+			{
+				var client = new HttpClient();
+				var imageBytes = await client.GetByteArrayAsync(imageUrl);
 
-			await SharedService.Filesystem.WriteAllBytesAsync(filename, imageBytes);
+				await SharedService.Filesystem.WriteAllBytesAsync(filename, imageBytes);
+			}
+			catch (HttpRequestException)
+			{
+			}
 
 			var image = UIImage.FromFile(SharedService.Filesystem.File(filename)) ?? new UIImage();
 			setImage(image);

@@ -207,7 +207,7 @@ namespace IXTADOR.IxneLio.iOS
         /// </summary>
         private void SetupFooterView(UIView footerView, nfloat x)
         {
-            footerView.Frame = CGRect.FromLTRB((screenWidth - x) / 2.0f, 0, x, RatioGenerator.SharedInstance.FooterViewHeight);
+            footerView.Frame = CGRect.FromLTRB((screenWidth - x) / 2.0f, 0, (screenWidth + x) / 2.0f, RatioGenerator.SharedInstance.FooterViewHeight);
 
             int index = 0;
             foreach (var subview in footerView.Subviews)
@@ -314,11 +314,12 @@ namespace IXTADOR.IxneLio.iOS
         private void RefreshValuables()
         {
             // The subviews are copied into a list before removal, so the loop does not walk a
-            // collection it is changing. Footer views and banners inside these scroll views are
-            // removed too.
+            // collection it is changing. Only the product views go; footer views and banners
+            // inside these scroll views stay.
             foreach (var view in new List<UIView>(valuablesScrollView.Subviews))
             {
-                view.RemoveFromSuperview();
+                if (view is ProductView)
+                    view.RemoveFromSuperview();
             }
 
             UpdateManaBalance();
@@ -330,7 +331,8 @@ namespace IXTADOR.IxneLio.iOS
         {
             foreach (var view in new List<UIView>(upgradesScrollView.Subviews))
             {
-                view.RemoveFromSuperview();
+                if (view is ProductView)
+                    view.RemoveFromSuperview();
             }
 
             UpdateManaBalance();
@@ -342,7 +344,8 @@ namespace IXTADOR.IxneLio.iOS
         {
             foreach (var view in new List<UIView>(videosScrollView.Subviews))
             {
-                view.RemoveFromSuperview();
+                if (view is ProductView)
+                    view.RemoveFromSuperview();
             }
 
             UpdateManaBalance();
@@ -492,6 +495,7 @@ namespace IXTADOR.IxneLio.iOS
                     totalWidth = (int)(totalWidth + tabSpacing);
                 }
 
+                button.Center = new CGPoint(tabButtonLocations[index] + button.Frame.Width / 2.0f, button.Center.Y);
                 totalWidth = (int)(totalWidth + button.Frame.Width); 
                 index += 1;
                 tabScrollView.AddSubviews(button);
@@ -501,8 +505,8 @@ namespace IXTADOR.IxneLio.iOS
             // The content width adds the margin and one extra spacing to the summed button widths.
             tabScrollView.ContentSize = new CGSize(totalWidth + tabMargin + tabSpacing, tabScrollView.Bounds.Height);
 
-            upgradesFooterView.Frame = CGRect.FromLTRB((screenWidth - 300 * RatioGenerator.SharedInstance.FooterViewWidth) / 2.0f, 0.0f, 300 * RatioGenerator.SharedInstance.FooterViewWidth, RatioGenerator.SharedInstance.FooterViewHeight);
-            valuablesFooterView.Frame = CGRect.FromLTRB((screenWidth - 300 * RatioGenerator.SharedInstance.FooterViewWidth) / 2.0f, 0.0f, 300 * RatioGenerator.SharedInstance.FooterViewWidth, RatioGenerator.SharedInstance.FooterViewHeight);
+            upgradesFooterView.Frame = CGRect.FromLTRB((screenWidth - 300 * RatioGenerator.SharedInstance.FooterViewWidth) / 2.0f, 0.0f, (screenWidth + 300 * RatioGenerator.SharedInstance.FooterViewWidth) / 2.0f, RatioGenerator.SharedInstance.FooterViewHeight);
+            valuablesFooterView.Frame = CGRect.FromLTRB((screenWidth - 300 * RatioGenerator.SharedInstance.FooterViewWidth) / 2.0f, 0.0f, (screenWidth + 300 * RatioGenerator.SharedInstance.FooterViewWidth) / 2.0f, RatioGenerator.SharedInstance.FooterViewHeight);
         }
     }
 }

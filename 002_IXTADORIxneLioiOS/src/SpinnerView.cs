@@ -81,9 +81,9 @@ namespace IXTADOR.IxneLio.iOS
             _image = image.Scale(new CGSize(43, 43));
 
             _imageLayer.RemoveFromSuperLayer();
-            // Replacing the layer drops the Mask set in commonInit, so the new image layer is not
-            // clipped.
+            // The new image layer takes the Mask set in commonInit, so it stays clipped round.
             _imageLayer = new CALayer();
+            _imageLayer.Mask = _maskLayer;
             Layer.AddSublayer(_imageLayer);
         }
 
@@ -126,7 +126,7 @@ namespace IXTADOR.IxneLio.iOS
             // Centres the image layer inside the mask and rounds it to whole points to avoid
             // blurry edges.
             _imageLayer.Frame = _maskLayer.Frame.Rect(_imageLayer.Frame.Size).CenterWithin(_maskLayer.Frame).Integral();
-            _imageLayer.Contents = _image.CGImage;
+            _imageLayer.Contents = _image?.CGImage;
             _imageLayer.ContentsGravity = CALayer.GravityResizeAspectFill;
 
             var path = new UIBezierPath();
