@@ -108,5 +108,13 @@ namespace Tests
 
 			Assert.Contains ("\"NotificationLanguage\":\"nl-NL\"", Defaults (app));
 		}
+
+		[Fact]
+		public void APlainLogMessageKeepsItsBraces ()
+		{
+			IXTADOR.IxneLio.iOS.Utils.ConsoleLog ("answer {\"ok\":true}");
+
+			Assert.Contains ("answer {\"ok\":true}", IXTADOR.IxneLio.Shared.Business.PlayMWSClient.Instance.LOGSQUEUE);
+		}
 	}
 }

@@ -105,9 +105,10 @@ namespace Tests
 		{
 			var app = new AppDriver ();
 			app.Environment["SIGNIN_STANDIN"] = "cancel";
-			var screen = AppDriver.Last (app.Run ("tap onClickSignIn:", "tap onClickFacebook:"));
+			var output = app.Run ("tap onClickSignIn:", "tap onClickFacebook:", "alert 0", "tap btnLogin");
 
-			Assert.Contains ("alert: Facebook login - The Facebook login was cancelled.", screen);
+			Assert.Contains ("alert: Facebook login - The Facebook login was cancelled.", output);
+			Assert.DoesNotContain ("not taking touches", output);
 			Assert.Null (LoggedInUser (app));
 		}
 
@@ -141,6 +142,8 @@ namespace Tests
 			Assert.Contains ("alert: E-mail sent - Check your e-mail", screen);
 			var resets = JsonDocument.Parse (server.Get ("accounts/resetpassword")).RootElement.EnumerateArray ();
 			Assert.Contains (resets, r => r.GetProperty ("usernameOrEmail").GetString () == "alice@example.com" && r.GetProperty ("found").GetBoolean ());
+			var unknown = AppDriver.Last (new AppDriver ().Run ("tap onClickSignIn:", "tap onClickForgot:", "type txtEmail nobody@example.com", "tap onClickSubmit:"));
+			Assert.Contains ("alert: Something went wrong - No account has this username or e-mail.", unknown);
 		}
 
 		[Fact]

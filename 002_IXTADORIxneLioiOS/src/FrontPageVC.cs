@@ -17,6 +17,7 @@ namespace IXTADOR.IxneLio.iOS
         public TrainingItemVO TrainingItem;
 
         bool iPad = false;
+        NSObject showTrainModeObserver, hideTrainModeObserver;
 
         public FrontPageVC (IntPtr handle) : base (handle)
         {
@@ -58,12 +59,12 @@ namespace IXTADOR.IxneLio.iOS
 			// Translate the navigation bar
 			Title = BusinessInformation.GetTranslationByLanguage ("MENU_TITLE");
 
-			// Observers are added only on iOS 10 or later, and are added on every appearance with
-			// no matching removal here, so one notification can reach the handler more than once.
-			if (UIDevice.CurrentDevice.CheckSystemVersion (10, 0)) {
-				NSNotificationCenter.DefaultCenter.AddObserver ((NSString)BusinessInformation.ShowTrainModeToUser, OnShowTrainModeToUser);
+			// Observers are added only on iOS 10 or later, once for the page's lifetime, so one
+			// notification reaches each handler once.
+			if (UIDevice.CurrentDevice.CheckSystemVersion (10, 0) && showTrainModeObserver == null) {
+				showTrainModeObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)BusinessInformation.ShowTrainModeToUser, OnShowTrainModeToUser);
 
-				NSNotificationCenter.DefaultCenter.AddObserver ((NSString)BusinessInformation.HideTrainModeToUser, OnHideTrainModeToUser);
+				hideTrainModeObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)BusinessInformation.HideTrainModeToUser, OnHideTrainModeToUser);
 			}
 
 			Constrains.resizeFont (btnEvent, (float)20, iPad);

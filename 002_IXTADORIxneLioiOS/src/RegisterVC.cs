@@ -297,8 +297,8 @@ namespace IXTADOR.IxneLio.iOS
 						activityIndicator.StopAnimating ();
 					} else {
 						this.Model.ValidateLastSync = false;
-						// Only Username_not_available gets an alert and stops the spinner. Any
-						// other failed login leaves the spinner running.
+						// Only Username_not_available gets an alert; every failed login stops the
+						// spinner.
 						if (returnResult.Result == ResultCode.Username_not_available) {
 							this.imgErrorUsername.Alpha = 1;
 							var alert = UIAlertController.Create(null, "De gekozen gebruikersnaam is reeds in gebruik!", UIAlertControllerStyle.Alert);
@@ -307,6 +307,7 @@ namespace IXTADOR.IxneLio.iOS
 							this.PresentViewController(alert, true, null);
 							activityIndicator.StopAnimating ();
 						}
+						activityIndicator.StopAnimating ();
 					}
 				} else {
 					var alert = UIAlertController.Create(null, "login niet gelukt server problemen", UIAlertControllerStyle.Alert);

@@ -118,12 +118,14 @@ namespace IXTADOR.IxneLio.iOS
 					// The cancelled path and the generic-error path both log out of Facebook after
 					// showing their alert.
 					await loginService.LogoutFacebook();
+					this.View.UserInteractionEnabled = true;
 				}
                 else
                 {
 					var alertView4 = new UIAlertView(Shared.GameText.GameTexts.Instance.LoginError_GenericPopupTitle, string.Empty, null, Shared.GameText.GameTexts.Instance.Text_OK, null);
 					alertView4.Show();
 					await loginService.LogoutFacebook();
+					this.View.UserInteractionEnabled = true;
                 }
             }
 			catch
@@ -231,6 +233,7 @@ namespace IXTADOR.IxneLio.iOS
 					}
 					break;
 			}
+			this.View.UserInteractionEnabled = true;
 		}
 
 		[Action("onClickTwitter:")]

@@ -115,7 +115,7 @@ namespace IXTADOR.IxneLio.iOS
             v.BackgroundColor = UIColor.FromRGB(21, 24, 53);
             v.Alpha = 1.0f;
             window.AddSubview(v);
-            Task.Delay(300).ContinueWith((t) => { window.BringSubviewToFront(v); v.Alpha = 0.0f; Task.Delay(800).ContinueWith((t2) => { v.RemoveFromSuperview(); }); });
+            Task.Delay(300).ContinueWith((t) => InvokeOnMainThread(() => { window.BringSubviewToFront(v); v.Alpha = 0.0f; Task.Delay(800).ContinueWith((t2) => InvokeOnMainThread(() => { v.RemoveFromSuperview(); })); }));
             nc.PopViewController(false);
         }
 
@@ -212,8 +212,8 @@ namespace IXTADOR.IxneLio.iOS
             }
 
             string media;
-            // Spins until an item can be dequeued, so an empty queue keeps this loop running.
-            while(downloadQueue.TryDequeue(out media) == false) {}
+            // An empty queue leaves media null, and nothing is downloaded.
+            downloadQueue.TryDequeue(out media);
 
 
             if (media == null)
@@ -556,6 +556,9 @@ Console.WriteLine("got data from getPictureSmallTasks[media]");
                 args.Add(arg3);
             if (arg4 != null)
                 args.Add(arg4);
+            // Without arguments the message is plain text, so its braces are kept as they are.
+            if (args.Count == 0)
+                message = logMessage = logMessage.Replace("{", "{{").Replace("}", "}}");
 
             var time = DateTime.Now.GetMasterLogTime();
 
@@ -594,6 +597,9 @@ Console.WriteLine(time + "logMessage :" + logMessage, args.ToArray());
                 args.Add(arg3);
             if (arg4 != null)
                 args.Add(arg4);
+            // Without arguments the message is plain text, so its braces are kept as they are.
+            if (args.Count == 0)
+                message = logMessage = logMessage.Replace("{", "{{").Replace("}", "}}");
 
             var time = DateTime.Now.GetMasterLogTime();
 
