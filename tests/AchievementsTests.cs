@@ -44,14 +44,15 @@ namespace Tests
 		public void TheBadgeOpensItsPageWhoseShareShowsTheSheetOnceATap ()
 		{
 			var before = Count (Received (), "\"ShareAction\":\"Achievement\"");
-			var output = Run (new AppDriver (), "alice", "wonderland", "row 0 0", "tap Share", "back", "back", "row 0 0", "tap Share", "wait 1500");
+			var output = Run (new AppDriver (), "alice", "wonderland", "row 0 0", "tap Share", "back", "tap Share", "back", "back", "row 0 0", "tap Share", "wait 1500");
 
 			Assert.Contains ("== AchievementVC: \nlabel titleLabel: First Victory", After (output, "row 0 0"));
 			Assert.Contains ("button shareButton: Share", After (output, "row 0 0"));
+			Assert.Contains ("image imageView: downloaded", After (output, "row 0 0"));
 			Assert.StartsWith ("tap Share\n== UIActivityViewController: Share: I won my first game of IxneLio!, http://127.0.0.1:", After (output, "tap Share").Substring (2));
-			for (var clock = 0; clock < 100 && Count (Received (), "\"ShareAction\":\"Achievement\"") < before + 2; clock++)
+			for (var clock = 0; clock < 100 && Count (Received (), "\"ShareAction\":\"Achievement\"") < before + 3; clock++)
 				Thread.Sleep (100);
-			Assert.Equal (before + 2, Count (Received (), "\"ShareAction\":\"Achievement\""));
+			Assert.Equal (before + 3, Count (Received (), "\"ShareAction\":\"Achievement\""));
 		}
 
 		[Fact]
@@ -131,6 +132,56 @@ namespace Tests
 			}
 		}
 
+		static string Kept (string url)
+		{
+			((System.Collections.Concurrent.ConcurrentDictionary<string, UIImage>)typeof (ImageCache).GetField ("images", BindingFlags.Instance | BindingFlags.NonPublic).GetValue (AppDelegate.Cache))[url] = new UIImage ();
+			return url;
+		}
+
+		[Fact]
+		public void ALockedPageWithAKeptImageOpensAndATwitterShareGivesTheReward ()
+		{
+			var shared = typeof (UIApplication).GetProperty ("SharedApplication");
+			shared.SetValue (null, Activator.CreateInstance (typeof (UIApplication), true));
+			try {
+				var locked = new AchievementVC (new Achievement { Title = "locked", ImageUrl = Kept ("kept:locked"), ProgressDescription = "0/1" }, false);
+				new UINavigationController (locked);
+				Assert.NotNull (locked.View);
+
+				IXTADOR.IxneLio.Shared.LocalData.AchievementReward = 5;
+				var page = new AchievementVC (new Achievement { Title = "done", Completed = true, ProgressDescription = "1/1", ShareText = "done", ShareImageURL = "http://127.0.0.1/done" }, false);
+				var navigation = new UINavigationController (page);
+				page.View.Subviews.OfType<UIButton> ().Single (b => b.CurrentTitle == "Share").SendActionForControlEvents (UIControlEvent.TouchUpInside);
+				((UIActivityViewController)navigation.PresentedViewController).CompletionWithItemsHandler (new Foundation.NSString ("com.apple.UIKit.activity.PostToTwitter"), true, null, null);
+				Assert.Equal (0, IXTADOR.IxneLio.Shared.LocalData.AchievementReward);
+			} finally {
+				shared.SetValue (null, null);
+			}
+		}
+
+		[Fact]
+		public void AReusedRowHidesTheImageOfItsLastAchievement ()
+		{
+			var cell = new AchievementCell (new Foundation.NSString ("achievementCell"));
+			cell.UpdateCell (new Achievement { Title = "kept", ImageUrl = Kept ("kept:row"), ProgressDescription = "" });
+			cell.UpdateCell (left);
+			Assert.All (cell.ContentView.Subviews.OfType<UIImageView> ().Take (2), image => Assert.True (image.Hidden));
+		}
+
+		[Fact]
+		public void TheBannerKeepsItsNewTitleAndATapRunsTheActionOnce ()
+		{
+			var controller = new UIViewController ();
+			UILabel title = null;
+			var button = new BtnBannerText ();
+			var taps = 0;
+			for (var i = 0; i < 2; i++)
+				AnchoredNavigationBanner.UpdateBanner ("Sign in", "Go", controller, ref title, null, ref button, 100, 40, 0, buttonAction: () => taps++);
+			button.SendActionForControlEvents (UIControlEvent.TouchUpInside);
+			Assert.Equal (1, taps);
+			Assert.Same (controller.View, title.Superview);
+		}
+
 		[Fact]
 		public void AnErrorTextLeavesTheCompletedListEmpty ()
 		{
@@ -144,9 +195,10 @@ namespace Tests
 		[Fact]
 		public void TheBadgeHidesWithNothingCompletedAndTheRowWithNothingLeft ()
 		{
-			var heidi = AppDriver.Last (Run (new AppDriver (), "heidi", "heidi-pw"));
+			var heidi = AppDriver.Last (Run (new AppDriver (), "heidi", "heidi-pw", "row 0 0"));
 			var bob = AppDriver.Last (Run (new AppDriver (), "bob", "builder"));
 
+			Assert.StartsWith ("== AchievementsVC", heidi);
 			Assert.DoesNotContain ("LATEST BADGE", heidi);
 			Assert.Contains ("row achievementsTableView 1 0: My Completed Achievements", heidi);
 			Assert.Contains ("label messageLabel: 0/1", heidi);

@@ -15,7 +15,7 @@ namespace IXTADOR.IxneLio.iOS
     /// </summary>
     public class AchievementCell: UITableViewCell
     {
-        private readonly bool iPad;
+        private readonly bool iPad = UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad;
         private readonly UILabel title;
         private readonly UILabel description;
         private readonly UILabel countDescription;
@@ -105,6 +105,8 @@ namespace IXTADOR.IxneLio.iOS
                 maskImageView.Hidden = false;
 
             }
+            else
+                cellImageView.Hidden = maskImageView.Hidden = true;
         }
 
         public void UpdateImage(UIImage image)

@@ -7,7 +7,7 @@ namespace IXTADOR.IxneLio.iOS
 {
     public class AchievementNavigationCell:UITableViewCell
     {
-        private readonly bool iPad;
+        private readonly bool iPad = UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad;
         private readonly UIImageView imageView = new UIImageView();
         public AchievementNavigationCell (NSString cellId):base(UITableViewCellStyle.Value1, cellId)
         {

@@ -16,7 +16,7 @@ namespace IXTADOR.IxneLio.iOS
         private Achievement currentAchievement;
         private bool onBehalfOf;
         private bool viewAsCompleted;
-        private readonly bool iPad;
+        private readonly bool iPad = UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad;
 
         private UILabel titleLabel;
         private UILabel descriptionLabel;
@@ -84,7 +84,7 @@ namespace IXTADOR.IxneLio.iOS
                 {
                     // The reward is granted only after a successful post to Twitter. It is then
                     // set to 0 so it is paid once.
-                    if (activityType?.Equals("com.apple.UIKit.activity.PostToTwitter") == true && success && LocalData.AchievementReward > 0)
+                    if (activityType?.ToString() == "com.apple.UIKit.activity.PostToTwitter" && success && LocalData.AchievementReward > 0)
                     {
                         new UIAlertView(null, $"You've just earned {LocalData.AchievementReward} Pleasure Points by sharing this with Twitter!", null, "OK", null).Show();
                         rewardSound.PlaySystemSound();
@@ -127,6 +127,7 @@ namespace IXTADOR.IxneLio.iOS
             imageView = new UIImageView(new CGRect(View.Frame.Width / 4, View.Frame.Height * 0.075, View.Frame.Width / 2, View.Frame.Height * 0.125))
             {
                 ContentMode = UIViewContentMode.ScaleAspectFit,
+                Image = achievementImage,
                 Hidden = viewAsCompleted
             };
             View.AddSubview(imageView);
@@ -163,10 +164,6 @@ namespace IXTADOR.IxneLio.iOS
                 imageView.Transform = fullSize;
                 imageView.Transform = normalPoint;
             };
-
-            //If achievement is not locked
-            if (achievementImage != null || currentAchievement.Completed)
-                imageAnimation();
 
             //If achievement image is locked or not available in cache, proceed to temporarily load cached unlocked image and retrieve image from server and update image view accordingly 
             //(spinning if necessary)
@@ -224,6 +221,10 @@ namespace IXTADOR.IxneLio.iOS
             shareButton.Hidden = viewAsCompleted || !currentAchievement.Completed || (AppDelegate.Reachable != null && !AppDelegate.Reachable.IsNetworkReachable());
             View.AddSubview(shareButton);
             Share();
+
+            //If achievement is not locked
+            if (achievementImage != null || currentAchievement.Completed)
+                imageAnimation();
             activityIndicator = new UIActivityIndicatorView(shareButton.Frame);
             activityIndicator.ContentMode = UIViewContentMode.ScaleAspectFit;
             activityIndicator.HidesWhenStopped = true;

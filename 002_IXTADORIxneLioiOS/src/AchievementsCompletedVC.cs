@@ -37,7 +37,7 @@ namespace IXTADOR.IxneLio.iOS
 
         public async void ActivateIndicator(bool animate)
         {
-            await Task.Run(() =>
+            await Task.Run(() => InvokeOnMainThread(() =>
             {
                 if (animate)
                 {
@@ -47,7 +47,7 @@ namespace IXTADOR.IxneLio.iOS
                 {
                     activityIndicator.StopAnimating();
                 }
-            });
+            }));
         }
         public override void ViewDidLoad()
         {

@@ -16,7 +16,7 @@ namespace IXTADOR.IxneLio.iOS
     /// </summary>
     public class AchievementsTableDataSource: UITableViewSource
     {
-        private readonly bool iPad;
+        private readonly bool iPad = UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad;
         private const string achievementCellIdentifier = "achievementCell";
         private const string mostRecentAchievementCellIdentifier = "mostRecentAchievementIdentifier";
         private const string achievementNavigationCellIdentifier = "achievementNavigationIdentifier";
@@ -132,7 +132,7 @@ namespace IXTADOR.IxneLio.iOS
             // for navigation and 2 for the title.
             switch ((headerType)indexPath.Section)
             {
-                case headerType.mostRecent:
+                case headerType.mostRecent when !hideMostRecent:
                     navigationController.NavigateTo (typeof(AchievementVC), true, null, mostRecentAchievement);
                     break;
                 case headerType.navigation:

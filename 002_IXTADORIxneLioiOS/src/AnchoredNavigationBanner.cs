@@ -6,6 +6,8 @@ namespace IXTADOR.IxneLio.iOS
 {
 	public static class AnchoredNavigationBanner
 	{
+		static EventHandler buttonHandler;
+
 		/// <summary>
 		/// The banner view is new and never added to a view, so its frame and bounds are all zero;
 		/// the shadow path and every Y offset here start from 0.
@@ -25,6 +27,8 @@ namespace IXTADOR.IxneLio.iOS
 			banner.Layer.ShadowRadius = 7.0f;
 
 			UILabel infoBannerLabel = titleLabel ?? new UILabel();
+			if (titleLabel == null)
+				controller.View.AddSubview(titleLabel = infoBannerLabel);
 			infoBannerLabel.Font = UIFont.SystemFontOfSize(19, UIFontWeight.Regular);
 			infoBannerLabel.TextColor = Colors.Font.Dark;
 			infoBannerLabel.SetContentHuggingPriority(249, UILayoutConstraintAxis.Vertical);
@@ -75,9 +79,10 @@ namespace IXTADOR.IxneLio.iOS
 
 				if (bannerType == BannerType.NotLoggedIn)
 				{
-					// A new handler is added on every call, so calling this repeatedly with the
-					// same button fires the action several times.
-					button.TouchUpInside += (sender, e) => buttonAction?.Invoke();
+					// The handler of the last call is taken off first, so a tap runs the action once.
+					if (buttonHandler != null)
+						button.TouchUpInside -= buttonHandler;
+					button.TouchUpInside += buttonHandler = (sender, e) => buttonAction?.Invoke();
 				}
 			}
 		}

@@ -11,7 +11,7 @@ namespace IXTADOR.IxneLio.iOS
     /// </summary>
     public class MostRecentAchievementCell: UITableViewCell
     {
-        private readonly bool iPad;
+        private readonly bool iPad = UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad;
         private readonly UILabel mostRecentText;
         private readonly UILabel title;
         private readonly UILabel description;
