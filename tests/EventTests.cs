@@ -1,5 +1,11 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using IXTADOR.IxneLio.iOS;
+using IXTADOR.IxneLio.Shared.Business;
+using UIKit;
 using Xunit;
 
 namespace Tests
@@ -95,6 +101,63 @@ namespace Tests
 
 			Assert.Contains ("alert:  - Events are open to members from NL only.", abroad);
 			Assert.Contains ("  0: Profile", abroad);
+		}
+
+		static readonly Type loop = typeof (UIView).Assembly.GetType ("IOSHost.MainLoop");
+
+		/// <summary>
+		/// Runs the test on the app's main loop, here the test's own thread; an exception the loop meets fails it.
+		/// </summary>
+		static void OnMainLoop (Action test)
+		{
+			var context = SynchronizationContext.Current;
+			loop.GetMethod ("Start").Invoke (null, null);
+			try {
+				test ();
+			} finally {
+				loop.GetField ("mainThread", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, null);
+				SynchronizationContext.SetSynchronizationContext (context);
+			}
+		}
+
+		static void RunUntil (Func<bool> done)
+		{
+			for (int i = 0; i < 100 && !done (); i++)
+				loop.GetMethod ("RunFor").Invoke (null, new object[] { 100 });
+		}
+
+		[Fact]
+		public void APullWithoutTheServerStopsTheSpinnerAndKeepsTheRows ()
+		{
+			OnMainLoop (() => {
+				var list = new EventOptionsVC ();
+				var spinner = list.View.Subviews.OfType<UIActivityIndicatorView> ().Single ();
+				var table = list.View.Subviews.OfType<UITableView> ().Single ();
+				RunUntil (() => !spinner.IsAnimating);
+				ServerFixture.Unreachable (() => {
+					table.RefreshControl.SendActionForControlEvents (UIControlEvent.ValueChanged);
+					RunUntil (() => !spinner.IsAnimating);
+					return Task.CompletedTask;
+				}).Wait ();
+
+				Assert.False (spinner.IsAnimating);
+				Assert.Equal (2, (int)table.Source.RowsInSection (table, 2));
+			});
+		}
+
+		[Fact]
+		public void AnEventWhoseImageTheServerLacksShowsWithoutIt ()
+		{
+			OnMainLoop (() => {
+				var page = (EventVC)UIStoryboard.FromName ("Main", null).InstantiateViewController ("EventVC");
+				page.currentEvent = new Event { Code = "LOST", Name = "Lost cup", UrlEventImage = "events/images/lost.png", Messages = new EventMessages () };
+				new UINavigationController (page);
+				page.ViewDidAppear (false);
+				var title = page.View.Subviews.OfType<UILabel> ();
+				RunUntil (() => title.Any (l => l.Text == "Lost cup"));
+
+				Assert.Contains (title, l => l.Text == "Lost cup");
+			});
 		}
 	}
 }

@@ -99,9 +99,12 @@ namespace IXTADOR.IxneLio.iOS
 
 				var client = new HttpClient();
 				var imageUrl = model.HOST_URL + "/" + uri;
-				// No try/catch is present, so a failed download throws out of this async void
-				// method.
-				var imageData = await client.GetByteArrayAsync(imageUrl);
+				// A failed download leaves the image out.
+				byte[] imageData = null;
+				try {
+					imageData = await client.GetByteArrayAsync(imageUrl);
+				} catch (HttpRequestException) {
+				}
 
 				if (imageData != null) {
 					var uiImage = new UIImage (NSData.FromArray (imageData));
@@ -215,9 +218,9 @@ namespace IXTADOR.IxneLio.iOS
 				return;
 			}
 
-			var profileResult =  await model.CustomApi.GetProfile(member.MemberId);
 			string pid = currentEvent.Code;
 			var result =  await model.CustomApi.JoinEvent(pid, member.MemberId);			
+			var profileResult =  await model.CustomApi.GetProfile(member.MemberId);
 
 			// Joining only counts as a success when the "loggedin" preference is exactly "true".
 			if (loginvalue == "true") {

@@ -188,9 +188,8 @@ namespace IXTADOR.IxneLio.iOS
                         {
                             await _model.GetMatchList(true);
                             CommonEffectsHandler.SetNavigationBackButton(this, Constants.navig8ToMain);
-                            // Reads element 0, which assumes GetMatchList returned at least one
-                            // match.
-                            _model.LogSomething($"segTest {_model.ChallengeMatchList[0].Level}");
+                            // Logs the first match's level; an empty match list logs none.
+                            _model.LogSomething($"segTest {_model.ChallengeMatchList.FirstOrDefault()?.Level}");
                         }
                         PerformSegue(Constants.segTest, this);
                     }
@@ -318,27 +317,33 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
             activityIndicator.StartAnimating();
 
             // All three fetches and the preference reads run in parallel; the awaits below only
-            // continue after every one finishes.
+            // continue after every one finishes. Without the server's answer the earlier lists stand.
             var joined = _model.GetJoinedEvents();
             var ongoing = _model.GetOngoingEvents();
             var upcoming = _model.GetUpcomingEvents();
-            await Task.WhenAll(
-                joined,
-                ongoing,
-                upcoming,
-                Task.Run(
-                    () => {
-                        allowPurchase = Convert.ToBoolean(GetContentOf(ALLOW_PURCHASE_ITEMS));
-                        // Counts as registered only when both a username and a password are
-                        // stored.
-                        isRegistered = (_model.GetUsernameFromPreferences() != null) && (_model.GetPasswordFromPreferences() != null);
-                    }
-                )
-            );
+            try
+            {
+                await Task.WhenAll(
+                    joined,
+                    ongoing,
+                    upcoming,
+                    Task.Run(
+                        () => {
+                            allowPurchase = Convert.ToBoolean(GetContentOf(ALLOW_PURCHASE_ITEMS));
+                            // Counts as registered only when both a username and a password are
+                            // stored.
+                            isRegistered = (_model.GetUsernameFromPreferences() != null) && (_model.GetPasswordFromPreferences() != null);
+                        }
+                    )
+                );
 
-            joinedEvents = joined.Result;
-            ongoingEvents = ongoing.Result;
-            upcomingEvents = upcoming.Result;
+                joinedEvents = joined.Result;
+                ongoingEvents = ongoing.Result;
+                upcomingEvents = upcoming.Result;
+            }
+            catch (HttpRequestException)
+            {
+            }
             // A null list counts as zero rows, so the table can still reload.
             numberOfJoinedEvents = joinedEvents?.Count ?? 0;
             numberOfOngoingEvents = ongoingEvents?.Count ?? 0;
