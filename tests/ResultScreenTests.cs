@@ -39,6 +39,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AcceptingATwoButtonTutorialRunsItsAcceptAction ()
+		{
+			var accepted = false;
+			var popUps = new System.Collections.Generic.LinkedList<IXTADOR.IxneLio.iOS.TutorialPopUp> ();
+			popUps.AddLast (new IXTADOR.IxneLio.iOS.TutorialPopUp { Title = "Practice?", TwoButtonDialog = true, OnAccept = () => accepted = true });
+			var overlay = new IXTADOR.IxneLio.iOS.TutorialOverlay (new CoreGraphics.CGRect (0, 0, 375, 667), popUps, null);
+
+			overlay.Subviews.OfType<UIKit.UIButton> ().First ().SendActionForControlEvents (UIKit.UIControlEvent.TouchUpInside);
+			Assert.True (accepted);
+		}
+
+		[Fact]
 		public void TheOptionsButtonOpensTheGameOptions ()
 		{
 			var options = Screens ("tap Options")[5];

@@ -168,9 +168,9 @@ namespace IXTADOR.IxneLio.iOS
             var imageMarginTop = 5;
             var imageSize = 110;
             
-            // Next advances the queue; the second button ends the whole tutorial; the X only hides
-            // the overlay without calling onExit.
-            btnNext = new BtnNextTutorial((sender, e) => ShowNextPopUp());
+            // Next advances the queue (as Accept it first runs the popup's OnAccept); the second button
+            // ends the whole tutorial; the X only hides the overlay without calling onExit.
+            btnNext = new BtnNextTutorial((sender, e) => { if (currentTutorial.TwoButtonDialog) OnTutorialAccept(currentTutorial.OnAccept); ShowNextPopUp(); });
             AddSubview(btnNext);
             title = new UILabel();
             AddSubview(title);
@@ -337,8 +337,7 @@ namespace IXTADOR.IxneLio.iOS
 
             ctx.AddRect(new CGRect(overlayPosX, overlayPosY, width, overlayHeight));
 
-            ctx.StrokePath();
-            ctx.FillPath();
+            ctx.DrawPath(CGPathDrawingMode.FillStroke);
             
             if(currentTutorial.ImagePath != null && currentTutorial.ImagePath.HasContent())
             {
@@ -378,7 +377,7 @@ namespace IXTADOR.IxneLio.iOS
 
                 ctx.SaveState();
                 ctx.AddPath(overlayClippath.CGPath);
-                ctx.Clip();
+                ctx.EOClip();
 
                 ctx.AddRect(Frame);
                 ctx.SetFillColor(overlayColor);

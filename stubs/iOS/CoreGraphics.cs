@@ -190,6 +190,10 @@ namespace CoreGraphics
 		{
 		}
 
+		public void EOClip ()
+		{
+		}
+
 		public void SaveState ()
 		{
 		}
