@@ -132,6 +132,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheProgressKnobStaysInsideItsView ()
+		{
+			var progress = new CustomProgressView { Frame = new CoreGraphics.CGRect (0, 0, 100, 100), ProgressMessage = "0/2" };
+			progress.Initialize ();
+			progress.LayoutSubviews ();
+
+			var knob = progress.Subviews.Last ().Frame;
+			Assert.InRange ((double)knob.X, 0, 100);
+			Assert.InRange ((double)knob.Y, 0, 100);
+		}
+
+		[Fact]
 		public void AnErrorTextLeavesTheCompletedListEmpty ()
 		{
 			var failed = new AchievementsCompletedVC (new AchievementsResult { ErrorText = "Unknown player" });

@@ -85,8 +85,8 @@ namespace IXTADOR.IxneLio.iOS
             // Places the progress knob on the arc end at the current progress, shifted by half its
             // thickness.
             var point = new CGPoint(
-                Layer.FrameWithoutAnchors.Width / 2 + (Layer.FrameWithoutAnchors.Width / 2 - thickness/4) * (float)Math.Cos(32 * Helpers.ToRadians + (360 - 64) * progress * Helpers.ToRadians) + Layer.FrameWithoutAnchors.Width / 2 - thickness / 2,
-                Layer.FrameWithoutAnchors.Height / 2 + (Layer.FrameWithoutAnchors.Height / 2 - thickness/4) * (float)Math.Sin(32 * Helpers.ToRadians + (360 - 64) * progress * Helpers.ToRadians) + Layer.FrameWithoutAnchors.Height / 2 - thickness / 2);
+                Layer.FrameWithoutAnchors.Width / 2 + (Layer.FrameWithoutAnchors.Width / 2 - thickness/4) * (float)Math.Cos(32 * Helpers.ToRadians + (360 - 64) * progress * Helpers.ToRadians) - thickness / 2,
+                Layer.FrameWithoutAnchors.Height / 2 + (Layer.FrameWithoutAnchors.Height / 2 - thickness/4) * (float)Math.Sin(32 * Helpers.ToRadians + (360 - 64) * progress * Helpers.ToRadians) - thickness / 2);
 
             progressBar.Transform = CGAffineTransform.MakeRotation(-45f * Helpers.ToRadians);
             progressBar.Frame = new CGRect((nfloat)point.X, (nfloat)point.Y, thickness, thickness);
