@@ -49,9 +49,9 @@ namespace IXTADOR.IxneLio.iOS
             base.ViewDidLoad();
             loadResources();
 
-            // Repeats every second and calls the exported PlaybackTimer selector by name, so
+            // Repeats every second and calls the exported HideControls selector by name, so
             // renaming that Export string silently breaks the timer.
-            _timer = NSTimer.CreateScheduledTimer(1, this, new ObjCRuntime.Selector("PlaybackTimer"), null, true);
+            _timer = NSTimer.CreateScheduledTimer(1, this, new ObjCRuntime.Selector("HideControls"), null, true);
         }
 
         /// <summary>
@@ -65,8 +65,7 @@ namespace IXTADOR.IxneLio.iOS
         }
 
         /// <summary>
-        /// Called from the one-second repeating timer; a tick that is not pushed back by
-        /// ResetControlTimer pauses the movie.
+        /// Pauses the movie.
         /// </summary>
         [Export("PlaybackTimer")]
         void PlaybackTimer()
@@ -98,7 +97,7 @@ namespace IXTADOR.IxneLio.iOS
             var showBigPlayButton = _moviePlayer.PlaybackState == MPMoviePlaybackState.Paused ||
                 _moviePlayer.PlaybackState == MPMoviePlaybackState.Stopped;
 
-            // Any playback state change delays the next pause tick and queues a relayout.
+            // Any playback state change delays the next hide tick and queues a relayout.
             ResetControlTimer();
             View.SetNeedsLayout();
         }
@@ -128,10 +127,9 @@ namespace IXTADOR.IxneLio.iOS
             _playbackTimer.Dispose();
             _playbackTimer = null;
 
-            // The finish reason is read again here, and an alert is shown whenever the key is
-            // present, whatever its value.
+            // The finish reason is read again here, and an alert is shown only for a playback error.
             var error = (NSNumber)notification.UserInfo.ObjectForKey(MPMoviePlayerController.PlaybackDidFinishReasonUserInfoKey);
-            if (error != null)
+            if (error != null && error.Int32Value == (int)MPMovieFinishReason.PlaybackError)
             {
                 new UIAlertView("Error", error.Description, null, "OK", null).Show();
             }
@@ -220,7 +218,7 @@ namespace IXTADOR.IxneLio.iOS
             _tapView.Alpha = 0;
             _tapView.Hidden = false;
 
-            UIView.Animate(0.5, 0, UIViewAnimationOptions.AllowUserInteraction, ShowControlsAnimationFinished, null);
+            UIView.Animate(0.5, 0, UIViewAnimationOptions.AllowUserInteraction, () => _tapView.Alpha = 1.0f, ShowControlsAnimationFinished);
         }
 
         [Export("ShowControlsAnimationFinished")]

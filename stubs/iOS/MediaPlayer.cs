@@ -31,6 +31,13 @@ namespace MediaPlayer
 		SeekingBackward,
 	}
 
+	public enum MPMovieFinishReason : long
+	{
+		PlaybackEnded,
+		PlaybackError,
+		UserExited,
+	}
+
 	public class MPMoviePlayerController : NSObject
 	{
 		public static readonly NSString LoadStateDidChangeNotification = new NSString ("MPMoviePlayerLoadStateDidChangeNotification");
