@@ -1,8 +1,12 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Foundation;
+using IXTADOR.IxneLio;
+using IXTADOR.IxneLio.iOS;
 using IXTADOR.IxneLio.Shared.UI;
 using IXTADOR.IxneLio.VideoEncryption;
+using UIKit;
 using Xunit;
 
 namespace Tests
@@ -89,6 +93,52 @@ namespace Tests
 
 			Assert.Contains ("== VideoVC: TUTORIAL\nrow tableView 0 0: Overview | How the app trains you", tutorial);
 		}
+
+		[Fact]
+		public void TheMenuComesBackAfterTheJumpToADifficultyAndWithoutTheTrainerImage ()
+		{
+			var menu = (TrainWithMeVC)UIStoryboard.FromName ("Main", null).InstantiateViewController ("TrainWithMeVC");
+			var trainer = Session.CurrentMission.Trainer;
+			var url = trainer.ImageURL;
+			trainer.ImageURL = ServerFixture.FreeAddress () + "trainers/femke.png";
+			try {
+				menu.ScrollToTrainingDifficulty = 1;
+				var root = new UIViewController ();
+				root.PresentViewController (menu, false, null);
+				menu.DismissViewController (false, null);
+				root.PresentViewController (menu, false, null);
+			} finally {
+				trainer.ImageURL = url;
+			}
+		}
+
+		/// <summary>
+		/// Runs on the app's main loop, here the test's own thread; the player stand-in plays nothing, so it stays stopped.
+		/// </summary>
+		[Fact]
+		public void TheVideoShowsTheBufferingSpinnerWhenLoadedAndFollowsThePlayerAfterAScreenOverIt ()
+		{
+			var loop = typeof (UIView).Assembly.GetType ("IOSHost.MainLoop");
+			var context = System.Threading.SynchronizationContext.Current;
+			loop.GetMethod ("Start").Invoke (null, null);
+			try {
+				var video = (PurchasedTrainingVC)UIStoryboard.FromName ("Main", null).InstantiateViewController ("PurchasedTrainingVC");
+				video.TrainingItem = Session.CurrentMission.Items.First ();
+				new UIViewController ().PresentViewController (video, false, null);
+				NSNotificationCenter.DefaultCenter.PostNotificationName (MediaPlayer.MPMoviePlayerController.LoadStateDidChangeNotification, null);
+				loop.GetMethod ("RunFor").Invoke (null, new object[] { 2500 });
+				Assert.Contains (video.View.Subviews.OfType<UIImageView> (), i => !i.Hidden && i.Image.ToString () == "spinner-width-background.png");
+
+				video.PresentViewController (new UIViewController (), false, null);
+				video.DismissViewController (false, null);
+				var play = video.View.Subviews.OfType<UIButton> ().Single (b => b.GetImageForState (UIControlState.Normal)?.ToString () == "player_play.png");
+				play.SendActionForControlEvents (UIControlEvent.TouchUpInside);
+				Assert.True (play.Selected);
+			} finally {
+				loop.GetField ("mainThread", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue (null, null);
+				System.Threading.SynchronizationContext.SetSynchronizationContext (context);
+			}
+		}
 	}
 
 	public class TrainingTests
@@ -113,6 +163,17 @@ namespace Tests
 				Assert.NotEqual (File.ReadAllBytes (file), File.ReadAllBytes (decrypted));
 				new RC4Alt ("42-750.mp4" + "pass" + "salt", decrypted).StartEncryptByChunks ();
 				Assert.Equal (File.ReadAllBytes (file), File.ReadAllBytes (decrypted));
+			}
+		}
+
+		[Fact]
+		public void TheTutorialTakesItsBadgeOutOfTheBarWhenLeft ()
+		{
+			var bar = new UINavigationController (new UIViewController ());
+			for (int i = 0; i < 2; i++) {
+				bar.PushViewController (UIStoryboard.FromName ("Main", null).InstantiateViewController ("VideoVC"), false);
+				Assert.Single (bar.NavigationBar.Subviews.OfType<ButtonBadge> ());
+				bar.PopViewController (false);
 			}
 		}
 

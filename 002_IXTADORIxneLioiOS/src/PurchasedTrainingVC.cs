@@ -42,6 +42,7 @@ namespace IXTADOR.IxneLio.iOS
 		private UIImageView _spinnerBackground;
 		private String _filename;
 		private bool _isVisible;
+		private bool _observersRemoved;
 		UIDeviceOrientation _currentOrientation;
 
 		[Outlet]
@@ -173,6 +174,20 @@ namespace IXTADOR.IxneLio.iOS
 			if (_model.getEncrypt()) {
 				_scrubber.Hidden = true;
 			}
+
+			if (this._observersRemoved) {
+				this._observersRemoved = false;
+				this._productsFetchedObserver = NSNotificationCenter.DefaultCenter.AddObserver (AppSettings.IapProductsFetchedNotification, this.ProductsFetched);
+				this._requestFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver (AppSettings.IapRequestFailedNotification, this.RequestFailed);
+				this._transactionSucceededObserver = NSNotificationCenter.DefaultCenter.AddObserver (AppSettings.IapTransactionSucceededNotification, this.TransactionSucceeded);
+				this._transactionFailedObserver = NSNotificationCenter.DefaultCenter.AddObserver (AppSettings.IapTransactionFailedNotification, this.TransactionFailed);
+				this._loadStateObserver = NSNotificationCenter.DefaultCenter.AddObserver (MPMoviePlayerController.LoadStateDidChangeNotification, this.MovieLoaded);
+				this._playbackFinishObserver = NSNotificationCenter.DefaultCenter.AddObserver (MPMoviePlayerController.PlaybackDidFinishNotification, this.MovieFinished);
+				this._enterFullScreenObserver = NSNotificationCenter.DefaultCenter.AddObserver (MPMoviePlayerController.WillEnterFullscreenNotification, this.GoingFullscreen);
+				this._exitFullScreenObserver = NSNotificationCenter.DefaultCenter.AddObserver (MPMoviePlayerController.WillExitFullscreenNotification, this.LeavingFullscreen);
+				this._stateChangeObserver = NSNotificationCenter.DefaultCenter.AddObserver (MPMoviePlayerController.PlaybackStateDidChangeNotification, this.StateChanged);
+				this._orientationChangeObserver = NSNotificationCenter.DefaultCenter.AddObserver (UIDevice.OrientationDidChangeNotification, this.OrientationChanged);
+			}
 		}
 
 		public override void ViewWillDisappear (bool animated) {
@@ -200,6 +215,8 @@ namespace IXTADOR.IxneLio.iOS
 				this._spinnerView.RemoveFromSuperview ();
 			if (_spinnerBackground != null)
 				this._spinnerBackground.RemoveFromSuperview ();
+
+			this._observersRemoved = true;
 
 			if (_productsFetchedObserver != null)
 				NSNotificationCenter.DefaultCenter.RemoveObserver (_productsFetchedObserver);
@@ -377,7 +394,7 @@ namespace IXTADOR.IxneLio.iOS
 
 		[Export("PlaybackTimer")]
 		private void PlaybackTimer() {
-			if ((this._spinnerBackground != null) && (this._spinnerView != null) && (this._spinnerBackground.Hidden == false) && (this._spinnerView.Hidden == false)) {
+			if ((this._spinnerBackground != null) && (this._spinnerView != null) && ((this._spinnerBackground.Hidden == false) || (this._spinnerView.Hidden == false))) {
 				if (this._moviePlayer.PlaybackState == MPMoviePlaybackState.Playing) {
 					this._spinnerBackground.Hidden = true;
 					this._spinnerView.Hidden = false;
@@ -802,6 +819,7 @@ namespace IXTADOR.IxneLio.iOS
 
 				this.View.Subviews.ToList().ForEach(item => item.RemoveFromSuperview());
 
+				this.ViewWillDisappear(false);
 				this.Dispose();
 				this.DisposeCustomerView();
 			}

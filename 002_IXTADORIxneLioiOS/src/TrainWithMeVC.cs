@@ -218,12 +218,12 @@ namespace IXTADOR.IxneLio.iOS
                             if (data != null)
                             {
                                 UIImage image = new UIImage(Foundation.NSData.FromArray(data));
-                                trainerImageView.Image = image;
+                                InvokeOnMainThread(() => trainerImageView.Image = image);
                             }
                         }
                         catch
                         {
-                            trainerImageView.Image = UIImage.FromFile("Images/loader.gif");
+                            InvokeOnMainThread(() => trainerImageView.Image = UIImage.FromFile("Images/loader.gif"));
                         }
                     });
                 }
@@ -242,12 +242,12 @@ namespace IXTADOR.IxneLio.iOS
                             if (data != null)
                             {
                                 UIImage image = new UIImage(Foundation.NSData.FromArray(data));
-                                trainerImageView.Image = image;
+                                InvokeOnMainThread(() => trainerImageView.Image = image);
                             }
                         }
                         catch
                         {
-                            trainerImageView.Image = UIImage.FromFile("Images/loader.gif");
+                            InvokeOnMainThread(() => trainerImageView.Image = UIImage.FromFile("Images/loader.gif"));
                         }
                     });
                 }
@@ -301,10 +301,10 @@ namespace IXTADOR.IxneLio.iOS
             }
             else if (teleportScrolling)
             {
-                var indexPath = this._dataSource.TrainingSections.Max();
-                // The stored path is used only when it is a section header row inside the goal
-                // sections.
-                if (indexPath.Row == 0 && indexPath.Section > 0 && indexPath.Section <= _model.TrainingGoals.Count)
+                var indexPath = this._dataSource.TrainingSections.OrderBy(path => path.Section).ThenBy(path => path.Row).LastOrDefault();
+                // The stored path is used only when there is one and it is a section header row
+                // inside the goal sections.
+                if (indexPath != null && indexPath.Row == 0 && indexPath.Section > 0 && indexPath.Section <= _model.TrainingGoals.Count)
                 {
                     if (this.tableView.ContentSize.Height > this.tableView.Frame.Height)
                     {
@@ -316,7 +316,7 @@ namespace IXTADOR.IxneLio.iOS
             }
         }
 
-		public override void ViewWillAppear(bool animated)
+		public override async void ViewWillAppear(bool animated)
 		{
             // Any section opened by a tap is closed whenever the view reappears.
             if (this._currentIndexPath != null)
@@ -328,13 +328,15 @@ namespace IXTADOR.IxneLio.iOS
 			
 			var image = btnTrainerChange.GetImageForState(UIControlState.Normal);
 			// The trainer button image is downloaded again when it is missing or its Description
-			// differs from the trainer URL. Wait blocks until the download completes.
+			// differs from the trainer URL. The old image stays until the download completes, and
+			// stays when it fails.
 			if (image == null || !string.Equals(image.Description, Mission.Trainer.ImageURL))
 			{
 				var req = new HttpRequester();
 				var t = req.GetByteArrayAsync(Session.CurrentMission.Trainer.ImageURL);
-                t.Wait();
-                btnTrainerChange.SetImage(UIImage.LoadFromData(NSData.FromArray(t.Result)), UIControlState.Normal);
+                await Task.WhenAny(t);
+                if (t.Status == TaskStatus.RanToCompletion)
+                    btnTrainerChange.SetImage(UIImage.LoadFromData(NSData.FromArray(t.Result)), UIControlState.Normal);
 			}
 		}
 

@@ -19,6 +19,8 @@ namespace IXTADOR.IxneLio.iOS
 
 		private static List<StoryVO> StoryList;
 
+		private ButtonBadge badge;
+
 		public VideoVC(IntPtr handle) : base(handle)
 		{
 		}
@@ -37,6 +39,13 @@ namespace IXTADOR.IxneLio.iOS
 			LoadResources();
 		}
 
+		public override void ViewWillDisappear(bool animated)
+		{
+			base.ViewWillDisappear(animated);
+
+			badge?.RemoveFromSuperview();
+		}
+
 		private static void CreateStoryList()
 		{
 			StoryList = new List<StoryVO>();
@@ -51,7 +60,7 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			this.NavigationItem.Title = GameStrings.Get("TUTORIAL");
 
-			ButtonBadge badge = new ButtonBadge(225, 19, BoardVC.HideVideoLearning);
+			badge = new ButtonBadge(225, 19, BoardVC.HideVideoLearning);
 			badge.Count = 0;
 			badge.Frame = new CGRect(10, 4.3, 40, 36);
 			this.NavigationController.NavigationBar.AddSubview(badge);
