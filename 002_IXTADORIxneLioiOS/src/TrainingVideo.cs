@@ -14,7 +14,7 @@ namespace IXTADOR.IxneLio.iOS
 			foreach (var item in trainingItems)
 			{
 				// Items with no downloaded or stored video are skipped.
-				var video = SharedService.VideoService.GetDownloadedVideosOrStorediCloudUrl(null, item.ThumbnailFilename).Value.Video;
+				var video = SharedService.VideoService.GetDownloadedVideosOrStorediCloudUrl(null, item.ThumbnailFilename)?.Video;
 				if (video != null)
 				{
 					// When there is no description, the thumbnail filename without its extension
