@@ -55,6 +55,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DismissingASuggestedPrivatePlayerAsksNoFollow ()
+		{
+			var output = Social ("frank", "fisher", "tap Find & Invite", "tap 0 4 Dismiss", "tap Following");
+
+			Assert.Contains ("row UserConnectionsTable 0 4: Erin | Approves each follower", After (output, "tap 0 4 Dismiss"));
+			Assert.DoesNotContain ("Erin", AppDriver.Last (output));
+		}
+
+		[Fact]
 		public void TheInviteRowsShowTheFacebookInviteAndTheShareSheet ()
 		{
 			var output = Social ("alice", "wonderland", "tap Find & Invite", "row 1 1", "back", "row 1 2");

@@ -290,8 +290,8 @@ namespace IXTADOR.IxneLio.iOS
         }
 
         /// <summary>
-        /// Sets the user to Pending on the potential connections table and to None on other tables.
-        /// The old status is restored if the server call fails.
+        /// Sets the user to None, on every table. The old status is restored if the server call
+        /// fails.
         /// </summary>
         async void DismissUserConnectionCell(object sender, bool isDisapproving = false)
         {
@@ -304,7 +304,7 @@ namespace IXTADOR.IxneLio.iOS
             var selectedUser = resultsTable.FirstOrDefault(um => um.UserId == cell.UserId);
             if (selectedUser != null)
             {
-                var newStatus = tableType == (UserConnectionsTableType.PotentialUserConnections) ? UserConnectionStatus.Pending : UserConnectionStatus.None;
+                var newStatus = UserConnectionStatus.None;
                 UserConnectionStatus oldStatus = selectedUser.Status;
                 selectedUser.Status = newStatus;
                 ConnectionStatusRequestResult result = await ClientServices.RequestConnectionStatus(selectedUser.UserId, newStatus);
