@@ -1,5 +1,10 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using IXTADOR.IxneLio.iOS;
+using IXTADOR.IxneLio.Shared.Business;
+using UIKit;
 using Xunit;
 
 namespace Tests
@@ -71,6 +76,39 @@ namespace Tests
 			Bell ("olga", "otter", "row 0 0", "wait 300", "tap Menu", "tap blockPlayerButton", "wait 300");
 			Assert.DoesNotContain ("olga blocks quinn", server.Get ("connections/blocks"));
 			Assert.DoesNotContain ("not available", AppDriver.Last (Bell ("quinn", "quartz", "row 0 0", "wait 300")));
+		}
+
+		/// <summary>
+		/// On the app's main loop, here the test's own thread: the block button lies on the phone's screen, and a block the
+		/// server refuses (a player it does not know) keeps the options open with its message and reports no block.
+		/// </summary>
+		[Fact]
+		public void TheBlockButtonIsOnTheScreenAndARefusedBlockKeepsTheOptions ()
+		{
+			var loop = typeof (UIView).Assembly.GetType ("IOSHost.MainLoop");
+			var shared = typeof (UIApplication).GetProperty ("SharedApplication");
+			var app = shared.GetValue (null);
+			var context = SynchronizationContext.Current;
+			shared.SetValue (null, app ?? new UIApplication ());
+			loop.GetMethod ("Start").Invoke (null, null);
+			try {
+				var reported = false;
+				var options = new InspectUserProfileOptionsVC ("nobody", UserConnectionStatus.None, s => reported = true);
+				var button = options.View.Subviews.OfType<UIButton> ().Single ();
+				options.ViewDidLayoutSubviews ();
+				Assert.InRange<double> (button.Frame.Right, 0, UIScreen.MainScreen.Bounds.Width);
+				Assert.InRange<double> (button.Frame.Y, 0, UIScreen.MainScreen.Bounds.Height);
+
+				button.SendActionForControlEvents (UIControlEvent.TouchUpInside);
+				for (int i = 0; i < 100 && options.View.Subviews.OfType<UIActivityIndicatorView> ().Any (); i++)
+					loop.GetMethod ("RunFor").Invoke (null, new object[] { 100 });
+				Assert.Contains (options.View.Subviews.OfType<UILabel> (), l => l.Text == "No such player.");
+				Assert.False (reported);
+			} finally {
+				loop.GetField ("mainThread", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, null);
+				SynchronizationContext.SetSynchronizationContext (context);
+				shared.SetValue (null, app);
+			}
 		}
 	}
 }

@@ -79,13 +79,13 @@ namespace IXTADOR.IxneLio.iOS
 
             if (orientation == UIInterfaceOrientation.Portrait || orientation == UIInterfaceOrientation.PortraitUpsideDown)
             {
-                // Portrait: margin = half the screen height - 100. For example, height 812 gives
-                // 306, so y = 812 - 612 = 200.
-                buttonMargin = (int)(UIScreen.MainScreen.Bounds.Height * 0.5) - 100;
+                // Portrait: margin = half the screen width - 100, which centres the 200-point
+                // button. For example, width 375 gives 87, so with height 812, y = 812 - 174 = 638.
+                buttonMargin = (int)(UIScreen.MainScreen.Bounds.Width * 0.5) - 100;
             }
             else
             {
-                buttonMargin = (int)(UIScreen.MainScreen.Bounds.Width * 0.5) - 100;
+                buttonMargin = (int)(UIScreen.MainScreen.Bounds.Height * 0.5) - 100;
             }
 
             blockPlayerButton.Frame = new CoreGraphics.CGRect(
@@ -112,11 +112,11 @@ namespace IXTADOR.IxneLio.iOS
 
             if (orientation == UIInterfaceOrientation.Portrait || orientation == UIInterfaceOrientation.PortraitUpsideDown)
             {
-                buttonMargin = (int)(UIScreen.MainScreen.Bounds.Height * 0.5) - 100;
+                buttonMargin = (int)(UIScreen.MainScreen.Bounds.Width * 0.5) - 100;
             }
             else
             {
-                buttonMargin = (int)(UIScreen.MainScreen.Bounds.Width * 0.5) - 100;
+                buttonMargin = (int)(UIScreen.MainScreen.Bounds.Height * 0.5) - 100;
             }
 
             // The spinner is placed over the button, using the same margin rule as
@@ -142,6 +142,7 @@ namespace IXTADOR.IxneLio.iOS
                 {
                     activityIndicator.RemoveFromSuperview();
                     MWToast.Show(result.ErrorText, enormousView: View);
+                    return;
                 }
                 else if (result?.Error != null)
                 {
@@ -151,10 +152,9 @@ namespace IXTADOR.IxneLio.iOS
                     errorAlert.AddAction(UIAlertAction.Create(
                         "OK", UIAlertActionStyle.Cancel, null));
                     PresentViewController(errorAlert, true, null);
+                    return;
                 }
 
-                // DENIED is reported and the screen is dismissed even when the call failed, since
-                // the error branches do not return.
                 dismissAction(UserConnectionStatus.DENIED);
                 DismissViewController(true, null);
             }
@@ -167,11 +167,13 @@ namespace IXTADOR.IxneLio.iOS
                 {
                     activityIndicator.RemoveFromSuperview();
                     MWToast.Show(result.ErrorText, enormousView: View);
+                    return;
                 }
                 else if (result?.Error != null)
                 {
                     activityIndicator.RemoveFromSuperview();
                     MWToast.Show(NetworkService.service.PrintError(result.Error), enormousView: View);
+                    return;
                 }
 
                 this.dismissAction(UserConnectionStatus.ACCEPTED);
