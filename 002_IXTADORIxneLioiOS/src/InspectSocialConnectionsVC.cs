@@ -36,9 +36,9 @@ namespace IXTADOR.IxneLio.iOS
 			this.startingTab = startingTab;
 		}
 
-		public async void ActivateIndicator(bool animate)
+		public void ActivateIndicator(bool animate)
 		{
-			await Task.Run(() =>
+			InvokeOnMainThread(() =>
 			{
 				if (animate)
 				{

@@ -115,14 +115,15 @@ namespace IXTADOR.IxneLio.iOS
         }
 
         /// <summary>
-        /// Puts back the button saved by ShowActivityIndicator and clears the saved reference, so a
-        /// second call sets the right button to null.
+        /// Puts back the button saved by ShowActivityIndicator while the indicator is shown, and
+        /// clears the saved reference; a second call leaves the right button as it is.
         /// </summary>
         private void HideActivityIndicator()
         {
             try
             {
-                this.NavigationItem.SetRightBarButtonItem(_spinner, true);
+                if (this.NavigationItem.RightBarButtonItem?.CustomView == _activityIndicator)
+                    this.NavigationItem.SetRightBarButtonItem(_spinner, true);
                 _spinner = null;
                 _activityIndicator.StopAnimating();
             }
@@ -147,8 +148,7 @@ namespace IXTADOR.IxneLio.iOS
 
                 UpdateUIwithProfileResult(result);
                 // On success this is the second hide call, since UpdateUIwithProfileResult also
-                // hides the indicator. After the first call _spinner is null, so the saved button
-                // is already back.
+                // hides the indicator; the saved button is already back and stays.
                 HideActivityIndicator();
             }
             catch (Exception ex)

@@ -18,7 +18,7 @@ namespace IXTADOR.IxneLio.iOS
         {
             // Fire and forget: the task is not kept, so connection failures are never seen here.
             Task.Run(() =>
-                client.ConnectAsync(new Uri("ws://203.0.113.10/"), CancellationToken.None));
+                client.ConnectAsync(new Uri("wss://203.0.113.10/"), CancellationToken.None));
         }
     }
 }

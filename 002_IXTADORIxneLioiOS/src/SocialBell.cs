@@ -24,9 +24,7 @@ namespace IXTADOR.IxneLio.iOS
 
         private void Initialize(UINavigationController navigationController, UIImage image)
         {
-            // Bound to AllEvents, so any control event on the button, not only a completed tap,
-            // pushes a new bell screen.
-            this.Event(UIControlEvent.AllEvents, (sender, e) =>
+            this.Event(UIControlEvent.TouchUpInside, (sender, e) =>
             {
                 var socialBellVC = UIStoryboard.FromName("Main", null).InstantiateViewController("SocialBellVC") as SocialBellVC;
                 navigationController.PushViewController(socialBellVC, true);
@@ -218,7 +216,7 @@ namespace IXTADOR.IxneLio.iOS
                 var width = Bounds.Width;
                 var height = Bounds.Height;
 
-                ctx.AddArc(width / 2, height / 2, width / 2, 0f, 360f, true);
+                ctx.AddArc(width / 2, height / 2, width / 2, 0f, (float)Math.PI * 2, true);
                 ctx.DrawPath(CoreGraphics.CGPathDrawingMode.Fill);
             }
         }
