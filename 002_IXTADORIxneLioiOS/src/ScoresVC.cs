@@ -110,8 +110,8 @@ namespace IXTADOR.IxneLio.iOS
 
 		/// <summary>
 		/// Downloads one profile picture and pushes it into the matching row. "N" means there is no
-		/// media. Only one download runs at a time: a running one is waited on synchronously,
-		/// blocking the caller.
+		/// media. A running download is waited on only until it has sent its request, so downloads
+		/// may overlap; each shows the image it fetched.
 		/// </summary>
 		void BeginDownloadingImage (string media, NSIndexPath indexPath)
 		{
@@ -127,8 +127,8 @@ namespace IXTADOR.IxneLio.iOS
 				return;
 			}
 
-			// profileImage is static and shared by all downloads. The main-thread block reads it
-			// after this download sets it, which relies on downloads never overlapping.
+			// profileImage is static and shared by all downloads, so the main-thread block shows
+			// the image this download fetched rather than profileImage.
 			profileImage = null;
 
 			DownloadTask = new Task (async () => {
@@ -138,15 +138,17 @@ namespace IXTADOR.IxneLio.iOS
 
 				// Only the last row falls back to the bundled nobody.gif when no image data
 				// arrives.
+				UIImage image;
 				if (indexPath.Row == tableViewHighscores.Source.RowsInSection (tableViewHighscores, 0) - 1 && (data == null || data.Length == 0)) {
-					profileImage = ImageHelper.CreateProfileImage (Path.Combine (NSBundle.MainBundle.ResourcePath, @"Content/Banner/nobody.gif"));
+					image = ImageHelper.CreateProfileImage (Path.Combine (NSBundle.MainBundle.ResourcePath, @"Content/Banner/nobody.gif"));
 				} else {
-					profileImage = ImageHelper.CreateProfileImage (data);
+					image = ImageHelper.CreateProfileImage (data);
 				}
+				profileImage = image;
 
 				InvokeOnMainThread (() => {
-					// Row 8 uses the summary cell layout.
-					var cell = tableViewHighscores.DequeueReusableCell ((indexPath.Row == 8) ? "CellSummary" : "Cell");
+					// The row's cell on screen; none while the row is scrolled away.
+					var cell = tableViewHighscores.CellAt (indexPath);
 					if (model.CurrentCategory == PROFILE) {
 						if (indexPath.Row == 0) {
 							// In profile mode, row 0 reloads itself and the summary row 8
@@ -154,8 +156,9 @@ namespace IXTADOR.IxneLio.iOS
 							// tagged TAG_IMAGE.
 							tableViewHighscores.ReloadRows (new NSIndexPath[] { indexPath, NSIndexPath.FromRowSection (8, 0) }, UITableViewRowAnimation.None);
 						} else {
-							var c = (UIImageView)cell.ViewWithTag (ScoresVC.TAG_IMAGE);
-							c.Image = ScoresVC.profileImage;
+							var c = (UIImageView)cell?.ViewWithTag (ScoresVC.TAG_IMAGE);
+							if (c != null)
+								c.Image = image;
 						}
 					} else {
 						tableViewHighscores.ReloadRows (new NSIndexPath[] { indexPath }, UITableViewRowAnimation.None);
