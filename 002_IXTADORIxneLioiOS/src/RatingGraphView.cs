@@ -50,9 +50,9 @@ namespace IXTADOR.IxneLio.iOS
                 using (var ctx = UIGraphics.GetCurrentContext())
                 {
                     var stepLengthX = (Frame.Width - (2 * RatingGraphView.gridWidth)) / ratings.Count;
-                    var ratingDifference = maxRating - minRating;
-                    // Equal ratings give a zero difference, and float division by zero yields
-                    // infinity for the vertical step.
+                    // Equal ratings count as a difference of 1, so the vertical step stays finite
+                    // and their line is drawn flat.
+                    var ratingDifference = Math.Max(maxRating - minRating, 1);
                     var stepLengthY = (Frame.Height - (4 * RatingGraphView.gridWidth)) / ratingDifference;
 
                     var font = UIFont.FromName("HelveticaNeue-Light", 20);
@@ -75,15 +75,14 @@ namespace IXTADOR.IxneLio.iOS
                             if (yDiv < 0)
                             {
 
-                                // Integer division by 255, so opacity is 0 unless the numerator is
-                                // at least 255.
-                                opacity = (RatingGraphView.gridRectAmountY + (yDiv * 50) - 200) / 255;
+                                // Opacity is a fraction of 255.
+                                opacity = (RatingGraphView.gridRectAmountY + (yDiv * 50) - 200) / 255.0;
                                 text = new NSString("" + ((-2 - yDiv) * 50));
                             }
                             else
                             {
 
-                                opacity = (RatingGraphView.gridRectAmountY + (yDiv * 50) - 200) / 255;
+                                opacity = (RatingGraphView.gridRectAmountY + (yDiv * 50) - 200) / 255.0;
                                 text = new NSString("" + (yDiv * 50));
                             }
 

@@ -142,11 +142,11 @@ namespace IXTADOR.IxneLio.iOS
         }
 
         /// <summary>
-        /// The indicator is changed inside Task.Run, that is, off the main thread.
+        /// Task.Run hands the change back to the main thread, where UIKit wants it.
         /// </summary>
         public async void ActivateIndicator(bool animate)
         {
-            await Task.Run(() =>
+            await Task.Run(() => InvokeOnMainThread(() =>
             {
                 if (animate)
                 {
@@ -156,7 +156,7 @@ namespace IXTADOR.IxneLio.iOS
                 {
                     activityIndicator.StopAnimating();
                 }
-            });
+            }));
         }
 
         // MARK: UTILITY
