@@ -109,7 +109,13 @@ namespace IXTADOR.IxneLio.iOS
                     
                     BeginInvokeOnMainThread(() =>
                     {
+                        // Missing data or bytes that are no image are not kept, so the image is
+                        // tried again later.
+                        if (img == null || img.Length == 0)
+                            return;
                         var image = UIImage.FromData(NSData.FromArray(img));
+                        if (image == null)
+                            return;
 
                         images[media] = image;
                         // A "/profile" segment after the start also sets the shared profile
@@ -242,11 +248,13 @@ namespace IXTADOR.IxneLio.iOS
 
 	                    this.Controller.BeginInvokeOnMainThread(() =>
                         {
-                            // Empty or missing data leaves the cache unchanged, so the image is
-                            // tried again on a later call.
+                            // Empty, missing or undecodable data leaves the cache unchanged, so the
+                            // image is tried again on a later call.
                             if (img == null || img.Length == 0)
                                 return;
                             var image = UIImage.FromData(NSData.FromArray(img));
+                            if (image == null)
+                                return;
 
                             images[media] = image;
                             if (media.IndexOf("/profile") > 0)

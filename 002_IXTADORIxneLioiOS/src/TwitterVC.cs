@@ -110,16 +110,16 @@ namespace IXTADOR.IxneLio.iOS
 							}
 							else
 							{
-                                // Only the first image stored for a URL is kept.
-                                if (!images.ContainsKey(media))
-								{
-                                    images[media] = image;
-								}
-								
                                 this.BeginInvokeOnMainThread(() =>
                                 {
 									using(var pool = new NSAutoreleasePool())
                                     {
+                                        // Only the first image stored for a URL is kept; the
+                                        // cache is changed on the main thread, which reads it.
+                                        if (!images.ContainsKey(media))
+                                        {
+                                            images[media] = image;
+                                        }
 										tableView.ReloadSections(NSIndexSet.FromIndex(indexPath.Section), UITableViewRowAnimation.None);
                                     
                                     }
