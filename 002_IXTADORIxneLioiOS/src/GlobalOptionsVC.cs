@@ -149,8 +149,8 @@ namespace IXTADOR.IxneLio.iOS
 
 		public void LanguageChanged(NSNotification notification)
 		{
-			// Rebuilds the restore button so its title uses the new language; this assumes a right
-			// item exists, which is true only on iOS 10 or later.
+			// Rebuilds the restore button so its title uses the new language; before iOS 10 there
+			// is no right item, and none is made.
 			BeginInvokeOnMainThread(() => {
 				(NavigationController).NavigationBar.TitleTextAttributes = new UIStringAttributes
 				{
@@ -175,7 +175,8 @@ namespace IXTADOR.IxneLio.iOS
 
 				restorePurchases.SetTitleColor(UIColor.Blue, UIControlState.Normal);
 
-				restorePurchaseCell.CustomView = restorePurchases;
+				if (restorePurchaseCell != null)
+					restorePurchaseCell.CustomView = restorePurchases;
 				NavigationItem.RightBarButtonItem = restorePurchaseCell;
 
 				// Reload the list
