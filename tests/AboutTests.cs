@@ -61,6 +61,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void HowToPlaysSwipeOnTheSharedBarIsThereOnlyWhileThePageIsShown ()
+		{
+			var nav = new UIKit.UINavigationController (new UIKit.UIViewController ());
+			int Swipes () => nav.NavigationBar.GestureRecognizers.OfType<UIKit.UISwipeGestureRecognizer> ().Count ();
+			nav.PushViewController ((IXTADOR.IxneLio.iOS.InfoVC)UIKit.UIStoryboard.FromName ("Main", null).InstantiateViewController ("InfoVC"), false);
+			var shown = Swipes ();
+			nav.PushViewController (new UIKit.UIViewController (), false);
+			var covered = Swipes ();
+			nav.PopViewController (false);
+			var back = Swipes ();
+			nav.PopViewController (false);
+
+			Assert.Equal (new[] { 1, 0, 1, 0 }, new[] { shown, covered, back, Swipes () });
+		}
+
+		[Fact]
 		public void AGameEndingPastTenRoundsAsksForARatingAndRateNowOpensTheStore ()
 		{
 			var app = SettingsTests.With (new { REGISTRATION_ROUNDSPLAYED = 10 });

@@ -14,6 +14,7 @@ namespace IXTADOR.IxneLio.iOS
     public class InfoVC : UIViewController
     {
         UIActivityIndicatorView activityIndicator;
+        UISwipeGestureRecognizer swipeBack;
         bool isRegistered = false;
 
         public InfoVC(IntPtr handle) : base(handle)
@@ -40,10 +41,27 @@ namespace IXTADOR.IxneLio.iOS
             lblText.AdjustsFontSizeToFitWidth = true;
         }
 
+        public override void ViewWillAppear(bool animated)
+        {
+            base.ViewWillAppear(animated);
+            if (swipeBack != null)
+                NavigationController.NavigationBar.AddGestureRecognizer(swipeBack);
+        }
+
         public override void ViewDidAppear(bool animated)
         {
             base.ViewDidAppear(animated);
             startLoading();
+        }
+
+        /// <summary>
+        /// The swipe on the shared navigation bar is this page's only while it is shown.
+        /// </summary>
+        public override void ViewWillDisappear(bool animated)
+        {
+            base.ViewWillDisappear(animated);
+            if (swipeBack != null)
+                NavigationController.NavigationBar.RemoveGestureRecognizer(swipeBack);
         }
 
         [Export ("startLoading")]
@@ -181,7 +199,7 @@ namespace IXTADOR.IxneLio.iOS
             if(NavigationController != null)
             {
                 // A right swipe on the navigation bar pops the page, matching the back button.
-                NavigationController.NavigationBar.AddGestureRecognizer(new UISwipeGestureRecognizer(() => { NavigationController.PopViewController(true); }) { Direction = UISwipeGestureRecognizerDirection.Right });
+                NavigationController.NavigationBar.AddGestureRecognizer(swipeBack = new UISwipeGestureRecognizer(() => { NavigationController.PopViewController(true); }) { Direction = UISwipeGestureRecognizerDirection.Right });
             }
 
             // Title View

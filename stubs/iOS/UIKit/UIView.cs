@@ -188,8 +188,15 @@ namespace UIKit
 
 		public void AddGestureRecognizer (UIGestureRecognizer recognizer)
 		{
-			recognizers.Add (recognizer);
+			if (!recognizers.Contains (recognizer))
+				recognizers.Add (recognizer);
 			recognizer.View = this;
+		}
+
+		public void RemoveGestureRecognizer (UIGestureRecognizer recognizer)
+		{
+			if (recognizers.Remove (recognizer))
+				recognizer.View = null;
 		}
 
 		public UIGestureRecognizer[] GestureRecognizers => recognizers.ToArray ();
