@@ -1,6 +1,12 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using Foundation;
+using IXTADOR.IxneLio.iOS;
+using IXTADOR.IxneLio.Shared;
+using UIKit;
 using Xunit;
 
 namespace Tests
@@ -26,6 +32,16 @@ namespace Tests
 
 		static string Top (string screen) => Regex.Match (screen, "== (\\w+)").Groups[1].Value;
 
+		internal static T Scene<T> () where T : UIViewController => (T)UIStoryboard.FromName ("Main", null).InstantiateViewController (typeof (T).Name);
+
+		/// <summary>Whether a notification observer of the default center still calls the controller.</summary>
+		internal static bool Observes (object controller)
+		{
+			var observers = (System.Collections.IList)typeof (NSNotificationCenter).GetField ("observers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (NSNotificationCenter.DefaultCenter);
+			lock (observers)
+				return observers.Cast<object> ().Any (o => ((Delegate)o.GetType ().GetField ("Handler").GetValue (o)).Target == controller);
+		}
+
 		[Fact]
 		public void TheMenuButtonLeavesTheBoardForThePlayMenuAlsoAfterARestart ()
 		{
@@ -36,6 +52,18 @@ namespace Tests
 			Assert.Contains ("bar button: Menu", screens[7]);
 			Assert.Equal ("PlayMeVC", Top (screens[8]));
 			Assert.Equal ("PlayMeVC", Top (AppDriver.Last (restarted)));
+		}
+
+		[Fact]
+		public void ASavedLevelOpensItsGameOnceAndTheMenuStaysAfterIt ()
+		{
+			var app = new AppDriver ();
+			Directory.CreateDirectory (Path.Combine (app.Home, "Library", "Preferences"));
+			File.WriteAllText (Path.Combine (app.Home, "Library", "Preferences", "defaults.json"), "{\"LEVEL\": 2}");
+			var screens = Screens (app, SignedInToTheBoard.Take (5).Select (c => string.Format (c, "alice", "wonderland")).ToArray (), "tap Menu");
+
+			Assert.Equal ("BoardVC", Top (screens[5]));
+			Assert.Equal ("PlayMeVC", Top (screens[6]));
 		}
 
 		[Fact]
@@ -153,6 +181,57 @@ namespace Tests
 			Assert.DoesNotContain ("Uh oh", signedIn[8]);
 			Assert.Contains ("alert: Uh oh - This score has been saved already.", signedIn[11]);
 			Assert.Single (Regex.Matches (server.Get ("scores/uploaded"), "\"username\":\"alice\""));
+		}
+
+		[Fact]
+		public void TheGameOverScreenShowsTheStoredEmptyCrownsAndStopsObservingOncePopped ()
+		{
+			LocalDataManager.LocalDataWrapper = new LocalStorageFile { numberOfCrowns = 2 };
+			typeof (UIApplication).GetProperty ("SharedApplication").SetValue (null, new UIApplication ());
+			var navigation = new UINavigationController (new UIViewController ());
+			new UIWindow (UIScreen.MainScreen.Bounds) { RootViewController = navigation }.MakeKeyAndVisible ();
+			var gameOver = Scene<GameOverVC> ();
+			navigation.PushViewController (gameOver, false);
+			Assert.Equal (2, gameOver.View.Subviews.OfType<UIImageView> ().Count (i => i.Image?.ToString () == "crown_empty.png"));
+
+			navigation.PopViewController (false);
+			Assert.False (Observes (gameOver));
+		}
+
+		[Fact]
+		public void TheFiveWinsAdviceStaysOnReturnAndAnAmericanClubIsFound ()
+		{
+			var model = Model.Instance;
+			model.currentLevelType = 1;
+			model.trainingLevel = 0;
+			model.lastWins = 5;
+			model.BC_done = false;
+			var fiveWins = Scene<LoseVC> ();
+			Assert.NotNull (fiveWins.View);
+			fiveWins.ViewDidAppear (false);
+			fiveWins.ViewDidAppear (false);
+			Assert.False (model.BC_done);
+
+			model.currentLevelType = 1;
+			model.trainingLevel = 11;
+			model.ChessClubNamesList.Add ("Marshall");
+			model.ChessClubCountriesList.Add (AppxConstants.USA);
+			model.pcn.fullclubname = "Marshall";
+			var club = Scene<LoseVC> ();
+			Assert.NotNull (club.View);
+			club.ViewDidAppear (false);
+			model.trainingLevel = model.currentLevelType = 0;
+			Assert.Contains (club.View.Subviews.OfType<UIButton> (), b => b.CurrentTitle == "Find a club");
+		}
+
+		[Fact]
+		public void AMonthSelectorLeftStaysQuietWhenTheAppComesBack ()
+		{
+			var navigation = new UINavigationController (new UIViewController ());
+			navigation.PushViewController (Scene<MonthSelectorVC> (), false);
+			navigation.PopViewController (false);
+
+			NSNotificationCenter.DefaultCenter.PostNotificationName (UIApplication.WillEnterForegroundNotification, null);
 		}
 	}
 }

@@ -136,7 +136,7 @@ namespace IXTADOR.IxneLio.iOS
             GetLevels();
 
             // Runs before the observers below are added, so it drops only the tutorial
-            // notification and any earlier ones.
+            // notification and any earlier ones; ViewDidDisappear drops them once popped.
             Cleanup();
 
             // A null or empty banner falls back to the default "tried your best" texts.
@@ -193,6 +193,16 @@ namespace IXTADOR.IxneLio.iOS
             separatorView.Frame = new CGRect(0, gameOverTextY, screenWidth, 1);
             View.AddSubview(separatorView);
 
+            // Empty crowns, in a row above the banner; LoadResources gives them their image
+            var crownSize = 40;
+            var crownY = bannerY - vMargin - crownSize;
+            emptyCrown1 = new UIImageView(new CGRect(screenWidth / 2 - crownSize * 3 / 2 - 10, crownY, crownSize, crownSize));
+            emptyCrown2 = new UIImageView(new CGRect(screenWidth / 2 - crownSize / 2, crownY, crownSize, crownSize));
+            emptyCrown3 = new UIImageView(new CGRect(screenWidth / 2 + crownSize / 2 + 10, crownY, crownSize, crownSize));
+            View.AddSubview(emptyCrown1);
+            View.AddSubview(emptyCrown2);
+            View.AddSubview(emptyCrown3);
+
             connectionObserver = NSNotificationCenter.DefaultCenter.AddObserver((NSString)"ConnectionChanged", ConnectionChanged);
 
             observer = NSNotificationCenter.DefaultCenter.AddObserver((NSString)"BannerChanged", BannerChanged);
@@ -231,6 +241,14 @@ namespace IXTADOR.IxneLio.iOS
         {
             base.ViewWillDisappear(animated);
 			EdgesForExtendedLayout = UIRectEdge.None;
+        }
+
+        public override void ViewDidDisappear(bool animated)
+        {
+            base.ViewDidDisappear(animated);
+            // Gone from the navigation stack: the observers added in ViewDidLoad go with it
+            if (NavigationController == null)
+                Cleanup();
         }
 
         [Export("startAnimation")]

@@ -21,7 +21,7 @@ namespace IXTADOR.IxneLio.iOS
         /// shouldGameBeSaved is reset to false in DoTraining and set only on the five-in-a-row
         /// path.
         /// </summary>
-        bool shouldGameBeSaved, showReplayButton;
+        bool shouldGameBeSaved, showReplayButton, trainingDone;
 
         public LoseVC(IntPtr handle) : base(handle) { }
 
@@ -35,8 +35,11 @@ namespace IXTADOR.IxneLio.iOS
         public override void ViewDidAppear(bool animated)
         {
             base.ViewDidAppear(animated);
-            // Runs on every appearance, so the advice text is rebuilt each time the screen shows.
-            DoTraining();
+            // Runs on the first appearance only: DoTraining changes the level type it reads, and
+            // the advice and save flag it set stay when the screen shows again.
+            if (!trainingDone)
+                DoTraining();
+            trainingDone = true;
         }
 
         [Action("onClickPlayAgain:")]
@@ -258,10 +261,9 @@ namespace IXTADOR.IxneLio.iOS
                                                         Os.sN + "If you mainly play in chess clubs then we recommend you play this level a little longer until you are confident.";
                                         var str = lblQuote.Text.Split(Os.sN);
                                         lblQuote.Text = str[0];
-                                        // The nested IndexOf lookups find the club's country; if
-                                        // the club name is missing, IndexOf returns -1 and that is
-                                        // passed to the outer lookup.
-                                        if (model.ChessClubCountriesList.IndexOf(model.ChessClubNamesList.IndexOf(model.pcn.fullclubname)) == AppxConstants.USA)//i.e. you are with an American Chess Club
+                                        // The club's index in the names list gives its country; a
+                                        // club name not in the list (-1) gives no country.
+                                        if (model.ChessClubCountriesList.ElementAtOrDefault(model.ChessClubNamesList.IndexOf(model.pcn.fullclubname)) == AppxConstants.USA)//i.e. you are with an American Chess Club
                                         {
                                             btn3.SetTitle("Find a club", UIControlState.Normal);
                                             btn3.SetTitle("Find a club", UIControlState.Highlighted);
@@ -347,7 +349,7 @@ namespace IXTADOR.IxneLio.iOS
     
         /// <summary>
         /// Sets the initial button title and quote by device before DoTraining replaces them on
-        /// appearance.
+        /// the first appearance.
         /// </summary>
         private void LoadResources()
         {

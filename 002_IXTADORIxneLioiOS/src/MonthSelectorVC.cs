@@ -18,6 +18,7 @@ namespace IXTADOR.IxneLio.iOS
         Model _model;
         public int CurrentLevelInMonths;
         UIImage _buttonImage;
+        NSObject _foregroundObserver;
 
         public MonthSelectorVC(IntPtr handle) : base(handle) { }
 
@@ -29,6 +30,14 @@ namespace IXTADOR.IxneLio.iOS
             loadResources();
             // Set on every load, so screens reached from here run in training-plan mode.
             _model.trainingPlanMode = true;
+        }
+
+        public override void ViewDidDisappear(bool animated)
+        {
+            base.ViewDidDisappear(animated);
+            // Gone from the navigation stack: the foreground observer goes with it
+            if (NavigationController == null)
+                NSNotificationCenter.DefaultCenter.RemoveObserver(_foregroundObserver);
         }
 
         [Action("onClickButton:")]
@@ -63,7 +72,7 @@ namespace IXTADOR.IxneLio.iOS
             setButton(btn11);
 
             //the app exits to a black screen. thi is a workaround
-            NSNotificationCenter.DefaultCenter.AddObserver(UIApplication.WillEnterForegroundNotification, (o) => {
+            _foregroundObserver = NSNotificationCenter.DefaultCenter.AddObserver(UIApplication.WillEnterForegroundNotification, (o) => {
                 // Reloads only when this screen is the visible one; the reload runs off the main
                 // thread.
                 if (NavigationController.VisibleViewController is MonthSelectorVC)

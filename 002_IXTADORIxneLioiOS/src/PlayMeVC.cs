@@ -20,6 +20,7 @@ namespace IXTADOR.IxneLio.iOS
     public class PlayMeVC : UIViewController
     {
         private Model model;
+        private bool savedLevelOpened;
 
         public PlayMeVC(IntPtr handle) : base(handle)
         {
@@ -41,10 +42,11 @@ namespace IXTADOR.IxneLio.iOS
             if (Utils.IsLogged())
             {
                 var defaults = NSUserDefaults.StandardUserDefaults;
-                // A saved LEVEL above 0 opens the game screen at once every time this view appears
-                // while logged in.
-                if (defaults.IntForKey("LEVEL") > 0)
+                // A saved LEVEL above 0 opens the game screen at once the first time this view
+                // appears while logged in; back from that game, the menu stays.
+                if (defaults.IntForKey("LEVEL") > 0 && !savedLevelOpened)
                 {
+                        savedLevelOpened = true;
                         var playGameVC = this.Storyboard.InstantiateViewController("PlayAndWinVC") as PlayAndWinVC;
                         PresentViewController(playGameVC, true, null);
                 }

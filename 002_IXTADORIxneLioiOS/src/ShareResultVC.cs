@@ -21,6 +21,7 @@ namespace IXTADOR.IxneLio.iOS
         public int Result { set; private get; }
         private Task DownloadTask { set; get; }
         private UIImage _image;
+        private UIViewController _menuMGC;
 
         public ShareResultVC(IntPtr handle)
             : base(handle)
@@ -73,8 +74,8 @@ namespace IXTADOR.IxneLio.iOS
                 constraintTell.Active = false;
             
             // A result of -2 skips saving the sharing data and the share transaction, and instead
-            // starts a localization download and presents the main menu. Results 0, -1 and
-            // anything else get the transaction once on load.
+            // starts a localization download and presents the main menu once the view has
+            // appeared. Results 0, -1 and anything else get the transaction once on load.
             if (Result != -2)
             {
                 SharingManager.SharedInstance.SaveSharingData();
@@ -94,8 +95,7 @@ namespace IXTADOR.IxneLio.iOS
                         
                     }
                 });
-                var menuMGC = new BaseChallengeVC("MainMenuMGC_iPhone", NSBundle.MainBundle);
-                PresentViewController(menuMGC, false, null);
+                _menuMGC = new BaseChallengeVC("MainMenuMGC_iPhone", NSBundle.MainBundle);
             }
         }
 
@@ -106,6 +106,10 @@ namespace IXTADOR.IxneLio.iOS
         public override void ViewDidAppear(bool animated)
         {
             changePicture();
+            // The main menu of a result of -2, now that this view is in the window; once.
+            if (_menuMGC != null)
+                PresentViewController(_menuMGC, false, null);
+            _menuMGC = null;
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace IXTADOR.IxneLio.iOS
 					});
 					await Global.controllerCenter.ShareManager.ShowAvailableMethods(shareGameInfo, new CGRect(0, this.OverlayView.Frame.Height - 60, this.OverlayView.Frame.Width, 60), image, "winVC: sharebutton pressed");
 				}
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 
 		private void doPlayAgain()
