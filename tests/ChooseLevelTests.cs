@@ -122,5 +122,25 @@ namespace Tests
 			Assert.Equal (pages, trophies.Count);
 			Assert.Equal (locked, trophies.Count (t => t == "trophy-ready"));
 		}
+
+		[Fact]
+		public void WithoutAProfileThePagesLoad ()
+		{
+			Model.Instance.Person.CurrentProfile = null;
+
+			Assert.NotNull (ResultScreenTests.Scene<ChooseLevelVC> ().View);
+		}
+
+		[Fact]
+		public void TheQuickChooserStopsObservingOncePopped ()
+		{
+			GATracker.Tracker ??= Google.Analytics.Gai.SharedInstance.GetTracker (GATracker.TrackingId);
+			var navigation = new UINavigationController (new UIViewController ());
+			var chooser = ResultScreenTests.Scene<QuickChooserVC> ();
+			navigation.PushViewController (chooser, false);
+			navigation.PopViewController (false);
+
+			Assert.False (ResultScreenTests.Observes (chooser));
+		}
 	}
 }

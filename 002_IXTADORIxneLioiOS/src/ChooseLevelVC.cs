@@ -653,7 +653,9 @@ namespace IXTADOR.IxneLio.iOS
 		void FillAgeChooserPages ()
 		{
 			var person = model.Person;
-			var cp = person.CurrentProfile;
+			// Without a profile (not logged in) the pages are those of a new one; ShowScrollability
+			// then gives the person its default profile.
+			var cp = person.CurrentProfile ?? new Profile();
 			var gy = cp.GameYear;
 			var currentLocalizedLabel = "";
 			var historyLocalizedLabel = "";
@@ -837,7 +839,7 @@ namespace IXTADOR.IxneLio.iOS
 			var language = model.CurrentLanguage;
 
 			var person = model.Person;
-			var currentProfile = person.CurrentProfile;
+			var currentProfile = person.CurrentProfile ?? new Profile();
 
 			lblMonthsOdd.Hidden = false;
 			lblMonthsEven.Hidden = false;

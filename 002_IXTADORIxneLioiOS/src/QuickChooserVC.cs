@@ -17,6 +17,7 @@ namespace IXTADOR.IxneLio.iOS
 		private UIImage _buttonImage;
 		public int CurrentLevelInMonths;
 		private bool ageIsVisible;
+		private NSObject ageObserver;
 
 		public QuickChooserVC (IntPtr handle) : base (handle)
 		{
@@ -27,7 +28,7 @@ namespace IXTADOR.IxneLio.iOS
 			base.ViewDidLoad ();
 			_model = Model.Instance;
 
-			NSNotificationCenter.DefaultCenter.AddObserver (new NSString ("m_messageData"), AgeSelectionChanged);
+			ageObserver = NSNotificationCenter.DefaultCenter.AddObserver (new NSString ("m_messageData"), AgeSelectionChanged);
 			Title = "Quick Chooser";
 			LoadResources ();
 
@@ -36,6 +37,14 @@ namespace IXTADOR.IxneLio.iOS
 			tracker.Set(GaiConstants.ScreenName, googleAnalyticsScreenName);
 			tracker.Send(DictionaryBuilder.CreateScreenView().Build());
 
+		}
+
+		public override void ViewDidDisappear (bool animated)
+		{
+			base.ViewDidDisappear (animated);
+			// Gone from the navigation stack: its observer goes with it
+			if (NavigationController == null)
+				NSNotificationCenter.DefaultCenter.RemoveObserver (ageObserver);
 		}
 
 		#region Button behaviour
