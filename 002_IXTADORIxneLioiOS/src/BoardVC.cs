@@ -578,9 +578,8 @@ namespace IXTADOR.IxneLio.iOS
 		public void EngineMove(int move, int score, int key) {
 			HintHandler.GetMainMoveHintScores(game.ChessPosition);
 
-            // Make sure move and score are not negative
+            // Make sure move is not negative; scores below 0 are normal
             move = move < 0 ? currentMove - 1: move;
-            score = score < 0 ? currentScore - 1 : score;
 
 			// Moves that arrive after game over or are illegal in the current position are
 			// dropped.
@@ -1061,7 +1060,7 @@ namespace IXTADOR.IxneLio.iOS
 		void CreateBottomPlayerView(UIView parentView)
 		{
 			var boardSize = 400;
-			var topY = topMargin + 50 + boardSize;
+			var topY = topMargin + 50 + boardView.Frame.Height;
 			var footerHeight = 50;
 
 			bottomPlayerView = new PlayerView(new CGRect((screenWidth - boardSize) / 2, topY, boardSize, footerHeight));
@@ -1079,7 +1078,7 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			// Separator
 			var boardSize = 400;
-			var topY = topMargin+50 + boardSize;
+			var topY = topMargin+50 + boardView.Frame.Height;
 			var footerHeight = 50;
 
 			separatorView = new UIView(new CGRect((screenWidth - boardSize) / 2, topY + footerHeight, boardSize, 8));

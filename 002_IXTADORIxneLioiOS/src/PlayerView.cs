@@ -22,7 +22,7 @@ namespace IXTADOR.IxneLio.iOS
         /// </summary>
         private class LastCapturedPieceView : UIView
         {
-            int piece = 0;
+            internal int piece = 0;
             public LastCapturedPieceView(int capturedPiece, CGRect frame) : base(frame)
             {
                 BackgroundColor = UIColor.White;
@@ -115,7 +115,7 @@ namespace IXTADOR.IxneLio.iOS
         /// </summary>
         private class CapturedPiecesView : UIView
         {
-            List<int> pieces;
+            internal List<int> pieces;
             bool collapseCapturedPieces = false;
             float f;
 
@@ -292,8 +292,8 @@ namespace IXTADOR.IxneLio.iOS
         /// SetManaBalanceLabel.
         /// </summary>
         public int ManaBalance { set { InitializeManaBalance(playerImage, 0); manaBalance = value; manaBalanceLabel.Text = value.ToString("N0"); manaBalanceLabel.Hidden = false; SetManaBalanceLabel(manaBalance); } }
-        public int LastCapturedPiece { set { lastCapturedPiece = value; lastCapturedPieceView.SetNeedsDisplay(); } }
-        public List<int> CapturedPieces { set { capturedPieces = value; capturedPiecesView.SetNeedsDisplay(); } }
+        public int LastCapturedPiece { set { lastCapturedPiece = value; lastCapturedPieceView.piece = value; lastCapturedPieceView.SetNeedsDisplay(); } }
+        public List<int> CapturedPieces { set { capturedPieces = value; capturedPiecesView.pieces = value; capturedPiecesView.SetNeedsDisplay(); } }
 
         public UIImageView ImageView { private set; get; }
 
