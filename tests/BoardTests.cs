@@ -4,6 +4,9 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Chess;
+using CoreGraphics;
+using IXTADOR.IxneLio.iOS;
+using UIKit;
 using Xunit;
 
 namespace Tests
@@ -112,6 +115,27 @@ namespace Tests
 			Assert.Contains ("button btnBuy:\n", screens[8]);
 			Assert.Contains ("label lblTitle: Upgraded: you have the full version", screens.Last ());
 			Assert.Contains ("button btnBuy: (disabled)", screens.Last ());
+		}
+
+		/// <summary>
+		/// The board selector and its preview, which no screen opens yet: the selector, signed out, loads with its Wear button and a
+		/// redraw of a selection replaces its labels; a piece put on the preview shows in the chosen set.
+		/// </summary>
+		[Fact]
+		public void TheBoardSelectorKeepsOneSetOfLabelsAndItsPreviewShowsThePiecesPut ()
+		{
+			LocalDataManager.UserInMemory = new LocalUser ();
+			var selector = new BoardSelectorVC ();
+			var selection = selector.View.Subviews.OfType<BoardSelectorVC.SelectionView> ().First ();
+			selector.ViewWillAppear (false);
+			selection.Draw (selection.Bounds);
+			selection.Draw (selection.Bounds);
+			var preview = new BoardPreviewView (new CGRect (0, 0, 100, 100), true) { PieceSetPrefix = "x" };
+			preview.PutPiece (1, 3);
+
+			Assert.Contains (selector.View.Subviews.OfType<UIButton> (), b => b.TitleLabel.Text == "Wear");
+			Assert.Equal (2, selection.Subviews.Length);
+			Assert.Equal ("x/wp.png", preview.Subviews.OfType<UIImageView> ().Single ().Image.ToString ());
 		}
 	}
 }

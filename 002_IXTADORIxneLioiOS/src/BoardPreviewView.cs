@@ -17,6 +17,8 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			this.evenRanks = evenRanks;
 			squareSize = (float)rect.Width / 4;
+			board = new int[64];
+			LoadImages();
 		}
 
 		public string DarkSquareColor
@@ -42,6 +44,7 @@ namespace IXTADOR.IxneLio.iOS
 			set 
 			{ 
 				this.pieceSetPrefix = value;
+				LoadImages();
 				this.SetNeedsDisplay();
 			}
 		}

@@ -137,6 +137,9 @@ namespace IXTADOR.IxneLio.iOS
 			boardSelectionView.Frame = new CGRect(11, boardPreview.Frame.Bottom + 26, View.Bounds.Width - 20, View.Bounds.Width / 2 - 60);
 			pieceSelectionView.Frame = new CGRect(11, boardSelectionView.Frame.Bottom + 30, View.Bounds.Width - 20, View.Bounds.Width / 2 - 60);
 
+			useTheseButton = new UIButton(new CGRect(11, pieceSelectionView.Frame.Bottom + 20, View.Bounds.Width - 20, 44));
+			Add(useTheseButton);
+
 			UpdateManaBalance();
 
             List<LocalizedProduct> products = new List<LocalizedProduct>();
@@ -148,20 +151,21 @@ namespace IXTADOR.IxneLio.iOS
 				doneInventories = boardPkgInvResult.Items;
 				foreach (var invResult in doneInventories) {
 					if (invResult.Type == Inventory.Constants.BoardColorType) {
-						// Board ownership is matched by splitting the inventory Pid on '|' into
-						// dark and light colours; a Pid without '|' throws, and an unmatched pair
-						// leaves bColonyedit null.
+						// Board ownership is matched on the inventory Pid "dark|light"; an
+						// unmatched Pid leaves bColonyedit null and marks nothing.
 						var bColonyedit = boardSelectionOptions.Where(
-							x => x.DarkColor == invResult.Pid.Split('|')[0] && x.LightColor == invResult.Pid.Split('|')[1]
+							x => invResult.Pid == x.DarkColor + "|" + x.LightColor
 						).FirstOrDefault();
-						bColonyedit.Owned = true;
+						if (bColonyedit != null)
+							bColonyedit.Owned = true;
 					} else if (invResult.Type == Inventory.Constants.PieceType) {
 						// Piece ownership is matched on the prefix; FirstOrDefault returns null
 						// when no prefix matches.
 						var pieceOwned = pieceSelectionOptions.Where(
 							x => x.PieceSetPrefix == invResult.Pid
 						).FirstOrDefault();
-						pieceOwned.Owned = true;
+						if (pieceOwned != null)
+							pieceOwned.Owned = true;
 					}
 				}
 
@@ -191,8 +195,8 @@ namespace IXTADOR.IxneLio.iOS
 			}
 		   
 			 //Select the option radio cells
-			boardSelectionView.SelectedOption = model.BoardSkin[0];
-			pieceSelectionView.SelectedOption = model.BoardSkin[1];
+			boardSelectionView.SelectedOption = model.BoardSkin?[0] ?? boardSelectionOptions[selectedBoardColorScheme];
+			pieceSelectionView.SelectedOption = model.BoardSkin?[1] ?? pieceSelectionOptions[selectedPieceSet];
 		}	 
 		void NavigateStoreDetails(string productId)
 		{
@@ -317,12 +321,13 @@ namespace IXTADOR.IxneLio.iOS
 			}
 
 			/// <summary>
-			/// Runs on every draw and adds new label and button subviews each time without removing
-			/// the earlier ones.
+			/// Runs on every draw and replaces the label and button subviews of the earlier draw.
 			/// </summary>
 			void CreateSubviews()
 			{
 				titleLabel.Text = selectedOption.Name;
+				ownLabel?.RemoveFromSuperview();
+				priceButton?.RemoveFromSuperview();
 
 				float labelSize = 11;
 				ownLabel = new UILabel(new CGRect(11, 25, 160, 20));
