@@ -26,6 +26,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheNewsSpinnerStopsOnEveryVisit ()
+		{
+			var loop = typeof (UIKit.UIView).Assembly.GetType ("IOSHost.MainLoop");
+			var context = System.Threading.SynchronizationContext.Current;
+			loop.GetMethod ("Start").Invoke (null, null);
+			try {
+				for (var visit = 0; visit < 2; visit++) {
+					var news = (IXTADOR.IxneLio.iOS.NewsVC)UIKit.UIStoryboard.FromName ("Main", null).InstantiateViewController ("NewsVC");
+					new UIKit.UINavigationController (news);
+					Assert.NotNull (news.View);
+					news.ViewDidAppear (false);
+					for (int i = 0; i < 50 && news.NavigationItem.RightBarButtonItem != null; i++)
+						loop.GetMethod ("RunFor").Invoke (null, new object[] { 100 });
+
+					Assert.Null (news.NavigationItem.RightBarButtonItem);
+				}
+			} finally {
+				loop.GetField ("mainThread", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue (null, null);
+				System.Threading.SynchronizationContext.SetSynchronizationContext (context);
+			}
+		}
+
+		[Fact]
 		public void TwitterShowsTheAccountAndItsTweets ()
 		{
 			var screen = AppDriver.Last (new AppDriver ().Run (ToAbout.Concat (new[] { "tap onClickTwitter:", "wait 500" }).ToArray ()));

@@ -158,6 +158,7 @@ namespace Tests
 			Assert.Contains ("Share: I just lost a game in the app World Chess Progress #IxneLio because I played against Level 1.", screens[i + 1]);
 			Assert.Contains ("/videos/beginners-course.mp4 (playing)", screens[i + 3]);
 			Assert.Contains ("label title: How to win", screens[i + 6]);
+			Assert.Contains ("image uiImageView: Tutorial/checkmate", screens[i + 6]);
 			Assert.Contains ("button btnNext: Accept", screens[i + 7]);
 			Assert.DoesNotContain ("How to win", screens[i + 8]);
 			Assert.Equal ("GameOverVC", Top (screens[i + 9]));

@@ -112,6 +112,22 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void AGoalsRowOpensItsDifficultiesFromTheMenuShownOnly ()
+		{
+			var earlier = (TrainWithMeVC)UIStoryboard.FromName ("Main", null).InstantiateViewController ("TrainWithMeVC");
+			var menu = (TrainWithMeVC)UIStoryboard.FromName ("Main", null).InstantiateViewController ("TrainWithMeVC");
+			new UIViewController ().PresentViewController (earlier, false, null);
+			earlier.DismissViewController (false, null);
+			new UIViewController ().PresentViewController (menu, false, null);
+
+			var table = menu.View.Subviews.OfType<UITableView> ().First ();
+			table.Source.RowSelected (table, NSIndexPath.FromRowSection (0, 1));
+
+			Assert.IsType<TrainingDifficultiesVC> (menu.PresentedViewController);
+			Assert.Null (earlier.PresentedViewController);
+		}
+
 		/// <summary>
 		/// Runs on the app's main loop, here the test's own thread; the player stand-in plays nothing, so it stays stopped.
 		/// </summary>

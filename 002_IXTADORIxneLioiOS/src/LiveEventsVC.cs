@@ -156,9 +156,6 @@ namespace IXTADOR.IxneLio.iOS
 
         async void onClickRow(object sender, EventArgs e)
         {
-            // RowClicked reaches the lists opened before too; each handles its own table's rows.
-            if (sender != tableView.Source)
-                return;
             var clickedIndexGroup = tableView.IndexPathForSelectedRow;
             var clickedUserEvent = EventAt(clickedIndexGroup);
 
@@ -356,8 +353,9 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
 
         void loadResources()
         {
-            tableView.Source = new DataSource();
-            DataSource.RowClicked += onClickRow;
+            var source = new DataSource();
+            tableView.Source = source;
+            source.RowClicked += onClickRow;
             refreshData();
         }
 
@@ -393,7 +391,7 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
 
         private class DataSource : UITableViewSource
         {
-            public static event EventHandler RowClicked = (a, d) => { };
+            public event EventHandler RowClicked = (a, d) => { };
 
             string country;
             string dateTemplate;
@@ -440,8 +438,6 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
             {
                 tableView.CellAt(indexPath).Selected = false;
                 EnableDataSource(tableView, false);
-                // RowClicked is a static event, so it reaches every subscriber across all
-                // DataSource instances.
                 RowClicked?.Invoke(this, new EventArgs());  
             }
 

@@ -294,8 +294,8 @@ namespace IXTADOR.IxneLio.iOS
 
         public void ShowActionSheet()
         {
-            // Action sheet with Cancel plus the Camera and Album buttons; the sheet has no
-            // delegate or handler attached here.
+            // Action sheet with Cancel plus the Camera and Album buttons, which take or pick the
+            // picture.
             UIActionSheet picker = new UIActionSheet("Options", null, "Cancel", null, "Camera", "Album");
             picker.Style = UIActionSheetStyle.BlackOpaque;
             picker.DestructiveButtonIndex = -1;

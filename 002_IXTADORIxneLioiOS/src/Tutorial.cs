@@ -137,8 +137,7 @@ namespace IXTADOR.IxneLio.iOS
         {
             this.tutorials = tutorials;
             this.onTutorialExit = onExit;
-            // Runs before AddSubviews has ever made labels or buttons, so UpdateContent here meets
-            // null views.
+            // The first popup makes the labels and buttons (AddSubviews) before its content is set.
             ShowNextPopUp();
         }
 
