@@ -4,7 +4,7 @@ using System.IO;
 using System.Reflection;
 using Xamarin.InsightsCore.Json;
 using Xamarin.InsightsCore.States;
-using Xamarin.InsightsCore.Xamarin.InsightsCore.Attributes;
+using Xamarin.InsightsCore.Attributes;
 
 namespace Xamarin.InsightsCore
 {

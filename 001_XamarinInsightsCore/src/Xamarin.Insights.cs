@@ -12,9 +12,9 @@ namespace Xamarin.InsightsCore {
 	using System.Security.Cryptography;
 	using System.Text;
 	using Xamarin.InsightsCore.Attributes;
-	using global::Xamarin.InsightsCore.Json;
-	using global::Xamarin.InsightsCore.Resources;
-	using global::Xamarin.InsightsCore.States;
+	using Xamarin.InsightsCore.Json;
+	using Xamarin.InsightsCore.Resources;
+	using Xamarin.InsightsCore.States;
 
 
 	using Foundation;

@@ -1,6 +1,6 @@
 using Xamarin.InsightsCore.Resources;
 using Xamarin.InsightsCore.States;
-using Xamarin.InsightsCore.Xamarin.InsightsCore.Attributes;
+using Xamarin.InsightsCore.Attributes;
 
 namespace Xamarin.InsightsCore.Json
 {

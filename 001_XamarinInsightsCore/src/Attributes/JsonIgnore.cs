@@ -1,4 +1,4 @@
-namespace Xamarin.InsightsCore.Xamarin.InsightsCore.Attributes
+namespace Xamarin.InsightsCore.Attributes
 {
 	/// <summary>
 	/// Fields and properties marked with this are left out of the JSON.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Xamarin.InsightsCore.Xamarin.InsightsCore.Attributes
+namespace Xamarin.InsightsCore.Attributes
 {
 	/// <summary>
 	/// Marks a field as belonging to a collection type. Device.DisabledCollectionTypes can then
