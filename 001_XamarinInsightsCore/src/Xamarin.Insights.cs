@@ -245,7 +245,7 @@ namespace Xamarin.InsightsCore {
 		}
 		public PlatformServices ()
 		{
-			lockObk = new object ();
+			lockObj = new object ();
 			backgroundObserver = new BackgroundObserver ();
 			backgroundObserver.BackgroundedChanged += BackgroundObserverOnBackgroundedChanged;
 			backgroundObserver.Terminating += BackgroundObserverOnTerminating;
@@ -256,7 +256,7 @@ namespace Xamarin.InsightsCore {
 			UpdateDeviceResolution (HardwareDetector.Resolution);
 		}
 
-		private readonly object lockObk;
+		private readonly object lockObj;
 
 		private readonly BackgroundObserver backgroundObserver;
 		private readonly PLCrashReporterHandler crashReporterHandler;
