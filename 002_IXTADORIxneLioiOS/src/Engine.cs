@@ -20,17 +20,17 @@ namespace IXTADOR.IxneLio.iOS
         public delegate void AddHintMoveDelegate(int move, int score, int depth, int key);
 
         [DllImport("__Internal", EntryPoint = "set_debug_log_function")]
-        public static extern void SetLogFunction(LogFn l);
+        public static extern void SetLogFunction(LogFn log);
 
         [DllImport("__Internal", EntryPoint = "init")]
         public static extern void Init();
 
         [DllImport("__Internal", EntryPoint = "xamarin_init")]
         public static extern void XamarinInit(
-            CommandIsWaitingDelegate f1,
-            GetCommandDelegate f2, 
-            DoMoveDelegate f3,
-            AddHintMoveDelegate f4);
+            CommandIsWaitingDelegate commandIsWaiting,
+            GetCommandDelegate getCommand, 
+            DoMoveDelegate doMove,
+            AddHintMoveDelegate addHintMove);
 
         [DllImport("__Internal", EntryPoint = "xamarin_thread_wakeup")]
         public static extern void Wakeup();

@@ -143,11 +143,11 @@ static int set_fen(Position *p, const char *fen)
 		p->castling &= ~WK;
 	if (p->board[0] != ROOK)
 		p->castling &= ~WQ;
-	if (p->board[60] != (KING | 1))
+	if (p->board[60] != (KING | BLACK))
 		p->castling &= ~(BK | BQ);
-	if (p->board[63] != (ROOK | 1))
+	if (p->board[63] != (ROOK | BLACK))
 		p->castling &= ~BK;
-	if (p->board[56] != (ROOK | 1))
+	if (p->board[56] != (ROOK | BLACK))
 		p->castling &= ~BQ;
 	p->ep = -1;
 	if (ep[0] >= 'a' && ep[0] <= 'h' && ep[1] == (p->side == WHITE ? '6' : '3')) {
@@ -538,13 +538,13 @@ void init(void)
 	pthread_mutex_unlock(&lock);
 }
 
-void xamarin_init(command_is_waiting_fn f1, get_command_fn f2, do_move_fn f3, add_hint_move_fn f4)
+void xamarin_init(command_is_waiting_fn waiting, get_command_fn command, do_move_fn move, add_hint_move_fn hint)
 {
 	pthread_mutex_lock(&lock);
-	command_is_waiting = f1;
-	get_command = f2;
-	do_move = f3;
-	add_hint_move = f4;
+	command_is_waiting = waiting;
+	get_command = command;
+	do_move = move;
+	add_hint_move = hint;
 	pthread_mutex_unlock(&lock);
 }
 

@@ -314,9 +314,9 @@ namespace Chess
 				castling |= WhiteKingside;
 			if (fields[2].Contains("Q") && SquarePiece(4) == King && SquarePiece(0) == Rook)
 				castling |= WhiteQueenside;
-			if (fields[2].Contains("k") && SquarePiece(60) == (King | 1) && SquarePiece(63) == (Rook | 1))
+			if (fields[2].Contains("k") && SquarePiece(60) == (King | Black) && SquarePiece(63) == (Rook | Black))
 				castling |= BlackKingside;
-			if (fields[2].Contains("q") && SquarePiece(60) == (King | 1) && SquarePiece(56) == (Rook | 1))
+			if (fields[2].Contains("q") && SquarePiece(60) == (King | Black) && SquarePiece(56) == (Rook | Black))
 				castling |= BlackQueenside;
 
 			enPassant = -1;
