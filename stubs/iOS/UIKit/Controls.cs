@@ -439,7 +439,7 @@ namespace UIKit
 
 		public void ScrollRectToVisible (CGRect rect, bool animated)
 		{
-			ContentOffset = new CGPoint (0, Math.Max (0, (double)rect.Y));
+			ContentOffset = new CGPoint (0, Math.Max (0, rect.Y));
 		}
 
 		public bool AlwaysBounceVertical { get; set; }
@@ -498,10 +498,6 @@ namespace UIKit
 
 		public bool Active { get; set; } = true;
 	}
-}
-
-namespace UIKit
-{
 }
 
 namespace UIKit

@@ -41,9 +41,9 @@ namespace CoreGraphics
 	{
 		public static CGRect Integral (this CGRect rect)
 		{
-			var x = Math.Floor ((double)rect.X);
-			var y = Math.Floor ((double)rect.Y);
-			return new CGRect (x, y, Math.Ceiling ((double)(rect.X + rect.Width)) - x, Math.Ceiling ((double)(rect.Y + rect.Height)) - y);
+			var x = Math.Floor (rect.X);
+			var y = Math.Floor (rect.Y);
+			return new CGRect (x, y, Math.Ceiling (rect.X + rect.Width) - x, Math.Ceiling (rect.Y + rect.Height) - y);
 		}
 	}
 

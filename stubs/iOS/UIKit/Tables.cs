@@ -23,7 +23,7 @@ namespace Foundation
 
 		public override bool Equals (object obj) => obj is NSIndexPath p && p.Row == Row && p.Section == Section;
 
-		public override int GetHashCode () => (int)(Row * 7919 + Section);
+		public override int GetHashCode () => Row * 7919 + Section;
 	}
 
 	public class NSIndexSet : NSObject

@@ -146,7 +146,7 @@ namespace UIKit
 
 		internal void ViewWillAppearAll ()
 		{
-			var unused = View;
+			_ = View;
 			if (view.Superview == null) {
 				if (ParentViewController != null)
 					ParentViewController.View.AddSubview (view);
