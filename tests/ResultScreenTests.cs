@@ -229,7 +229,7 @@ namespace Tests
 			model.trainingLevel = 11;
 			model.ChessClubNamesList.Add ("Marshall");
 			model.ChessClubCountriesList.Add (AppxConstants.USA);
-			model.pcn.fullclubname = "Marshall";
+			model.chessClub.fullclubname = "Marshall";
 			var club = Scene<LoseVC> ();
 			Assert.NotNull (club.View);
 			club.ViewDidAppear (false);

@@ -298,7 +298,7 @@ namespace IXTADOR.IxneLio.iOS
             if (AppDelegate.RunTime.IsSplitViewMode(statusBarHeight))
                 tabBarController = (UITabBarController)AppDelegate.SplitViewController.ViewControllers[1];
             else
-                tabBarController = (UITabBarController)AppDelegate.MainTabBarController;
+                tabBarController = AppDelegate.MainTabBarController;
             
             tabBarController.SelectedIndex = 1;
             var mainTabBar = (UINavigationController)tabBarController.SelectedViewController;

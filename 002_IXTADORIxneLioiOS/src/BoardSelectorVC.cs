@@ -84,7 +84,7 @@ namespace IXTADOR.IxneLio.iOS
 			manaTitleLabel.AutosizesSubviews = false;
 			manaTitleLabel.BackgroundColor = UIColor.White;
 			manaTitleLabel.LineBreakMode = UILineBreakMode.TailTruncation;
-			manaTitleLabel.MinimumFontSize = (nfloat)(10.0f);
+			manaTitleLabel.MinimumFontSize = 10.0f;
 			manaTitleLabel.Font = Font.Of(17);
 			manaTitleLabel.Text = Strings.ManaTitle;
 			Add(manaTitleLabel);
@@ -100,7 +100,7 @@ namespace IXTADOR.IxneLio.iOS
 			manaBalanceLabel.AutosizesSubviews = false;
 			manaBalanceLabel.BackgroundColor = UIColor.White;
 			manaBalanceLabel.LineBreakMode = UILineBreakMode.MiddleTruncation;
-			manaBalanceLabel.MinimumFontSize = (nfloat)(10.0f);
+			manaBalanceLabel.MinimumFontSize = 10.0f;
 			manaBalanceLabel.Font = Font.Of(24).Bold();
 			UpdateManaBalance();
 			Add(manaBalanceLabel);
@@ -152,12 +152,12 @@ namespace IXTADOR.IxneLio.iOS
 				foreach (var invResult in doneInventories) {
 					if (invResult.Type == Inventory.Constants.BoardColorType) {
 						// Board ownership is matched on the inventory Pid "dark|light"; an
-						// unmatched Pid leaves bColonyedit null and marks nothing.
-						var bColonyedit = boardSelectionOptions.Where(
+						// unmatched Pid leaves ownedBoard null and marks nothing.
+						var ownedBoard = boardSelectionOptions.Where(
 							x => invResult.Pid == x.DarkColor + "|" + x.LightColor
 						).FirstOrDefault();
-						if (bColonyedit != null)
-							bColonyedit.Owned = true;
+						if (ownedBoard != null)
+							ownedBoard.Owned = true;
 					} else if (invResult.Type == Inventory.Constants.PieceType) {
 						// Piece ownership is matched on the prefix; FirstOrDefault returns null
 						// when no prefix matches.

@@ -382,7 +382,7 @@ namespace IXTADOR.IxneLio.iOS
                     var allMoves = game.MainLine.ChildrenOf(game.ChessPosition.LastMoveMade);
                     if (allMoves != null) {
                         var moveCount = allMoves.Count;
-                        defPoints += game.MoveNumber + (int)moveCount;
+                        defPoints += game.MoveNumber + moveCount;
 					}
 			    	model.AddProgressPoints(defPoints);
 					playedMovesCount += 1;
@@ -601,10 +601,10 @@ namespace IXTADOR.IxneLio.iOS
 					model.MakeMoveSound();
 				}
 				// If human on the move at our experience level, engine can search from branches
-				UnownedPlayerRank ownedPlayerRank = model.UnownedRankIndex;
-				if (ownedPlayerRank >= 0) {
+				UnownedPlayerRank unownedPlayerRank = model.UnownedRankIndex;
+				if (unownedPlayerRank >= 0) {
                     engine.Request("position " + game.Fen);
-					engine.Request("multipv " + (Scenario.UnownedPlayerRanks[(int)ownedPlayerRank].BranchCount + 1));
+					engine.Request("multipv " + (Scenario.UnownedPlayerRanks[(int)unownedPlayerRank].BranchCount + 1));
 					engine.Request("go infinite");
 				}
 			};
@@ -714,8 +714,7 @@ namespace IXTADOR.IxneLio.iOS
                     var finalScore = topPlayerView.CalculateScoreTotal();
                     // Pieces 2 and 8 use the promotion threshold of 6.
                     if (capturedPiece == 2 || capturedPiece == 8) {
-                        var caprome = 6;
-                        topPlayerView.KingCapThresholdScore(x, finalScore, promoteCapture: caprome);    //6(6) For King whose opposite color pawn has been promoted
+                        topPlayerView.KingCapThresholdScore(x, finalScore, promoteCapture: 6);    //6(6) For King whose opposite color pawn has been promoted
                     } else {
                         topPlayerView.KingCapThresholdScore(x, finalScore);
                     }
@@ -828,8 +827,6 @@ namespace IXTADOR.IxneLio.iOS
 			game.TestGameResult = ChessGameResults.WhiteMate;
             resignCounter--;
 
-            dynamic[] array = new dynamic[] { resignCounter };
-           
             GameOver();
 			SnapBackToMagnometer(true);
 			SetSideToMoveLabelText();
@@ -841,8 +838,6 @@ namespace IXTADOR.IxneLio.iOS
 
 			drawCounter--;
 
-            dynamic[] array = new dynamic[] { drawCounter };
-
 			GameOver();
 			SnapBackToMagnometer(true);
 			SetSideToMoveLabelText();
@@ -852,8 +847,6 @@ namespace IXTADOR.IxneLio.iOS
 		public void OfferDraw()
 		{
 			game.TestGameResult = ChessGameResults.ThreefoldRepetition;
-
-            dynamic[] arguments = new dynamic[] {drawCounter};
 
 			GameOver();
 			snapBack = true;
@@ -865,7 +858,6 @@ namespace IXTADOR.IxneLio.iOS
 			game.TestGameResult = ChessGameResults.WhiteMate;
 			--resignCounter;
 
-            dynamic[] arguments = new dynamic[] {resignCounter};
 			GameOver();
 			snapBack = true;
 
@@ -879,7 +871,7 @@ namespace IXTADOR.IxneLio.iOS
 		{
             
 			// The banner starts at y 900, below the screen, and ShowBanner slides it up.
-			bottomBanner = new UIView(new CGRect(0, 900, 500, 120));
+			bottomBanner = new UIView(new CGRect(0, 900, 500, Constants.BannerHeight));
 			bottomBanner.Layer.CornerRadius = bottomBanner.Frame.Size.Height/8;
 			bottomBanner.ClipsToBounds = true;
 			bottomBanner.BackgroundColor = Constants.DarkBackground;
@@ -890,7 +882,7 @@ namespace IXTADOR.IxneLio.iOS
 			bannerTitle.AutosizesSubviews = false;
 			bannerTitle.BackgroundColor = UIColor.Clear;
 			bannerTitle.LineBreakMode = UILineBreakMode.TailTruncation;
-			bannerTitle.MinimumFontSize = (nfloat)(10.0f);
+			bannerTitle.MinimumFontSize = 10.0f;
 			bannerTitle.TextAlignment = UITextAlignment.Left;
 			bannerTitle.Font = Font.Of(18);
 			bannerTitle.TextColor = Constants.NavbarTextColor;

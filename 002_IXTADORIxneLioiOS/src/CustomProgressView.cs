@@ -89,7 +89,7 @@ namespace IXTADOR.IxneLio.iOS
                 Layer.FrameWithoutAnchors.Height / 2 + (Layer.FrameWithoutAnchors.Height / 2 - thickness/4) * (float)Math.Sin(32 * Helpers.ToRadians + (360 - 64) * progress * Helpers.ToRadians) - thickness / 2);
 
             progressBar.Transform = CGAffineTransform.MakeRotation(-45f * Helpers.ToRadians);
-            progressBar.Frame = new CGRect((nfloat)point.X, (nfloat)point.Y, thickness, thickness);
+            progressBar.Frame = new CGRect(point.X, point.Y, thickness, thickness);
         }
     }
 }

@@ -254,7 +254,7 @@ namespace IXTADOR.IxneLio.iOS
 			}
 		}
 
-		void ShowInstructions5(object a, EventArgs d) {
+		void ShowInstructions5(object sender, EventArgs e) {
 			// Navigation must run on the main thread, because the caller's thread is not known.
 			BeginInvokeOnMainThread(
 				() => {

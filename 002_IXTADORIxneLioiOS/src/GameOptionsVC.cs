@@ -41,14 +41,14 @@ namespace IXTADOR.IxneLio.iOS
 			constraintExportHeight.Constant = Constrains.resizeTag(new[] { constraintExportHeight }, 60);
 			constraintChangeBPHeight.Constant = Constrains.resizeTag(new[] { constraintChangeBPHeight }, 60);
 
-			Constrains.resizeFont(lblMana, (float)20, false);
-			Constrains.resizeFont(btnOfferDraw, (float)20, false);
-			Constrains.resizeFont(btnResign, (float)20, false);
-			Constrains.resizeFont(btnExport, (float)20, false);
-			Constrains.resizeFont(btnChangeBP, (float)20, false);
-			Constrains.resizeFont(btnWin, (float)20, false);
-			Constrains.resizeFont(btnDraw, (float)20, false);
-			Constrains.resizeFont(btnLose, (float)20, false);
+			Constrains.resizeFont(lblMana, 20, false);
+			Constrains.resizeFont(btnOfferDraw, 20, false);
+			Constrains.resizeFont(btnResign, 20, false);
+			Constrains.resizeFont(btnExport, 20, false);
+			Constrains.resizeFont(btnChangeBP, 20, false);
+			Constrains.resizeFont(btnWin, 20, false);
+			Constrains.resizeFont(btnDraw, 20, false);
+			Constrains.resizeFont(btnLose, 20, false);
 		}
 
 		[Action ("onClickOfferDraw:")]

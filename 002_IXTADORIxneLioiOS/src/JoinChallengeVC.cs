@@ -419,9 +419,9 @@ namespace IXTADOR.IxneLio.iOS
         /// Adapts the EventHandler signature to the action method; a sender that is not an NSObject
         /// arrives as null.
         /// </summary>
-        void onJoinTouched(object a, EventArgs d)
+        void onJoinTouched(object sender, EventArgs e)
         {
-            onClickJoin(a as NSObject);
+            onClickJoin(sender as NSObject);
         }
 
         void onJoinPressed(object sender, EventArgs e)
@@ -434,9 +434,9 @@ namespace IXTADOR.IxneLio.iOS
             onClickJoin(sender as NSObject);
         }
 
-        void onUnwindTouched(object a, EventArgs d)
+        void onUnwindTouched(object sender, EventArgs e)
         {
-            UnwindToMain(a as NSObject);
+            UnwindToMain(sender as NSObject);
         }
 
     }

@@ -134,8 +134,8 @@ namespace IXTADOR.IxneLio.iOS
                             lblQuote.Text = "This is the end of the entire training.";
                             // Keeps the text before the first literal backslash-n sequence; the
                             // message has none, so the whole text stays.
-                            String[] parts2 = lblQuote.Text.Split(new String[] { "\\n" }, StringSplitOptions.None);
-                            lblQuote.Text = parts2[0];
+                            String[] parts = lblQuote.Text.Split(new String[] { "\\n" }, StringSplitOptions.None);
+                            lblQuote.Text = parts[0];
 
                             lblSignature.Text = "";
                             model.crossReferenceForAudioVideo = "";
@@ -263,7 +263,7 @@ namespace IXTADOR.IxneLio.iOS
                                         lblQuote.Text = str[0];
                                         // The club's index in the names list gives its country; a
                                         // club name not in the list (-1) gives no country.
-                                        if (model.ChessClubCountriesList.ElementAtOrDefault(model.ChessClubNamesList.IndexOf(model.pcn.fullclubname)) == AppxConstants.USA)//i.e. you are with an American Chess Club
+                                        if (model.ChessClubCountriesList.ElementAtOrDefault(model.ChessClubNamesList.IndexOf(model.chessClub.fullclubname)) == AppxConstants.USA)//i.e. you are with an American Chess Club
                                         {
                                             btn3.SetTitle("Find a club", UIControlState.Normal);
                                             btn3.SetTitle("Find a club", UIControlState.Highlighted);
@@ -373,7 +373,7 @@ namespace IXTADOR.IxneLio.iOS
                     }
                     break;
                 default:
-                    lblQuote.Text = $"{Os.lnB}You can learn from how this {AppStore.service} ended. We show you the video on training to account{Os.lnB}for speed of play and the total time involved.";  //#96
+                    lblQuote.Text = $"{Os.lnB}You can learn from how this {AppStore.service} ended. We show you the video on training to account{Os.lnB}for speed of play and the total time involved.";
                     btn3.SetTitle("Watch training video", UIControlState.Normal);
                     break;
             }
@@ -443,9 +443,9 @@ namespace IXTADOR.IxneLio.iOS
             return Task.CompletedTask;
         }
 
-        void onButton3Touched(object a, EventArgs d)
+        void onButton3Touched(object sender, EventArgs e)
         {
-            onClickButton3(a as NSObject);
+            onClickButton3(sender as NSObject);
         }
     }
 }

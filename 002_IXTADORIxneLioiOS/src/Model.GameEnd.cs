@@ -103,7 +103,7 @@ namespace IXTADOR.IxneLio.iOS
 		public string groupOrClubCode = "";
 		public List<int> ChessClubCountriesList = new List<int> ();
 		public List<string> ChessClubNamesList = new List<string> ();
-		public ChessClub pcn = new ChessClub ();
+		public ChessClub chessClub = new ChessClub ();
 		public bool ShouldSaveGame;
 		public int CurrentGameId;
 

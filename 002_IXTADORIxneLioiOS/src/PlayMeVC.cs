@@ -181,7 +181,7 @@ namespace IXTADOR.IxneLio.iOS
         /// Notification overload; calls the NSObject overload with a null sender, and the cast
         /// chooses which overload runs.
         /// </summary>
-        void OnGetOfflineLevel(Foundation.NSNotification a)
+        void OnGetOfflineLevel(Foundation.NSNotification notification)
         {
             OnGetOfflineLevel((NSObject)null);
         }

@@ -87,10 +87,10 @@ namespace IXTADOR.IxneLio.iOS
                 if (piece > pieceImages.Length)
                     return;
 
-                var c = UIGraphics.GetCurrentContext();
-                c.SetGrayStrokeColor(Utils.IPad ? 0.5f : 0.5f, 1);
-                c.SetLineWidth(Utils.IPad ? 2 : 1);
-                c.StrokeRect(Bounds);
+                var context = UIGraphics.GetCurrentContext();
+                context.SetGrayStrokeColor(Utils.IPad ? 0.5f : 0.5f, 1);
+                context.SetLineWidth(Utils.IPad ? 2 : 1);
+                context.StrokeRect(Bounds);
 
                 // Value 0 is drawn from index 0 with an 8-point inset, the same on iPad and
                 // iPhone.
@@ -117,7 +117,7 @@ namespace IXTADOR.IxneLio.iOS
         {
             internal List<int> pieces;
             bool collapseCapturedPieces = false;
-            float f;
+            float borderGray;
 
             float fontSize;
             float pieceMargin;
@@ -133,7 +133,7 @@ namespace IXTADOR.IxneLio.iOS
                 BackgroundColor = UIColor.White;
                 this.collapseCapturedPieces = collapseCapturedPieces;
                 // Grey level for the border stroke: lighter on iPad (0.85) than on iPhone (0.5).
-                f = Utils.IPad ? 0.85f : 0.5f;
+                borderGray = Utils.IPad ? 0.85f : 0.5f;
                 fontSize = Utils.IPad ? 20 : 14;
                 pieceMargin = Utils.IPad ? 2 : 1;
                 pieceY = Utils.IPad ? 9 : 5;
@@ -188,7 +188,7 @@ namespace IXTADOR.IxneLio.iOS
                     return;
 
                 var context = UIGraphics.GetCurrentContext();
-                context.SetGrayStrokeColor(f, 1);
+                context.SetGrayStrokeColor(borderGray, 1);
                 context.SetLineWidth(1);
                 context.StrokeRect(Bounds);
 

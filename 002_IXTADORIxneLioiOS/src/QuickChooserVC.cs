@@ -105,7 +105,7 @@ namespace IXTADOR.IxneLio.iOS
 
 		#region Notification Observerss
 
-		void AgeSelectionChanged (NSNotification a)
+		void AgeSelectionChanged (NSNotification notification)
 		{
 		}
 

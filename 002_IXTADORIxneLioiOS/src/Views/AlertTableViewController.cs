@@ -38,10 +38,9 @@ namespace IXTADOR.IxneLio.iOS.Views
 				var sheet = UIAlertController.Create(title, message, UIAlertControllerStyle.ActionSheet);
 				foreach (var action in actions)
 				{
-					var a = action;
-					sheet.AddAction(UIAlertAction.Create(a.Title, a.Type == AlertActionType.Cancel ? UIAlertActionStyle.Cancel : UIAlertActionStyle.Default, _ => {
-						a.Handler?.Invoke(a);
-						chosen.TrySetResult(a);
+					sheet.AddAction(UIAlertAction.Create(action.Title, action.Type == AlertActionType.Cancel ? UIAlertActionStyle.Cancel : UIAlertActionStyle.Default, _ => {
+						action.Handler?.Invoke(action);
+						chosen.TrySetResult(action);
 					}));
 				}
 				owner.PresentViewController(sheet, true, null);
