@@ -181,14 +181,14 @@ namespace IXTADOR.IxneLio.iOS
             Messaging.SharedInstance.AppDidReceiveMessage(userInfo);
 
             // Generate custom event
-            NSString keys = new NSString("Event_type");
-            NSString values = new NSString("Recieve_Notification");
+            NSString eventTypeKey = new NSString("Event_type");
+            NSString eventTypeValue = new NSString("Recieve_Notification");
 
-            NSString keys2 = new NSString("MW_IxneLio_type");
-            NSString values2 = new NSString("Notification");
-            object[] objects = { values, values2 };
-            NSObject[] keys1 = { keys, keys2 };
-            var dictionary = NSDictionary.FromObjectsAndKeys(objects, keys1);
+            NSString typeKey = new NSString("MW_IxneLio_type");
+            NSString typeValue = new NSString("Notification");
+            object[] objects = { eventTypeValue, typeValue };
+            NSObject[] keys = { eventTypeKey, typeKey };
+            var dictionary = NSDictionary.FromObjectsAndKeys(objects, keys);
             // Send custom event
             AIAppEvent recieveNotification = new AIAppEvent(AIAppEvent.UserEngage, dictionary);
             EventManagerSingleton.Instance.Add(recieveNotification);

@@ -56,7 +56,7 @@ namespace IXTADOR.IxneLio.iOS
 
 				// The untrimmed text is sent, so leading or trailing spaces that passed the check
 				// above reach the service unchanged.
-				ResetUserPasswordResult result = await resetUserPasswordService.GetResultAsync (this.txtEmail.Text.ToString (), CultureInfo.CurrentCulture.ToString());
+				ResetUserPasswordResult result = await resetUserPasswordService.GetResultAsync (this.txtEmail.Text, CultureInfo.CurrentCulture.ToString());
 				
 				// Success needs a result, its ResultObject and Success true; any missing link
 				// takes the else branch.
@@ -104,8 +104,7 @@ namespace IXTADOR.IxneLio.iOS
 			lblInfo.Text = BusinessInformation.GetTranslationByLanguage("AUTHENTICATION_USERNAME") + ":";
 			txtEmail.Placeholder = BusinessInformation.GetTranslationByLanguage("AUTHENTICATION_USERNAME");
 
-			GetAllColorsFromLocalDb gacfl = new GetAllColorsFromLocalDb();
-			var colors = gacfl.getColors();
+			var colors = new GetAllColorsFromLocalDb().getColors();
 			EdgesForExtendedLayout = UIRectEdge.None;
 			// The palette is used only when exactly eight colour rows exist; any other count falls
 			// back to plain gray so indexes 0 and 5 are never read from a short table.

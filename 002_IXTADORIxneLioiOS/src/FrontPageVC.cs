@@ -67,14 +67,14 @@ namespace IXTADOR.IxneLio.iOS
 				hideTrainModeObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)BusinessInformation.HideTrainModeToUser, OnHideTrainModeToUser);
 			}
 
-			Constrains.resizeFont (btnEvent, (float)20, iPad);
-			Constrains.resizeFont (btnPlayMe, (float)20, iPad);
-			Constrains.resizeFont (btnTrainWithMe, (float)15, iPad);
-			Constrains.resizeFont (btnAboutMe, (float)16, iPad);
-			Constrains.resizeFont (btnSettings, (float)17, iPad);
-			Constrains.resizeFont (btnScores, (float)17, iPad);
-			Constrains.resizeFont (btnShop, (float)17, iPad);
-			Constrains.resizeFont (btnSignIn, (float)17, iPad);
+			Constrains.resizeFont (btnEvent, 20, iPad);
+			Constrains.resizeFont (btnPlayMe, 20, iPad);
+			Constrains.resizeFont (btnTrainWithMe, 15, iPad);
+			Constrains.resizeFont (btnAboutMe, 16, iPad);
+			Constrains.resizeFont (btnSettings, 17, iPad);
+			Constrains.resizeFont (btnScores, 17, iPad);
+			Constrains.resizeFont (btnShop, 17, iPad);
+			Constrains.resizeFont (btnSignIn, 17, iPad);
 		}
 
       	public override void ViewWillDisappear (bool animated)
@@ -189,7 +189,7 @@ namespace IXTADOR.IxneLio.iOS
 		/// Repeats the play-button flow without the database version check; it runs after a
 		/// training-mode result arrives.
 		/// </summary>
-		void NavigateToProfile()
+		void NavigateToChallenge()
 		{
 			if (BusinessInformation.PatchHasBeenLogged ()) {
 				if (TrainingItem != null)
@@ -352,7 +352,7 @@ namespace IXTADOR.IxneLio.iOS
 			BeginInvokeOnMainThread (() => {
 				Action save = delegate { 
 					HandleLanguage();
-					NavigateToProfile();
+					NavigateToChallenge();
 				};
 
 				if(this.model == null) {
@@ -372,7 +372,7 @@ namespace IXTADOR.IxneLio.iOS
 				} else {
 					model.SaveTrainingModeItem(TrainingItem);
 
-					NavigateToProfile();
+					NavigateToChallenge();
 				}
 			});
 		}

@@ -69,7 +69,7 @@ namespace IXTADOR.IxneLio.iOS
                     SourceType = UIImagePickerControllerSourceType.PhotoLibrary
                 };
 
-                imagePicker.MediaPicked += (object a, UIImagePickerMediaPickedEventArgs e) =>
+                imagePicker.MediaPicked += (object sender, UIImagePickerMediaPickedEventArgs e) =>
                 {
                     SetImage(imagePicker, imageView, e, upload);
                     StopActivityIndicator(button, controller);
@@ -122,7 +122,7 @@ namespace IXTADOR.IxneLio.iOS
                 StopActivityIndicator(button, controller);
             };
 
-            imagePicker.MediaPicked += (a, e) =>
+            imagePicker.MediaPicked += (sender, e) =>
             {
                 SetImage(imagePicker, imageView, e, upload);
                 StopActivityIndicator(button, controller);

@@ -92,7 +92,7 @@ namespace IXTADOR.IxneLio.iOS
         /// </summary>
         private void BeginDownloadingImage(string media, NSIndexPath indexPath)
         {
-            if (images.ContainsKey(media) && ((UIImage)images[media]).Size.Width > 0)
+            if (images.ContainsKey(media) && images[media].Size.Width > 0)
             {
                 this.tableView.LoadCell(indexPath);
             }
@@ -103,7 +103,7 @@ namespace IXTADOR.IxneLio.iOS
             }
             else
             {
-                var tsk = Task.Factory.StartNew(() => media).ContinueWith(prevTask =>
+                Task.Factory.StartNew(() => media).ContinueWith(prevTask =>
                 {
                     var img = GetImageFromTwitterSync(prevTask.Result);
                     
@@ -230,7 +230,7 @@ namespace IXTADOR.IxneLio.iOS
 
             void BeginDownloadingImage(string media, NSIndexPath indexPath)
             {
-                if (images.ContainsKey(media) && ((UIImage)images[media]).Size.Width > 0)
+                if (images.ContainsKey(media) && images[media].Size.Width > 0)
                 {
                     this.Controller.tableView.LoadCell(indexPath);
                 }

@@ -15,10 +15,6 @@ namespace IXTADOR.IxneLio.iOS
         {
             Model model = Model.Instance;
 
-           string httpsString="https://";
-           string url = string.Concat(httpsString, "/app/viewreplay/");
-
-
             ShareGameResult shareGameResult = await model.ShareGameResultAndGetURL(shareGameInfo);
             if (shareGameResult.IsSuccess)
             {

@@ -227,14 +227,13 @@ namespace IXTADOR.IxneLio.iOS
 				var registrationResult = await loginAndRegisterService.FastRegisterAsync(
 					nickname, gender, countryCode, birthMonth, birthyear, registrationCoValue);
 
-				var returnResult = registrationResult;
-				if (returnResult.Result == ResultCode.OK) {
+				if (registrationResult.Result == ResultCode.OK) {
 					// Model is replaced with a fresh instance that holds only the server-issued
 					// credentials, so earlier picker selections no longer live on Model.
 					Model = new Model ();
-					Model.Username = returnResult.Username;
-					Model.Password = returnResult.Password;
-					var loginResult = await loginAndRegisterService.LoginAsync (returnResult.Username, returnResult.Password);
+					Model.Username = registrationResult.Username;
+					Model.Password = registrationResult.Password;
+					var loginResult = await loginAndRegisterService.LoginAsync (registrationResult.Username, registrationResult.Password);
 						
 					if (loginResult.Result == LoginResultCode.Logged_in) {
 						this.Model.ValidateLastSync = true;
@@ -299,7 +298,7 @@ namespace IXTADOR.IxneLio.iOS
 						this.Model.ValidateLastSync = false;
 						// Only Username_not_available gets an alert; every failed login stops the
 						// spinner.
-						if (returnResult.Result == ResultCode.Username_not_available) {
+						if (registrationResult.Result == ResultCode.Username_not_available) {
 							this.imgErrorUsername.Alpha = 1;
 							var alert = UIAlertController.Create(null, "De gekozen gebruikersnaam is reeds in gebruik!", UIAlertControllerStyle.Alert);
 							alert.Title = "Inlogproblemen";
@@ -328,12 +327,11 @@ namespace IXTADOR.IxneLio.iOS
 					countryCode, gender, birthMonth, birthyear, 
 					registrationCoValue);
 			
-				var returnResult = registrationResult;
-				if (returnResult.Result == ResultCode.OK) {
+				if (registrationResult.Result == ResultCode.OK) {
 					Model = new Model ();
-					Model.Username = returnResult.Username;
-					Model.Password = returnResult.Password;
-					var loginResult = await loginAndRegisterService.LoginAsync(returnResult.Username, returnResult.Password);
+					Model.Username = registrationResult.Username;
+					Model.Password = registrationResult.Password;
+					var loginResult = await loginAndRegisterService.LoginAsync(registrationResult.Username, registrationResult.Password);
 
 					if (loginResult.Result == LoginResultCode.Logged_in) {
 						this.Model.ValidateLastSync = true;
@@ -393,7 +391,7 @@ namespace IXTADOR.IxneLio.iOS
 				}
 				// Runs on every outcome of the full registration path, success included, so the
 				// validator can mark fields from the server result.
-				SetControlsFromValidator(result: returnResult);
+				SetControlsFromValidator(result: registrationResult);
 
 				activityIndicator.StopAnimating ();
 			}
@@ -468,18 +466,18 @@ namespace IXTADOR.IxneLio.iOS
 
 		#endregion
 
-		void OnCountrySelected (object a, EventArgs d)
+		void OnCountrySelected (object sender, EventArgs e)
 		{
-			var dialog = a as UIActionSheet;
+			var dialog = sender as UIActionSheet;
 			// Cancel keeps the previous country. Any other index selects that entry in
 			// Model.Countries.
 			this.Model.Country = dialog.ButtonIndex != dialog.CancelButtonIndex ? this.Model.Countries [(int)dialog.ButtonIndex] : this.Model.Country;
 			this.RefreshCountry ();
 		}
 
-		void OnMonthSelected (object a, EventArgs d)
+		void OnMonthSelected (object sender, EventArgs e)
 		{
-			var dialog = a as UIActionSheet;
+			var dialog = sender as UIActionSheet;
 			// ButtonIndex is 0-based while BirthMonth is 1-based, so index 0 maps to month 1.
 			this.Model.BirthMonth = dialog.ButtonIndex != dialog.CancelButtonIndex ? (int)dialog.ButtonIndex +1 : this.Model.BirthMonth;
 			this.RefreshBirthMonth();

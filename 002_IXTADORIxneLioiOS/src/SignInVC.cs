@@ -113,8 +113,7 @@ namespace IXTADOR.IxneLio.iOS
                 }
 				else if (loginResult.Result == LoginResult3rdParty.FACEBOOK_CANCELED)
 				{
-					var alertView3 = new UIAlertView(Shared.GameText.GameTexts.Instance.Text_FacebookLogin, Shared.GameText.GameTexts.Instance.Text_FacebookLoginCancelled, null, Shared.GameText.GameTexts.Instance.Text_Close, null);
-					alertView3.Show();
+					new UIAlertView(Shared.GameText.GameTexts.Instance.Text_FacebookLogin, Shared.GameText.GameTexts.Instance.Text_FacebookLoginCancelled, null, Shared.GameText.GameTexts.Instance.Text_Close, null).Show();
 					// The cancelled path and the generic-error path both log out of Facebook after
 					// showing their alert.
 					await loginService.LogoutFacebook();
@@ -122,8 +121,7 @@ namespace IXTADOR.IxneLio.iOS
 				}
                 else
                 {
-					var alertView4 = new UIAlertView(Shared.GameText.GameTexts.Instance.LoginError_GenericPopupTitle, string.Empty, null, Shared.GameText.GameTexts.Instance.Text_OK, null);
-					alertView4.Show();
+					new UIAlertView(Shared.GameText.GameTexts.Instance.LoginError_GenericPopupTitle, string.Empty, null, Shared.GameText.GameTexts.Instance.Text_OK, null).Show();
 					await loginService.LogoutFacebook();
 					this.View.UserInteractionEnabled = true;
                 }
@@ -403,7 +401,7 @@ namespace IXTADOR.IxneLio.iOS
 		/// <summary>
 		/// This replaces the login service and resets AppDelegate.ScreenRect to an empty rectangle.
 		/// </summary>
-		private void onResetLoginService(object a, EventArgs d)
+		private void onResetLoginService(object sender, EventArgs e)
 		{
 			loginService = new LoginAndRegisterService();
 			AppDelegate.ScreenRect = new System.Drawing.RectangleF();

@@ -136,8 +136,8 @@ namespace IXTADOR.IxneLio.iOS
 				DownloadTask = DownloadTask.ContinueWith(prevTask =>
 				{
 
-					HttpRequester httpRequester2 = new HttpRequester();
-					httpRequester2.GetByteArrayFromUri(media, data =>
+					HttpRequester httpRequester = new HttpRequester();
+					httpRequester.GetByteArrayFromUri(media, data =>
 					{
 						InvokeOnMainThread(delegate
 						{

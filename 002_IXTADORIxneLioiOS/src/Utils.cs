@@ -317,7 +317,7 @@ Console.WriteLine($"image [{media}] was downloaded");
 
                         NSIndexPath[] rowsToReload = new NSIndexPath[1] { indexPath };
 
-                        var uiTask = InvokeOnMainThread(() =>
+                        InvokeOnMainThread(() =>
                         {
                             if (indexPath != null)
                             {
@@ -339,7 +339,7 @@ Console.WriteLine("got data from getPictureSmallTasks[media]");
 
                         NSIndexPath[] rowsToReload = new NSIndexPath[1] { indexPath };
 
-                        var uiTask = InvokeOnMainThread(() =>
+                        InvokeOnMainThread(() =>
                         {
                             if (indexPath != null)
                             {
@@ -367,7 +367,7 @@ Console.WriteLine("got data from getPictureSmallTasks[media]");
 
 								NSIndexPath[] rowsToReload = new NSIndexPath[1] { indexPath };
 
-                                var uiTask = InvokeOnMainThread(() =>
+                                InvokeOnMainThread(() =>
 								{
 									updateUI?.Invoke(new DownloadImageResult { image = fetchedImage, rowsToReload = rowsToReload });
 								});
@@ -565,11 +565,11 @@ Console.WriteLine("got data from getPictureSmallTasks[media]");
 // The same formatted text goes to the console, the log queue and MWLogger.
 Console.WriteLine(time + "logMessage :" + logMessage, args.ToArray());
 			
-            PlayMWSClient.Instance.LOGSQUEUE.Enqueue(string.Format(message, (object[])args.ToArray()));
+            PlayMWSClient.Instance.LOGSQUEUE.Enqueue(string.Format(message, args.ToArray()));
 
             PlayMWSClient.Instance.ordenateLogs();
 
-            MWLogger.Instance.Info(string.Format(logMessage, (object[])args.ToArray()));
+            MWLogger.Instance.Info(string.Format(logMessage, args.ToArray()));
 		}
 
         /// <summary>
@@ -605,11 +605,11 @@ Console.WriteLine(time + "logMessage :" + logMessage, args.ToArray());
 
 Console.Write(time + "logMessage :" + logMessage, args.ToArray());
 
-            PlayMWSClient.Instance.LOGSQUEUE.Enqueue(string.Format(message, (object[])args.ToArray()));
+            PlayMWSClient.Instance.LOGSQUEUE.Enqueue(string.Format(message, args.ToArray()));
 
             PlayMWSClient.Instance.ordenateLogs();
 
-            MWLogger.Instance.Info(string.Format(logMessage, (object[])args.ToArray()));
+            MWLogger.Instance.Info(string.Format(logMessage, args.ToArray()));
         }
 
         public static void ConsoleLogWrite(object logMessage)
@@ -665,12 +665,12 @@ Console.Write(time + "logMessage :" + logMessage, args.ToArray());
 		public static void overrideSoundSwitch()
 		{
 		    NSError error;
-		    NSError category;
-		    NSError routeChange;
+		    NSError modeError;
+		    NSError portError;
 		    var session = AVAudioSession.SharedInstance();
 		    session.SetCategory (AVAudioSession.CategoryPlayback, out error);
-		    session.SetMode(AVAudioSession.ModeDefault, out category);
-		    session.OverrideOutputAudioPort(AVAudioSessionPortOverride.Speaker, out routeChange);
+		    session.SetMode(AVAudioSession.ModeDefault, out modeError);
+		    session.OverrideOutputAudioPort(AVAudioSessionPortOverride.Speaker, out portError);
 		}
 		
 		/// <summary>
@@ -679,12 +679,12 @@ Console.Write(time + "logMessage :" + logMessage, args.ToArray());
 		public static void respectSoundSwitch()
 		{
             NSError error;
-            NSError category;
-            NSError routeChange;
+            NSError modeError;
+            NSError portError;
             var session = AVAudioSession.SharedInstance();
             session.SetCategory(AVAudioSession.CategoryAmbient, out error);
-            session.SetMode(AVAudioSession.ModeDefault, out category);
-            session.OverrideOutputAudioPort(AVAudioSessionPortOverride.None, out routeChange);
+            session.SetMode(AVAudioSession.ModeDefault, out modeError);
+            session.OverrideOutputAudioPort(AVAudioSessionPortOverride.None, out portError);
 		}
     }
 }

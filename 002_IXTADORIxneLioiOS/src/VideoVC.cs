@@ -50,10 +50,10 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			StoryList = new List<StoryVO>();
 
-			StoryVO temp = new StoryVO(JsonConvert.DeserializeObject<ParsedStoryVO>
+			StoryVO story = new StoryVO(JsonConvert.DeserializeObject<ParsedStoryVO>
 				(IXTADOR.IxneLio.Shared.Business.StoryResources.OVERVIEW));
-			temp.Video = "introduction";
-			StoryList.Add(temp);
+			story.Video = "introduction";
+			StoryList.Add(story);
 		}
 
 		private void LoadResources()

@@ -78,9 +78,9 @@ namespace IXTADOR.IxneLio.iOS
 
 			if (subView == null) 
 			{
-				foreach (UIView VA in this.webView.Subviews)
+				foreach (UIView view in this.webView.Subviews)
 				{
-					subView = VA as UIScrollView;
+					subView = view as UIScrollView;
 				}
 			}
 
@@ -92,9 +92,9 @@ namespace IXTADOR.IxneLio.iOS
 			}
 			else if (String.IsNullOrEmpty(HtmlFilename)) 
 			{
-				var pi = NSBundle.MainBundle.ResourcePath;
-				var robotname = NSBundle.MainBundle.PathForResource("htmlhtmlhtml/index", "html", pi);
-				var source = System.IO.File.ReadAllText(robotname);
+				var directory = NSBundle.MainBundle.ResourcePath;
+				var htmlPath = NSBundle.MainBundle.PathForResource("htmlhtmlhtml/index", "html", directory);
+				var source = System.IO.File.ReadAllText(htmlPath);
 
 				string edited_source = source.Replace("[\"<font size=\\\"5\\\">\",\"<blue>Hello</blue>!\",\"<br><br>Let's\",\"start\",\"out\",\"with\",\"the\",\"basics.\",\"The board is divided into files(columns) a to h and ranks(rows) 1 to 8. Files are named by letter, and ranks are named by number. Every square on the board is identified by its file and rank in the form 'e4' for example.\",\"<br><br>The name of each square is in the upper left of each square. You can show or hide the names of the squares by tapping the <font face='Copperplate-Bold'>SQUARE</font> button at the bottom of the screen.\",\"<br><br>\",\"Ranks\",\"Files\",\"5\"]", GameStrings.GetCleaned("VIDEO_1_BLOCK_1"));
 
@@ -104,9 +104,9 @@ edited_source = edited_source.Replace("[\"<font size=\\\"5\\\">\",\"Now\",\"that
             }
 			else 
 			{
-				var pi = NSBundle.MainBundle.ResourcePath + "/htmlhtmlhtml/";
-				var robotname = NSBundle.MainBundle.PathForResource("chess_art_video", HtmlFilename, pi);
-				var source = System.IO.File.ReadAllText(robotname);
+				var directory = NSBundle.MainBundle.ResourcePath + "/htmlhtmlhtml/";
+				var htmlPath = NSBundle.MainBundle.PathForResource("chess_art_video", HtmlFilename, directory);
+				var source = System.IO.File.ReadAllText(htmlPath);
 				this.webView.LoadHtmlString (source, NSBundle.MainBundle.BundleUrl);
 			}
 
