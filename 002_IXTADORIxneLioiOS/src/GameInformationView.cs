@@ -17,7 +17,7 @@ namespace IXTADOR.IxneLio.iOS
 		{
 			var result = await new GameStatsService (Settings.Instance.AccessToken).GetGames (userId, screenType);
 			if (result.ErrorText != null || result.Error != null) {
-				MWToast.Show (result.ErrorText ?? NetworkService.service.PrintError (result.Error), enormousView: controller.View);
+				MWToast.Show (result.ErrorText ?? NetworkService.service.PrintError (result.Error), superview: controller.View);
 				return;
 			}
 			var view = new GameInformationView { Title = screenType == ((int)GameHistoryScreenType.CPX).ToString () ? "CPX games" : "Games" };

@@ -146,7 +146,7 @@ namespace IXTADOR.IxneLio.iOS
 				// keeps spinning.
 				if (!string.IsNullOrEmpty(result?.ErrorText))
 				{
-					MWToast.Show(result.ErrorText, enormousView: View);
+					MWToast.Show(result.ErrorText, superview: View);
 					return;
 				}
 				else if (result?.Error != null)
@@ -173,7 +173,7 @@ namespace IXTADOR.IxneLio.iOS
 
 				if (result?.ErrorText != null)
 				{
-					MWToast.Show(result.ErrorText, enormousView: View);
+					MWToast.Show(result.ErrorText, superview: View);
 					return;
 				}
 				else if (result?.Error != null)
@@ -188,7 +188,7 @@ namespace IXTADOR.IxneLio.iOS
 
 				if (result != null)
 				{
-					NavigationController.PushViewController(new InspectUserFollowersVC(result.Items, isFollowers: false, userId: userId, name: name), true);
+					NavigationController.PushViewController(new InspectUserFollowersVC(result.Items, isFollowing: false, userId: userId, name: name), true);
 				}
 			}
 		}

@@ -10,24 +10,24 @@ namespace IXTADOR.IxneLio.iOS
 	public class InspectUserFollowersVC : UIViewController
 	{
 		readonly List<UserConnectionResult> items;
-		readonly bool isFollowers;
+		readonly bool isFollowing;
 
 		public InspectUserFollowersVC (List<UserConnectionResult> items, string userId, string name) : this (items, true, userId, name)
 		{
 		}
 
-		public InspectUserFollowersVC (List<UserConnectionResult> items, bool isFollowers, string userId, string name)
+		public InspectUserFollowersVC (List<UserConnectionResult> items, bool isFollowing, string userId, string name)
 		{
 			this.items = items;
-			this.isFollowers = isFollowers;
+			this.isFollowing = isFollowing;
 			Title = name;
 		}
 
 		public override void ViewDidLoad ()
 		{
 			base.ViewDidLoad ();
-			var result = isFollowers ? new UserConnectionsResult { Following = items } : new UserConnectionsResult { Followers = items };
-			var page = new UserConnectionsTabView (View.Bounds, NavigationController, result, null, isFollowers ? UserConnectionsTableType.Following : UserConnectionsTableType.Followers, true, Title, this);
+			var result = isFollowing ? new UserConnectionsResult { Following = items } : new UserConnectionsResult { Followers = items };
+			var page = new UserConnectionsTabView (View.Bounds, NavigationController, result, null, isFollowing ? UserConnectionsTableType.Following : UserConnectionsTableType.Followers, true, Title, this);
 			View.AddSubview (page);
 			page.RefreshTable ();
 		}

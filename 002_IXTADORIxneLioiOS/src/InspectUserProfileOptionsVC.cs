@@ -141,7 +141,7 @@ namespace IXTADOR.IxneLio.iOS
                 if (result?.ErrorText != null)
                 {
                     activityIndicator.RemoveFromSuperview();
-                    MWToast.Show(result.ErrorText, enormousView: View);
+                    MWToast.Show(result.ErrorText, superview: View);
                     return;
                 }
                 else if (result?.Error != null)
@@ -166,13 +166,13 @@ namespace IXTADOR.IxneLio.iOS
                 if (result?.ErrorText != null)
                 {
                     activityIndicator.RemoveFromSuperview();
-                    MWToast.Show(result.ErrorText, enormousView: View);
+                    MWToast.Show(result.ErrorText, superview: View);
                     return;
                 }
                 else if (result?.Error != null)
                 {
                     activityIndicator.RemoveFromSuperview();
-                    MWToast.Show(NetworkService.service.PrintError(result.Error), enormousView: View);
+                    MWToast.Show(NetworkService.service.PrintError(result.Error), superview: View);
                     return;
                 }
 

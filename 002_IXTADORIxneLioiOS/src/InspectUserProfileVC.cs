@@ -133,7 +133,7 @@ namespace IXTADOR.IxneLio.iOS
                     // the toast or the alert is shown.
                     if (result?.ErrorText != null)
                     {
-                        MWToast.Show(result.ErrorText, enormousView: this.View);
+                        MWToast.Show(result.ErrorText, superview: this.View);
                         return;
                     }
                     else if (result?.Error != null)

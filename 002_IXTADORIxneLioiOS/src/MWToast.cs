@@ -10,10 +10,10 @@ namespace IXTADOR.IxneLio.iOS
 	/// </summary>
 	public static class MWToast
 	{
-		public static void Show (string message, UIView enormousView)
+		public static void Show (string message, UIView superview)
 		{
-			var toast = new UILabel (new CGRect (16, enormousView.Frame.Height - 80, enormousView.Frame.Width - 32, 44)) { Text = message, TextAlignment = UITextAlignment.Center };
-			enormousView.AddSubview (toast);
+			var toast = new UILabel (new CGRect (16, superview.Frame.Height - 80, superview.Frame.Width - 32, 44)) { Text = message, TextAlignment = UITextAlignment.Center };
+			superview.AddSubview (toast);
 			NSTimer.CreateScheduledTimer (TimeSpan.FromSeconds (3), t => toast.RemoveFromSuperview ());
 		}
 	}

@@ -168,7 +168,7 @@ namespace IXTADOR.IxneLio.iOS
             var result = await ratingService?.GetRatings(this.userId);
             if (result?.ErrorText != null)
             {
-                MWToast.Show(result.ErrorText, enormousView: View);
+                MWToast.Show(result.ErrorText, superview: View);
                 return;
             }
             else if (result?.Error != null)
@@ -268,9 +268,9 @@ namespace IXTADOR.IxneLio.iOS
 
             // If the share text contains the profile share URL, the URL is removed and only the
             // remaining text is shared.
-            bool hasCloudStorage = sharedText.Contains(StatisticsDictionary.userServices);
-            string placeholderText = sharedText.Replace(StatisticsDictionary.userServices, "");
-            ShareAction.PopOver(this, hasCloudStorage ? placeholderText : sharedText, null);
+            bool containsShareUrl = sharedText.Contains(StatisticsDictionary.userServices);
+            string textWithoutShareUrl = sharedText.Replace(StatisticsDictionary.userServices, "");
+            ShareAction.PopOver(this, containsShareUrl ? textWithoutShareUrl : sharedText, null);
         }
 	}
 }

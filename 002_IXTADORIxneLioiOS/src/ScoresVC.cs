@@ -156,9 +156,9 @@ namespace IXTADOR.IxneLio.iOS
 							// tagged TAG_IMAGE.
 							tableViewHighscores.ReloadRows (new NSIndexPath[] { indexPath, NSIndexPath.FromRowSection (8, 0) }, UITableViewRowAnimation.None);
 						} else {
-							var c = (UIImageView)cell?.ViewWithTag (ScoresVC.TAG_IMAGE);
-							if (c != null)
-								c.Image = image;
+							var imageView = (UIImageView)cell?.ViewWithTag (ScoresVC.TAG_IMAGE);
+							if (imageView != null)
+								imageView.Image = image;
 						}
 					} else {
 						tableViewHighscores.ReloadRows (new NSIndexPath[] { indexPath }, UITableViewRowAnimation.None);
@@ -180,7 +180,7 @@ namespace IXTADOR.IxneLio.iOS
 
 			var result = await new GameStatsService ().GetStatisticsAsync ();
 			if (result.ErrorText != null) {
-				MWToast.Show (result.ErrorText, enormousView: View);
+				MWToast.Show (result.ErrorText, superview: View);
 				return;
 			}
 			name = result.Statistics.Name;

@@ -41,12 +41,12 @@ namespace IXTADOR.IxneLio.iOS
             var addButton = (UIButton) sender;
             // The cell is found by walking up from the button: its sibling with tag 2, then two
             // superviews up. This depends on the exact view nesting in the cell.
-            var disapproveButton = (UIButton) ((UIView) addButton.Superview).ViewWithTag(2);
-            var cell = (UserConnectionCell) ((UIView) disapproveButton.Superview).Superview;
+            var disapproveButton = (UIButton) addButton.Superview.ViewWithTag(2);
+            var cell = (UserConnectionCell) disapproveButton.Superview.Superview;
             var resultsTable = GameState.UserSearchResults.Users;
             // Looks up the user in the shared search results by id. If no result matches, nothing
             // happens.
-            var selectedUser = resultsTable.FirstOrDefault(um => um.UserId == cell.UserId);
+            var selectedUser = resultsTable.FirstOrDefault(user => user.UserId == cell.UserId);
             if (selectedUser != null)
                 if (selectedUser.Status == UserConnectionStatus.None)
                 {

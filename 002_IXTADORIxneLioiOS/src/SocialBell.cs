@@ -531,7 +531,7 @@ namespace IXTADOR.IxneLio.iOS
         private async void ApproveCell(Object sender, bool approve)
         {
             var btn = sender as UIButton;
-            var cell = (btn as UIButton).Superview.Superview.Superview as UserConnectionCell;
+            var cell = btn.Superview.Superview.Superview as UserConnectionCell;
 
             var model = new Model();
             // Offline or a missing cell falls to the else branch, which shows the offline popup

@@ -119,12 +119,12 @@ namespace IXTADOR.IxneLio.iOS
 			nfloat bottomPadding = DeviceTraitManager.SizeByDevice(iPad: 32, iPhoneX: 38, iPhone: 6);
 
 			// Only iPad gets a horizontal inset (48); phones get 32 as the top offset instead.
-			nfloat iPadX = DeviceTraitManager.SizeByDevice(iPad: 48);
-			nfloat phoneX = DeviceTraitManager.SizeByDevice(iPad: default, iPhoneX: 32, iPhone: 32);
+			nfloat sideInset = DeviceTraitManager.SizeByDevice(iPad: 48);
+			nfloat topInset = DeviceTraitManager.SizeByDevice(iPad: default, iPhoneX: 32, iPhone: 32);
 
-			alertView.Frame = new CoreGraphics.CGRect(iPadX, phoneX,
-				View.Frame.Width - (iPadX * 2),
-				View.Frame.Height - (phoneX * 2) - (iPhoneTraits.BannerAdHeight));
+			alertView.Frame = new CoreGraphics.CGRect(sideInset, topInset,
+				View.Frame.Width - (sideInset * 2),
+				View.Frame.Height - (topInset * 2) - (iPhoneTraits.BannerAdHeight));
 			alertView.BackgroundColor = UIColor.White;
 			alertView.Layer.CornerRadius = 8.0f;
 			alertView.Layer.ShadowColor = UIColor.Black.CGColor;

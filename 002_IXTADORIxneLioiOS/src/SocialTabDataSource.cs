@@ -200,15 +200,15 @@ namespace IXTADOR.IxneLio.iOS
         async void AddUserConnectionCell(object sender)
         {
             var addButton = (UIButton)sender;
-            var disapproveButton = (UIButton)((UIView)addButton.Superview).ViewWithTag(2);
-            var cell = (UserConnectionCell)((UIView)disapproveButton.Superview).Superview;
+            var disapproveButton = (UIButton)addButton.Superview.ViewWithTag(2);
+            var cell = (UserConnectionCell)disapproveButton.Superview.Superview;
             var indexPath = this.userConnectionsTableView.IndexPathForCell(cell);
             // The section decides which result list the cell belongs to. A null list ends the
             // method.
             List<UserConnectionResult> resultsTable = GetResultsTable(indexPath.Section);
             if (resultsTable == null)
                 return;
-            var selectedUser = resultsTable.FirstOrDefault(um => um.UserId == cell.UserId);
+            var selectedUser = resultsTable.FirstOrDefault(user => user.UserId == cell.UserId);
             if (selectedUser != null)
                 if (selectedUser.Status == UserConnectionStatus.None)
                 {
@@ -252,15 +252,15 @@ namespace IXTADOR.IxneLio.iOS
         async void MoveUserConnectionCell(object sender, bool isApproving = false)
         {
             var addButton = (UIButton)sender;
-            var disapproveButton = (UIButton)((UIView)addButton.Superview).ViewWithTag(2);
+            var disapproveButton = (UIButton)addButton.Superview.ViewWithTag(2);
             // On the potential connections table the cell is two levels above the add button. On
             // other tables it is found through the disapprove button.
-            var cell = (UserConnectionCell)(tableType == UserConnectionsTableType.PotentialUserConnections ? ((UIView)addButton.Superview).Superview : ((UIView)disapproveButton.Superview).Superview);
+            var cell = (UserConnectionCell)(tableType == UserConnectionsTableType.PotentialUserConnections ? addButton.Superview.Superview : disapproveButton.Superview.Superview);
             var indexPath = this.userConnectionsTableView.IndexPathForCell(cell);
             List<UserConnectionResult> resultsTable = GetResultsTable(indexPath.Section);
             if (resultsTable == null)
                 return;
-            var selectedUser = resultsTable.FirstOrDefault(um => um.UserId == cell.UserId);
+            var selectedUser = resultsTable.FirstOrDefault(user => user.UserId == cell.UserId);
             if (selectedUser != null)
             {
                 // On the followers table a Pending follower becomes Following locally and no
@@ -296,12 +296,12 @@ namespace IXTADOR.IxneLio.iOS
         async void DismissUserConnectionCell(object sender, bool isDisapproving = false)
         {
             var disapproveButton = (UIButton)sender;
-            var cell = (UserConnectionCell)((UIView)disapproveButton.Superview).Superview;
+            var cell = (UserConnectionCell)disapproveButton.Superview.Superview;
             var indexPath = this.userConnectionsTableView.IndexPathForCell(cell);
             List<UserConnectionResult> resultsTable = GetResultsTable(indexPath.Section);
             if (resultsTable == null)
                 return;
-            var selectedUser = resultsTable.FirstOrDefault(um => um.UserId == cell.UserId);
+            var selectedUser = resultsTable.FirstOrDefault(user => user.UserId == cell.UserId);
             if (selectedUser != null)
             {
                 var newStatus = UserConnectionStatus.None;
