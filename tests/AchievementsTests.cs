@@ -91,7 +91,7 @@ namespace Tests
 		[Fact]
 		public void TheCompletedFormKeepsEveryItemAndAnotherUsersListHidesTheBadgeAndTheRow ()
 		{
-			var completed = new AchievementsTableDataSource (new[] { done, left }, 1);
+			var completed = new AchievementsTableDataSource (new[] { done, left }, AchievementsTableType.CompletedAchievements);
 			Assert.Equal (1, (int)completed.NumberOfSections (null));
 			Assert.Equal (2, (int)completed.RowsInSection (null, 0));
 			Assert.Same (left, completed.AchievementAt (Foundation.NSIndexPath.FromRowSection (1, 0)));

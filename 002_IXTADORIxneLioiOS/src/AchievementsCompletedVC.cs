@@ -99,7 +99,7 @@ namespace IXTADOR.IxneLio.iOS
             // is only logged.
             if (this.achievementsResult != null && achievementsResult.ErrorText == null)
             {
-                dataSource = new AchievementsTableDataSource(achievementsResult.Items, 1);
+                dataSource = new AchievementsTableDataSource(achievementsResult.Items, AchievementsTableType.CompletedAchievements);
                 // The frame is taken once when the data arrives and is not updated after rotation.
                 achievementsTableView = new UITableView(
                     View.SafeAreaLayoutGuide.LayoutFrame, UITableViewStyle.Grouped);

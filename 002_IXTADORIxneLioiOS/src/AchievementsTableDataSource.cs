@@ -67,11 +67,11 @@ namespace IXTADOR.IxneLio.iOS
         }
 
         /// <summary>
-        /// One section of the items as they are, for the completed list (table type 1).
+        /// One section of the items as they are, for the completed list.
         /// </summary>
-        public AchievementsTableDataSource(IEnumerable<Achievement> items, int achievementsTableType)
+        public AchievementsTableDataSource(IEnumerable<Achievement> items, AchievementsTableType achievementsTableType)
         {
-            this.tableType = (AchievementsTableType)achievementsTableType;
+            this.tableType = achievementsTableType;
             this.achievements = AchievementsResult.GetAchievementsFromList(items);
             this.allAchievementsCount = achievements.Count;
             hideMostRecent = true;

@@ -143,7 +143,7 @@ namespace IXTADOR.IxneLio.iOS
 					hasProducts = true;
 					btnChooseProduct.SetTitle(language.Phrase["choose_product"], UIControlState.Normal);
 					btnJoin.SetTitle(language.Phrase["join_event"], UIControlState.Normal);
-					tableSectionVO = tableSectionVO = new TableSectionVO();
+					tableSectionVO = new TableSectionVO();
 					tableSectionVO.TableRowVOs = new List<TableRowVO>();
 
 					foreach (var product in products)

@@ -391,7 +391,7 @@ Project WCP has been a life project for GM and IM Arthur Penlow since his youth.
 
         private class DataSource : UITableViewSource
         {
-            public event EventHandler RowClicked = (a, d) => { };
+            public event EventHandler RowClicked = (sender, e) => { };
 
             string country;
             string dateTemplate;

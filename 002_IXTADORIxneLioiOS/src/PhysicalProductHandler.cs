@@ -10,7 +10,7 @@ namespace IXTADOR.IxneLio.iOS
 		/// <summary>
 		/// Only products in the PhysicalProducts category match.
 		/// </summary>
-		private static Func<LocalizedProduct, bool> productIsCool = product => product.Category == ProductCategory.PhysicalProducts;
+		private static Func<LocalizedProduct, bool> isPhysicalProduct = product => product.Category == ProductCategory.PhysicalProducts;
 
 		private static Func<LocalizedProduct, int?> getIndex = product => {
 			// The trailing number of a physical product id, minus 2, gives the index, so a suffix

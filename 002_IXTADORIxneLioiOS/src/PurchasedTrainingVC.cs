@@ -497,7 +497,7 @@ namespace IXTADOR.IxneLio.iOS
 		}
 
 		[Export("ShowControlsAnimationFinished")]
-		private void SshowControlsAnimationFinished()
+		private void ShowControlsAnimationFinished()
 		{
 			this._controlView.Hidden = false;
 			this._scrubber.Hidden = false;
@@ -758,9 +758,9 @@ namespace IXTADOR.IxneLio.iOS
 		private void loadResources()
 		{
 			if (this._moviePlayer != null && this._scrubber != null) {
-				var MDmWidth = (this._moviePlayer.View.Frame.Width - (this._isFullscreen ? 16 : 8)) - 56;
-				if (this._scrubber.Frame.X + MDmWidth > 0)
-					this._scrubber.Frame = new CoreGraphics.CGRect (this._scrubber.Frame.X, this._scrubber.Frame.Y, 0 + MDmWidth, this._scrubber.Frame.Height);
+				var scrubberWidth = (this._moviePlayer.View.Frame.Width - (this._isFullscreen ? 16 : 8)) - 56;
+				if (this._scrubber.Frame.X + scrubberWidth > 0)
+					this._scrubber.Frame = new CoreGraphics.CGRect (this._scrubber.Frame.X, this._scrubber.Frame.Y, 0 + scrubberWidth, this._scrubber.Frame.Height);
 			}
 
 			if (viewMessage.Hidden) {

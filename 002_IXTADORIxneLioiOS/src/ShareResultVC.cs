@@ -61,8 +61,7 @@ namespace IXTADOR.IxneLio.iOS
             else 
             {
                 imgRallara.Image = UIImage.FromFile("check.png");
-                var x = ShopManager.SharedInstance.TourneyEnded ? Helper.loc("SHARING_LAST_ROUND_TITLE_WIN") : Helper.loc("SHARING_ROUND_WIN_TITLE");
-                lblTitle.Text = x;
+                lblTitle.Text = ShopManager.SharedInstance.TourneyEnded ? Helper.loc("SHARING_LAST_ROUND_TITLE_WIN") : Helper.loc("SHARING_ROUND_WIN_TITLE");
                 changePicture();
                 lblEarn.Text = StringX.FormatOnlyLargeNumber(ShopManager.SharedInstance.EndGameReward.TokenEarned, 1);
                 lblText.Text = ShopManager.SharedInstance.TourneyEnded ? Helper.loc("SHARING_LAST_ROUND_SHARE_TEXT") : Helper.loc("SHARING_ROUND_WIN_MESSAGE");

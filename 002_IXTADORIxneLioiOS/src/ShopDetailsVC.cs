@@ -51,7 +51,7 @@ namespace IXTADOR.IxneLio.iOS
             topMargin = 10.0f;
             viewHeight = 110.0f;
             // This works out to 22, a fifth of the 110-point view height.
-            fontSize = 110.0f / 5.0f;
+            fontSize = viewHeight / 5.0f;
             totalScrollHeight = 0.0f;
         }
 

@@ -492,7 +492,7 @@ namespace IXTADOR.IxneLio.iOS
                     // Every location after the first is the running width plus the spacing, so the
                     // first tab's margin is not counted in the later offsets.
                     tabButtonLocations.Add(totalWidth + tabSpacing);
-                    totalWidth = (int)(totalWidth + tabSpacing);
+                    totalWidth = totalWidth + tabSpacing;
                 }
 
                 button.Center = new CGPoint(tabButtonLocations[index] + button.Frame.Width / 2.0f, button.Center.Y);

@@ -123,7 +123,7 @@ namespace IXTADOR.IxneLio.iOS
                 }
                 if (_controller.CurrentSelectedKey != rowOption.Key)
                 {
-                    _controller.CurrentSelectedKey = Convert.ToString(rowOption.Key);
+                    _controller.CurrentSelectedKey = rowOption.Key;
                     NSUserDefaults.StandardUserDefaults.SetString(_controller.CurrentSelectedKey, _controller.TableVO.StoredValueKey);
                     NSNotificationCenter.DefaultCenter.PostNotificationName(_controller.TableVO.StoredValueKey + "Changed", null);
                     tableView.ReloadData();

@@ -100,7 +100,7 @@ namespace IXTADOR.IxneLio.iOS
 
                 if (_currentIndexPath != null)
                 {
-                    this._dataSource.TrainingSections.RemoveAll(indexPath2 => indexPath2.Section == _currentIndexPath.Section);
+                    this._dataSource.TrainingSections.RemoveAll(path => path.Section == _currentIndexPath.Section);
                 }
 
                 NSIndexPath pathClicked = tableView.IndexPathForRowAtPoint(recognizer.LocationInView(tableView));
@@ -197,10 +197,10 @@ namespace IXTADOR.IxneLio.iOS
 
                 if (_trainerImageHeight == 0)
                 {
-                    Task<int> num = null;
+                    Task<int> imageHeight = null;
                     Task.Run(async () =>
                     {
-                        num = GetImageHeight(size, Session.TrainWithMeTrainer.ImageURL);
+                        imageHeight = GetImageHeight(size, Session.TrainWithMeTrainer.ImageURL);
                     }).Wait();
                     
                     // The loader image stays in place until the download finishes. A failed
@@ -292,7 +292,7 @@ namespace IXTADOR.IxneLio.iOS
                 if (this.tableView.ContentSize.Height > this.tableView.Frame.Height)
                 {
                     this.tableView.SetContentOffset(new CoreGraphics.CGPoint(this.tableView.RectForRowAtIndexPath(
-                        NSIndexPath.FromRowSection(0, Convert.ToInt32(sectionCounter))).Location.X, this.tableView.RectForRowAtIndexPath(NSIndexPath.FromRowSection(0, Convert.ToInt32(sectionCounter))).Location.Y), true);
+                        NSIndexPath.FromRowSection(0, sectionCounter)).Location.X, this.tableView.RectForRowAtIndexPath(NSIndexPath.FromRowSection(0, sectionCounter)).Location.Y), true);
                 }
                 // The value is cleared so the jump happens only once. teleportScrolling makes the
                 // next appearance return to the furthest stored path.
@@ -321,7 +321,7 @@ namespace IXTADOR.IxneLio.iOS
             // Any section opened by a tap is closed whenever the view reappears.
             if (this._currentIndexPath != null)
             {
-                this._dataSource.TrainingSections.RemoveAll(indexPath2 => indexPath2.Section == _currentIndexPath.Section);
+                this._dataSource.TrainingSections.RemoveAll(path => path.Section == _currentIndexPath.Section);
             }
 			this._currentIndexPath = null;
 
@@ -439,7 +439,7 @@ namespace IXTADOR.IxneLio.iOS
             }
 
 
-			public event EventHandler RowClicked = (a, d) => { };
+			public event EventHandler RowClicked = (sender, e) => { };
 
 
 			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
