@@ -85,7 +85,7 @@ namespace IOSHost
 		public static Type FindRegistered (string name)
 		{
 			if (registered == null) {
-				registered = new Dictionary<string, Type> ();
+				var found = new Dictionary<string, Type> ();
 				foreach (var asm in AppDomain.CurrentDomain.GetAssemblies ()) {
 					Type[] types;
 					try {
@@ -96,9 +96,10 @@ namespace IOSHost
 					foreach (var t in types) {
 						var r = t.GetCustomAttribute<RegisterAttribute> (false);
 						if (r != null)
-							registered[r.Name ?? t.Name] = t;
+							found[r.Name ?? t.Name] = t;
 					}
 				}
+				registered = found;
 			}
 			return registered.TryGetValue (name, out var type) ? type : null;
 		}
